@@ -1,0 +1,68 @@
+namespace Welririx.WorkManagement
+{
+	using System;
+	using System.ComponentModel;
+	using System.Web;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using Welririx.Planning;
+	using Welririx.Core;
+	using Welririx.Security;
+	using Welririx.Core.Business;
+	using Welririx.Configuration;
+	using Welririx.Configuration.OfflineApplicationObjects;
+	using Welririx.Core.Data;
+	using Welririx.UI.Web;
+	using Welririx.UI.Web.Controls;
+	using Welririx.UI.Web.Events;
+	using Welririx.Core.Utilities;
+	using Welririx.UI.Web.Resources;
+	using Welririx.UI.Skins;
+	using Welririx.UI.Web.Data;
+
+	/// <summary>
+	/// Code-behind for the group plan finish page. It declares the plan grid, labels and buttons
+	/// and holds no logic.
+	/// </summary>
+	public class CreateGroupPlanFinish : Page 
+	{
+		protected Welririx.UI.Web.Controls.Grid gdPlans;
+		protected Welririx.UI.Web.Controls.Label Label2;
+		protected Welririx.UI.Web.Controls.Label Label3;
+		protected Welririx.UI.Web.Controls.Label Label4;
+		protected Welririx.UI.Web.Controls.Label Label5;
+		protected Welririx.UI.Web.Controls.Label Label6;
+		protected Welririx.UI.Web.Controls.NavigationBar NavigationBar1;
+		protected Welririx.UI.Web.Controls.Button button1;
+		protected Welririx.UI.Web.Controls.Button button2;
+		protected Welririx.UI.Web.Controls.Label Label1;
+	
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+		}
+
+		#region Web Form Designer generated code
+		/// <summary>
+		/// Attaches Page_Load before base initialization continues, so it fires during the Load
+		/// stage.
+		/// </summary>
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+		#endregion
+	}
+}

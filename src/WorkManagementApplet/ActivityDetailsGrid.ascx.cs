@@ -1,0 +1,48 @@
+namespace WorkManagementApplet
+{
+	using System;
+	using System.Web;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using Welririx.Core;
+	using Welririx.Core.Business;
+	using Welririx.Security.Authentication;
+	using Welririx.UI.Web;
+	using Welririx.UI.Web.Controls;
+	using Welririx.Common;
+	using Welririx.Common.Exceptions;
+	using Welririx.WorkManagement;
+	public class ActivityDetailsGrid : System.Web.UI.UserControl
+	{
+		/// <summary>
+		/// Grid is bound through markup; this control has no code behaviour of its own.
+		/// </summary>
+		protected Welririx.UI.Web.Controls.Grid MilestoneDetailsGrid1;
+		
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Put user code to initialize the page here
+		}
+
+		/// <summary>
+		/// Handlers are wired before base.OnInit so Page_Load runs.
+		/// </summary>
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		private void InitializeComponent()
+		{
+			this.Load += new System.EventHandler(this.Page_Load);
+		}
+
+	}
+}

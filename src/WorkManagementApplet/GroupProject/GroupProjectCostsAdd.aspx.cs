@@ -1,0 +1,51 @@
+namespace WorkManagementApplet.GroupProject {
+	using System;
+	using System.Web;
+	using System.Web.UI;
+	using System.Web.UI.WebControls;
+	using System.Web.UI.HtmlControls;
+	using Welririx.UI.Web.Controls;
+	
+	/// <summary>
+	/// Page for adding costs. It holds a cost type drop-down, an activity tree and a container for
+	/// the cost entry control.
+	/// </summary>
+	public class GroupProjectCostsAdd : Welririx.UI.Web.Controls.Page
+	{
+		protected NavigationBar NavigationBar1;
+		protected DropDownBox DropDownBoxCostType;
+		protected GroupBox gbSelection;
+		protected Tree treeActivities;
+		protected UserControlContainer UserControlContainer1;
+		
+		/// <summary>
+		/// Wired to Load in InitializeComponent, so it runs on every request, postbacks included.
+		/// </summary>
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+			// Put user code to initialize the page here
+		}
+
+		#region Web Form Designer generated code
+		override protected void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			// InitializeComponent runs first so the Load handler is in place before base
+			// initialisation continues.
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{    
+			this.Load += new EventHandler(Page_Load);
+		}
+		#endregion
+	}
+}

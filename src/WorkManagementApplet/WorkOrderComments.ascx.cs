@@ -1,0 +1,49 @@
+using System;
+using System.ComponentModel;
+using System.Web;
+using System.Web.SessionState;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using System.Web.UI.HtmlControls;
+using Welririx.UI.Web.Controls;
+
+namespace WorkManagementApplet
+{
+	/// <summary>
+	/// Abstract user control showing a work order's HTML comments.
+	/// </summary>
+	public abstract class WorkOrderComments : System.Web.UI.UserControl
+	{
+		protected HTMLComments HTMLWOComments;
+		protected GroupBox GroupBox1;
+
+		private void Page_Load(object sender, System.EventArgs e)
+		{
+
+		}
+
+		#region Web Form Designer generated code
+		/// <summary>
+		/// InitializeComponent must run before base.OnInit so the Load handler is attached in time.
+		/// </summary>
+		protected override void OnInit(EventArgs e)
+		{
+			//
+			// CODEGEN: This call is required by the ASP.NET Web Form Designer.
+			//
+			InitializeComponent();
+			base.OnInit(e);
+		}
+		
+		/// <summary>
+		///		Required method for Designer support - do not modify
+		///		the contents of this method with the code editor.
+		/// </summary>
+		private void InitializeComponent()
+		{   
+			this.Load += new System.EventHandler(this.Page_Load);
+
+		}
+		#endregion
+	}
+}
