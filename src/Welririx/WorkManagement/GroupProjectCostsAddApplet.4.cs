@@ -21,7 +21,7 @@ using Welririx.Resources;
 using Welririx.Contract;
 namespace Welririx.WorkManagement
 {
-	public class GroupProjectCostsAddApplet : VisualApplet
+	public partial class GroupProjectCostsAddApplet : VisualApplet
 	{
 		public Result RuleAddJobClassUsage()
 		{
