@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Welririx.Core;
 using Welririx.Core.AccessControl;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.Controls;

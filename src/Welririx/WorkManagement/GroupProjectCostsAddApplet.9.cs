@@ -12,7 +12,7 @@ using Welririx.Core.ConfigurationNew.Base.Layouts;
 using Welririx.Core.Data;
 using Welririx.Core.Raw;
 using Welririx.Core.Security;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.Core.UI;
 using Welririx.AssetManagement;
 using Welririx.AssetManagement.DistributionNetwork;

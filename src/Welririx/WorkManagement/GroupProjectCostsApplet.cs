@@ -30,7 +30,7 @@ using Welririx.AssetManagement.Fleet;
 using Welririx.AssetManagement;
 using Welririx.UI.Web.AppCache;
 
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.Core.ConfigurationNew.Derived.ResourceUsage;
 
 namespace Welririx.WorkManagement

@@ -8,7 +8,7 @@ namespace Welririx.WorkManagement
     using Welririx.Core.Data;
     using Welririx.Core.Data.Mapping;
     using Welririx.Core.Data.Paging;
-    using Welririx.Core.ServerApplication;
+    using static Welririx.Core.ServerApplication;
     using Welririx.Search;
     using Welririx.Security;
     using Welririx.UI.Web.Controls;

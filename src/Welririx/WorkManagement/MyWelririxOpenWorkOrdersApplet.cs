@@ -16,6 +16,7 @@ using Welririx.Core.AccessControl;
 using Welririx.UI.Web.Documents;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
+using Welririx.UI.Web;
 
 namespace Welririx.WorkManagement
 {

@@ -2,7 +2,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Exceptions;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.Search;
 using Welririx.UI.Web.Controls;
 using System.Web.UI.WebControls;

@@ -7,7 +7,7 @@ using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
 using Welririx.Core.AccessControl;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;

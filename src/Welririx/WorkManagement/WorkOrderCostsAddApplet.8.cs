@@ -11,7 +11,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.ConfigurationNew.Derived.CustomKeyManager;
 using Welririx.Core.ConfigurationNew.Derived.ResourceUsage;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.Labor;
 using Welririx.Resources;
 using Welririx.ResourcesManager;

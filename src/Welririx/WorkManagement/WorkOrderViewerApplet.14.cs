@@ -25,12 +25,10 @@ using Welririx.UI.Web.Controls.RoadWaySketch;
 using Welririx.WorkManagement.Consts;
 using Welririx.Party;
 
-using ServerUtils = Welririx.Core.AdditionalFunctionality.Utils;
 using Welririx.UI.Web.Context;
 using System.Linq;
 using Welririx.Core.Entity;
 using Welririx.Core.ConfigurationNew.Derived.ResourceUsage;
-using XMLUtil = Welririx.Core.Util.GlobalUtils.Localize.XMLUtil;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 

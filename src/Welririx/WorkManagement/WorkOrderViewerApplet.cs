@@ -14,7 +14,7 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.ConfigurationNew.Derived.ResourceUsage;
 using Welririx.Core.DBAL;
-using Welririx.Core.ServerApplication;
+using static Welririx.Core.ServerApplication;
 using Welririx.Core.Localization;
 using Welririx.Core.TransactionEngine;
 using Welririx.ResourcesManager.Scheduling;

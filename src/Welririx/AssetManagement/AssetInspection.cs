@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Planning;
+
+namespace Welririx.AssetManagement
+{
+	#region AssetInspection
+	/// <summary>An inspection of an asset.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT.ASSETINSPECTION")]
+	public class AssetInspection : Component, IAssetInspection
+	{
+		#region Properties
+		/// <summary>Number of the inspection.</summary>
+		[Key, Column("INSPKEY")]
+		public int InspectionNumber { get; set; }
+		/// <summary>The asset inspected.</summary>
+		[Column("COMPKEY")]
+		public IAsset Asset
+		{
+			get { return GetReference<IAsset>("Asset"); }
+			set { SetReference("Asset", value); }
+		}
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
+		/// <summary>Code of the inspection type.</summary>
+		[Column("INSPTYPE")]
+		public string InspectionType { get; set; } = string.Empty;
+		/// <summary>Responsibility code.</summary>
+		[Column("RESP")]
+		public string Responsibility { get; set; } = string.Empty;
+		/// <summary>When the inspection was completed.</summary>
+		[Column("COMPDTTM")]
+		public DateTime CompletedDateTime { get; set; } = NullDefault.DateTimeDefault;
+		/// <summary>The resource plan the inspection counts against (0: none).</summary>
+		public int PlanKey { get; set; }
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region AssetInspectionContractorCost
+	/// <summary>A contractor cost of an inspection.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT.INSPCOSTCONT")]
+	public class AssetInspectionContractorCost : Component, IAssetInspectionContractorCost
+	{
+		#region Properties
+		/// <summary>Key of the cost.</summary>
+		[Key]
+		public int CostKey { get; set; }
+		/// <summary>The inspection.</summary>
+		[Column("INSPKEY")]
+		public int Inspection { get; set; }
+		/// <summary>Key of the inspection type.</summary>
+		[Column("INSPTYPE")]
+		public int InspectionType { get; set; }
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public int AssetType { get; set; }
+		/// <summary>Total cost.</summary>
+		[Column("TOTCOST")]
+		public decimal TotalCost { get; set; }
+		/// <summary>When it was charged.</summary>
+		[Column("CHRGDTTM")]
+		public DateTime ChargeDate { get; set; } = NullDefault.DateTimeDefault;
+		#endregion
+	}
+	#endregion
+}

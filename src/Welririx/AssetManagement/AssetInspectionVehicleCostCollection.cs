@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region AssetInspectionVehicleCostCollection
+	/// <summary>Vehicle costs of inspections.</summary>
+	[Serializable]
+	public class AssetInspectionVehicleCostCollection : ComponentCollection<IAssetInspectionVehicleCost>, IAssetInspectionVehicleCostCollection
+	{
+		#region Properties
+		/// <summary>Loads only the items whose Inspection equals this value (unset: all).</summary>
+		public int Inspection { get; set; }
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,125 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Property;
+
+namespace Welririx.AssetManagement.Fleet
+{
+	#region FleetEquipment
+	/// <summary>A unit of fleet equipment: an asset whose usage (hours or miles) is recorded and charged at the rate of its unit type.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT_FLEET.FLEETEQUIPMENT")]
+	public class FleetEquipment : Component, IFleetEquipment
+	{
+		#region Properties
+		/// <summary>Key of the asset.</summary>
+		[Key, Column("COMPKEY")]
+		public int AssetKey { get; set; }
+		/// <summary>The unit ID.</summary>
+		[ID, Column("UNITID")]
+		public string ID { get; set; } = string.Empty;
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
+		/// <summary>The address.</summary>
+		[Column("ADDRKEY")]
+		public IAddress Address
+		{
+			get { return GetReference<IAddress>("Address"); }
+			set { SetReference("Address", value); }
+		}
+		/// <summary>Location text qualifying the address.</summary>
+		public string AddressQualifier { get; set; } = string.Empty;
+		/// <summary>Description of the unit.</summary>
+		public string UnitDesc { get; set; } = string.Empty;
+		/// <summary>The unit type (fleet equipment type) whose rate the unit is charged at; reads as its code where a string is expected.</summary>
+		[Column("UNITTYPE", RefProperty = "Code")]
+		public FleetEquipmentType UnitType
+		{
+			get { return GetReference<FleetEquipmentType>("UnitType"); }
+			set { SetReference("UnitType", value); }
+		}
+		/// <summary>Usage recorded so far (hours or miles).</summary>
+		public double TotalUsage { get; set; }
+		/// <summary>Number of the work order or group project that last added usage.</summary>
+		public int TotalUsageSource { get; set; }
+		/// <summary>What last added usage.</summary>
+		public TotalUsageSourceType TotalUsageSourceType { get; set; }
+		/// <summary>Licence the unit belongs to.</summary>
+		public string SystemLicense { get; set; } = string.Empty;
+		#endregion
+
+		#region Detail
+		/// <summary>The unit itself, loaded by key when it was not yet (and the key is set).</summary>
+		[NotMapped]
+		public IFleetEquipment Detail
+		{
+			get
+			{
+				if (!IsLoaded && AssetKey > 0)
+					LoadByKey();
+				return this;
+			}
+		}
+		#endregion
+
+		#region Usage
+		[NonSerialized]
+		private double m_LoadedUsage = double.NaN;
+
+		/// <summary>Loads by key and remembers the total usage read (to tell later whether it changed).</summary>
+		public override Result LoadByKey()
+		{
+			Result r = base.LoadByKey();
+			m_LoadedUsage = TotalUsage;
+			return r;
+		}
+
+		/// <summary>Loads by unit ID and remembers the total usage read.</summary>
+		public override Result LoadByID()
+		{
+			Result r = base.LoadByID();
+			m_LoadedUsage = TotalUsage;
+			return r;
+		}
+
+		/// <summary>Loads the unit whose unit ID is ID (NoDataFound when none; error when no ID is set).</summary>
+		public Result LoadAssetByIDandType()
+		{
+			if (string.IsNullOrEmpty(ID))
+				return new Result(this, 7020, ResultSeverity.Error, "No unit ID to load the fleetequipment by");
+			return LoadByID();
+		}
+
+		/// <summary>
+		/// Updates the unit. When its total usage differs from the one loaded, a usage reading of
+		/// the new total dated <paramref name="chargeDate"/> is added for the asset (within the
+		/// caller's transaction).
+		/// </summary>
+		public Result Update(DateTime chargeDate)
+		{
+			Result r = Update();
+			if (r.HasFailed) return r;
+			if (double.IsNaN(m_LoadedUsage) || m_LoadedUsage != TotalUsage)
+			{
+				IUsageReading reading = ServerApplication.NewComponent<IUsageReading>(UserInfo);
+				reading.Asset.AssetKey = AssetKey;
+				reading.Reading = TotalUsage;
+				reading.ReadingDate = chargeDate == DateTime.MinValue ? ServerApplication.GetDateNow() : chargeDate;
+				if (TotalUsageSourceType == TotalUsageSourceType.WorkOrder || TotalUsageSourceType == TotalUsageSourceType.WorkOrderCost)
+					reading.WorkOrder.WorkOrderNumber = TotalUsageSource;
+				r += reading.Add();
+				if (r.IsSuccess) m_LoadedUsage = TotalUsage;
+			}
+			return r;
+		}
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Resources;
+
+namespace Welririx.AssetManagement.Fleet
+{
+	#region IFleetEquipmentType
+	/// <summary>A fleet equipment type: the rate a unit of it is charged at.</summary>
+	public interface IFleetEquipmentType : IComponent
+	{
+		/// <summary>Key of the type.</summary>
+		int FleetEquipmentTypeKey { get; set; }
+		/// <summary>Code of the type.</summary>
+		string Code { get; set; }
+		/// <summary>Description.</summary>
+		string Description { get; set; }
+		/// <summary>Rate per unit of usage.</summary>
+		decimal Rate { get; set; }
+		/// <summary>Unit the usage is counted in.</summary>
+		IUnitOfWork UnitOfWork { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetFailureCollection
+	/// <summary>The asset types a failure applies to.</summary>
+	public interface IAssetFailureCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose FailureDefinition equals this value (unset: all).</summary>
+		int FailureDefinition { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetGroupItemCollection
+	/// <summary>The assets of an asset group, or a list of assets selected for a group project.</summary>
+	public interface IAssetGroupItemCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose AssetGroup equals this value (unset: all).</summary>
+		int AssetGroup { get; set; }
+		/// <summary>Empties the list.</summary>
+		new Result Clear();
+		/// <summary>Removes from the list the item with that GroupItemKey; NoDataFound when none.</summary>
+		Result RemoveByKey(int groupItemKey);
+	}
+	#endregion
+}

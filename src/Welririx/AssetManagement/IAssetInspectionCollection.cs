@@ -1,0 +1,22 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Core.Data.Mapping;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetInspectionCollection
+	/// <summary>Inspections (search grid of the inspection cost viewer).</summary>
+	public interface IAssetInspectionCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose Asset equals this value (unset: all).</summary>
+		int Asset { get; set; }
+		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
+		bool AutoPage { get; set; }
+		/// <summary>Loads the inspections matching the where-ops, ordered by the order-ops' columns when given.</summary>
+		Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool distinct, bool countRows, MappingScope scope);
+	}
+	#endregion
+}

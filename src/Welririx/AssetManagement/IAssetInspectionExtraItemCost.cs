@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetInspectionExtraItemCost
+	/// <summary>An extra item cost of an inspection.</summary>
+	public interface IAssetInspectionExtraItemCost : IComponent
+	{
+		/// <summary>Key of the cost.</summary>
+		int CostKey { get; set; }
+		/// <summary>The inspection.</summary>
+		int Inspection { get; set; }
+		/// <summary>Key of the inspection type.</summary>
+		int InspectionType { get; set; }
+		/// <summary>The asset type.</summary>
+		int AssetType { get; set; }
+		/// <summary>Total cost.</summary>
+		decimal TotalCost { get; set; }
+		/// <summary>When it was charged.</summary>
+		DateTime ChargeDate { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetInspectionLaborCost
+	/// <summary>A labor cost of an inspection.</summary>
+	public interface IAssetInspectionLaborCost : IComponent
+	{
+		/// <summary>Key of the cost.</summary>
+		int CostKey { get; set; }
+		/// <summary>The inspection.</summary>
+		IAssetInspection Inspection { get; set; }
+		/// <summary>Key of the inspection type.</summary>
+		int InspectionType { get; set; }
+		/// <summary>The asset type.</summary>
+		int AssetType { get; set; }
+		/// <summary>Job class charged.</summary>
+		string JobClass { get; set; }
+		/// <summary>Hours worked.</summary>
+		double HoursWorked { get; set; }
+		/// <summary>Total cost.</summary>
+		decimal TotalCost { get; set; }
+		/// <summary>When it was charged.</summary>
+		DateTime ChargeDate { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetInspectionLaborCostCollection
+	/// <summary>Labor costs of inspections.</summary>
+	public interface IAssetInspectionLaborCostCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose Inspection equals this value (unset: all).</summary>
+		int Inspection { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IAssetSafetyMessages
+	/// <summary>A safety message attached to an asset.</summary>
+	public interface IAssetSafetyMessages : IComponent
+	{
+		/// <summary>Key of the row.</summary>
+		int AssetSafetyMessageKey { get; set; }
+		/// <summary>The asset.</summary>
+		IAsset Asset { get; set; }
+		/// <summary>The message.</summary>
+		ISafetyMessageCode Code { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region IPerformanceIndicatorCode
+	/// <summary>A performance indicator code.</summary>
+	public interface IPerformanceIndicatorCode : IComponent, IComponentCode
+	{
+		/// <summary>Key of the code.</summary>
+		int PerformanceIndicatorCodeKey { get; set; }
+	}
+	#endregion
+}

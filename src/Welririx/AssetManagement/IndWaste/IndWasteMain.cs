@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Property;
+
+namespace Welririx.AssetManagement.IndWaste
+{
+	#region IndWasteMain
+	/// <summary>An asset of type ind waste main: its row in the IndWaste tables.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT_INDWASTE.INDWASTEMAIN")]
+	public class IndWasteMain : Component, IIndWasteMain
+	{
+		#region Properties
+		/// <summary>Key of the asset.</summary>
+		[Key, Column("COMPKEY")]
+		public int AssetKey { get; set; }
+		/// <summary>The unit ID.</summary>
+		[ID, Column("UNITID")]
+		public string ID { get; set; } = string.Empty;
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
+		/// <summary>The address.</summary>
+		[Column("ADDRKEY")]
+		public IAddress Address
+		{
+			get { return GetReference<IAddress>("Address"); }
+			set { SetReference("Address", value); }
+		}
+		/// <summary>Location text qualifying the address.</summary>
+		public string AddressQualifier { get; set; } = string.Empty;
+		/// <summary>Length of the pipe.</summary>
+		public double PipeLength { get; set; }
+		/// <summary>Unit of the pipe length.</summary>
+		public string PipeLengthUOM { get; set; } = string.Empty;
+		#endregion
+	}
+	#endregion
+}

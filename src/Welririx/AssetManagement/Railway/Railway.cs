@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Property;
+
+namespace Welririx.AssetManagement.Railway
+{
+	#region Railway
+	/// <summary>A railway line.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT_RAILWAY.RAILWAY")]
+	public class Railway : Component, IRailway
+	{
+		#region Properties
+		/// <summary>Key of the railway.</summary>
+		[Key, Column("COMPKEY")]
+		public int AssetKey { get; set; }
+		/// <summary>The railway's ID.</summary>
+		[ID, Column("UNITID")]
+		public string ID { get; set; } = string.Empty;
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
+		/// <summary>The address.</summary>
+		[Column("ADDRKEY")]
+		public IAddress Address
+		{
+			get { return GetReference<IAddress>("Address"); }
+			set { SetReference("Address", value); }
+		}
+		/// <summary>Location text qualifying the address.</summary>
+		public string AddressQualifier { get; set; } = string.Empty;
+		#endregion
+	}
+	#endregion
+}

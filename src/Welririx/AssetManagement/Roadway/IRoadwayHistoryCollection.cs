@@ -1,0 +1,21 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+
+namespace Welririx.AssetManagement.Roadway
+{
+	#region IRoadwayHistoryCollection
+	/// <summary>The changes to roadways.</summary>
+	public interface IRoadwayHistoryCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose Roadway equals this value (unset: all).</summary>
+		int Roadway { get; set; }
+		/// <summary>Loads only the items whose WorkOrder equals this value (unset: all).</summary>
+		int WorkOrder { get; set; }
+		/// <summary>Loads the rows matching the where-ops and the seek-ops, ordered by the order-ops' columns.</summary>
+		Result Load(DBOperativeCollection where, DBOperativeCollection seek, DBOperativeCollection order);
+	}
+	#endregion
+}

@@ -1,0 +1,50 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Property;
+
+namespace Welririx.AssetManagement.Street
+{
+	#region Bridge
+	/// <summary>An asset of type bridge: its row in the Street tables.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT_STREET.BRIDGE")]
+	public class Bridge : Component, IBridge
+	{
+		#region Properties
+		/// <summary>Key of the asset.</summary>
+		[Key, Column("COMPKEY")]
+		public int AssetKey { get; set; }
+		/// <summary>The unit ID.</summary>
+		[ID, Column("UNITID")]
+		public string ID { get; set; } = string.Empty;
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
+		/// <summary>The address.</summary>
+		[Column("ADDRKEY")]
+		public IAddress Address
+		{
+			get { return GetReference<IAddress>("Address"); }
+			set { SetReference("Address", value); }
+		}
+		/// <summary>Location text qualifying the address.</summary>
+		public string AddressQualifier { get; set; } = string.Empty;
+		/// <summary>Length.</summary>
+		public double Length { get; set; }
+		/// <summary>Unit of the length.</summary>
+		public string LengthUOM { get; set; } = string.Empty;
+		/// <summary>Width of the deck.</summary>
+		public double DeckWidth { get; set; }
+		/// <summary>Unit of the deck width.</summary>
+		public string DeckWidthUOM { get; set; } = string.Empty;
+		#endregion
+	}
+	#endregion
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Property;
+
+namespace Welririx.AssetManagement.UsageArea
+{
+	#region IComplex
+	/// <summary>An asset of type complex: its row in the UsageArea tables.</summary>
+	public interface IComplex : IComponent, IBaseAsset
+	{
+		/// <summary>Area.</summary>
+		double AreaSize { get; set; }
+		/// <summary>Unit of the area.</summary>
+		string AreaSizeUnitOfMeasure { get; set; }
+	}
+	#endregion
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.AssetManagement
+{
+	#region UsageReadingCollection
+	/// <summary>The usage readings taken on a work order.</summary>
+	[Serializable]
+	public class UsageReadingCollection : ComponentCollection<IUsageReading>, IUsageReadingCollection
+	{
+		#region Properties
+		/// <summary>Loads only the items whose WorkOrder equals this value (unset: all).</summary>
+		public int WorkOrder { get; set; }
+		#endregion
+	}
+	#endregion
+}

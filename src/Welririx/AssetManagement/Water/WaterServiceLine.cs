@@ -1,0 +1,46 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.AssetManagement;
+using Welririx.Property;
+
+namespace Welririx.AssetManagement.Water
+{
+	#region WaterServiceLine
+	/// <summary>An asset of type water service line: its row in the Water tables.</summary>
+	[Serializable]
+	[Table("ASSETMANAGEMENT_WATER.WATERSERVICELINE")]
+	public class WaterServiceLine : Component, IWaterServiceLine
+	{
+		#region Properties
+		/// <summary>Key of the asset.</summary>
+		[Key, Column("COMPKEY")]
+		public int AssetKey { get; set; }
+		/// <summary>The unit ID.</summary>
+		[ID, Column("UNITID")]
+		public string ID { get; set; } = string.Empty;
+		/// <summary>The asset type.</summary>
+		[Column("COMPTYPE")]
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
+		/// <summary>The address.</summary>
+		[Column("ADDRKEY")]
+		public IAddress Address
+		{
+			get { return GetReference<IAddress>("Address"); }
+			set { SetReference("Address", value); }
+		}
+		/// <summary>Location text qualifying the address.</summary>
+		public string AddressQualifier { get; set; } = string.Empty;
+		/// <summary>Length.</summary>
+		public double Length { get; set; }
+		/// <summary>Unit of the length.</summary>
+		public string LengthUOM { get; set; } = string.Empty;
+		#endregion
+	}
+	#endregion
+}

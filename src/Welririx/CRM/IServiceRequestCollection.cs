@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Core.Data.Mapping;
+using Welririx.AssetManagement;
+
+namespace Welririx.CRM
+{
+	#region IServiceRequestCollection
+	/// <summary>Service requests (search grid of the service request cost viewer).</summary>
+	public interface IServiceRequestCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose Address equals this value (unset: all).</summary>
+		int Address { get; set; }
+		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
+		bool AutoPage { get; set; }
+		/// <summary>Loads the requests matching the where-ops, ordered by the order-ops' columns when given.</summary>
+		Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool distinct, bool countRows, MappingScope scope);
+	}
+	#endregion
+}

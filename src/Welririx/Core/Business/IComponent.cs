@@ -1,0 +1,133 @@
+using System;
+using System.Collections;
+using System.Linq.Expressions;
+using Welririx.Core.AccessControl;
+using Welririx.Core.Data;
+
+namespace Welririx.Core.Business
+{
+	/// <summary>
+	/// A business component that can be read from the database. Implemented by
+	/// <see cref="Component"/> and <see cref="ComponentCollection{T}"/>.
+	/// </summary>
+	public interface IReadOnlyComponent
+	{
+		/// <summary>
+		/// Loads the component: by its key when the key is set, else by the properties that
+		/// have been given a value (the first matching row). A collection loads by its filter
+		/// properties. NoDataFound when no row matches.
+		/// </summary>
+		Result Load();
+
+		/// <summary>Loads the row whose key equals the key property. NoDataFound when none.</summary>
+		Result LoadByKey();
+
+		/// <summary>Loads the row whose ID properties (see <see cref="IDAttribute"/>) equal the component's. NoDataFound when none.</summary>
+		Result LoadByID();
+
+		/// <summary>True after a successful load or add.</summary>
+		bool IsLoaded { get; }
+
+		/// <summary>
+		/// When true (default), references to other components and child collections load
+		/// from the database when first read.
+		/// </summary>
+		bool AutoLoad { get; set; }
+
+		/// <summary>
+		/// When true, Load also loads the child collections, and Add, Update and Delete also
+		/// save or delete them (default false).
+		/// </summary>
+		bool ProcessCollectionsRecursively { get; set; }
+
+		/// <summary>The value of the key property (null for a collection).</summary>
+		object PrimaryKey { get; }
+
+		/// <summary>The user the component works for (may be null).</summary>
+		IAccessUser UserInfo { get; set; }
+
+		/// <summary>The database provider (the user's, else the session's default).</summary>
+		CDBProvider GetProvider();
+
+		/// <summary>The value of a public property by name (a path "A.B" reads through references).</summary>
+		object GetProperty(string propertyName);
+	}
+
+	/// <summary>A business component that can also be saved and deleted.</summary>
+	public interface IComponent : IReadOnlyComponent
+	{
+		/// <summary>Inserts the component (an int key that is 0 gets the next number).</summary>
+		Result Add();
+
+		/// <summary>Updates the component's row; a component with no key yet is added.</summary>
+		Result Update();
+
+		/// <summary>Deletes the component's row (and with ProcessCollectionsRecursively its child collections).</summary>
+		Result Delete();
+
+		/// <summary>Sets a public property by name, converting the value to the property's type.</summary>
+		Result SetProperty(string propertyName, object value);
+
+		/// <summary>Copies the values of the properties that both have in common, except the key.</summary>
+		Result CopyFrom(object source);
+
+		/// <summary>Begins a named transaction on the component's provider.</summary>
+		Result BeginTransaction(string name);
+
+		/// <summary>Commits the named transaction.</summary>
+		Result CommitTransaction(string name);
+
+		/// <summary>Commits the innermost open transaction.</summary>
+		Result CommitTransaction();
+
+		/// <summary>Rolls the named transaction back.</summary>
+		Result RollBackTransaction(string name);
+
+		/// <summary>Rolls the innermost open transaction back.</summary>
+		Result RollBackTransaction();
+	}
+
+	/// <summary>
+	/// A collection of components of one kind. Filter properties declared on the collection
+	/// class (e.g. <c>int Activity</c>) select the rows whose column of that name equals the
+	/// value, when the value is not its type's null default.
+	/// </summary>
+	public interface IComponentCollection : IComponent, IEnumerable
+	{
+		/// <summary>Number of items.</summary>
+		int Count { get; }
+
+		/// <summary>Loads the items that match the filter properties and the where-ops.</summary>
+		Result Load(DBOperativeCollection where);
+
+		/// <summary>Loads with select-ops (ignored: whole components are loaded) and where-ops.</summary>
+		Result Load(DBOperativeCollection select, DBOperativeCollection where);
+
+		/// <summary>Loads the items for which the expression holds (plus the filter properties).</summary>
+		Result Load<T>(Expression<Func<T, bool>> where);
+
+		/// <summary>Sets the order of the next loads by a property path of the item.</summary>
+		Result SetOrderBy(string propertyPath, OrderByDirection direction);
+
+		/// <summary>The most rows a load returns (0: no limit).</summary>
+		int MaxRecords { get; set; }
+
+		/// <summary>Adds an item to the collection (not to the database).</summary>
+		Result Add(IComponent item);
+
+		/// <summary>Removes an item from the collection; with ProcessCollectionsRecursively the next Update deletes it.</summary>
+		Result Remove(IComponent item);
+
+		/// <summary>Empties the collection.</summary>
+		void Clear();
+
+		/// <summary>Finds an item by its key.</summary>
+		Result FindByKey(object key, out IComponent item);
+
+		/// <summary>The item at a position.</summary>
+		IComponent GetItem(int index);
+
+		/// <summary>The interface type of the items.</summary>
+		Type ItemType { get; }
+	}
+}

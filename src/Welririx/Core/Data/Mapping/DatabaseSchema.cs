@@ -1,0 +1,179 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Npgsql;
+using Welririx.Core.Business;
+
+namespace Welririx.Core.Data.Mapping
+{
+	/// <summary>
+	/// Makes the database match the component mapping: creates the missing schemas, tables and
+	/// columns of every mapped component class found by reflection, then loads
+	/// App_Data/seed.sql when the database has no rows yet. Called when the application starts
+	/// (Global.asax) and by the tests.
+	/// </summary>
+	public static class DatabaseSchema
+	{
+		private static readonly object s_Lock = new object();
+		private static bool s_Done;
+
+		/// <summary>Runs <see cref="CreateMissing"/> and <see cref="LoadSeedIfEmpty"/> once per process.</summary>
+		public static Result EnsureCreated()
+		{
+			lock (s_Lock)
+			{
+				if (s_Done) return Result.Success;
+				CDBProvider provider = new CDBProvider();
+				Result r = CreateMissing(provider);
+				if (r.IsSuccess)
+					r += LoadSeedIfEmpty(provider, Path.Combine(ServerApplication.Path, "App_Data", "seed.sql"));
+				s_Done = r.IsSuccess;
+				return r;
+			}
+		}
+
+		/// <summary>The tables the mapping asks for: table -> (column -> SQL type), key column first.</summary>
+		public static Dictionary<string, List<KeyValuePair<string, string>>> Wanted(out Dictionary<string, string> keys)
+		{
+			Dictionary<string, List<KeyValuePair<string, string>>> tables = new Dictionary<string, List<KeyValuePair<string, string>>>(StringComparer.OrdinalIgnoreCase);
+			keys = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+			foreach (Type t in MapRegistry.AllComponentTypes())
+			{
+				ComponentMap map = MapRegistry.GetMap(t);
+				if (map == null || !map.IsPersistent || map.Columns.Count == 0) continue;
+				string name = map.Schema + "." + map.Table;
+				List<KeyValuePair<string, string>> cols;
+				if (!tables.TryGetValue(name, out cols))
+				{
+					cols = new List<KeyValuePair<string, string>>();
+					tables[name] = cols;
+				}
+				if (map.Key != null && !keys.ContainsKey(name))
+					keys[name] = map.Key.Column;
+				foreach (PropertyMap pm in map.Columns)
+				{
+					if (cols.Any(c => string.Equals(c.Key, pm.Column, StringComparison.OrdinalIgnoreCase))) continue;
+					// A reference whose component class does not exist yet gets its column once it does.
+					if (pm.IsReference && pm.RefTarget == null) continue;
+					cols.Add(new KeyValuePair<string, string>(pm.Column, DbValues.SqlType(pm.ValueType)));
+				}
+			}
+			return tables;
+		}
+
+		/// <summary>Creates the schemas, tables and columns that the mapping has and the database lacks.</summary>
+		public static Result CreateMissing(CDBProvider provider)
+		{
+			try
+			{
+				Dictionary<string, string> keys;
+				Dictionary<string, List<KeyValuePair<string, string>>> wanted = Wanted(out keys);
+				DataTable existing = provider.Select("SELECT table_schema, table_name, column_name, data_type FROM information_schema.columns WHERE table_schema NOT IN ('pg_catalog', 'information_schema')", null);
+				HashSet<string> haveTables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+				Dictionary<string, string> haveColumns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				foreach (DataRow r in existing.Rows)
+				{
+					string table = r[0] + "." + r[1];
+					haveTables.Add(table);
+					haveColumns[table + "." + r[2]] = Convert.ToString(r[3]);
+				}
+				HashSet<string> haveSchemas = new HashSet<string>(
+					provider.Select("SELECT schema_name FROM information_schema.schemata", null).Rows.Cast<DataRow>().Select(r => (string)r[0]),
+					StringComparer.OrdinalIgnoreCase);
+				StringBuilder ddl = new StringBuilder();
+				foreach (KeyValuePair<string, List<KeyValuePair<string, string>>> t in wanted.OrderBy(x => x.Key))
+				{
+					string schema = t.Key.Substring(0, t.Key.IndexOf('.'));
+					string table = t.Key.Substring(t.Key.IndexOf('.') + 1);
+					string qualified = SqlNames.Quote(schema) + "." + SqlNames.Quote(table);
+					if (!haveSchemas.Contains(schema))
+					{
+						ddl.Append("CREATE SCHEMA IF NOT EXISTS ").Append(SqlNames.Quote(schema)).Append(";\n");
+						haveSchemas.Add(schema);
+					}
+					string key;
+					keys.TryGetValue(t.Key, out key);
+					if (key != null)
+					{
+						string keyType = t.Value.First(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase)).Value;
+						if (keyType == "integer" || keyType == "bigint" || keyType == "smallint")
+							ddl.Append("CREATE SEQUENCE IF NOT EXISTS ").Append(SqlNames.Quote(schema)).Append('.').Append(SqlNames.Quote(table + "_KEY_SEQ")).Append(";\n");
+					}
+					if (!haveTables.Contains(t.Key))
+					{
+						ddl.Append("CREATE TABLE IF NOT EXISTS ").Append(qualified).Append(" (");
+						ddl.Append(string.Join(", ", t.Value.Select(c => SqlNames.Quote(c.Key) + " " + c.Value
+							+ (key != null && string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase) ? " PRIMARY KEY" : ""))));
+						ddl.Append(");\n");
+					}
+					else
+					{
+						foreach (KeyValuePair<string, string> c in t.Value)
+						{
+							string have;
+							if (!haveColumns.TryGetValue(t.Key + "." + c.Key, out have))
+								ddl.Append("ALTER TABLE ").Append(qualified).Append(" ADD COLUMN IF NOT EXISTS ").Append(SqlNames.Quote(c.Key)).Append(' ').Append(c.Value).Append(";\n");
+							else if (!SameType(have, c.Value))
+								// The mapping changed the column's type: the values are converted through text.
+								ddl.Append("ALTER TABLE ").Append(qualified).Append(" ALTER COLUMN ").Append(SqlNames.Quote(c.Key)).Append(" TYPE ").Append(c.Value)
+									.Append(" USING NULLIF(").Append(SqlNames.Quote(c.Key)).Append("::text, '')::").Append(c.Value).Append(";\n");
+						}
+					}
+				}
+				if (ddl.Length > 0)
+					provider.Execute(ddl.ToString(), null);
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result("DatabaseSchema", 6001, ResultSeverity.Fatal, "Could not create the database schema: " + ex.Message, ex);
+			}
+		}
+
+		/// <summary>True when PostgreSQL's data_type names the SQL type the mapping asks for.</summary>
+		private static bool SameType(string dataType, string sqlType)
+		{
+			switch (sqlType)
+			{
+				case "varchar(1)": return dataType == "character varying";
+				case "timestamp": return dataType == "timestamp without time zone";
+				default: return string.Equals(dataType, sqlType, StringComparison.OrdinalIgnoreCase);
+			}
+		}
+
+		/// <summary>
+		/// Runs the seed script when the database holds no user yet (table
+		/// CORE_ACCESSCONTROL.ACCESSUSER is empty). No file: nothing to load.
+		/// </summary>
+		public static Result LoadSeedIfEmpty(CDBProvider provider, string seedFile)
+		{
+			try
+			{
+				if (!File.Exists(seedFile))
+					return Result.Success;
+				object n = provider.Scalar("SELECT COUNT(*) FROM \"core_accesscontrol\".\"accessuser\"", null);
+				if (Converter.CastToInt(n) > 0)
+					return Result.Success;
+				Result r = provider.BeginTransaction("Seed");
+				if (r.HasFailed) return r;
+				try
+				{
+					provider.Execute(File.ReadAllText(seedFile), null);
+				}
+				catch (Exception)
+				{
+					provider.Rollback("Seed");
+					throw;
+				}
+				return provider.Commit("Seed");
+			}
+			catch (Exception ex)
+			{
+				return new Result("DatabaseSchema", 6002, ResultSeverity.Fatal, "Could not load " + seedFile + ": " + ex.Message, ex);
+			}
+		}
+	}
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.Inventory
+{
+	#region IIssueTransactionDetail
+	/// <summary>A serial or lot number issued by an issue transaction.</summary>
+	public interface IIssueTransactionDetail : IComponent
+	{
+		/// <summary>Key of the row.</summary>
+		int IssueTransactionDetailKey { get; set; }
+		/// <summary>The issue.</summary>
+		IIssueTransaction Transaction { get; set; }
+		/// <summary>Serial number (empty for a lot).</summary>
+		string SerialNumber { get; set; }
+		/// <summary>Lot number (empty for a serial number).</summary>
+		string LotNumber { get; set; }
+		/// <summary>Quantity of the lot (1 for a serial number).</summary>
+		double Quantity { get; set; }
+	}
+	#endregion
+}

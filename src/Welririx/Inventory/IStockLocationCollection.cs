@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.Inventory
+{
+	#region IStockLocationCollection
+	/// <summary>The locations of a stock area.</summary>
+	public interface IStockLocationCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose StockArea equals this value (unset: all).</summary>
+		int StockArea { get; set; }
+	}
+	#endregion
+}

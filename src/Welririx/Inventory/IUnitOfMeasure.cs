@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.Inventory
+{
+	#region IUnitOfMeasure
+	/// <summary>A unit parts are stocked or issued in.</summary>
+	public interface IUnitOfMeasure : IComponent, IComponentCode
+	{
+		/// <summary>Key of the unit.</summary>
+		int UnitOfMeasureKey { get; set; }
+	}
+	#endregion
+}

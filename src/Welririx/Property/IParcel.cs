@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.Property
+{
+	#region IParcel
+	/// <summary>A parcel of land.</summary>
+	public interface IParcel : IComponent
+	{
+		/// <summary>Key of the parcel.</summary>
+		int ParcelKey { get; set; }
+		/// <summary>The parcel's ID.</summary>
+		string ParcelID { get; set; }
+	}
+	#endregion
+}

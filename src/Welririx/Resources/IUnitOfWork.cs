@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.Resources
+{
+	#region IUnitOfWork
+	/// <summary>A unit work or usage is counted in (hours, miles, each, ...).</summary>
+	public interface IUnitOfWork : IComponent, IComponentCode
+	{
+		/// <summary>Key of the unit.</summary>
+		int UnitOfWorkKey { get; set; }
+	}
+	#endregion
+}

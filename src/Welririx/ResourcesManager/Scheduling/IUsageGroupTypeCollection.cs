@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.ResourcesManager.Scheduling
+{
+	#region IUsageGroupTypeCollection
+	/// <summary>The usage groups.</summary>
+	public interface IUsageGroupTypeCollection : IComponentCollection
+	{
+		/// <summary>Loads only the items whose Code equals this value (unset: all).</summary>
+		string Code { get; set; }
+	}
+	#endregion
+}

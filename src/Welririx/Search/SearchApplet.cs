@@ -1,0 +1,285 @@
+#region Using
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Reflection;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+#endregion
+
+namespace Welririx.Search
+{
+	/// <summary>
+	/// A lookup screen: a search form whose filled fields become where-ops over the searched
+	/// collection, and a result grid bound to that collection. A popup lookup (modal) hands the
+	/// selected row back to its caller.
+	/// </summary>
+	public abstract class SearchApplet : ChildVisualApplet
+	{
+		#region Fields
+		private bool m_UseDistinctSelect;
+		private DBOperativeCollection m_FixedWheres;
+		private DBOperativeCollection m_LastWheres;
+		#endregion
+
+		#region Properties
+		/// <summary>True when the search selects distinct rows.</summary>
+		protected virtual bool UseDistinctSelect
+		{
+			get { return m_UseDistinctSelect; }
+			set { m_UseDistinctSelect = value; }
+		}
+
+		/// <summary>True when the lookup was opened as a popup.</summary>
+		protected bool IsModalSearch
+		{
+			get { return GetStateValue<bool>("SearchModal"); }
+		}
+
+		/// <summary>The where-ops of the last search.</summary>
+		public DBOperativeCollection LastWheres
+		{
+			get { return m_LastWheres; }
+		}
+
+		/// <summary>
+		/// The CompList id of the searched collection: state "SearchCollectionID" when set, else
+		/// the first component collection in CompList.
+		/// </summary>
+		protected virtual string SearchCollectionID
+		{
+			get
+			{
+				string id = GetStateValue("SearchCollectionID") as string;
+				if (id != null)
+				{
+					return id;
+				}
+				foreach (string key in CompList.IDs)
+				{
+					if (CompList.GetByID(key) is IComponentCollection)
+					{
+						return key;
+					}
+				}
+				return null;
+			}
+			set
+			{
+				SaveStateValue("SearchCollectionID", value);
+			}
+		}
+		#endregion
+
+		#region InitView
+		/// <summary>Opens the lookup page.</summary>
+		protected Result InitView(bool modal, string url)
+		{
+			return InitView(modal, false, url);
+		}
+
+		/// <summary>Opens the lookup page, as a popup when modal; initialSearch runs the search when it first shows.</summary>
+		protected Result InitView(bool modal, bool initialSearch, string url)
+		{
+			SaveStateValue("SearchModal", modal);
+			SaveStateValue("SearchInitial", initialSearch);
+			return modal ? OpenModalWindow(url) : OpenWindow(url);
+		}
+
+		/// <summary>Opens the lookup page with where-ops that every search of it keeps.</summary>
+		protected Result InitView(bool modal, bool initialSearch, string url, DBOperativeCollection fixedWheres)
+		{
+			m_FixedWheres = fixedWheres;
+			return InitView(modal, initialSearch, url);
+		}
+
+		/// <summary>Opens the lookup page showing the rows of the table (work orders picked elsewhere).</summary>
+		protected Result InitView(bool modal, bool initialSearch, string url, DataTable rows)
+		{
+			SaveStateValue("SearchRows", rows);
+			return InitView(modal, initialSearch, url);
+		}
+
+		/// <summary>Runs the initial search when the lookup was opened with initialSearch.</summary>
+		protected override Result InitialLoad()
+		{
+			if (GetStateValue<bool>("SearchInitial"))
+			{
+				return PerformSearch();
+			}
+			return Result.Success;
+		}
+		#endregion
+
+		#region Search
+		/// <summary>The Search button's rule: searches with the where-ops of the form.</summary>
+		public virtual Result PerformSearch()
+		{
+			return PerformSearch(GetSearchWheres(), false);
+		}
+
+		/// <summary>Searches with the form's where-ops and the extra ones.</summary>
+		protected Result PerformSearchAddingWhereOps(DBOperativeCollection extraWheres)
+		{
+			DBOperativeCollection wheres = GetSearchWheres();
+			if (extraWheres != null)
+			{
+				wheres.AddRange(extraWheres);
+			}
+			return PerformSearch(wheres, false);
+		}
+
+		/// <summary>
+		/// Loads the searched collection with the where-ops (and the fixed ones InitView was given);
+		/// substitute true uses the where-ops alone. The result grid shows the collection.
+		/// </summary>
+		protected virtual Result PerformSearch(DBOperativeCollection wheres, bool substitute)
+		{
+			DBOperativeCollection all = new DBOperativeCollection();
+			if (!substitute && m_FixedWheres != null)
+			{
+				all.AddRange(m_FixedWheres);
+			}
+			if (wheres != null)
+			{
+				all.AddRange(wheres);
+			}
+			m_LastWheres = all;
+			string id = SearchCollectionID;
+			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
+			if (coll == null)
+			{
+				return Result.Failure("The lookup has no collection to search");
+			}
+			coll.Clear();
+			Result result = coll.Load(all);
+			if (!result.IsSuccess)
+			{
+				OpenErrorBox(result);
+			}
+			else if (coll.Count == 0)
+			{
+				OpenMessageBox(LoadLocalString("SearchApplet_NoRecords"));
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The where-ops of the search form: one for each filled field of the page bound to a
+		/// property (DataField / PropertyName), over the searched collection's component: text is
+		/// matched by its start (Like), other values by equality, a range by its from / to.
+		/// </summary>
+		protected DBOperativeCollection GetSearchWheres()
+		{
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			string id = SearchCollectionID;
+			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
+			if (coll == null || Page == null || !Page.IsLive)
+			{
+				return wheres;
+			}
+			string module = ModuleOf(coll.ItemType);
+			string component = coll.ItemType.Name;
+			foreach (Control control in Page.AllControls())
+			{
+				IValueControl valueControl = control as IValueControl;
+				if (valueControl == null || valueControl is Grid)
+				{
+					continue;
+				}
+				string property = (Member(control, "DataField") ?? Member(control, "PropertyName")) as string;
+				if (String.IsNullOrEmpty(property))
+				{
+					continue;
+				}
+				string commonId = component + "." + property.Replace('#', '.');
+				AddWhere(wheres, module, commonId, valueControl.Value);
+			}
+			return wheres;
+		}
+
+		/// <summary>Builds the search's where-ops into a SQL builder over the searched collection, with the dynamic ones apart.</summary>
+		protected Result GetSearchWheres(out SqlBuilder builder, out ArrayList dynamicOperatives)
+		{
+			builder = new SqlBuilder();
+			dynamicOperatives = new ArrayList();
+			foreach (IDOperative op in GetSearchWheres())
+			{
+				builder.WhereOperatives.Add(op);
+			}
+			return Result.Success;
+		}
+
+		private static void AddWhere(DBOperativeCollection wheres, string module, string commonId, object value)
+		{
+			if (value == null || (value is string && ((string)value).Trim().Length == 0))
+			{
+				return;
+			}
+			object from = Member(value, "From") ?? Member(value, "FromValue");
+			object to = Member(value, "To") ?? Member(value, "ToValue");
+			if (from != null || to != null)
+			{
+				if (from != null && !(from is string && ((string)from).Length == 0))
+				{
+					wheres.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.MoreOrEqual, from));
+				}
+				if (to != null && !(to is string && ((string)to).Length == 0))
+				{
+					wheres.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.LessOrEqual, to));
+				}
+				return;
+			}
+			if (value is string)
+			{
+				wheres.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.Like, ((string)value).Trim() + "%"));
+			}
+			else if (!(value is bool) || (bool)value)
+			{
+				wheres.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.Equals, value));
+			}
+		}
+
+		private static string ModuleOf(Type type)
+		{
+			string ns = type.Namespace ?? "";
+			return ns.StartsWith("Welririx.", StringComparison.Ordinal) ? ns.Substring("Welririx.".Length) : ns;
+		}
+
+		/// <summary>Empties the search form's fields and the result list.</summary>
+		public virtual Result ClearForm()
+		{
+			if (Page != null && Page.IsLive)
+			{
+				foreach (Control control in Page.AllControls())
+				{
+					IValueControl valueControl = control as IValueControl;
+					if (valueControl != null && !(valueControl is Grid))
+					{
+						valueControl.Value = null;
+					}
+				}
+			}
+			ControlValues.Clear();
+			string id = SearchCollectionID;
+			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
+			if (coll != null)
+			{
+				coll.Clear();
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Leaves the lookup; a popup returns to its caller without a value.</summary>
+		public virtual Result QuitSearch()
+		{
+			return CloseView(false);
+		}
+		#endregion
+	}
+}

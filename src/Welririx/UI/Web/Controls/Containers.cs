@@ -1,0 +1,282 @@
+using System;
+using System.Collections;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace Welririx.UI.Web.Controls
+{
+	/// <summary>
+	/// A captioned box around controls (a fieldset with a legend). Its DataMember is the one its
+	/// children bind to when they name none.
+	/// </summary>
+	[ParseChildren(false)]
+	[PersistChildren(true)]
+	public class GroupBox : WelririxControl
+	{
+		/// <summary>Creates a group box rendering as a fieldset.</summary>
+		public GroupBox() : base(HtmlTextWriterTag.Fieldset)
+		{
+		}
+
+		/// <summary>The caption in the legend.</summary>
+		public string Caption
+		{
+			get { return (string)ViewState["Caption"] ?? ""; }
+			set { ViewState["Caption"] = value; }
+		}
+
+		/// <summary>Same as Caption.</summary>
+		public string GroupBoxTitle
+		{
+			get { return Caption; }
+			set { Caption = value; }
+		}
+
+		/// <summary>Kept from the markup (the box is always open).</summary>
+		public bool Collapsible { get; set; }
+
+		/// <summary>Kept from the markup.</summary>
+		public bool Checked { get; set; }
+
+		/// <summary>Kept from the markup (a color).</summary>
+		public string HasToggle { get; set; }
+
+		/// <summary>Kept from the markup.</summary>
+		public string ToggleAlign { get; set; }
+
+		/// <summary>Kept from the markup.</summary>
+		public string BoxPosition { get; set; }
+
+		/// <summary>Children bind to the box's DataMember.</summary>
+		protected override bool IsDataContainer
+		{
+			get { return true; }
+		}
+
+		/// <summary>Writes the legend and the children.</summary>
+		protected override void RenderContents(HtmlTextWriter writer)
+		{
+			if (Caption.Length > 0)
+			{
+				writer.RenderBeginTag(HtmlTextWriterTag.Legend);
+				writer.WriteEncodedText(Caption);
+				if (Required)
+					writer.Write("*");
+				writer.RenderEndTag();
+			}
+			RenderChildren(writer);
+			RenderValidationMessage(writer);
+		}
+	}
+
+	/// <summary>Rows of controls placed in a GroupArea by code (AddControlRow).</summary>
+	public class PositionedControlCollection
+	{
+		private readonly GroupArea m_Area;
+
+		internal PositionedControlCollection(GroupArea area)
+		{
+			m_Area = area;
+		}
+
+		/// <summary>Adds the controls as one row of the area.</summary>
+		public void AddControlRow(params Control[] controls)
+		{
+			Panel row = new Panel();
+			row.CssClass = "wx-row";
+			foreach (Control c in controls)
+				row.Controls.Add(c);
+			m_Area.Controls.Add(row);
+		}
+	}
+
+	/// <summary>An area (div) that holds controls; code adds controls or rows of controls to it.</summary>
+	[ParseChildren(false)]
+	[PersistChildren(true)]
+	public class GroupArea : WelririxControl
+	{
+		private PositionedControlCollection m_Positioned;
+
+		/// <summary>Creates an area rendering as a div.</summary>
+		public GroupArea() : base(HtmlTextWriterTag.Div)
+		{
+		}
+
+		/// <summary>Kept as set: the area stretches to the right edge.</summary>
+		public bool FollowsRightEdge { get; set; }
+
+		/// <summary>Rows of controls added by code.</summary>
+		public PositionedControlCollection PositionedControls
+		{
+			get
+			{
+				if (m_Positioned == null)
+					m_Positioned = new PositionedControlCollection(this);
+				return m_Positioned;
+			}
+		}
+
+		/// <summary>Children bind to the area's DataMember.</summary>
+		protected override bool IsDataContainer
+		{
+			get { return true; }
+		}
+
+		/// <summary>Positions set by code ("position:absolute"...) are dropped: the page flows.</summary>
+		protected override void AddAttributesToRender(HtmlTextWriter writer)
+		{
+			Style.Remove("POSITION");
+			Style.Remove("position");
+			Style.Remove("LEFT");
+			Style.Remove("TOP");
+			Style.Remove("left");
+			Style.Remove("top");
+			base.AddAttributesToRender(writer);
+		}
+	}
+
+	/// <summary>A GroupArea with a title bar (title and icon).</summary>
+	public class ColorGroupArea : GroupArea
+	{
+		/// <summary>The title.</summary>
+		public string Title
+		{
+			get { return (string)ViewState["Title"] ?? ""; }
+			set { ViewState["Title"] = value; }
+		}
+
+		/// <summary>The icon name shown before the title.</summary>
+		public string IconUrl { get; set; }
+
+		/// <summary>Names of the header buttons (kept as set).</summary>
+		public string HeaderButtonStrings { get; set; }
+
+		/// <summary>Writes the title bar and the children.</summary>
+		protected override void RenderContents(HtmlTextWriter writer)
+		{
+			if (Title.Length > 0)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-area-title");
+				writer.RenderBeginTag(HtmlTextWriterTag.H4);
+				writer.WriteEncodedText(Title);
+				writer.RenderEndTag();
+			}
+			RenderChildren(writer);
+		}
+	}
+
+	/// <summary>A tile of the viewer's summary (a ColorGroupArea).</summary>
+	public class ipsTilePanelItem : ColorGroupArea
+	{
+	}
+
+	/// <summary>
+	/// A place (div) into which a view (.ascx) or a child applet's view is loaded by the page
+	/// (LoadViewInto, AddChildAppletEx with its ClientID).
+	/// </summary>
+	[ParseChildren(false)]
+	[PersistChildren(true)]
+	public class UserControlContainer : WelririxControl
+	{
+		/// <summary>Creates a container rendering as a div.</summary>
+		public UserControlContainer() : base(HtmlTextWriterTag.Div)
+		{
+		}
+
+		/// <summary>The loaded view (the last child control), null when empty.</summary>
+		public Control Content
+		{
+			get
+			{
+				for (int i = Controls.Count - 1; i >= 0; i--)
+					if (!(Controls[i] is LiteralControl))
+						return Controls[i];
+				return null;
+			}
+		}
+	}
+
+	/// <summary>A container whose DataMember (BindOverride) the controls inside it bind to.</summary>
+	[ParseChildren(false)]
+	public class UCCBindOverride : WelririxControl
+	{
+		/// <summary>The data member the view's controls bind to.</summary>
+		public string BindOverride
+		{
+			get { return DataMember; }
+			set { DataMember = value; }
+		}
+
+		/// <summary>Children bind to this DataMember.</summary>
+		protected override bool IsDataContainer
+		{
+			get { return true; }
+		}
+	}
+
+	/// <summary>Two panes side by side (e.g. a tree and its details).</summary>
+	[ParseChildren(false)]
+	[PersistChildren(true)]
+	public class Splitter : WelririxControl
+	{
+		/// <summary>Creates a splitter rendering as a div.</summary>
+		public Splitter() : base(HtmlTextWriterTag.Div)
+		{
+		}
+
+		/// <summary>Writes the children side by side.</summary>
+		protected override void RenderContents(HtmlTextWriter writer)
+		{
+			foreach (Control c in Controls)
+			{
+				if (c is LiteralControl)
+				{
+					c.RenderControl(writer);
+					continue;
+				}
+				writer.AddStyleAttribute("display", "inline-block");
+				writer.AddStyleAttribute("vertical-align", "top");
+				writer.RenderBeginTag(HtmlTextWriterTag.Div);
+				c.RenderControl(writer);
+				writer.RenderEndTag();
+			}
+		}
+	}
+
+	/// <summary>A box showing a sub-process summary (Inner is its HTML text).</summary>
+	[ParseChildren(false)]
+	public class SubProcessBox : WelririxControl
+	{
+		/// <summary>Creates the box rendering as a div.</summary>
+		public SubProcessBox() : base(HtmlTextWriterTag.Div)
+		{
+		}
+
+		/// <summary>The text shown in the box (HTML the applet built).</summary>
+		public string Inner
+		{
+			get { return (string)ViewState["Inner"] ?? ""; }
+			set { ViewState["Inner"] = value; }
+		}
+
+		/// <summary>The caption.</summary>
+		public string Caption
+		{
+			get { return (string)ViewState["Caption"] ?? ""; }
+			set { ViewState["Caption"] = value; }
+		}
+
+		/// <summary>Writes the caption, the text and the children.</summary>
+		protected override void RenderContents(HtmlTextWriter writer)
+		{
+			if (Caption.Length > 0)
+			{
+				writer.RenderBeginTag(HtmlTextWriterTag.B);
+				writer.WriteEncodedText(Caption);
+				writer.RenderEndTag();
+			}
+			writer.Write(Inner);
+			RenderChildren(writer);
+		}
+	}
+}

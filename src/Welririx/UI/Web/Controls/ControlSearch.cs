@@ -1,0 +1,46 @@
+using System;
+using System.Web.UI;
+
+namespace Welririx.UI.Web.Controls
+{
+	/// <summary>Finds controls in a control tree.</summary>
+	public static class ControlSearch
+	{
+		/// <summary>The first Welririx control below the root whose posted value is invalid, null when none.</summary>
+		public static WelririxControl FirstInvalid(Control root)
+		{
+			if (root == null)
+				return null;
+			WelririxControl wc = root as WelririxControl;
+			if (wc != null && !wc.IsValid && wc.Visible)
+				return wc;
+			if (!root.HasControls())
+				return null;
+			foreach (Control child in root.Controls)
+			{
+				WelririxControl found = FirstInvalid(child);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>The control with the id anywhere below the root (depth first), null when none.</summary>
+		public static Control FindById(Control root, string id)
+		{
+			if (root == null || string.IsNullOrEmpty(id))
+				return null;
+			if (root.ID == id)
+				return root;
+			if (!root.HasControls())
+				return null;
+			foreach (Control child in root.Controls)
+			{
+				Control found = FindById(child, id);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,782 @@
+#region Using
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Web;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.Core.Business;
+#endregion
+
+namespace Welririx.UI.Web.Controls
+{
+	/// <summary>
+	/// A page of an applet. It finds its applet from "appletid" in the URL, hands the applet the
+	/// request (posted control values, the control that posted back), runs InitialLoad the first
+	/// time a view shows, runs the rules the controls fire, applies the applet's queued commands
+	/// before it renders, shows its messages, and goes where the rules ask (a child's page, the
+	/// parent's page back).
+	/// </summary>
+	public class Page : System.Web.UI.Page
+	{
+		#region Fields
+		private VisualApplet m_Applet;
+		private string m_HeaderTitle;
+		private bool m_IsLive;
+		private bool m_IsSaved;
+		private readonly List<string> m_Messages = new List<string>();
+		private readonly List<Command> m_LocalCommands = new List<Command>();
+		private bool m_Redirected;
+		private CmdShowMessageBox m_Question;
+		private readonly HashSet<string> m_Restored = new HashSet<string>();
+		#endregion
+
+		#region Properties
+		/// <summary>The applet of this request (null if none).</summary>
+		public VisualApplet Applet
+		{
+			get { return m_Applet; }
+		}
+
+		/// <summary>The title shown at the top of the page.</summary>
+		public string HeaderTitle
+		{
+			get { return m_HeaderTitle; }
+			set { m_HeaderTitle = value; }
+		}
+
+		/// <summary>The file name of the applet's current view (e.g. "WorkOrderViewer.aspx").</summary>
+		public string ViewPage
+		{
+			get
+			{
+				if (m_Applet != null && !String.IsNullOrEmpty(m_Applet.ViewPageName))
+				{
+					return m_Applet.ViewPageName;
+				}
+				return HttpContext.Current == null || Request == null ? "" : VirtualPathUtility.GetFileName(Request.Path);
+			}
+		}
+
+		/// <summary>True while this page serves the current request.</summary>
+		public bool IsLive
+		{
+			get { return m_IsLive; }
+		}
+
+		/// <summary>True when the page's values are saved (CmdSetPageState).</summary>
+		public bool IsSaved
+		{
+			get { return m_IsSaved; }
+			set { m_IsSaved = value; }
+		}
+
+		/// <summary>The prefix of the ClientIDs of the view's controls ("" for an .aspx view).</summary>
+		public virtual string ViewPrefix
+		{
+			get { return ""; }
+		}
+
+		/// <summary>The messages shown on the page in this request.</summary>
+		public IList<string> Messages
+		{
+			get { return m_Messages; }
+		}
+
+		/// <summary>
+		/// The id used when a control names no DataMember: the CompList id of the applet's primary
+		/// component, or else the first one.
+		/// </summary>
+		public string DefaultDataMember
+		{
+			get { return m_Applet == null ? null : m_Applet.DefaultDataMember; }
+		}
+		#endregion
+
+		#region Applet lookup
+		/// <summary>The session as the applets see it.</summary>
+		protected HttpSessionStateBase AppletSession
+		{
+			get
+			{
+				if (HttpContext.Current == null || HttpContext.Current.Session == null)
+				{
+					return m_Applet == null || m_Applet.VContext == null ? null : m_Applet.VContext.Session;
+				}
+				return new HttpSessionStateWrapper(HttpContext.Current.Session);
+			}
+		}
+
+		/// <summary>
+		/// The applet id of the request: "appletid" of the query string or of the posted form.
+		/// </summary>
+		protected virtual string RequestedAppletID
+		{
+			get { return Request.QueryString["appletid"] ?? Request.Form["appletid"]; }
+		}
+
+		/// <summary>Serves the applet in this page (the host and tests attach it directly).</summary>
+		public void AttachApplet(VisualApplet applet)
+		{
+			m_Applet = applet;
+			if (applet != null)
+			{
+				string source = null;
+				if (HttpContext.Current != null && IsPostBack)
+				{
+					source = Request.Form["__EVENTTARGET"];
+					if (!String.IsNullOrEmpty(source))
+					{
+						source = source.Replace('$', '_');
+					}
+				}
+				HttpSessionStateBase session = AppletSession;
+				applet.Attach(new VisualContext(source, this, applet.VContext == null ? null : applet.VContext.ControlValues, applet.AppletID, applet.VContext == null ? null : applet.VContext.Moniker, session));
+				applet.VContext.Session = session;
+			}
+		}
+
+		/// <summary>Makes the page live for this request (the request's page or a test's).</summary>
+		public void BeginServing()
+		{
+			m_IsLive = true;
+			if (m_Applet != null)
+			{
+				m_Applet.ResetValidation();
+				Result result = m_Applet.BeginRequest();
+				if (!result.IsSuccess)
+				{
+					AddMessage(result.Description);
+				}
+			}
+		}
+		#endregion
+
+		#region Page lifecycle
+		/// <summary>Finds the applet of the request and loads the views kept in its containers.</summary>
+		protected override void OnInit(EventArgs e)
+		{
+			base.OnInit(e);
+			string id = RequestedAppletID;
+			VisualApplet applet = AppletStore.Get(AppletSession, id);
+			if (applet == null && !String.IsNullOrEmpty(id))
+			{
+				AddMessage("This screen is no longer open (the session ended). Open it again from the start page.");
+			}
+			AttachApplet(applet);
+			BeginServing();
+			if (applet != null && !String.IsNullOrEmpty(applet.WindowTitle) && String.IsNullOrEmpty(m_HeaderTitle))
+			{
+				m_HeaderTitle = applet.WindowTitle;
+			}
+			if (Form != null && applet != null)
+			{
+				System.Web.UI.WebControls.HiddenField hidden = new System.Web.UI.WebControls.HiddenField();
+				hidden.ID = "appletid";
+				hidden.Value = applet.AppletID;
+				Form.Controls.Add(hidden);
+			}
+		}
+
+		/// <summary>Loads into their containers the views the applet keeps there (before postback data is read).</summary>
+		protected override void OnInitComplete(EventArgs e)
+		{
+			base.OnInitComplete(e);
+			RestoreContainerViews();
+			RestoreAddedViews();
+		}
+
+		/// <summary>Places the views whose containers came back only with the view state (tab pages added by code).</summary>
+		protected override void OnPreLoad(EventArgs e)
+		{
+			base.OnPreLoad(e);
+			RestoreContainerViews();
+			RestoreAddedViews();
+		}
+
+		/// <summary>Runs the page's Load, then InitialLoad the first time the view shows, and reads the control values.</summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			string answer = HttpContext.Current == null ? null : Request.Form["__msgboxanswer"];
+			if (m_Applet != null && IsPostBack && !String.IsNullOrEmpty(answer))
+			{
+				RefreshControlValues();
+				Result answered = m_Applet.AnswerQuestion(answer);
+				if (!answered.IsSuccess)
+				{
+					AddMessage(answered.Description);
+				}
+				FollowNavigation();
+			}
+			ApplyPendingValues();
+			if (m_Applet != null)
+			{
+				m_Applet.RunInitialLoad();
+			}
+			RefreshControlValues();
+		}
+
+		/// <summary>Applies the applet's commands and messages, then the page title.</summary>
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			ApplyCommands();
+			ShowMessages();
+			if (!String.IsNullOrEmpty(m_HeaderTitle) && Header != null)
+			{
+				Title = m_HeaderTitle;
+			}
+		}
+
+		/// <summary>Ends the applet's request: settings saved, applet kept in the session.</summary>
+		protected override void OnUnload(EventArgs e)
+		{
+			EndServing();
+			base.OnUnload(e);
+		}
+
+		/// <summary>Ends the page's part in the request.</summary>
+		public void EndServing()
+		{
+			if (m_IsLive && m_Applet != null)
+			{
+				m_Applet.EndRequest();
+				if (!m_Applet.IsClosed)
+				{
+					AppletStore.Put(m_Applet.VContext.Session, m_Applet);
+				}
+			}
+			m_IsLive = false;
+		}
+		#endregion
+
+		#region Rules
+		/// <summary>
+		/// Runs the applet rule (its public method of the name) with the arguments, after the edited
+		/// values reached the components; a failure shows on the page; then goes where the rule asked.
+		/// </summary>
+		public void FireRule(string ruleName, params object[] args)
+		{
+			Result result = RunRule(ruleName, args);
+			if (!result.IsSuccess && !String.IsNullOrEmpty(result.Description))
+			{
+				AddMessage(result.Description);
+			}
+			FollowNavigation();
+		}
+
+		/// <summary>
+		/// Runs the applet's [ServerRule] rules of the control's event (a tab pane calls it with
+		/// OnBeforeTabPageActivate when a tab page is about to show), then goes where they asked.
+		/// </summary>
+		public void FireControlEvent(string controlID, Welririx.UI.Web.Rules.ServerRuleEvent ruleEvent, params object[] args)
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			RefreshControlValues();
+			m_Applet.VContext.SourceID = controlID;
+			Result result = m_Applet.RunServerRules(controlID, ruleEvent, args);
+			if (!result.IsSuccess)
+			{
+				AddMessage(result.Description);
+			}
+			FollowNavigation();
+		}
+
+		/// <summary>Runs the rule and returns its result (no navigation).</summary>
+		public Result RunRule(string ruleName, params object[] args)
+		{
+			if (m_Applet == null)
+			{
+				return Result.Failure("This page has no applet");
+			}
+			if (String.IsNullOrEmpty(ruleName))
+			{
+				return Result.Success;
+			}
+			RefreshControlValues();
+			return m_Applet.Execute(ruleName, args);
+		}
+
+		/// <summary>Sends the browser where the request's rules asked (a redirect), if anywhere.</summary>
+		protected void FollowNavigation()
+		{
+			if (m_Redirected || HttpContext.Current == null)
+			{
+				return;
+			}
+			string url = AppletStore.TakeNavigation(AppletSession);
+			if (!String.IsNullOrEmpty(url))
+			{
+				m_Redirected = true;
+				Response.Redirect(ResolveUrl(url), false);
+				Context.ApplicationInstance.CompleteRequest();
+			}
+		}
+
+		/// <summary>Follows a navigation asked outside a rule (e.g. in InitialLoad).</summary>
+		protected override void OnLoadComplete(EventArgs e)
+		{
+			base.OnLoadComplete(e);
+			FollowNavigation();
+		}
+
+		/// <summary>Never render a page that redirects.</summary>
+		protected override void Render(HtmlTextWriter writer)
+		{
+			if (!m_Redirected)
+			{
+				base.Render(writer);
+			}
+		}
+		#endregion
+
+		#region Data sources
+		/// <summary>
+		/// The object bound under the id: the component in the applet's CompList (or in the CompList
+		/// of an applet it contains); a path "Id.Prop" reads through the component.
+		/// </summary>
+		public object GetDataSource(string dataMember)
+		{
+			if (m_Applet == null)
+			{
+				return null;
+			}
+			if (String.IsNullOrEmpty(dataMember))
+			{
+				dataMember = DefaultDataMember;
+			}
+			object source = m_Applet.GetDataSourceOf(dataMember);
+			if (source != null)
+			{
+				return source;
+			}
+			foreach (VisualDelegate child in m_Applet.ChildDelegates)
+			{
+				VisualApplet applet = AppletStore.Get(m_Applet.VContext.Session, child.AppletID);
+				if (applet != null && applet.Anchor != null)
+				{
+					source = applet.GetDataSourceOf(dataMember);
+					if (source != null)
+					{
+						return source;
+					}
+				}
+			}
+			return null;
+		}
+		#endregion
+
+		#region Controls
+		/// <summary>Every control of the page, depth first.</summary>
+		public IEnumerable<Control> AllControls()
+		{
+			Stack<Control> stack = new Stack<Control>();
+			stack.Push(this);
+			while (stack.Count > 0)
+			{
+				Control control = stack.Pop();
+				if (control != this)
+				{
+					yield return control;
+				}
+				for (int i = control.Controls.Count - 1; i >= 0; i--)
+				{
+					stack.Push(control.Controls[i]);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The control with the name: by ClientID, by ID, or by a ClientID ending with "_" + name.
+		/// </summary>
+		public Control FindAppletControl(string name)
+		{
+			if (String.IsNullOrEmpty(name))
+			{
+				return null;
+			}
+			Control byId = null;
+			Control bySuffix = null;
+			foreach (Control control in AllControls())
+			{
+				string clientId;
+				try
+				{
+					clientId = control.ClientID;
+				}
+				catch (Exception)
+				{
+					clientId = control.ID;
+				}
+				if (clientId == name || control.UniqueID == name)
+				{
+					return control;
+				}
+				if (byId == null && control.ID == name)
+				{
+					byId = control;
+				}
+				if (bySuffix == null && clientId != null && clientId.EndsWith("_" + name, StringComparison.Ordinal))
+				{
+					bySuffix = control;
+				}
+			}
+			return byId ?? bySuffix;
+		}
+
+		/// <summary>Reads the values of the page's value controls into the applet's context, by ClientID.</summary>
+		public void RefreshControlValues()
+		{
+			if (m_Applet == null || m_Applet.VContext == null)
+			{
+				return;
+			}
+			Hashtable values = m_Applet.VContext.ControlValues;
+			foreach (Control control in AllControls())
+			{
+				IValueControl valueControl = control as IValueControl;
+				if (valueControl != null && control.ID != null)
+				{
+					values[control.ClientID] = valueControl.Value;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Checks the page's controls: each validator, and each control whose Required property is
+		/// true but holds no value; a failure's message shows at the control. Returns the failed
+		/// controls' names.
+		/// </summary>
+		public IList<string> ValidateControls()
+		{
+			return ValidateControls(false);
+		}
+
+		/// <summary>Checks the page's controls; customOnly checks only the validator controls.</summary>
+		public IList<string> ValidateControls(bool customOnly)
+		{
+			List<string> failed = new List<string>();
+			foreach (Control control in AllControls())
+			{
+				if (!control.Visible)
+				{
+					continue;
+				}
+				IValidator validator = control as IValidator;
+				if (validator != null)
+				{
+					validator.Validate();
+					if (!validator.IsValid)
+					{
+						failed.Add(control.ClientID);
+						AddCommand(new CmdSetValidationMsg(control.ClientID, validator.ErrorMessage));
+					}
+					continue;
+				}
+				if (customOnly)
+				{
+					continue;
+				}
+				IValueControl valueControl = control as IValueControl;
+				PropertyInfo required = control.GetType().GetProperty("Required", BindingFlags.Public | BindingFlags.Instance);
+				if (valueControl != null && required != null && required.PropertyType == typeof(bool) && (bool)required.GetValue(control, null))
+				{
+					object value = valueControl.Value;
+					if (value == null || (value is string && ((string)value).Trim().Length == 0))
+					{
+						failed.Add(control.ClientID);
+						AddCommand(new CmdSetValidationMsg(control.ClientID, "This field is required."));
+					}
+				}
+			}
+			return failed;
+		}
+
+		/// <summary>
+		/// Loads the user control into the container (or tab page) with the id, in place of its
+		/// content, and runs the applet's InitialLoad(id) for it.
+		/// </summary>
+		public Result LoadViewInto(string containerID, string url, bool replace, out Control content)
+		{
+			content = null;
+			Control container = FindAppletControl(containerID);
+			if (container == null)
+			{
+				return Result.Failure("No container " + containerID + " on the page");
+			}
+			if (replace)
+			{
+				container.Controls.Clear();
+			}
+			content = LoadControl(url);
+			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(url);
+			container.Controls.Add(content);
+			return Result.Success;
+		}
+
+		private void RestoreContainerViews()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (KeyValuePair<string, string[]> entry in new List<KeyValuePair<string, string[]>>(m_Applet.ContainerViews))
+			{
+				if (m_Restored.Contains("c:" + entry.Key))
+				{
+					continue;
+				}
+				Control content;
+				if (LoadViewInto(entry.Key, entry.Value[1], true, out content).IsSuccess)
+				{
+					m_Restored.Add("c:" + entry.Key);
+				}
+			}
+		}
+
+		private void RestoreAddedViews()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (AddedView view in new List<AddedView>(m_Applet.AddedViews))
+			{
+				if (!m_Restored.Contains("a:" + view.ID) && PlaceAddedView(view).IsSuccess)
+				{
+					m_Restored.Add("a:" + view.ID);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Places the added view on the page: its user control in a tab page of the container's
+		/// first tab pane (made when missing), or in a group box at the container's end.
+		/// </summary>
+		public Result PlaceAddedView(AddedView view)
+		{
+			Control container = FindAppletControl(view.ContainerID);
+			if (container == null)
+			{
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No container " + view.ContainerID + " on the page");
+			}
+			Control holder;
+			if (view.AsTab)
+			{
+				TabPane pane = container as TabPane ?? FirstOf<TabPane>(container);
+				if (pane == null)
+				{
+					return Result.Failure("No tab pane in " + view.ContainerID);
+				}
+				TabPage tab = pane.Pages[view.ID];
+				if (tab == null)
+				{
+					tab = new TabPage();
+					tab.ID = view.ID;
+					tab.Title = view.Title;
+					pane.Pages.Add(tab);
+				}
+				holder = tab;
+			}
+			else
+			{
+				Control box = null;
+				foreach (Control child in container.Controls)
+				{
+					if (child.ID == view.ID)
+					{
+						box = child;
+					}
+				}
+				if (box == null)
+				{
+					GroupBox group = new GroupBox();
+					group.ID = view.ID;
+					group.Caption = view.Title;
+					container.Controls.Add(group);
+					box = group;
+				}
+				holder = box;
+			}
+			holder.Controls.Clear();
+			Control content = LoadControl(view.Url);
+			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
+			holder.Controls.Add(content);
+			return Result.Success;
+		}
+
+		/// <summary>Takes the added view's tab page or group box off the page.</summary>
+		public void RemoveAddedView(AddedView view)
+		{
+			Control container = FindAppletControl(view.ContainerID);
+			if (container == null)
+			{
+				return;
+			}
+			TabPane pane = container as TabPane ?? FirstOf<TabPane>(container);
+			TabPage tab = pane == null ? null : pane.Pages[view.ID];
+			if (tab != null)
+			{
+				pane.Pages.Remove(tab);
+				return;
+			}
+			foreach (Control child in container.Controls)
+			{
+				if (child.ID == view.ID)
+				{
+					container.Controls.Remove(child);
+					return;
+				}
+			}
+		}
+
+		private static T FirstOf<T>(Control root) where T : Control
+		{
+			Stack<Control> stack = new Stack<Control>();
+			stack.Push(root);
+			while (stack.Count > 0)
+			{
+				Control control = stack.Pop();
+				if (control != root && control is T)
+				{
+					return (T)control;
+				}
+				for (int i = control.Controls.Count - 1; i >= 0; i--)
+				{
+					stack.Push(control.Controls[i]);
+				}
+			}
+			return null;
+		}
+
+		private void ApplyPendingValues()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			Hashtable pending = m_Applet.TakePendingValues();
+			foreach (DictionaryEntry entry in pending)
+			{
+				Control control = FindAppletControl((string)entry.Key);
+				IValueControl valueControl = control as IValueControl;
+				if (valueControl != null)
+				{
+					valueControl.Value = entry.Value;
+				}
+			}
+		}
+		#endregion
+
+		#region Commands and messages
+		/// <summary>Queues a command for the page's controls; it is applied before the page renders.</summary>
+		public Result AddCommand(Command command)
+		{
+			if (m_Applet != null)
+			{
+				m_Applet.QueueCommand(command);
+			}
+			else
+			{
+				m_LocalCommands.Add(command);
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Adds a message to the page's message area.</summary>
+		public void AddMessage(string message)
+		{
+			if (!String.IsNullOrEmpty(message) && !m_Messages.Contains(message))
+			{
+				m_Messages.Add(message);
+			}
+		}
+
+		/// <summary>Applies the queued commands to the controls (a command whose control is missing waits for the next page).</summary>
+		public void ApplyCommands()
+		{
+			List<Command> commands = new List<Command>(m_LocalCommands);
+			m_LocalCommands.Clear();
+			if (m_Applet != null)
+			{
+				commands.AddRange(m_Applet.TakeCommands());
+				foreach (string message in m_Applet.TakeMessages())
+				{
+					AddMessage(message);
+				}
+			}
+			if (m_Applet != null && m_Applet.PendingQuestion != null)
+			{
+				commands.Add(m_Applet.PendingQuestion);
+			}
+			foreach (Command command in commands)
+			{
+				Result result;
+				try
+				{
+					result = command.Execute(this);
+				}
+				catch (Exception ex)
+				{
+					result = Result.FromException(this, ex);
+				}
+				if (result.IsNoDataFound && m_Applet != null && command.Deferrals < 1)
+				{
+					command.Deferrals++;
+					m_Applet.QueueCommand(command);
+				}
+				else if (!result.IsSuccess)
+				{
+					AddMessage(result.Description);
+				}
+			}
+		}
+
+		/// <summary>Shows the message box with a submit button for each answer (posted as __msgboxanswer).</summary>
+		public void ShowQuestion(CmdShowMessageBox box)
+		{
+			if (box.Callback == null)
+			{
+				AddMessage(box.Message);
+				return;
+			}
+			m_Question = box;
+		}
+
+		private void ShowMessages()
+		{
+			if (m_Question != null && Form != null)
+			{
+				System.Text.StringBuilder html = new System.Text.StringBuilder();
+				html.Append("<div class=\"message-box\" id=\"messageBox\"><p>").Append(HttpUtility.HtmlEncode(m_Question.Message)).Append("</p>");
+				foreach (string answer in m_Question.Answers)
+				{
+					html.Append("<input type=\"submit\" name=\"__msgboxanswer\" value=\"").Append(answer).Append("\" /> ");
+				}
+				html.Append("</div>");
+				Form.Controls.AddAt(0, new LiteralControl(html.ToString()));
+			}
+			if (m_Messages.Count == 0 || Form == null)
+			{
+				return;
+			}
+			System.Web.UI.WebControls.Panel panel = new System.Web.UI.WebControls.Panel();
+			panel.ID = "pageMessages";
+			panel.CssClass = "page-messages";
+			foreach (string message in m_Messages)
+			{
+				System.Web.UI.WebControls.Label label = new System.Web.UI.WebControls.Label();
+				label.Text = HttpUtility.HtmlEncode(message);
+				panel.Controls.Add(label);
+				panel.Controls.Add(new LiteralControl("<br/>"));
+			}
+			Form.Controls.AddAt(0, panel);
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,531 @@
+#region Using
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Web;
+using Welririx.Core;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+#endregion
+
+namespace Welririx.UI.Web
+{
+	public abstract partial class VisualApplet
+	{
+		#region Fields
+		private VisualDelegate m_ParentDelegate;
+		private readonly List<VisualDelegate> m_ChildDelegates = new List<VisualDelegate>();
+		private string m_Anchor;
+		private readonly Dictionary<string, string[]> m_ContainerViews = new Dictionary<string, string[]>();
+		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
+		#endregion
+
+		#region Properties
+		/// <summary>The link back to the applet that called this one, or null for a screen opened directly.</summary>
+		public VisualDelegate ParentDelegate { get { return m_ParentDelegate; } }
+
+		/// <summary>The links to the applets this one called or contains.</summary>
+		public List<VisualDelegate> ChildDelegates { get { return m_ChildDelegates; } }
+
+		/// <summary>The anchor (container id) of the parent's page that shows this contained applet, or null.</summary>
+		public string Anchor { get { return m_Anchor; } }
+
+		/// <summary>
+		/// The views loaded into containers and tabs of the page: container id -> { applet id, view url }.
+		/// </summary>
+		public IDictionary<string, string[]> ContainerViews { get { return m_ContainerViews; } }
+
+		/// <summary>The views added into new tab pages or group boxes of the page (detail pages), in their order.</summary>
+		public IList<AddedView> AddedViews { get { return m_AddedViews; } }
+		#endregion
+
+		#region Instances
+		/// <summary>
+		/// Finds the applet of the context's instance id in the session and attaches it to the
+		/// context's page; NoDataFound when the session does not hold it.
+		/// </summary>
+		public static Result GetAppletInstance(out VisualApplet applet, VisualContext context)
+		{
+			applet = null;
+			if (context == null)
+			{
+				return Result.Failure("No context");
+			}
+			HttpSessionStateBase session = context.Session ?? (context.Data as HttpSessionStateBase);
+			applet = AppletStore.Get(session, context.InstanceId);
+			if (applet == null)
+			{
+				return Result.NoDataFound;
+			}
+			if (context.Page != null && applet.Page == null)
+			{
+				applet.VContext.Page = context.Page;
+			}
+			return Result.Success;
+		}
+
+		/// <summary>The applet linked by the delegate, or null.</summary>
+		protected VisualApplet GetApplet(VisualDelegate link)
+		{
+			return link == null ? null : AppletStore.Get(Session, link.AppletID);
+		}
+
+		/// <summary>The link to the child applet of the moniker (or whose id contains it), or null.</summary>
+		protected VisualDelegate FindChild(string moniker)
+		{
+			if (String.IsNullOrEmpty(moniker))
+			{
+				return null;
+			}
+			foreach (VisualDelegate child in m_ChildDelegates)
+			{
+				if ((child.Moniker != null && child.Moniker.MonikerName == moniker) || child.AppletID.Contains(moniker))
+				{
+					return child;
+				}
+			}
+			return null;
+		}
+		#endregion
+
+		#region Calling children
+		/// <summary>
+		/// Creates the child applet of the moniker, runs its SetDefaultValues and the InitView that
+		/// takes the arguments; when the child closes with values, the callback runs with them and
+		/// this applet's page shows again.
+		/// </summary>
+		protected Result CallChildApplet(string moniker, EventDelegate callback, params object[] args)
+		{
+			VisualApplet child = AppletStore.Create(Session, moniker);
+			if (child == null)
+			{
+				return Result.Failure("No applet " + moniker);
+			}
+			child.VContext.Page = Page;
+			child.m_ParentDelegate = new VisualDelegate(AppletID, new VisualMoniker(MonikerName), callback, null);
+			m_ChildDelegates.Add(new VisualDelegate(child.AppletID, new VisualMoniker(moniker), callback, null));
+			Result result = child.SetDefaultValues();
+			if (result.IsSuccess)
+			{
+				result += child.InvokeInitView(args);
+			}
+			AppletStore.Put(Session, child);
+			return result;
+		}
+
+		/// <summary>Creates the child applet of the moniker and opens it without a callback.</summary>
+		protected Result CallChildApplet(string moniker)
+		{
+			return CallChildApplet(moniker, null, new object[0]);
+		}
+
+		/// <summary>Runs the rule of the child applet the link names.</summary>
+		protected Result CallChildApplet(VisualDelegate child, string ruleName, params object[] args)
+		{
+			VisualApplet applet = GetApplet(child);
+			if (applet == null)
+			{
+				return Result.NoDataFound;
+			}
+			applet.VContext.Page = Page;
+			return applet.Execute(ruleName, args);
+		}
+
+		/// <summary>
+		/// Creates a child applet shown inside this applet's page at the anchor (container id),
+		/// runs its SetDefaultValues and InitViewEx / InitView with the arguments.
+		/// </summary>
+		protected Result AddChildAppletEx(object owner, string moniker, string anchorID, EventDelegate callback, params object[] args)
+		{
+			VisualApplet child = AppletStore.Create(Session, moniker);
+			if (child == null)
+			{
+				return Result.Failure("No applet " + moniker);
+			}
+			child.VContext.Page = Page;
+			child.m_Anchor = anchorID;
+			child.m_ParentDelegate = new VisualDelegate(AppletID, new VisualMoniker(MonikerName), callback, null);
+			m_ChildDelegates.RemoveAll(d => d.UniqueName == anchorID);
+			m_ChildDelegates.Add(new EnhancedVisualDelegate(child.AppletID, new VisualMoniker(moniker), callback, anchorID));
+			Result result = child.SetDefaultValues();
+			if (result.IsSuccess)
+			{
+				result += child.InitContained(args, anchorID);
+			}
+			AppletStore.Put(Session, child);
+			return result;
+		}
+
+		/// <summary>Places the applet at the anchor (container id) of its parent's page.</summary>
+		internal void SetAnchor(string anchorID)
+		{
+			if (!String.IsNullOrEmpty(anchorID))
+			{
+				m_Anchor = anchorID;
+			}
+		}
+
+		/// <summary>Opens a contained applet's view at the anchor; ContainedVisualApplet runs InitViewEx.</summary>
+		internal virtual Result InitContained(object[] args, string anchorID)
+		{
+			return InvokeInitView(args);
+		}
+
+		/// <summary>Opens the applet of the moniker as a screen of its own with the InitView that takes the arguments.</summary>
+		protected Result OpenApplet(string moniker, params object[] args)
+		{
+			VisualApplet applet = AppletStore.Create(Session, moniker);
+			if (applet == null)
+			{
+				return Result.Failure("No applet " + moniker);
+			}
+			applet.VContext.Page = Page;
+			Result result = applet.SetDefaultValues();
+			if (result.IsSuccess)
+			{
+				result += applet.InvokeInitView(args);
+			}
+			return result;
+		}
+
+		/// <summary>Runs the rule of the parent applet with the arguments.</summary>
+		protected Result CallParentDelegate(string ruleName, params object[] args)
+		{
+			VisualApplet parent = GetApplet(m_ParentDelegate);
+			if (parent == null)
+			{
+				return Result.NoDataFound;
+			}
+			if (parent.Page == null)
+			{
+				parent.VContext.Page = Page;
+			}
+			return parent.Execute(ruleName, args);
+		}
+
+		/// <summary>
+		/// Drops the links to children that are no longer in the session and checks the controls of
+		/// the contained ones; fails when one of them holds invalid values.
+		/// </summary>
+		protected Result ValidateChildApplets()
+		{
+			Result result = Result.Success;
+			foreach (VisualDelegate link in new List<VisualDelegate>(m_ChildDelegates))
+			{
+				VisualApplet child = GetApplet(link);
+				if (child == null || child.IsClosed)
+				{
+					m_ChildDelegates.Remove(link);
+					continue;
+				}
+				if (link is EnhancedVisualDelegate && !child.ValidatePageControls())
+				{
+					result += Result.Failure("The values of " + child.GetType().Name + " are not valid");
+				}
+			}
+			return result;
+		}
+
+		/// <summary>Closes the children that the test picks (their views are dropped, not called back).</summary>
+		protected Result CancelChildApplets(Func<VisualDelegate, bool> which)
+		{
+			foreach (VisualDelegate link in new List<VisualDelegate>(m_ChildDelegates))
+			{
+				if (which == null || which(link))
+				{
+					VisualApplet child = GetApplet(link);
+					if (child != null)
+					{
+						child.CleanUpApplet();
+					}
+					m_ChildDelegates.Remove(link);
+					if (link.UniqueName != null)
+					{
+						m_ContainerViews.Remove(link.UniqueName);
+					}
+				}
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Closes every child.</summary>
+		protected Result CancelChildApplets()
+		{
+			return CancelChildApplets(null);
+		}
+		#endregion
+
+		#region Closing
+		/// <summary>
+		/// Closes a view opened as a modal child: the parent's callback runs with the values and the
+		/// parent's page shows again.
+		/// </summary>
+		protected Result CloseModalView(params object[] values)
+		{
+			return CloseView(true, values);
+		}
+
+		/// <summary>Closes the view; the parent's page shows again without a callback.</summary>
+		protected Result CloseView()
+		{
+			return CloseView(false);
+		}
+
+		/// <summary>
+		/// Closes the view: the applet is cleaned up and dropped from the session; the parent's page
+		/// (or the start page, for a screen without parent) shows again, and when callParent is true
+		/// the parent's callback runs with the values.
+		/// </summary>
+		protected Result CloseView(bool callParent, params object[] values)
+		{
+			Result result = Result.Success;
+			VisualApplet parent = GetApplet(m_ParentDelegate);
+			CleanUpApplet();
+			if (parent != null)
+			{
+				parent.m_ChildDelegates.RemoveAll(d => d.AppletID == AppletID);
+				if (parent.VContext != null && Page != null)
+				{
+					parent.VContext.Page = Page;
+				}
+				if (m_Anchor == null)
+				{
+					parent.ShowAgain();
+				}
+				if (callParent && m_ParentDelegate.Callback != null)
+				{
+					result += m_ParentDelegate.Callback(values ?? new object[0]);
+				}
+				AppletStore.Put(Session, parent);
+			}
+			else if (m_Anchor == null)
+			{
+				AppletStore.RequestNavigation(Session, "~/Default.aspx");
+			}
+			return result;
+		}
+
+		/// <summary>Closes the applet (CloseView); saveState runs SaveStateSettings(true) first.</summary>
+		protected Result CloseApplet(bool saveState)
+		{
+			if (saveState)
+			{
+				SaveStateSettings(true);
+			}
+			return CloseView(false);
+		}
+
+		/// <summary>
+		/// Cleans the applet up: its children are closed, CleanUpStateSettings runs and it leaves the session.
+		/// </summary>
+		protected Result CleanUpApplet()
+		{
+			if (m_IsClosed)
+			{
+				return Result.Success;
+			}
+			m_IsClosed = true;
+			foreach (VisualDelegate link in new List<VisualDelegate>(m_ChildDelegates))
+			{
+				VisualApplet child = GetApplet(link);
+				if (child != null)
+				{
+					child.CleanUpApplet();
+				}
+			}
+			m_ChildDelegates.Clear();
+			SaveStateSettings(true);
+			CleanUpStateSettings();
+			AppletStore.Remove(Session, AppletID);
+			return Result.Success;
+		}
+
+		/// <summary>Shows this applet's current view again (after a child closed).</summary>
+		internal void ShowAgain()
+		{
+			if (!String.IsNullOrEmpty(m_ViewUrl))
+			{
+				AppletStore.RequestNavigation(Session, GetViewRequestUrl(m_ViewUrl));
+			}
+		}
+		#endregion
+
+		#region Windows and views
+		/// <summary>Shows the page (an .aspx, or an .ascx through the host page) in the browser window.</summary>
+		protected Result OpenWindow(string url, params object[] options)
+		{
+			m_IsModal = false;
+			return ShowView(url, options);
+		}
+
+		/// <summary>Shows the page as a modal window: in the same browser window, plain navigation.</summary>
+		protected Result OpenModalWindow(string url, params object[] options)
+		{
+			m_IsModal = true;
+			return ShowView(url, options);
+		}
+
+		/// <summary>Moves the applet to another page (a wizard's next step).</summary>
+		protected Result SetViewPage(string url)
+		{
+			return ShowView(url, null);
+		}
+
+		/// <summary>Sets the title of the applet's window.</summary>
+		protected Result SetViewTabTitle(string title)
+		{
+			m_WindowTitle = title;
+			return Result.Success;
+		}
+
+		private Result ShowView(string url, object[] options)
+		{
+			if (String.IsNullOrEmpty(url))
+			{
+				return Result.Failure("No page to show");
+			}
+			if (options != null)
+			{
+				foreach (object option in options)
+				{
+					if (option is string && ((string)option).Length > 0)
+					{
+						m_WindowTitle = (string)option;
+					}
+				}
+			}
+			m_ViewUrl = url;
+			m_NeedsInitialLoad = true;
+			m_IsClean = true;
+			m_ContainerViews.Clear();
+			m_AddedViews.Clear();
+			if (m_Anchor != null)
+			{
+				VisualApplet parent = GetApplet(m_ParentDelegate);
+				if (parent != null)
+				{
+					parent.m_ContainerViews[m_Anchor] = new string[] { AppletID, url };
+				}
+				return Result.Success;
+			}
+			AppletStore.RequestNavigation(Session, GetViewRequestUrl(url));
+			return Result.Success;
+		}
+
+		/// <summary>Loads the user control into the container of the page (UserControlContainer) in place of its content.</summary>
+		protected Result SwapView(string containerID, string url)
+		{
+			CmdSwapView view;
+			return SwapView(containerID, url, out view);
+		}
+
+		/// <summary>
+		/// Loads the user control into the container; on a live page at once, so that view.Content
+		/// and FindControl reach its controls in the same rule.
+		/// </summary>
+		protected Result SwapView(string containerID, string url, out CmdSwapView view)
+		{
+			m_ContainerViews[containerID] = new string[] { AppletID, url };
+			view = new CmdSwapView(containerID, url);
+			if (Page != null && Page.IsLive)
+			{
+				return view.Execute(Page);
+			}
+			QueueCommand(view);
+			return Result.Success;
+		}
+
+		/// <summary>Same as SwapView.</summary>
+		protected Result LoadUserContol(string containerID, string url)
+		{
+			return SwapView(containerID, url);
+		}
+
+		/// <summary>Loads the user control into the tab page of the tab pane.</summary>
+		protected Result FillTab(string tabPaneID, string tabPageID, string url)
+		{
+			m_ContainerViews[tabPageID] = new string[] { AppletID, url };
+			QueueCommand(new CmdFillTab(tabPaneID, tabPageID, url, false, ""));
+			return Result.Success;
+		}
+
+		/// <summary>
+		/// Adds the user control (url) to the page inside the container: in a new tab page (id,
+		/// title) of the container's first tab pane when asTab is true, else in a new group box at
+		/// the container's end. It stays on the page on later postbacks until another page shows;
+		/// on a live page it is placed at once.
+		/// </summary>
+		public Result AddView(string containerID, string id, string title, string url, bool asTab)
+		{
+			if (String.IsNullOrEmpty(containerID) || String.IsNullOrEmpty(id) || String.IsNullOrEmpty(url))
+			{
+				return Result.Failure("A view needs a container, an id and a page");
+			}
+			m_AddedViews.RemoveAll(v => v.ID == id);
+			AddedView view = new AddedView(containerID, id, title, url, asTab);
+			m_AddedViews.Add(view);
+			if (Page != null && Page.IsLive)
+			{
+				return Page.PlaceAddedView(view);
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Takes off the page the added views whose id starts with the prefix.</summary>
+		public void RemoveAddedViews(string idPrefix)
+		{
+			foreach (AddedView view in m_AddedViews.FindAll(v => v.ID.StartsWith(idPrefix ?? "", StringComparison.Ordinal)))
+			{
+				m_AddedViews.Remove(view);
+				if (Page != null && Page.IsLive)
+				{
+					Page.RemoveAddedView(view);
+				}
+			}
+		}
+
+		/// <summary>The view loaded into the container or tab page, or null.</summary>
+		public string GetContainerView(string containerID)
+		{
+			string[] entry;
+			return m_ContainerViews.TryGetValue(containerID, out entry) ? entry[1] : null;
+		}
+
+		/// <summary>Runs InitialLoad(id) for a view just loaded into the container or tab page.</summary>
+		public Result RunContainerLoad(string containerID)
+		{
+			return InitialLoad(containerID);
+		}
+		#endregion
+	}
+
+	/// <summary>A user control added into a new tab page or group box of a container of the applet's page.</summary>
+	[Serializable]
+	public class AddedView
+	{
+		/// <summary>Builds the description of an added view.</summary>
+		public AddedView(string containerID, string id, string title, string url, bool asTab)
+		{
+			ContainerID = containerID;
+			ID = id;
+			Title = title;
+			Url = url;
+			AsTab = asTab;
+		}
+
+		/// <summary>The id of the container (a tab pane, or a control holding one, or any container).</summary>
+		public string ContainerID { get; private set; }
+
+		/// <summary>The id of the tab page or group box made for the view.</summary>
+		public string ID { get; private set; }
+
+		/// <summary>The title of the tab page or the caption of the group box.</summary>
+		public string Title { get; private set; }
+
+		/// <summary>The user control shown.</summary>
+		public string Url { get; private set; }
+
+		/// <summary>True for a tab page, false for a group box.</summary>
+		public bool AsTab { get; private set; }
+	}
+}

@@ -1,0 +1,363 @@
+#region Using
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Web.UI;
+using Welririx.Core;
+using Welririx.UI.Web.Controls;
+using Welririx.UI.Web.Events;
+#endregion
+
+namespace Welririx.UI.Web
+{
+	public abstract partial class VisualApplet
+	{
+		#region Fields
+		private readonly Hashtable m_PendingValues = new Hashtable();
+		private readonly List<Command> m_Commands = new List<Command>();
+		private readonly List<string> m_Messages = new List<string>();
+		private bool m_ValidationFailed;
+		private CmdShowMessageBox m_Question;
+		#endregion
+
+		#region Commands and messages
+		/// <summary>Queues a command for the controls of the applet's page; the page applies it before it renders.</summary>
+		public void QueueCommand(Command command)
+		{
+			if (command != null)
+			{
+				m_Commands.Add(command);
+				if (command is CmdSetValidationMsg && !String.IsNullOrEmpty(((CmdSetValidationMsg)command).Message))
+				{
+					m_ValidationFailed = true;
+				}
+			}
+		}
+
+		/// <summary>Takes the queued commands (the page calls it before it renders).</summary>
+		public IList<Command> TakeCommands()
+		{
+			List<Command> list = new List<Command>(m_Commands);
+			m_Commands.Clear();
+			return list;
+		}
+
+		/// <summary>Takes the messages that OpenMessageBox and OpenErrorBox asked to show.</summary>
+		public IList<string> TakeMessages()
+		{
+			List<string> list = new List<string>(m_Messages);
+			m_Messages.Clear();
+			return list;
+		}
+
+		/// <summary>Takes the control values set while the control was not on a live page.</summary>
+		public Hashtable TakePendingValues()
+		{
+			Hashtable copy = new Hashtable(m_PendingValues);
+			m_PendingValues.Clear();
+			return copy;
+		}
+
+		/// <summary>Shows the text in the page's message area.</summary>
+		protected Result OpenMessageBox(string message)
+		{
+			if (!String.IsNullOrEmpty(message))
+			{
+				m_Messages.Add(message);
+			}
+			return Result.Success;
+		}
+
+		/// <summary>Shows the text as a message box of the type (information, warning, error).</summary>
+		protected Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type)
+		{
+			return OpenMessageBox(message);
+		}
+
+		/// <summary>
+		/// Asks the question (YesNo, OkCancel... type); the user's answer ("Yes", "No", "Ok",
+		/// "Cancel") goes to the callback as its first value.
+		/// </summary>
+		protected Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type, EventDelegate callback, CmdShowMessageBox.MessageBoxButton defaultButton = CmdShowMessageBox.MessageBoxButton.DefaultButton)
+		{
+			m_Question = new CmdShowMessageBox(message, type, callback, defaultButton);
+			return Result.Success;
+		}
+
+		/// <summary>The question waiting for the user's answer, or null.</summary>
+		public CmdShowMessageBox PendingQuestion
+		{
+			get { return m_Question; }
+		}
+
+		/// <summary>Runs the question's callback with the user's answer.</summary>
+		public Result AnswerQuestion(string answer)
+		{
+			CmdShowMessageBox question = m_Question;
+			m_Question = null;
+			if (question == null || question.Callback == null)
+			{
+				return Result.Success;
+			}
+			return question.Callback(answer);
+		}
+
+		/// <summary>Shows the text, with a title, in the page's message area.</summary>
+		protected Result OpenMessageBox(string message, string title)
+		{
+			return OpenMessageBox(String.IsNullOrEmpty(title) ? message : title + ": " + message);
+		}
+
+		/// <summary>Shows the error's message in the page's message area.</summary>
+		protected Result OpenErrorBox(Exception error)
+		{
+			Result result = Result.FromException(this, error);
+			OpenMessageBox(error == null ? "Error" : error.Message);
+			return result;
+		}
+
+		/// <summary>Shows the failed result's description in the page's message area.</summary>
+		protected Result OpenErrorBox(Result error)
+		{
+			if (error != null)
+			{
+				OpenMessageBox(error.Description);
+			}
+			return error ?? Result.Success;
+		}
+
+		/// <summary>Shows the error text in the page's message area.</summary>
+		protected Result OpenErrorBox(string error)
+		{
+			OpenMessageBox(error);
+			return Result.Success;
+		}
+
+		/// <summary>Shows the message at the control (decorated name, or "gridId!columnId" for a grid cell).</summary>
+		protected Result SetValidationMessage(string controlName, string message)
+		{
+			QueueCommand(new CmdSetValidationMsg(controlName, message));
+			return Result.Success;
+		}
+		#endregion
+
+		#region Control lookup
+		/// <summary>
+		/// The control of the applet's page with that name: its ID, its ClientID, or a ClientID
+		/// ending with "_" + name; null when the page does not hold it.
+		/// </summary>
+		protected Control FindControl(string name)
+		{
+			Welririx.UI.Web.Controls.Page page = Page;
+			if (page == null || !page.IsLive)
+			{
+				return null;
+			}
+			return page.FindAppletControl(name);
+		}
+
+		/// <summary>
+		/// The full name (ClientID) of the control of the page named name, as the posted control
+		/// values key it; name itself when no control matches.
+		/// </summary>
+		protected string GetDecoratedName(string name)
+		{
+			if (String.IsNullOrEmpty(name))
+			{
+				return name;
+			}
+			Hashtable values = ControlValues;
+			if (values.ContainsKey(name))
+			{
+				return name;
+			}
+			foreach (object key in values.Keys)
+			{
+				string k = key.ToString();
+				if (k.EndsWith("_" + name, StringComparison.Ordinal) || k.EndsWith("$" + name, StringComparison.Ordinal))
+				{
+					return k;
+				}
+			}
+			Control control = FindControl(name);
+			return control != null ? control.ClientID : name;
+		}
+
+		/// <summary>Same as GetDecoratedName.</summary>
+		protected string GetControlName(string name)
+		{
+			return GetDecoratedName(name);
+		}
+		#endregion
+
+		#region Control values
+		/// <summary>The value of the control (posted, or read from the live control); null when unknown.</summary>
+		protected object GetControlValue(string name)
+		{
+			if (String.IsNullOrEmpty(name))
+			{
+				return null;
+			}
+			Control control = FindControl(name);
+			IValueControl valueControl = control as IValueControl;
+			if (valueControl != null)
+			{
+				return valueControl.Value;
+			}
+			Hashtable values = ControlValues;
+			if (values.ContainsKey(name))
+			{
+				return values[name];
+			}
+			string decorated = GetDecoratedName(name);
+			return values.ContainsKey(decorated) ? values[decorated] : null;
+		}
+
+		/// <summary>The value of the control converted to T.</summary>
+		protected T GetControlValue<T>(string name)
+		{
+			return ConvertValue<T>(GetControlValue(name));
+		}
+
+		/// <summary>The value of the first control whose decorated name contains the text.</summary>
+		protected object GetControlValueContaining(string part)
+		{
+			string key = FindKeyContaining(part);
+			return key == null ? GetControlValue(part) : GetControlValue(key);
+		}
+
+		/// <summary>The value of the first control whose decorated name contains the text, converted to T.</summary>
+		protected T GetControlValueContaining<T>(string part)
+		{
+			return ConvertValue<T>(GetControlValueContaining(part));
+		}
+
+		/// <summary>Same as GetControlValueContaining.</summary>
+		protected object GetControlValContaining(string part)
+		{
+			return GetControlValueContaining(part);
+		}
+
+		/// <summary>Same as GetControlValueContaining&lt;T&gt;.</summary>
+		protected T GetControlValContaining<T>(string part)
+		{
+			return GetControlValueContaining<T>(part);
+		}
+
+		/// <summary>The grid state of the grid control.</summary>
+		protected object GetDataGridControlValue(string name)
+		{
+			return GetControlValueContaining(name);
+		}
+
+		/// <summary>
+		/// Sets the value of the control: on the live page at once; otherwise the value waits until
+		/// the control's page shows again (a parent's control set from a child's close callback).
+		/// </summary>
+		protected Result SetControlValue(string name, object value)
+		{
+			if (String.IsNullOrEmpty(name))
+			{
+				return Result.Failure("No control name");
+			}
+			Control control = FindControl(name);
+			IValueControl valueControl = control as IValueControl;
+			if (valueControl != null)
+			{
+				valueControl.Value = value;
+				ControlValues[control.ClientID] = value;
+				return Result.Success;
+			}
+			ControlValues[GetDecoratedName(name)] = value;
+			m_PendingValues[name] = value;
+			return Result.Success;
+		}
+
+		/// <summary>Sets the value of the first control whose decorated name contains the text.</summary>
+		protected Result SetControlValueContaining(string part, object value)
+		{
+			string key = FindKeyContaining(part);
+			return SetControlValue(key ?? part, value);
+		}
+
+		/// <summary>Sets an attribute (a public property, e.g. Enabled, Visible, Required) of the control before render.</summary>
+		protected Result SetControlAttribute(string name, string attribute, object value)
+		{
+			QueueCommand(new CmdSetControlAttribute(name, attribute, value));
+			return Result.Success;
+		}
+
+		/// <summary>Enables or disables the control.</summary>
+		protected Result EnableControl(string name, bool enabled)
+		{
+			return SetControlAttribute(name, "Enabled", enabled);
+		}
+
+		private string FindKeyContaining(string part)
+		{
+			if (String.IsNullOrEmpty(part))
+			{
+				return null;
+			}
+			Hashtable values = ControlValues;
+			if (values.ContainsKey(part))
+			{
+				return part;
+			}
+			foreach (object key in values.Keys)
+			{
+				if (key.ToString().Contains(part))
+				{
+					return key.ToString();
+				}
+			}
+			return null;
+		}
+
+		private static T ConvertValue<T>(object value)
+		{
+			if (value == null || (value is string && ((string)value).Length == 0 && typeof(T) != typeof(string)))
+			{
+				return default(T);
+			}
+			if (value is T)
+			{
+				return (T)value;
+			}
+			Type target = Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T);
+			if (target == typeof(string))
+			{
+				return (T)(object)value.ToString();
+			}
+			return (T)System.Convert.ChangeType(value, target);
+		}
+		#endregion
+
+		#region Validation
+		/// <summary>
+		/// Checks the controls of the page: each validator's rule and each control marked Required
+		/// that holds no value; every failure shows its message at the control. False when one
+		/// failed or a validation message was set in this request.
+		/// </summary>
+		protected bool ValidatePageControls()
+		{
+			bool valid = !m_ValidationFailed;
+			Welririx.UI.Web.Controls.Page page = Page;
+			if (page != null && page.IsLive)
+			{
+				if (page.ValidateControls(m_ValidationMode == PageValidationMode.ValidateOnCustomControlOnly).Count > 0)
+				{
+					valid = false;
+				}
+			}
+			return valid;
+		}
+
+		/// <summary>Resets the validation state at the start of a request.</summary>
+		public void ResetValidation()
+		{
+			m_ValidationFailed = false;
+		}
+		#endregion
+	}
+}

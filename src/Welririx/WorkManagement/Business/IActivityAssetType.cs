@@ -1,0 +1,26 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A activity asset type: the members its callers use.</summary>
+	public interface IActivityAssetType : IComponent
+	{
+		/// <summary>The activity of the activity asset type.</summary>
+		IActivityDefinition Activity { get; set; }
+		/// <summary>The activity asset type key of the activity asset type.</summary>
+		int ActivityAssetTypeKey { get; set; }
+		/// <summary>The asset feature of the activity asset type.</summary>
+		int AssetFeature { get; set; }
+		/// <summary>The asset type of the activity asset type.</summary>
+		Welririx.AssetManagement.IAssetType AssetType { get; set; }
+		/// <summary>The attribute type of the activity asset type.</summary>
+		string AttributeType { get; set; }
+		/// <summary>Check For Existing Item.</summary>
+		Result CheckForExistingItem(Welririx.AssetManagement.IAssetType assetType);
+		/// <summary>The unit type of the activity asset type.</summary>
+		string UnitType { get; set; }
+	}
+}

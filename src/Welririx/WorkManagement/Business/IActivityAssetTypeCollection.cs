@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The activity asset type collection: loads by its filter properties.</summary>
+	public interface IActivityAssetTypeCollection : IComponentCollection
+	{
+		/// <summary>The activity of the activity asset type collection.</summary>
+		int Activity { get; set; }
+		/// <summary>The asset type of the activity asset type collection.</summary>
+		string AssetType { get; set; }
+	}
+}

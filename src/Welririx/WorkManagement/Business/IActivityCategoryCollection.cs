@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The activity category collection: loads by its filter properties.</summary>
+	public interface IActivityCategoryCollection : IComponentCollection
+	{
+		/// <summary>The parent category of the activity category collection.</summary>
+		int ParentCategory { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The activity constraint collection: loads by its filter properties.</summary>
+	public interface IActivityConstraintCollection : IComponentCollection
+	{
+		/// <summary>The activity of the activity constraint collection.</summary>
+		int Activity { get; set; }
+		/// <summary>The work flow item of the activity constraint collection.</summary>
+		string WorkFlowItem { get; set; }
+	}
+}

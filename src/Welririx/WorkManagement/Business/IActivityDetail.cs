@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A activity detail: the members its callers use.</summary>
+	public interface IActivityDetail : IComponent
+	{
+		/// <summary>The activity detail key of the activity detail.</summary>
+		int ActivityDetailKey { get; set; }
+		/// <summary>The activity detail type of the activity detail.</summary>
+		string ActivityDetailType { get; set; }
+	}
+}

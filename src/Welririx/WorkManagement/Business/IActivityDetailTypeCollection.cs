@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The activity detail type collection: loads by its filter properties.</summary>
+	public interface IActivityDetailTypeCollection : IComponentCollection
+	{
+		/// <summary>The activity of the activity detail type collection.</summary>
+		int Activity { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The activity spot inspection collection: loads by its filter properties.</summary>
+	public interface IActivitySpotInspectionCollection : IComponentCollection
+	{
+		/// <summary>The activity of the activity spot inspection collection.</summary>
+		int Activity { get; set; }
+	}
+}

@@ -1,0 +1,22 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A activity work flow: the members its callers use.</summary>
+	public interface IActivityWorkFlow : IComponent
+	{
+		/// <summary>The create option of the activity work flow.</summary>
+		string CreateOption { get; set; }
+		/// <summary>The edit option of the activity work flow.</summary>
+		string EditOption { get; set; }
+		/// <summary>Inquire.</summary>
+		Result Inquire();
+		/// <summary>The milestone of the activity work flow.</summary>
+		int Milestone { get; set; }
+		/// <summary>The work flow item of the activity work flow.</summary>
+		string WorkFlowItem { get; set; }
+	}
+}

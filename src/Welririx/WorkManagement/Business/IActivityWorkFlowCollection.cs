@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The activity work flow collection: loads by its filter properties.</summary>
+	public interface IActivityWorkFlowCollection : IComponentCollection
+	{
+		/// <summary>The milestone of the activity work flow collection.</summary>
+		int Milestone { get; set; }
+		/// <summary>The work flow item of the activity work flow collection.</summary>
+		string WorkFlowItem { get; set; }
+	}
+}

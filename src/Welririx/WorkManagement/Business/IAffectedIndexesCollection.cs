@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The affected indexes collection: loads by its filter properties.</summary>
+	public interface IAffectedIndexesCollection : IComponentCollection
+	{
+		/// <summary>The activity of the affected indexes collection.</summary>
+		int Activity { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The estimated contractor collection: loads by its filter properties.</summary>
+	public interface IEstimatedContractorCollection : IComponentCollection
+	{
+		/// <summary>Filter: the planned task key.</summary>
+		int EstimatedTask { get; set; }
+	}
+}

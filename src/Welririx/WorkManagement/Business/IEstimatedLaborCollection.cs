@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The estimated labor collection: loads by its filter properties.</summary>
+	public interface IEstimatedLaborCollection : IComponentCollection
+	{
+		/// <summary>Filter: the planned task key.</summary>
+		int EstimatedTask { get; set; }
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A estimated task: the members its callers use.</summary>
+	public interface IEstimatedTask : IComponent
+	{
+		/// <summary>Add Estimated Resources.</summary>
+		Result AddEstimatedResources(int taskDefinitionKey, double plannedQuantity);
+		/// <summary>Can Update Task.</summary>
+		bool CanUpdateTask();
+		/// <summary>The comments of the estimated task.</summary>
+		string Comments { get; set; }
+		/// <summary>The completed by of the estimated task.</summary>
+		Welririx.Resources.IEmployee CompletedBy { get; set; }
+		/// <summary>The completed comments of the estimated task.</summary>
+		string CompletedComments { get; set; }
+		/// <summary>The completed date of the estimated task.</summary>
+		DateTime CompletedDate { get; set; }
+		/// <summary>Delete Estimated Resources.</summary>
+		Result DeleteEstimatedResources();
+		/// <summary>The estimated contractor of the estimated task.</summary>
+		IEstimatedContractorCollection EstimatedContractor { get; }
+		/// <summary>The estimated labors of the estimated task.</summary>
+		IEstimatedLaborCollection EstimatedLabors { get; }
+		/// <summary>The estimated task key of the estimated task.</summary>
+		int EstimatedTaskKey { get; set; }
+		/// <summary>Whether the estimated task: is fixed cost.</summary>
+		bool IsFixedCost { get; set; }
+		/// <summary>The probability of use of the estimated task.</summary>
+		double ProbabilityOfUse { get; set; }
+		/// <summary>The standard completion days of the estimated task.</summary>
+		int StandardCompletionDays { get; set; }
+		/// <summary>The standard completion hours of the estimated task.</summary>
+		int StandardCompletionHours { get; set; }
+		/// <summary>The standard completion minutes of the estimated task.</summary>
+		int StandardCompletionMinutes { get; set; }
+		/// <summary>Summarize Est Cost.</summary>
+		Result SummarizeEstCost(ref DataSet data);
+		/// <summary>The task code of the estimated task.</summary>
+		string TaskCode { get; set; }
+		/// <summary>The task description of the estimated task.</summary>
+		string TaskDescription { get; set; }
+		/// <summary>The task order of the estimated task.</summary>
+		int TaskOrder { get; set; }
+		/// <summary>The work order of the estimated task.</summary>
+		IWorkOrder WorkOrder { get; set; }
+		/// <summary>The task definition the planned task was copied from.</summary>
+		ITaskDefinition Task { get; set; }
+		/// <summary>The planned quantity its resources were estimated for.</summary>
+		double PlannedQuantity { get; set; }
+	}
+}

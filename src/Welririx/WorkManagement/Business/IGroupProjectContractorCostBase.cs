@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A group project contractor cost base: the members its callers use.</summary>
+	public interface IGroupProjectContractorCostBase : IComponent
+	{
+		/// <summary>The contract of the group project contractor cost base.</summary>
+		Welririx.Contract.IServiceContract Contract { get; set; }
+		/// <summary>The cost key of the group project contractor cost base.</summary>
+		int CostKey { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A group project labor cost base: the members its callers use.</summary>
+	public interface IGroupProjectLaborCostBase : IComponent
+	{
+		/// <summary>The cost key of the group project labor cost base.</summary>
+		int CostKey { get; set; }
+		/// <summary>The employee of the group project labor cost base.</summary>
+		Welririx.Resources.IEmployee Employee { get; set; }
+	}
+}

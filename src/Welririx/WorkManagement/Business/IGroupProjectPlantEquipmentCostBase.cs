@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A group project plant equipment cost base: the members its callers use.</summary>
+	public interface IGroupProjectPlantEquipmentCostBase : IComponent
+	{
+		/// <summary>The cost key of the group project plant equipment cost base.</summary>
+		int CostKey { get; set; }
+		/// <summary>The equipment unit of the group project plant equipment cost base.</summary>
+		Welririx.AssetManagement.Plant.IPlantEquipment EquipmentUnit { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The group project plant equipment cost collection: loads by its filter properties.</summary>
+	public interface IGroupProjectPlantEquipmentCostCollection : IComponentCollection
+	{
+		/// <summary>Finds the item with the key; sets its index, -1 when it is missing.</summary>
+		Result FindByKey(object key, ref IComponent item, ref int index);
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A group project vehicle cost base: the members its callers use.</summary>
+	public interface IGroupProjectVehicleCostBase : IComponent
+	{
+		/// <summary>The cost key of the group project vehicle cost base.</summary>
+		int CostKey { get; set; }
+		/// <summary>The vehicle of the group project vehicle cost base.</summary>
+		Welririx.AssetManagement.Fleet.IVehicle Vehicle { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The historical spot inspection detail collection: loads by its filter properties.</summary>
+	public interface IHistoricalSpotInspectionDetailCollection : IComponentCollection
+	{
+		/// <summary>The work order of the historical spot inspection detail collection.</summary>
+		int WorkOrder { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The labor cost collection: loads by its filter properties.</summary>
+	public interface ILaborCostCollection : IComponentCollection
+	{
+		/// <summary>The number of rows the filter matches, without loading them.</summary>
+		int GetTotalCount();
+	}
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A material cost: the members its callers use.</summary>
+	public interface IMaterialCost : IComponent
+	{
+		/// <summary>The charge date time of the material cost.</summary>
+		object ChargeDateTime { get; set; }
+		/// <summary>The comments of the material cost.</summary>
+		string Comments { get; set; }
+		/// <summary>The cost key of the material cost.</summary>
+		int CostKey { get; set; }
+		/// <summary>The destination budget key of the material cost.</summary>
+		Welririx.Resources.IBudgetNumber DestinationBudgetKey { get; set; }
+		/// <summary>The direct shipment transaction of the material cost.</summary>
+		Welririx.Inventory.IReceiptTransaction DirectShipmentTransaction { get; set; }
+		/// <summary>The part of the material cost.</summary>
+		Welririx.Inventory.IPartCatalog Part { get; set; }
+		/// <summary>The quantity used of the material cost.</summary>
+		double QuantityUsed { get; set; }
+		/// <summary>The rate of the material cost.</summary>
+		object Rate { get; set; }
+		/// <summary>Set Rate For Check Issues.</summary>
+		Result SetRateForCheckIssues();
+		/// <summary>The source of the material cost.</summary>
+		string Source { get; set; }
+		/// <summary>The source budget key of the material cost.</summary>
+		Welririx.Resources.IBudgetNumber SourceBudgetKey { get; set; }
+		/// <summary>The stock information of the material cost.</summary>
+		Welririx.Inventory.IStockInformation StockInformation { get; set; }
+		/// <summary>The task of the material cost.</summary>
+		ITaskDefinition Task { get; set; }
+		/// <summary>The total cost of the material cost.</summary>
+		decimal TotalCost { get; set; }
+		/// <summary>The transaction number of the material cost.</summary>
+		Welririx.Inventory.IIssueTransaction TransactionNumber { get; set; }
+		/// <summary>The work order of the material cost.</summary>
+		IWorkOrder WorkOrder { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The plant equipment cost collection: loads by its filter properties.</summary>
+	public interface IPlantEquipmentCostCollection : IComponentCollection
+	{
+		/// <summary>Finds the item with the key; sets its index, -1 when it is missing.</summary>
+		Result FindByKey(object key, ref IComponent item, ref int index);
+		/// <summary>The number of rows the filter matches, without loading them.</summary>
+		int GetTotalCount();
+	}
+}

@@ -1,0 +1,13 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The standard work order collection: loads by its filter properties.</summary>
+	public interface IStandardWorkOrderCollection : IComponentCollection
+	{
+
+	}
+}

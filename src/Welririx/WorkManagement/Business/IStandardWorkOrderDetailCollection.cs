@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The standard work order detail collection: loads by its filter properties.</summary>
+	public interface IStandardWorkOrderDetailCollection : IComponentCollection
+	{
+		/// <summary>Whether the standard work order detail collection auto page.</summary>
+		bool AutoPage { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The status check collection: loads by its filter properties.</summary>
+	public interface IStatusCheckCollection : IComponentCollection
+	{
+		/// <summary>The milestone of the status check collection.</summary>
+		int Milestone { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A task contractor: the members its callers use.</summary>
+	public interface ITaskContractor : IComponent
+	{
+		/// <summary>The contractor type of the task contractor.</summary>
+		Welririx.Resources.IContractorType ContractorType { get; set; }
+		/// <summary>The rate of the task contractor.</summary>
+		decimal Rate { get; set; }
+		/// <summary>The standard usage hours of the task contractor.</summary>
+		double StandardUsageHours { get; set; }
+		/// <summary>The task of the task contractor.</summary>
+		ITaskDefinition Task { get; set; }
+	}
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A task definition: the members its callers use.</summary>
+	public interface ITaskDefinition : IComponent
+	{
+		/// <summary>The comments of the task definition.</summary>
+		string Comments { get; set; }
+		/// <summary>The description of the task definition.</summary>
+		string Description { get; set; }
+		/// <summary>The expire date of the task definition.</summary>
+		string ExpireDate { get; set; }
+		/// <summary>Whether the task definition: is effective.</summary>
+		bool IsEffective { get; set; }
+		/// <summary>Whether the task definition: is fixed cost.</summary>
+		bool IsFixedCost { get; set; }
+		/// <summary>The labor tasks of the task definition.</summary>
+		ITaskLaborCollection LaborTasks { get; set; }
+		/// <summary>The parent activity of the task definition.</summary>
+		IActivityDefinition ParentActivity { get; set; }
+		/// <summary>The probability of use of the task definition.</summary>
+		double ProbabilityOfUse { get; set; }
+		/// <summary>The safety messages task def of the task definition.</summary>
+		IActivitySafetyMessageCollection SafetyMessagesTaskDef { get; set; }
+		/// <summary>The standard completion days of the task definition.</summary>
+		int StandardCompletionDays { get; set; }
+		/// <summary>The standard completion hours of the task definition.</summary>
+		int StandardCompletionHours { get; set; }
+		/// <summary>The standard completion minutes of the task definition.</summary>
+		int StandardCompletionMinutes { get; set; }
+		/// <summary>Summarize Cost Standards.</summary>
+		Result SummarizeCostStandards(ref DataSet p0);
+		/// <summary>The task code of the task definition.</summary>
+		string TaskCode { get; set; }
+		/// <summary>The task contractors of the task definition.</summary>
+		ITaskContractorCollection TaskContractors { get; set; }
+		/// <summary>The task definition key of the task definition.</summary>
+		int TaskDefinitionKey { get; set; }
+		/// <summary>The task extra items of the task definition.</summary>
+		ITaskExtraItemCollection TaskExtraItems { get; set; }
+		/// <summary>The task fleet equ units of the task definition.</summary>
+		ITaskFleetEquipmentCollection TaskFleetEquUnits { get; set; }
+		/// <summary>The task materials of the task definition.</summary>
+		ITaskMaterialCollection TaskMaterials { get; set; }
+		/// <summary>The task order of the task definition.</summary>
+		int TaskOrder { get; set; }
+		/// <summary>The task plant equ units of the task definition.</summary>
+		ITaskPlantEquipmentCollection TaskPlantEquUnits { get; set; }
+		/// <summary>The task tools of the task definition.</summary>
+		ITaskToolCollection TaskTools { get; set; }
+		/// <summary>The task vehicles of the task definition.</summary>
+		ITaskVehicleCollection TaskVehicles { get; set; }
+	}
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The task definition collection: loads by its filter properties.</summary>
+	public interface ITaskDefinitionCollection : IComponentCollection
+	{
+		/// <summary>Add Est Costs.</summary>
+		Result AddEstCosts(out double p0, IWorkOrder p1);
+		/// <summary>The parent activity of the task definition collection.</summary>
+		int ParentActivity { get; set; }
+	}
+}

@@ -1,0 +1,20 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A task fleet equipment: the members its callers use.</summary>
+	public interface ITaskFleetEquipment : IComponent
+	{
+		/// <summary>The equipment type of the task fleet equipment.</summary>
+		Welririx.AssetManagement.Fleet.IFleetEquipmentType EquipmentType { get; set; }
+		/// <summary>The quantity required of the task fleet equipment.</summary>
+		double QuantityRequired { get; set; }
+		/// <summary>The standard usage time of the task fleet equipment.</summary>
+		double StandardUsageTime { get; set; }
+		/// <summary>The task of the task fleet equipment.</summary>
+		ITaskDefinition Task { get; set; }
+	}
+}

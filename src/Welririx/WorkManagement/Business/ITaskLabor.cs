@@ -1,0 +1,24 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A task labor: the members its callers use.</summary>
+	public interface ITaskLabor : IComponent
+	{
+		/// <summary>The crew type of the task labor.</summary>
+		Welririx.Resources.ICrewType CrewType { get; set; }
+		/// <summary>The job classification of the task labor.</summary>
+		Welririx.Resources.IJobClass JobClassification { get; set; }
+		/// <summary>The required quantity of the task labor.</summary>
+		double RequiredQuantity { get; set; }
+		/// <summary>The standard completion hours of the task labor.</summary>
+		double StandardCompletionHours { get; set; }
+		/// <summary>The task of the task labor.</summary>
+		ITaskDefinition Task { get; set; }
+		/// <summary>The task labor key of the task labor.</summary>
+		int TaskLaborKey { get; set; }
+	}
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A task material: the members its callers use.</summary>
+	public interface ITaskMaterial : IComponent
+	{
+		/// <summary>The required material of the task material.</summary>
+		Welririx.Inventory.IPartCatalog RequiredMaterial { get; set; }
+		/// <summary>The required quantity of the task material.</summary>
+		double RequiredQuantity { get; set; }
+		/// <summary>The task of the task material.</summary>
+		ITaskDefinition Task { get; set; }
+	}
+}

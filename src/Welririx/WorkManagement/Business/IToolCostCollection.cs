@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The tool cost collection: loads by its filter properties.</summary>
+	public interface IToolCostCollection : IComponentCollection
+	{
+		/// <summary>The number of rows the filter matches, without loading them.</summary>
+		int GetTotalCount();
+	}
+}

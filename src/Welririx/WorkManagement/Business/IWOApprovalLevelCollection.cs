@@ -1,0 +1,11 @@
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The approval levels; <see cref="ApprovalType"/> limits Load to one type's levels.</summary>
+	public interface IWOApprovalLevelCollection : IComponentCollection
+	{
+		/// <summary>Filter: the key of the approval type (0: all types).</summary>
+		int ApprovalType { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The work order attachment collection: loads by its filter properties.</summary>
+	public interface IWorkOrderAttachmentCollection : IComponentCollection
+	{
+		/// <summary>Filter: the work order number.</summary>
+		int WorkOrder { get; set; }
+	}
+}

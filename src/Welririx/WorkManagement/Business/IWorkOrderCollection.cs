@@ -1,0 +1,34 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The work order collection: loads by its filter properties.</summary>
+	public interface IWorkOrderCollection : IComponentCollection
+	{
+		/// <summary>The activity of the work order collection.</summary>
+		int Activity { get; set; }
+		/// <summary>Raised after each page of rows is read when <see cref="AutoPage"/> is on.</summary>
+		event EventHandler<Welririx.Core.Data.Paging.PagerEventArgs> AfterPage;
+		/// <summary>The asset of the work order collection.</summary>
+		int Asset { get; set; }
+		/// <summary>When true, Load reads the rows page by page (MaxRecords each) and raises AfterPage.</summary>
+		bool AutoPage { get; set; }
+		/// <summary>The generating group maintenance schedule of the work order collection.</summary>
+		int GeneratingGroupMaintenanceSchedule { get; set; }
+		/// <summary>The number of rows the filter matches, without loading them.</summary>
+		int GetTotalCount();
+		/// <summary>The group project of the work order collection.</summary>
+		int GroupProject { get; set; }
+		/// <summary>The work orders of the page just read (inside AfterPage).</summary>
+		System.Collections.IList List { get; }
+		/// <summary>New Child.</summary>
+		IWorkOrder NewChild();
+		/// <summary>The service request of the work order collection.</summary>
+		int ServiceRequest { get; set; }
+		/// <summary>The work order link of the work order collection.</summary>
+		int WorkOrderLink { get; set; }
+	}
+}

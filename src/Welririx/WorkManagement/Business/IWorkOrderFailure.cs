@@ -1,0 +1,20 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A work order failure: the members its callers use.</summary>
+	public interface IWorkOrderFailure : IComponent
+	{
+		/// <summary>The key.</summary>
+		int HistoryFailureKey { get; set; }
+		/// <summary>The work order.</summary>
+		IWorkOrder WorkOrder { get; set; }
+		/// <summary>The failure code.</summary>
+		string Failure { get; set; }
+		/// <summary>The description.</summary>
+		string Description { get; set; }
+	}
+}

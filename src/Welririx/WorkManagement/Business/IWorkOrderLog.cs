@@ -1,0 +1,18 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>A work order log: the members its callers use.</summary>
+	public interface IWorkOrderLog : IComponent
+	{
+		/// <summary>The history log key of the work order log.</summary>
+		int HistoryLogKey { get; set; }
+		/// <summary>The log type of the work order log.</summary>
+		IComponentCode LogType { get; set; }
+		/// <summary>The work order of the work order log.</summary>
+		IWorkOrder WorkOrder { get; set; }
+	}
+}

@@ -1,0 +1,14 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Welririx.Core.Business;
+
+namespace Welririx.WorkManagement
+{
+	/// <summary>The work order log collection: loads by its filter properties.</summary>
+	public interface IWorkOrderLogCollection : IComponentCollection
+	{
+		/// <summary>The work order of the work order log collection.</summary>
+		int WorkOrder { get; set; }
+	}
+}

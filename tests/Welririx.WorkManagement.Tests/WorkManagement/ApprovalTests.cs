@@ -1,0 +1,147 @@
+using System;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data.Paging;
+using Xunit;
+
+namespace Welririx.WorkManagement.Tests.WorkManagement
+{
+	/// <summary>Approval types, levels and the approval log (jobs 13 and 14).</summary>
+	public class ApprovalTests : IClassFixture<WmDatabase>
+	{
+		private readonly WmDatabase m_Db;
+
+		public ApprovalTests(WmDatabase db)
+		{
+			m_Db = db;
+		}
+
+		private WOApprovalType NewType(string name)
+		{
+			WOApprovalType t = new WOApprovalType();
+			t.Name = m_Db.Prefix + name;
+			return t;
+		}
+
+		[Fact]
+		public void ApprovalTypeNameMustBeNew()
+		{
+			WOApprovalType first = NewType("Roads");
+			WmDatabase.Ok(first.AddWOApprovalType());
+			m_Db.Track(first);
+
+			WOApprovalType same = NewType("ROADS");
+			Result r = same.AddWOApprovalType();
+			Assert.True(r.HasFailed);
+
+			// Saving the type under its own name is allowed; LoadByID finds it by name.
+			WmDatabase.Ok(first.UpdateWOApprovalType());
+			WOApprovalType byName = NewType("Roads");
+			WmDatabase.Ok(byName.LoadByID());
+			Assert.Equal(first.WOApprovalTypeKey, byName.WOApprovalTypeKey);
+		}
+
+		[Fact]
+		public void LevelsAreAddedWithTheirTypeAndNamesAreUniquePerType()
+		{
+			WOApprovalType type = NewType("Bridges");
+			IWOApprovalLevel low = new WOApprovalLevel();
+			low.Name = "Supervisor";
+			low.Amount = 1000m;
+			type.WOApprovalLevels.Add(low);
+			WmDatabase.Ok(type.AddWOApprovalType());
+			m_Db.Track(type);
+			m_Db.Track(low);
+			Assert.Single(type.WOApprovalLevels);
+			Assert.Equal(type.WOApprovalTypeKey, low.ApprovalType.WOApprovalTypeKey);
+
+			WOApprovalLevel dup = new WOApprovalLevel();
+			dup.ApprovalType.WOApprovalTypeKey = type.WOApprovalTypeKey;
+			dup.Name = "supervisor";
+			Assert.True(dup.AddWOApprovalLevel().HasFailed);
+		}
+
+		[Fact]
+		public void ReviewNeedsDateAndReviewerTogether()
+		{
+			WorkOrder wo = m_Db.WorkOrder("");
+			WOApprovalType type = NewType("Review");
+			WmDatabase.Ok(type.AddWOApprovalType());
+			m_Db.Track(type);
+			WOApprovalLevel level = new WOApprovalLevel();
+			level.ApprovalType = type;
+			level.Name = "L1";
+			WmDatabase.Ok(level.AddWOApprovalLevel());
+			m_Db.Track(level);
+
+			WOApprovalLog log = new WOApprovalLog();
+			log.WorkOrder = wo;
+			log.ApprovalLevel = level;
+			WmDatabase.Ok(log.AddWOApprovalLog());
+			m_Db.Track(log);
+			Assert.Equal(WOApprovalStatus.Pending, log.Status);
+			Assert.Equal(type.WOApprovalTypeKey, log.ApprovalType.WOApprovalTypeKey);
+
+			log.Status = WOApprovalStatus.Approved;
+			log.ReviewDate = DateTime.Now;
+			Assert.True(log.UpdateWOApprovalLog().HasFailed);
+			log.ReviewedBy.EmployeeID = "REVIEWER";
+			WmDatabase.Ok(log.UpdateWOApprovalLog());
+
+			WOApprovalLog read = new WOApprovalLog();
+			read.WOApprovalLogKey = log.WOApprovalLogKey;
+			WmDatabase.Ok(read.LoadByKey());
+			Assert.Equal(WOApprovalStatus.Approved, read.Status);
+			Assert.Equal("REVIEWER", read.ReviewedBy.EmployeeID);
+		}
+
+		[Fact]
+		public void PendingAndReviewedListsFollowAssigneeAndAcknowledgement()
+		{
+			string emp = m_Db.Prefix + "EMP";
+			WorkOrder mine = m_Db.WorkOrder(emp);
+			WorkOrder nobodys = m_Db.WorkOrder("");
+			WOApprovalType type = NewType("Lists");
+			WmDatabase.Ok(type.AddWOApprovalType());
+			m_Db.Track(type);
+			WOApprovalLevel level = new WOApprovalLevel();
+			level.ApprovalType = type;
+			level.Name = "L1";
+			WmDatabase.Ok(level.AddWOApprovalLevel());
+			m_Db.Track(level);
+			WOApprovalLog a = NewLog(mine, level);
+			NewLog(nobodys, level);
+
+			DataTablePager dp;
+			WmDatabase.Ok(new WOApprovalLog().LoadPendingApprovalsDataTable(emp, false, out dp));
+			Assert.Equal(1, dp.Rows.Count);
+			Assert.Equal(mine.WorkOrderNumber, Converter.CastToInt(dp.Rows[0]["WOApprovalLog.WorkOrder.WorkOrderNumber"]));
+			WmDatabase.Ok(new WOApprovalLog().LoadPendingApprovalsDataTable(emp, true, out dp));
+			Assert.True(dp.Rows.Count >= 2);
+			WmDatabase.Ok(new WOApprovalLog().LoadApprovalsForReviewDataTable(level.WOApprovalLevelKey.ToString(), out dp));
+			Assert.Equal(2, dp.Rows.Count);
+
+			a.Status = WOApprovalStatus.Rejected;
+			a.ReviewDate = DateTime.Now;
+			a.ReviewedBy.EmployeeID = "BOSS";
+			WmDatabase.Ok(a.UpdateWOApprovalLog());
+			WmDatabase.Ok(new WOApprovalLog().LoadReviewedApprovalsDataTable(emp, false, out dp));
+			Assert.Equal(1, dp.Rows.Count);
+			Assert.Equal("Rejected", dp.Rows[0]["WOApprovalLog.Status"]);
+
+			a.Acknowledged = true;
+			WmDatabase.Ok(a.UpdateWOApprovalLog());
+			Assert.True(new WOApprovalLog().LoadReviewedApprovalsDataTable(emp, false, out dp).IsNoDataFound);
+		}
+
+		private WOApprovalLog NewLog(IWorkOrder wo, IWOApprovalLevel level)
+		{
+			WOApprovalLog log = new WOApprovalLog();
+			log.WorkOrder = wo;
+			log.ApprovalLevel = level;
+			WmDatabase.Ok(log.AddWOApprovalLog());
+			m_Db.Track(log);
+			return log;
+		}
+	}
+}

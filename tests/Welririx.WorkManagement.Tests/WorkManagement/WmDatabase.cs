@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using Welririx.Core;
+using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.Core.Data.Mapping;
+using Xunit;
+
+namespace Welririx.WorkManagement.Tests.WorkManagement
+{
+	/// <summary>
+	/// Prepares the database through the core's schema step and deletes, at the end, every
+	/// Work Management row the tests added (they register it with <see cref="Track"/>).
+	/// </summary>
+	public sealed class WmDatabase : IDisposable
+	{
+		private readonly List<IComponent> m_Added = new List<IComponent>();
+
+		public WmDatabase()
+		{
+			Result r = DatabaseSchema.EnsureCreated();
+			Assert.True(r.IsSuccess, r.Description);
+			Prefix = "T" + Guid.NewGuid().ToString("N").Substring(0, 8) + "_";
+		}
+
+		/// <summary>Start of every name the tests give their rows.</summary>
+		public string Prefix { get; private set; }
+
+		/// <summary>Adds a component (asserting success) and remembers it for deletion.</summary>
+		public T Add<T>(T component) where T : IComponent
+		{
+			Result r = component.Add();
+			Assert.True(r.IsSuccess, r.Description);
+			Track(component);
+			return component;
+		}
+
+		/// <summary>Remembers a component added elsewhere for deletion.</summary>
+		public void Track(IComponent component)
+		{
+			m_Added.Add(component);
+		}
+
+		/// <summary>Asserts success, showing the result's description when it failed.</summary>
+		public static void Ok(Result r)
+		{
+			Assert.True(r.IsSuccess, r.Description + (r.Exception != null ? " " + r.Exception : ""));
+		}
+
+		/// <summary>A saved work order assigned to <paramref name="employeeId"/> (empty: nobody).</summary>
+		public WorkOrder WorkOrder(string employeeId)
+		{
+			WorkOrder wo = new WorkOrder();
+			wo.Comments = Prefix;
+			wo.AssignedTo.EmployeeID = employeeId ?? "";
+			wo.IsAssigned = !string.IsNullOrEmpty(employeeId);
+			return Add(wo);
+		}
+
+		public void Dispose()
+		{
+			for (int i = m_Added.Count - 1; i >= 0; i--)
+				m_Added[i].Delete();
+		}
+	}
+}
