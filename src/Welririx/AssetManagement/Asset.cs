@@ -62,6 +62,20 @@ namespace Welririx.AssetManagement
 			get { return GetReference<IAsset>("UnitID2Asset"); }
 			set { SetReference("UnitID2Asset", value); }
 		}
+		/// <summary>Asset type of the start node.</summary>
+		[Column("UNITIDTYPE")]
+		public IAssetType UnitIDType
+		{
+			get { return GetReference<IAssetType>("UnitIDType"); }
+			set { SetReference("UnitIDType", value); }
+		}
+		/// <summary>Asset type of the end node.</summary>
+		[Column("UNITID2TYPE")]
+		public IAssetType UnitID2Type
+		{
+			get { return GetReference<IAssetType>("UnitID2Type"); }
+			set { SetReference("UnitID2Type", value); }
+		}
 		/// <summary>The asset's warranties.</summary>
 		public IAssetWarrantyCollection Warranties
 		{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Planning;
+using Welririx.Resources;
 
 namespace Welririx.AssetManagement
 {
@@ -39,6 +40,21 @@ namespace Welririx.AssetManagement
 		/// <summary>When the inspection was completed.</summary>
 		[Column("COMPDTTM")]
 		public DateTime CompletedDateTime { get; set; } = NullDefault.DateTimeDefault;
+		/// <summary>When the inspection is scheduled.</summary>
+		[Column("SCHEDDTTM")]
+		public DateTime ScheduledDateTime { get; set; } = NullDefault.DateTimeDefault;
+		/// <summary>When the inspection started.</summary>
+		[Column("STARTDTTM")]
+		public DateTime StartDateTime { get; set; } = NullDefault.DateTimeDefault;
+		/// <summary>The inspector assigned.</summary>
+		[Column("ASSIGNEDTO", RefProperty = "EmployeeID")]
+		public IEmployee AssignedTo
+		{
+			get { return GetReference<IEmployee>("AssignedTo"); }
+			set { SetReference("AssignedTo", value); }
+		}
+		/// <summary>Key shared by the inspections made together (one form for several assets).</summary>
+		public int CommonInspectionKey { get; set; }
 		/// <summary>The resource plan the inspection counts against (0: none).</summary>
 		public int PlanKey { get; set; }
 		#endregion

@@ -15,19 +15,19 @@ namespace Welririx.AssetManagement
 		/// <summary>Key of the cost.</summary>
 		[Key]
 		public int CostKey { get; set; }
-		/// <summary>The inspection.</summary>
+		/// <summary>Number of the inspection.</summary>
 		[Column("INSPKEY")]
-		public IAssetInspection Inspection
-		{
-			get { return GetReference<IAssetInspection>("Inspection"); }
-			set { SetReference("Inspection", value); }
-		}
+		public int InspectionKey { get; set; }
 		/// <summary>Key of the inspection type.</summary>
 		[Column("INSPTYPE")]
 		public int InspectionType { get; set; }
 		/// <summary>The asset type.</summary>
 		[Column("COMPTYPE")]
-		public int AssetType { get; set; }
+		public IAssetType AssetType
+		{
+			get { return GetReference<IAssetType>("AssetType"); }
+			set { SetReference("AssetType", value); }
+		}
 		/// <summary>Fleet equipment type charged.</summary>
 		[Column("FEQCODE")]
 		public string EquipmentCode { get; set; } = string.Empty;
@@ -38,7 +38,7 @@ namespace Welririx.AssetManagement
 		public decimal TotalCost { get; set; }
 		/// <summary>When it was charged.</summary>
 		[Column("CHRGDTTM")]
-		public DateTime ChargeDate { get; set; } = NullDefault.DateTimeDefault;
+		public DateTime ChargeDateTime { get; set; } = NullDefault.DateTimeDefault;
 		#endregion
 	}
 	#endregion

@@ -11,8 +11,8 @@ namespace Welririx.AssetManagement
 	public class AssetInspectionVehicleCostCollection : ComponentCollection<IAssetInspectionVehicleCost>, IAssetInspectionVehicleCostCollection
 	{
 		#region Properties
-		/// <summary>Loads only the items whose Inspection equals this value (unset: all).</summary>
-		public int Inspection { get; set; }
+		/// <summary>Loads only the items whose InspectionKey equals this value (unset: all).</summary>
+		public int InspectionKey { get; set; }
 		#endregion
 	}
 	#endregion

@@ -29,6 +29,8 @@ namespace Welririx.AssetManagement
 			get { return GetReference<ISafetyMessageCode>("Code"); }
 			set { SetReference("Code", value); }
 		}
+		/// <summary>When the message stops applying to the asset (NullDefault: never).</summary>
+		public DateTime ExpireDate { get; set; } = NullDefault.DateTimeDefault;
 		#endregion
 	}
 	#endregion

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Planning;
+using Welririx.Resources;
 
 namespace Welririx.AssetManagement
 {
@@ -22,6 +23,14 @@ namespace Welririx.AssetManagement
 		string Responsibility { get; set; }
 		/// <summary>When the inspection was completed.</summary>
 		DateTime CompletedDateTime { get; set; }
+		/// <summary>When the inspection is scheduled.</summary>
+		DateTime ScheduledDateTime { get; set; }
+		/// <summary>When the inspection started.</summary>
+		DateTime StartDateTime { get; set; }
+		/// <summary>The inspector assigned.</summary>
+		IEmployee AssignedTo { get; set; }
+		/// <summary>Key shared by the inspections made together (one form for several assets).</summary>
+		int CommonInspectionKey { get; set; }
 		/// <summary>The resource plan the inspection counts against (0: none).</summary>
 		int PlanKey { get; set; }
 	}

@@ -11,16 +11,16 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Key of the cost.</summary>
 		int CostKey { get; set; }
-		/// <summary>The inspection.</summary>
-		int Inspection { get; set; }
+		/// <summary>Number of the inspection.</summary>
+		int InspectionKey { get; set; }
 		/// <summary>Key of the inspection type.</summary>
 		int InspectionType { get; set; }
 		/// <summary>The asset type.</summary>
-		int AssetType { get; set; }
+		IAssetType AssetType { get; set; }
 		/// <summary>Total cost.</summary>
 		decimal TotalCost { get; set; }
 		/// <summary>When it was charged.</summary>
-		DateTime ChargeDate { get; set; }
+		DateTime ChargeDateTime { get; set; }
 	}
 	#endregion
 }

@@ -11,12 +11,12 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Key of the cost.</summary>
 		int CostKey { get; set; }
-		/// <summary>The inspection.</summary>
-		IAssetInspection Inspection { get; set; }
+		/// <summary>Number of the inspection.</summary>
+		int InspectionKey { get; set; }
 		/// <summary>Key of the inspection type.</summary>
 		int InspectionType { get; set; }
 		/// <summary>The asset type.</summary>
-		int AssetType { get; set; }
+		IAssetType AssetType { get; set; }
 		/// <summary>Vehicle type charged.</summary>
 		string VehicleCode { get; set; }
 		/// <summary>Units used.</summary>
@@ -24,7 +24,7 @@ namespace Welririx.AssetManagement
 		/// <summary>Total cost.</summary>
 		decimal TotalCost { get; set; }
 		/// <summary>When it was charged.</summary>
-		DateTime ChargeDate { get; set; }
+		DateTime ChargeDateTime { get; set; }
 	}
 	#endregion
 }

@@ -15,6 +15,8 @@ namespace Welririx.AssetManagement
 		IAsset Asset { get; set; }
 		/// <summary>The message.</summary>
 		ISafetyMessageCode Code { get; set; }
+		/// <summary>When the message stops applying to the asset (NullDefault: never).</summary>
+		DateTime ExpireDate { get; set; }
 	}
 	#endregion
 }

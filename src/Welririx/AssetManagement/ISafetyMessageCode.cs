@@ -11,6 +11,8 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Key of the code.</summary>
 		int SafetyMessageCodeKey { get; set; }
+		/// <summary>When the message stops being used (NullDefault: never).</summary>
+		DateTime ExpireDate { get; set; }
 	}
 	#endregion
 }

@@ -15,6 +15,8 @@ namespace Welririx.AssetManagement
 		/// <summary>Key of the code.</summary>
 		[Key]
 		public int SafetyMessageCodeKey { get; set; }
+		/// <summary>When the message stops being used (NullDefault: never).</summary>
+		public DateTime ExpireDate { get; set; } = NullDefault.DateTimeDefault;
 		#endregion
 	}
 	#endregion

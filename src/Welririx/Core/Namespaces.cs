@@ -43,7 +43,6 @@ namespace Welririx.Core.List { }
 namespace Welririx.Core.Localization { }
 namespace Welririx.Core.Message { }
 namespace Welririx.Core.Messages { }
-namespace Welririx.Core.Metadata { }
 namespace Welririx.Core.ObjectSpaces.CoreDataSet { }
 namespace Welririx.Core.Persistence { }
 namespace Welririx.Core.Persistent { }

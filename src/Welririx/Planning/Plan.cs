@@ -42,6 +42,19 @@ namespace Welririx.Planning
 			get { return GetCollection<IPlanResourceTypeCollection>("PlanResourceTypes", "PlanKey"); }
 		}
 		#endregion
+
+		#region Add
+		/// <summary>
+		/// Adds the plan. A key of 1 or less marks a new plan (the duplicate screen sets 1): it
+		/// gets the next free number.
+		/// </summary>
+		public override Result Add()
+		{
+			if (PlanKey <= 1)
+				PlanKey = 0;
+			return base.Add();
+		}
+		#endregion
 	}
 	#endregion
 }

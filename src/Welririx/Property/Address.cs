@@ -30,6 +30,20 @@ namespace Welririx.Property
 		public string State { get; set; } = string.Empty;
 		/// <summary>Postal code.</summary>
 		public string Zip { get; set; } = string.Empty;
+		/// <summary>Area the address lies in.</summary>
+		[Column("AREA", RefProperty = "Code")]
+		public IArea Area
+		{
+			get { return GetReference<IArea>("Area"); }
+			set { SetReference("Area", value); }
+		}
+		/// <summary>Sub-area the address lies in.</summary>
+		[Column("SUBAREA", RefProperty = "Code")]
+		public ISubArea SubArea
+		{
+			get { return GetReference<ISubArea>("SubArea"); }
+			set { SetReference("SubArea", value); }
+		}
 		/// <summary>Who added it.</summary>
 		public string AddedBy { get; set; } = string.Empty;
 		#endregion

@@ -24,6 +24,10 @@ namespace Welririx.Property
 		string State { get; set; }
 		/// <summary>Postal code.</summary>
 		string Zip { get; set; }
+		/// <summary>Area the address lies in.</summary>
+		IArea Area { get; set; }
+		/// <summary>Sub-area the address lies in.</summary>
+		ISubArea SubArea { get; set; }
 		/// <summary>Who added it.</summary>
 		string AddedBy { get; set; }
 		/// <summary>The address on one line: 'number street unit, city, state zip' (parts that are empty are left out).</summary>

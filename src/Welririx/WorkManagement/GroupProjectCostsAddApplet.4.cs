@@ -16,7 +16,6 @@ using Welririx.AssetManagement.Fleet;
 using Welririx.AssetManagement.Plant;
 using Welririx.AddressApplet.Applet;
 using Welririx.BaseApplet.Applet;
-using Welririx.SearchApplet.Applet;
 using Welririx.Resources;
 using Welririx.Contract;
 namespace Welririx.WorkManagement

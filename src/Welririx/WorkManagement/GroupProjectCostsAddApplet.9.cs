@@ -23,7 +23,6 @@ using Welririx.AssetManagement.SharedSystem;
 using Welririx.AssetManagement.StructureSystem;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Grid;
 using Welririx.UI.Web.Layout;
 using Welririx.UI.Web.Tabs;
 using Welririx.Licensing;

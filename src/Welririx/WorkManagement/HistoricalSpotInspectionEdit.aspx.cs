@@ -9,6 +9,7 @@ using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Events;
 using Welririx.UI.Web.State;
+using Button = Welririx.UI.Web.Controls.Button;
 
 namespace Welririx.WorkManagement
 {

@@ -12,7 +12,7 @@ namespace Welririx.WorkManagement
     using Welririx.Search;
     using Welririx.Security;
     using Welririx.UI.Web.Controls;
-    using Welririx.UI.Web.Controls.EditBox;
+    using static Welririx.UI.Web.Controls.EditBox;
     using Welririx.UI.Web.Controls.SortControls;
     using Welririx.UI.Web.Events;
     using System;

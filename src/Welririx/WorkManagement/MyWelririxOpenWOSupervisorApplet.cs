@@ -8,7 +8,7 @@ using Welririx.Core.Data;
 using Welririx.Core.Data.Paging;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.EditBox;
+using static Welririx.UI.Web.Controls.EditBox;
 using Welririx.UI.Web.Events;
 using Welririx.CRM;
 using Welririx.Property;

@@ -3,7 +3,7 @@ using System.Web;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.EditBox;
+using static Welririx.UI.Web.Controls.EditBox;
 using Welririx.Resources;
 
 namespace Welririx.WorkManagement

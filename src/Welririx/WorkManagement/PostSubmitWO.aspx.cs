@@ -2,7 +2,7 @@ using System;
 using Welririx.Core;
 using Welririx.Core.Data;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.EditBox;
+using static Welririx.UI.Web.Controls.EditBox;
 using Welririx.Resources;
 
 

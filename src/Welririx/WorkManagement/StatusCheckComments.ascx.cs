@@ -7,7 +7,7 @@ using System.Web.UI.WebControls;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
 using Welririx.UI.Web.Events;
-using Welririx.UI.Web.Controls.EditBox;
+using static Welririx.UI.Web.Controls.EditBox;
 
 namespace Welririx.WorkManagement
 {

@@ -16,7 +16,7 @@ using Welririx.Shared;
 
 using Welririx.UI.Web.Application;
 using Welririx.WorkManagement.Evaluation;
-using Welririx.UI.Web.Controls.Grid;
+using static Welririx.UI.Web.Controls.Grid;
 using Welririx.MOSS.Utility;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Controls.RoadWayLinePlot;

@@ -7,7 +7,7 @@ using Welririx.Core.Data;
 using Welririx.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
-using Welririx.UI.Web.Controls.GridState;
+using static Welririx.UI.Web.Controls.GridState;
 using Welririx.Core.Business;
 using Welririx.Resources;
 using Welririx.ResourcesManager.Scheduling;

@@ -36,6 +36,20 @@ namespace Welririx.AssetManagement.Fleet
 		}
 		/// <summary>Location text qualifying the address.</summary>
 		public string AddressQualifier { get; set; } = string.Empty;
+		/// <summary>Area the asset lies in.</summary>
+		[Column("AREA", RefProperty = "Code")]
+		public IArea Area
+		{
+			get { return GetReference<IArea>("Area"); }
+			set { SetReference("Area", value); }
+		}
+		/// <summary>Sub-area the asset lies in.</summary>
+		[Column("SUBAREA", RefProperty = "Code")]
+		public ISubArea SubArea
+		{
+			get { return GetReference<ISubArea>("SubArea"); }
+			set { SetReference("SubArea", value); }
+		}
 		/// <summary>Description of the unit.</summary>
 		public string UnitDesc { get; set; } = string.Empty;
 		/// <summary>The unit type (fleet equipment type) whose rate the unit is charged at; reads as its code where a string is expected.</summary>

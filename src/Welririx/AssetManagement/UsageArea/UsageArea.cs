@@ -36,6 +36,27 @@ namespace Welririx.AssetManagement.UsageArea
 		}
 		/// <summary>Location text qualifying the address.</summary>
 		public string AddressQualifier { get; set; } = string.Empty;
+		/// <summary>Area the asset lies in.</summary>
+		[Column("AREA", RefProperty = "Code")]
+		public IArea Area
+		{
+			get { return GetReference<IArea>("Area"); }
+			set { SetReference("Area", value); }
+		}
+		/// <summary>Sub-area the asset lies in.</summary>
+		[Column("SUBAREA", RefProperty = "Code")]
+		public ISubArea SubArea
+		{
+			get { return GetReference<ISubArea>("SubArea"); }
+			set { SetReference("SubArea", value); }
+		}
+		/// <summary>Unit type of the asset.</summary>
+		[Column("UNITTYPE", RefProperty = "Code")]
+		public IUnitTypeCode UnitType
+		{
+			get { return GetReference<IUnitTypeCode>("UnitType"); }
+			set { SetReference("UnitType", value); }
+		}
 		/// <summary>Area.</summary>
 		public double AreaSize { get; set; }
 		/// <summary>Unit of the area.</summary>

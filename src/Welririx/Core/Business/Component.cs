@@ -74,7 +74,11 @@ namespace Welririx.Core.Business
 			set { m_User = value; }
 		}
 
-		/// <summary>When true (default), references and child collections load when first read.</summary>
+		/// <summary>
+		/// When true (default) the screens load the component themselves once a control sets its
+		/// key or ID; when false it stays unloaded until the applet loads it. (References and
+		/// child collections load when first read either way.)
+		/// </summary>
 		public bool AutoLoad
 		{
 			get { return m_AutoLoad; }
@@ -133,7 +137,7 @@ namespace Welririx.Core.Business
 		#region References
 		/// <summary>
 		/// The referenced component held in property <paramref name="property"/>: created on
-		/// first read (never null) and, when its foreign key is set and AutoLoad is on, loaded.
+		/// first read (never null) and, when its foreign key is set, loaded.
 		/// </summary>
 		protected T GetReference<T>(string property) where T : class
 		{
@@ -149,12 +153,8 @@ namespace Welririx.Core.Business
 					if (target != null)
 					{
 						target.Property.SetValue(comp, DbValues.ChangeType(slot.Key, target.Property.PropertyType), null);
-						if (m_AutoLoad)
-						{
-							comp.AutoLoad = m_AutoLoad;
-							if (target.IsKey) comp.LoadByKey();
-							else ComponentEngine.LoadByProperties(comp, new[] { target });
-						}
+						if (target.IsKey) comp.LoadByKey();
+						else ComponentEngine.LoadByProperties(comp, new[] { target });
 					}
 				}
 			}
@@ -216,7 +216,7 @@ namespace Welririx.Core.Business
 		/// <summary>
 		/// The child collection held in property <paramref name="property"/>: created on first
 		/// read, its filter property <paramref name="filterProperty"/> set to this component's
-		/// key, and loaded once when AutoLoad or ProcessCollectionsRecursively is on and the key is set.
+		/// key, and loaded when first read once the key is set (again after the key changes).
 		/// </summary>
 		protected T GetCollection<T>(string property, string filterProperty) where T : class
 		{
@@ -234,12 +234,9 @@ namespace Welririx.Core.Business
 				if (!Equals(slot.LoadedFor, key))
 				{
 					SetFilter(slot);
-					if (m_AutoLoad || m_ProcessCollectionsRecursively)
-					{
-						slot.Collection.Load();
-						slot.Loaded = true;
-						slot.LoadedFor = key;
-					}
+					slot.Collection.Load();
+					slot.Loaded = true;
+					slot.LoadedFor = key;
 				}
 			}
 			return slot.Collection as T;

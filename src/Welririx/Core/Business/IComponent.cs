@@ -29,8 +29,9 @@ namespace Welririx.Core.Business
 		bool IsLoaded { get; }
 
 		/// <summary>
-		/// When true (default), references to other components and child collections load
-		/// from the database when first read.
+		/// When true (default) the screens load the component themselves once a bound control
+		/// sets its key or ID (LoadByKey / LoadByID); when false it stays as set until the applet
+		/// loads it. References and child collections load when first read either way.
 		/// </summary>
 		bool AutoLoad { get; set; }
 

@@ -3,9 +3,9 @@ using System;
 namespace Welririx.Core.Business
 {
 	/// <summary>
-	/// Names the table of a component class where it differs from the convention (class name,
-	/// upper case, in the schema named after the namespace: Welririx.Asset.Management.X ->
-	/// ASSETMANAGEMENT... see <see cref="Welririx.Core.Data.Mapping.ComponentMap"/>).
+	/// Names the table of a component class where it differs from the convention: the class
+	/// name upper case, in the schema named after the namespace (the part after "Welririx.",
+	/// upper case, dots as underscores: Welririx.AssetManagement.Fleet -> ASSETMANAGEMENT_FLEET).
 	/// <c>[Table("HISTORY")]</c> keeps the namespace's schema; <c>[Table("PLANNING.PLANDEFN")]</c>
 	/// names the schema too.
 	/// </summary>

@@ -272,6 +272,15 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>
+		/// Closes the view handing the values to the parent's callback (as CloseModalView); with no
+		/// values (null) the parent's page shows again without a callback.
+		/// </summary>
+		protected Result CloseView(params object[] values)
+		{
+			return values == null || values.Length == 0 ? CloseView(false) : CloseView(true, values);
+		}
+
+		/// <summary>
 		/// Closes the view: the applet is cleaned up and dropped from the session; the parent's page
 		/// (or the start page, for a screen without parent) shows again, and when callParent is true
 		/// the parent's callback runs with the values.

@@ -26,6 +26,10 @@ namespace Welririx.UI.Web
 		{
 			if (command != null)
 			{
+				if (Page != null && Page.IsLive)
+				{
+					command.Target = Page;
+				}
 				m_Commands.Add(command);
 				if (command is CmdSetValidationMsg && !String.IsNullOrEmpty(((CmdSetValidationMsg)command).Message))
 				{
@@ -58,6 +62,13 @@ namespace Welririx.UI.Web
 			return copy;
 		}
 
+		/// <summary>Queues a command for the controls of the applet's page (applied before it renders).</summary>
+		protected Result AddCommand(Command command)
+		{
+			QueueCommand(command);
+			return Result.Success;
+		}
+
 		/// <summary>Shows the text in the page's message area.</summary>
 		protected Result OpenMessageBox(string message)
 		{
@@ -81,6 +92,26 @@ namespace Welririx.UI.Web
 		protected Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type, EventDelegate callback, CmdShowMessageBox.MessageBoxButton defaultButton = CmdShowMessageBox.MessageBoxButton.DefaultButton)
 		{
 			m_Question = new CmdShowMessageBox(message, type, callback, defaultButton);
+			return Result.Success;
+		}
+
+		/// <summary>
+		/// Asks the question with the answers of the button set (YesNo, OkCancel...); the user's
+		/// answer goes to the callback as its first value.
+		/// </summary>
+		protected Result OpenMessageBox(string message, EventDelegate callback, CmdShowMessageBox.MessageBoxButton buttons)
+		{
+			m_Question = new CmdShowMessageBox(message, CmdShowMessageBox.MessageBoxType.Question, callback, buttons);
+			return Result.Success;
+		}
+
+		/// <summary>
+		/// Asks the question with the answers of the buttons given (Yes, No, YesNo...); the user's
+		/// answer goes to the callback as its first value.
+		/// </summary>
+		protected Result OpenMessageBox(string message, CmdShowMessageBox.MessageBoxType type, EventDelegate callback, params CmdShowMessageBox.MessageBoxButton[] buttons)
+		{
+			m_Question = new CmdShowMessageBox(message, type, callback, buttons);
 			return Result.Success;
 		}
 
@@ -154,6 +185,18 @@ namespace Welririx.UI.Web
 				return null;
 			}
 			return page.FindAppletControl(name);
+		}
+
+		/// <summary>The control of the applet's page with that name as a T, or null when there is none of that type.</summary>
+		protected T FindControl<T>(string name) where T : Control
+		{
+			return FindControl(name) as T;
+		}
+
+		/// <summary>The control of the applet's page with that id (as FindControl).</summary>
+		protected Control GetByID(string id)
+		{
+			return FindControl(id);
 		}
 
 		/// <summary>
@@ -266,6 +309,7 @@ namespace Welririx.UI.Web
 			{
 				valueControl.Value = value;
 				ControlValues[control.ClientID] = value;
+				NoteSetControl(control);
 				return Result.Success;
 			}
 			ControlValues[GetDecoratedName(name)] = value;

@@ -44,9 +44,20 @@ namespace Welririx.UI.Web
 
 	/// <summary>
 	/// A link to a child applet contained in the parent's page (AddChildAppletEx): it is shown
-	/// inside the parent's view at its anchor rather than in a page of its own.
+	/// inside the parent's view at its anchor (UniqueName, the container id) rather than in a
+	/// page of its own.
 	/// </summary>
-	public class EnhancedVisualDelegate : VisualDelegate
+	public class ContainedVisualDelegate : VisualDelegate
+	{
+		/// <summary>Builds a link to a contained child shown at the anchor.</summary>
+		public ContainedVisualDelegate(string appletID, VisualMoniker moniker, EventDelegate callback, string anchorID)
+			: base(appletID, moniker, callback, anchorID)
+		{
+		}
+	}
+
+	/// <summary>The link AddChildAppletEx makes to a contained child (a ContainedVisualDelegate).</summary>
+	public class EnhancedVisualDelegate : ContainedVisualDelegate
 	{
 		/// <summary>Builds a link to a contained child shown at the anchor.</summary>
 		public EnhancedVisualDelegate(string appletID, VisualMoniker moniker, EventDelegate callback, string anchorID)

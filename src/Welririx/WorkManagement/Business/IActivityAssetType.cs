@@ -17,10 +17,16 @@ namespace Welririx.WorkManagement
 		/// <summary>The asset type of the activity asset type.</summary>
 		Welririx.AssetManagement.IAssetType AssetType { get; set; }
 		/// <summary>The attribute type of the activity asset type.</summary>
-		string AttributeType { get; set; }
+		int AttributeType { get; set; }
 		/// <summary>Check For Existing Item.</summary>
 		Result CheckForExistingItem(Welririx.AssetManagement.IAssetType assetType);
 		/// <summary>The unit type of the activity asset type.</summary>
 		string UnitType { get; set; }
+		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
+		Result Clear();
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -11,6 +11,8 @@ namespace Welririx.WorkManagement
 		/// <summary>The activity of the activity asset type collection.</summary>
 		int Activity { get; set; }
 		/// <summary>The asset type of the activity asset type collection.</summary>
-		string AssetType { get; set; }
+		int AssetType { get; set; }
+		/// <summary>The item at a position.</summary>
+		IActivityAssetType this[int index] { get; }
 	}
 }

@@ -10,5 +10,7 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The parent category of the activity category collection.</summary>
 		int ParentCategory { get; set; }
+		/// <summary>The item at a position.</summary>
+		IActivityCategory this[int index] { get; }
 	}
 }

@@ -12,5 +12,7 @@ namespace Welririx.WorkManagement
 		int Activity { get; set; }
 		/// <summary>The work flow item of the activity constraint collection.</summary>
 		string WorkFlowItem { get; set; }
+		/// <summary>The item at a position.</summary>
+		IActivityConstraint this[int index] { get; }
 	}
 }

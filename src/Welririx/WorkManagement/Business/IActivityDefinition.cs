@@ -53,7 +53,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The due by hours of the activity definition.</summary>
 		int DueByHours { get; set; }
 		/// <summary>The expire date of the activity definition.</summary>
-		string ExpireDate { get; set; }
+		DateTime ExpireDate { get; set; }
 		/// <summary>Whether the activity definition generate updated indexes.</summary>
 		bool GenerateUpdatedIndexes { get; set; }
 		/// <summary>Inquire.</summary>
@@ -84,5 +84,11 @@ namespace Welririx.WorkManagement
 		IEventHandler ValuationTypeFormula { get; set; }
 		/// <summary>Whether the activity definition workdays only.</summary>
 		bool WorkdaysOnly { get; set; }
+		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
+		Result Clear();
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

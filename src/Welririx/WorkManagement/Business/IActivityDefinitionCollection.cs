@@ -16,5 +16,7 @@ namespace Welririx.WorkManagement
 		Result LoadByKeyWord(string p0);
 		/// <summary>Search By Description.</summary>
 		Result SearchByDescription(string p0);
+		/// <summary>The item at a position.</summary>
+		IActivityDefinition this[int index] { get; }
 	}
 }

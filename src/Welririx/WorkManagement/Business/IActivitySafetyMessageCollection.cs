@@ -10,5 +10,7 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Update All.</summary>
 		Result UpdateAll();
+		/// <summary>The item at a position.</summary>
+		IActivitySafetyMessage this[int index] { get; }
 	}
 }

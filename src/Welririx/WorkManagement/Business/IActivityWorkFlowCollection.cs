@@ -12,5 +12,7 @@ namespace Welririx.WorkManagement
 		int Milestone { get; set; }
 		/// <summary>The work flow item of the activity work flow collection.</summary>
 		string WorkFlowItem { get; set; }
+		/// <summary>The item at a position.</summary>
+		IActivityWorkFlow this[int index] { get; }
 	}
 }

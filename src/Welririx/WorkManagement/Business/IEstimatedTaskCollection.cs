@@ -10,5 +10,7 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The work order of the estimated task collection.</summary>
 		int WorkOrder { get; set; }
+		/// <summary>The item at a position.</summary>
+		IEstimatedTask this[int index] { get; }
 	}
 }

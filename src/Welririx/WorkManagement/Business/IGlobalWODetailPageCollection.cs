@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface IGlobalWODetailPageCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		IGlobalWODetailPage this[int index] { get; }
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface IGlobalWOLogDetailPageCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		IGlobalWOLogDetailPage this[int index] { get; }
 	}
 }

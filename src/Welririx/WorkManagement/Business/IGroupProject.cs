@@ -19,7 +19,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The group project fleet equipment costs of the group project.</summary>
 		IGroupProjectFleetEquipmentCostCollection GroupProjectFleetEquipmentCosts { get; set; }
 		/// <summary>The group project key of the group project.</summary>
-		string GroupProjectKey { get; set; }
+		int GroupProjectKey { get; set; }
 		/// <summary>The group project labor costs of the group project.</summary>
 		IGroupProjectLaborCostCollection GroupProjectLaborCosts { get; set; }
 		/// <summary>The group project part costs of the group project.</summary>
@@ -42,5 +42,11 @@ namespace Welririx.WorkManagement
 		Result SummarizeCosts(out DataSet p0, string p1);
 		/// <summary>The work orders of the group project.</summary>
 		IWorkOrderCollection WorkOrders { get; set; }
+		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
+		Result Clear();
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		IGroupProject this[int index] { get; }
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectContractorCostCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		IGroupProjectContractorCost this[int index] { get; }
 	}
 }

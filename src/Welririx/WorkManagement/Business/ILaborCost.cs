@@ -33,7 +33,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The pay type of the labor cost.</summary>
 		Welririx.Resources.IPayType PayType { get; set; }
 		/// <summary>The rate of the labor cost.</summary>
-		string Rate { get; set; }
+		decimal Rate { get; set; }
 		/// <summary>The rate additive of the labor cost.</summary>
 		double RateAdditive { get; set; }
 		/// <summary>The rate multiplier of the labor cost.</summary>
@@ -46,5 +46,11 @@ namespace Welririx.WorkManagement
 		decimal TotalCost { get; set; }
 		/// <summary>The work order of the labor cost.</summary>
 		IWorkOrder WorkOrder { get; set; }
+		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
+		Result Clear();
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -12,5 +12,7 @@ namespace Welririx.WorkManagement
 		int MilestoneKey { get; set; }
 		/// <summary>Update All.</summary>
 		Result UpdateAll();
+		/// <summary>The item at a position.</summary>
+		IMStoneDetailLink this[int index] { get; }
 	}
 }

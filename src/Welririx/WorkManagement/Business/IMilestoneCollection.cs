@@ -12,5 +12,7 @@ namespace Welririx.WorkManagement
 		int ParentActivity { get; set; }
 		/// <summary>Update All.</summary>
 		Result UpdateAll();
+		/// <summary>The item at a position.</summary>
+		IMilestone this[int index] { get; }
 	}
 }

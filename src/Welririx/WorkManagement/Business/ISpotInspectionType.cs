@@ -17,10 +17,16 @@ namespace Welririx.WorkManagement
 		/// <summary>The format type of the spot inspection type.</summary>
 		SpotInspectionFormatType FormatType { get; set; }
 		/// <summary>The length of the spot inspection type.</summary>
-		string Length { get; set; }
+		int Length { get; set; }
 		/// <summary>The moniker of the spot inspection type.</summary>
 		string Moniker { get; set; }
 		/// <summary>The uom of the spot inspection type.</summary>
 		IComponentCode UOM { get; set; }
+		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
+		Result Clear();
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

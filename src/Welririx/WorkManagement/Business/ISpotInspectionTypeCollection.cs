@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ISpotInspectionTypeCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ISpotInspectionType this[int index] { get; }
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface IStandardWorkOrderActivityCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		IStandardWorkOrderActivity this[int index] { get; }
 	}
 }

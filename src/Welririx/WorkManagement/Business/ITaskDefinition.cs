@@ -13,7 +13,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The description of the task definition.</summary>
 		string Description { get; set; }
 		/// <summary>The expire date of the task definition.</summary>
-		string ExpireDate { get; set; }
+		DateTime ExpireDate { get; set; }
 		/// <summary>Whether the task definition: is effective.</summary>
 		bool IsEffective { get; set; }
 		/// <summary>Whether the task definition: is fixed cost.</summary>
@@ -54,5 +54,11 @@ namespace Welririx.WorkManagement
 		ITaskToolCollection TaskTools { get; set; }
 		/// <summary>The task vehicles of the task definition.</summary>
 		ITaskVehicleCollection TaskVehicles { get; set; }
+		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
+		Result Clear();
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -12,5 +12,7 @@ namespace Welririx.WorkManagement
 		Result AddEstCosts(out double p0, IWorkOrder p1);
 		/// <summary>The parent activity of the task definition collection.</summary>
 		int ParentActivity { get; set; }
+		/// <summary>The item at a position.</summary>
+		ITaskDefinition this[int index] { get; }
 	}
 }

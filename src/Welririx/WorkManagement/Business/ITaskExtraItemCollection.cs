@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskExtraItemCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ITaskExtraItem this[int index] { get; }
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskLaborCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ITaskLabor this[int index] { get; }
 	}
 }

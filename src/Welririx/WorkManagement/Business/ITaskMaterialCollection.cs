@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskMaterialCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ITaskMaterial this[int index] { get; }
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskPlantEquipmentCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ITaskPlantEquipment this[int index] { get; }
 	}
 }

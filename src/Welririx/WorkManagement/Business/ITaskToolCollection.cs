@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskToolCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ITaskTool this[int index] { get; }
 	}
 }

@@ -9,5 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskVehicleCollection : IComponentCollection
 	{
 
+		/// <summary>The item at a position.</summary>
+		ITaskVehicle this[int index] { get; }
 	}
 }

@@ -7,5 +7,7 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the key of the approval type (0: all types).</summary>
 		int ApprovalType { get; set; }
+		/// <summary>The item at a position.</summary>
+		IWOApprovalLevel this[int index] { get; }
 	}
 }

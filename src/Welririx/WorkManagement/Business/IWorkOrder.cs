@@ -235,5 +235,9 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		Result SummarizeWorkManagementCosts(out DataSet summary, string costingMethod);
 		#endregion
+		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -30,5 +30,7 @@ namespace Welririx.WorkManagement
 		int ServiceRequest { get; set; }
 		/// <summary>The work order link of the work order collection.</summary>
 		int WorkOrderLink { get; set; }
+		/// <summary>The item at a position.</summary>
+		IWorkOrder this[int index] { get; }
 	}
 }

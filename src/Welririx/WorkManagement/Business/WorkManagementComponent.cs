@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
@@ -42,6 +43,47 @@ namespace Welririx.WorkManagement
 			{
 				return new Result(this, 6000, ResultSeverity.Error, "Cannot clear " + GetType().Name + ": " + ex.Message, ex);
 			}
+		}
+
+		/// <summary>Copies the mapped values and references of <paramref name="source"/>; the key too when <paramref name="copyKey"/>.</summary>
+		public virtual Result CopyFrom(object source, bool copyKey)
+		{
+			Result r = CopyFrom(source);
+			if (r.IsSuccess && copyKey && source != null && Map.Key != null)
+			{
+				PropertyInfo kp = source.GetType().GetProperty(Map.Key.Name, BindingFlags.Public | BindingFlags.Instance);
+				if (kp != null && kp.CanRead)
+					Map.Key.Property.SetValue(this, DbValues.ChangeType(kp.GetValue(source, null), Map.Key.Property.PropertyType), null);
+			}
+			return r;
+		}
+
+		/// <summary>
+		/// As <see cref="CopyFrom(object, bool)"/>; with <paramref name="copyCollections"/> the items
+		/// of the source's child collections are copied too, as new items (no keys) of this one's.
+		/// </summary>
+		public virtual Result CopyFrom(object source, bool copyKey, bool copyCollections)
+		{
+			Result r = CopyFrom(source, copyKey);
+			if (r.HasFailed || !copyCollections || source == null) return r;
+			foreach (PropertyInfo p in GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+			{
+				if (!typeof(IComponentCollection).IsAssignableFrom(p.PropertyType) || p.GetIndexParameters().Length > 0) continue;
+				PropertyInfo sp = source.GetType().GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance);
+				if (sp == null) continue;
+				IComponentCollection from = sp.GetValue(source, null) as IComponentCollection;
+				IComponentCollection to = p.GetValue(this, null) as IComponentCollection;
+				if (from == null || to == null || ReferenceEquals(from, to)) continue;
+				foreach (object item in from)
+				{
+					IComponent copy = ServerApplication.NewComponent(item.GetType(), UserInfo) as IComponent;
+					if (copy == null) continue;
+					r += copy.CopyFrom(item);
+					if (r.HasFailed) return r;
+					r += to.Add(copy);
+				}
+			}
+			return r;
 		}
 
 		/// <summary>A value read as a date (anything else: the null default date).</summary>

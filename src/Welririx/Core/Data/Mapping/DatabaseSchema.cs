@@ -67,8 +67,21 @@ namespace Welririx.Core.Data.Mapping
 		/// <summary>Creates the schemas, tables and columns that the mapping has and the database lacks.</summary>
 		public static Result CreateMissing(CDBProvider provider)
 		{
+			// One process at a time changes the schema (others wait for the lock, then see its work).
+			Result begun = provider.BeginTransaction("Schema");
+			if (begun.HasFailed) return begun;
+			Result r = CreateMissingLocked(provider);
+			if (r.IsSuccess)
+				return provider.Commit("Schema");
+			provider.Rollback("Schema");
+			return r;
+		}
+
+		private static Result CreateMissingLocked(CDBProvider provider)
+		{
 			try
 			{
+				provider.Scalar("SELECT pg_advisory_xact_lock(727370)", null);
 				Dictionary<string, string> keys;
 				Dictionary<string, List<KeyValuePair<string, string>>> wanted = Wanted(out keys);
 				DataTable existing = provider.Select("SELECT table_schema, table_name, column_name, data_type FROM information_schema.columns WHERE table_schema NOT IN ('pg_catalog', 'information_schema')", null);
@@ -125,11 +138,46 @@ namespace Welririx.Core.Data.Mapping
 				}
 				if (ddl.Length > 0)
 					provider.Execute(ddl.ToString(), null);
-				return Result.Success;
+				return WriteTableCatalog(provider);
 			}
 			catch (Exception ex)
 			{
 				return new Result("DatabaseSchema", 6001, ResultSeverity.Fatal, "Could not create the database schema: " + ex.Message, ex);
+			}
+		}
+
+		/// <summary>Rewrites METADATA.DBTABLE (CommonID -> table) from the mapping.</summary>
+		private static Result WriteTableCatalog(CDBProvider provider)
+		{
+			Result r = provider.BeginTransaction("DBTableCatalog");
+			if (r.HasFailed) return r;
+			try
+			{
+				provider.Execute("DELETE FROM \"metadata\".\"dbtable\"", null);
+				int key = 0;
+				StringBuilder sql = new StringBuilder();
+				List<NpgsqlParameter> ps = new List<NpgsqlParameter>();
+				foreach (Type t in MapRegistry.AllComponentTypes().OrderBy(x => x.FullName))
+				{
+					ComponentMap map = MapRegistry.GetMap(t);
+					if (map == null || !map.IsPersistent || map.Columns.Count == 0) continue;
+					key++;
+					int n = ps.Count;
+					sql.Append("INSERT INTO \"metadata\".\"dbtable\" (\"dbtablekey\", \"commonid\", \"name\", \"schemaname\", \"classname\") VALUES (")
+						.Append(key).Append(", @p").Append(n).Append(", @p").Append(n + 1).Append(", @p").Append(n + 2).Append(", @p").Append(n + 3).Append(");\n");
+					ps.Add(new NpgsqlParameter("p" + n, t.Name));
+					ps.Add(new NpgsqlParameter("p" + (n + 1), map.Table));
+					ps.Add(new NpgsqlParameter("p" + (n + 2), map.Schema));
+					ps.Add(new NpgsqlParameter("p" + (n + 3), t.FullName));
+				}
+				if (sql.Length > 0)
+					provider.Execute(sql.ToString(), ps);
+				return provider.Commit("DBTableCatalog");
+			}
+			catch (Exception ex)
+			{
+				provider.Rollback("DBTableCatalog");
+				return new Result("DatabaseSchema", 6003, ResultSeverity.Fatal, "Could not write METADATA.DBTABLE: " + ex.Message, ex);
 			}
 		}
 

@@ -22,6 +22,21 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>How often the command waited for a page that holds its control.</summary>
 		public int Deferrals { get; set; }
 
+		/// <summary>True once the command was applied ahead of the page's render (it is not applied again).</summary>
+		public bool IsDone { get; protected set; }
+
+		/// <summary>The live page the command was queued for, if any.</summary>
+		internal Page Target { get; set; }
+
+		/// <summary>Keeps the view loaded into the container in the applet, so the page loads it again on later postbacks.</summary>
+		protected static void KeepView(Page page, string containerID, string url)
+		{
+			if (page != null && page.Applet != null && !String.IsNullOrEmpty(containerID))
+			{
+				page.Applet.ContainerViews[containerID] = new string[] { page.Applet.AppletID, url };
+			}
+		}
+
 		#region Helpers
 		/// <summary>Sets a public property (case-insensitive name) of the object, converting the value; false when it has none.</summary>
 		protected static bool SetProperty(object target, string name, object value)
@@ -256,6 +271,16 @@ namespace Welririx.UI.Web.Controls
 			DefaultButton = defaultButton;
 		}
 
+		/// <summary>Builds the box whose answers are the buttons given (Yes, No, Ok, Cancel, YesNo, YesNoCancel).</summary>
+		public CmdShowMessageBox(string message, MessageBoxType type, Welririx.UI.Web.Events.EventDelegate callback, MessageBoxButton[] buttons)
+			: this(message, type, callback, buttons != null && buttons.Length > 0 ? buttons[0] : MessageBoxButton.DefaultButton)
+		{
+			Buttons = buttons;
+		}
+
+		/// <summary>The buttons asked for (null: those of the box's type).</summary>
+		public MessageBoxButton[] Buttons { get; private set; }
+
 		/// <summary>The message or question.</summary>
 		public string Message { get; private set; }
 		/// <summary>The kind of box.</summary>
@@ -270,6 +295,39 @@ namespace Welririx.UI.Web.Controls
 		{
 			get
 			{
+				if (Buttons != null && Buttons.Length > 0)
+				{
+					System.Collections.Generic.List<string> answers = new System.Collections.Generic.List<string>();
+					foreach (MessageBoxButton button in Buttons)
+					{
+						switch (button)
+						{
+							case MessageBoxButton.YesNo:
+								answers.AddRange(new string[] { "Yes", "No" });
+								break;
+							case MessageBoxButton.YesNoCancel:
+								answers.AddRange(new string[] { "Yes", "No", "Cancel" });
+								break;
+							case MessageBoxButton.Yes:
+								answers.Add("Yes");
+								break;
+							case MessageBoxButton.No:
+								answers.Add("No");
+								break;
+							case MessageBoxButton.Cancel:
+								answers.Add("Cancel");
+								break;
+							case MessageBoxButton.OK:
+							case MessageBoxButton.Ok:
+								answers.Add("Ok");
+								break;
+						}
+					}
+					if (answers.Count > 0)
+					{
+						return answers.ToArray();
+					}
+				}
 				switch (Type)
 				{
 					case MessageBoxType.YesNo:
@@ -560,6 +618,10 @@ namespace Welririx.UI.Web.Controls
 			Control content;
 			Result result = page.LoadViewInto(ContainerID, Url, DisposePreviousContent, out content);
 			Content = content;
+			if (result.IsSuccess)
+			{
+				KeepView(page, ContainerID, Url);
+			}
 			return result;
 		}
 	}
@@ -592,14 +654,30 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>A new title for the tab (empty keeps it).</summary>
 		public string Title { get; private set; }
 
-		/// <summary>True to load the tab's content even while the tab is not selected.</summary>
-		public bool PreloadChildControls { get; set; }
+		/// <summary>
+		/// Loads the tab's content now, on the page the command was queued for, so that the rule can
+		/// reach its controls (FindControl) at once; the command is then not applied again.
+		/// </summary>
+		public Result PreloadChildControls()
+		{
+			if (Target == null || !Target.IsLive)
+			{
+				return Result.Failure("The tab " + TabPageID + " can only be preloaded on the page being shown");
+			}
+			Result result = Execute(Target);
+			IsDone = result.IsSuccess;
+			return result;
+		}
 
 		/// <summary>Loads the control into the tab page.</summary>
 		public override Result Execute(Page page)
 		{
 			Control content;
 			Result result = page.LoadViewInto(TabPageID, Url, true, out content);
+			if (result.IsSuccess)
+			{
+				KeepView(page, TabPageID, Url);
+			}
 			if (!String.IsNullOrEmpty(Title))
 			{
 				SetProperty(Find(page, TabPageID), "Title", Title);

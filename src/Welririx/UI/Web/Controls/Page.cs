@@ -126,6 +126,16 @@ namespace Welririx.UI.Web.Controls
 				if (HttpContext.Current != null && IsPostBack)
 				{
 					source = Request.Form["__EVENTTARGET"];
+					if (String.IsNullOrEmpty(source))
+					{
+						foreach (string key in Request.Form.AllKeys)
+						{
+							if (key != null && key.EndsWith("$popup", StringComparison.Ordinal))
+							{
+								source = key.Substring(0, key.Length - "$popup".Length);
+							}
+						}
+					}
 					if (!String.IsNullOrEmpty(source))
 					{
 						source = source.Replace('$', '_');
@@ -203,6 +213,7 @@ namespace Welririx.UI.Web.Controls
 			if (m_Applet != null && IsPostBack && !String.IsNullOrEmpty(answer))
 			{
 				RefreshControlValues();
+				m_Applet.NoteRuleRan();
 				Result answered = m_Applet.AnswerQuestion(answer);
 				if (!answered.IsSuccess)
 				{
@@ -222,6 +233,14 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
+			if (m_Applet != null && !m_Redirected)
+			{
+				Result refreshed = m_Applet.RefreshWindow();
+				if (!refreshed.IsSuccess)
+				{
+					AddMessage(refreshed.Description);
+				}
+			}
 			ApplyCommands();
 			ShowMessages();
 			if (!String.IsNullOrEmpty(m_HeaderTitle) && Header != null)
@@ -279,6 +298,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			RefreshControlValues();
 			m_Applet.VContext.SourceID = controlID;
+			m_Applet.NoteRuleRan();
 			Result result = m_Applet.RunServerRules(controlID, ruleEvent, args);
 			if (!result.IsSuccess)
 			{
@@ -299,6 +319,7 @@ namespace Welririx.UI.Web.Controls
 				return Result.Success;
 			}
 			RefreshControlValues();
+			m_Applet.NoteRuleRan();
 			return m_Applet.Execute(ruleName, args);
 		}
 
@@ -677,6 +698,10 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Queues a command for the page's controls; it is applied before the page renders.</summary>
 		public Result AddCommand(Command command)
 		{
+			if (command != null && m_IsLive)
+			{
+				command.Target = this;
+			}
 			if (m_Applet != null)
 			{
 				m_Applet.QueueCommand(command);
@@ -716,6 +741,10 @@ namespace Welririx.UI.Web.Controls
 			}
 			foreach (Command command in commands)
 			{
+				if (command.IsDone)
+				{
+					continue;
+				}
 				Result result;
 				try
 				{
