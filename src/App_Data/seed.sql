@@ -101,6 +101,7 @@ INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey)
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (50006, 'Work Order Log', 2);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (50007, 'Create Use Application', 2);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (50008, 'Add Cost', 2);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (50009, 'View Work Order Cost', 2);
 INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (30, 'Cost Types', 1, 0, 'Y');
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51001, 'Work Order Estimates', 30);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51002, 'Work Order Labor', 30);
@@ -136,4 +137,36 @@ INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey)
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51114, 'Group Project Direct Delivery', 30);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51115, 'Group Project Usage Groups', 30);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51116, 'Group Project Schedules', 30);
+-- Other modules (helper other-components): the rights the asset type and stock area checks ask for
+-- when no item exists for the one type or area (Welririx.AssetManagement.AssetType.HasWorkOrderAccess
+-- and HasAccess, Welririx.Inventory.StockArea.HasStockAreaAccess).
+INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (60, 'Asset Type', 10, 0, 'Y');
+INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (61, 'Asset Management', NULL, 0, 'Y');
+INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (62, 'Asset Type', 61, 0, 'Y');
+INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (63, 'Inventory', NULL, 0, 'Y');
+INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (64, 'Stock Area', 63, 0, 'Y');
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70001, 'View', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70002, 'List', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70003, 'Create', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70004, 'Insert', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70005, 'Modify', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70006, 'Update', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70007, 'Delete', 60);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70011, 'View', 62);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70012, 'Edit', 62);
+INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70021, 'Issue', 64);
+-- Other modules (helper other-components): the start user's employee record and the resource code
+-- tables the cost and resource plan screens look codes up in.
+INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (2, 'HR', 'Hours');
+INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (3, 'MI', 'Miles');
+INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (4, 'EA', 'Each');
+INSERT INTO resources.empjobclasstype (jobclasskey, code, description, hrlyrate, benefitrate) VALUES (2, 'LABORER', 'Laborer', 25.00, 5.00);
+INSERT INTO resources.empjobclasstype (jobclasskey, code, description, hrlyrate, benefitrate) VALUES (3, 'OPERATOR', 'Equipment operator', 32.00, 6.50);
+INSERT INTO resources.employee (employeekey, employeeid, name, supervisor, jobclass, hrlyrate, expiredate) VALUES (2, 'WMADMIN', 'Work Management Administrator', NULL, 'LABORER', 30.00, NULL);
+INSERT INTO resources.paytype (paytypekey, code, description, hourlyadjustment, rateadditive, ratemultiplier, benefitmultiplier) VALUES (2, 'REG', 'Regular time', 0, 0, 1, 1);
+INSERT INTO resources.paytype (paytypekey, code, description, hourlyadjustment, rateadditive, ratemultiplier, benefitmultiplier) VALUES (3, 'OT', 'Overtime', 0, 0, 1.5, 1);
+INSERT INTO assetmanagement_fleet.fleetvehicletype (vehicletypekey, code, description, rate, unitofwork) VALUES (2, 'PICKUP', 'Pickup truck', 15.00, 'MI');
+INSERT INTO assetmanagement_fleet.fleetequipmenttype (fleetequipmenttypekey, code, description, rate, unitofwork) VALUES (2, 'GENERATOR', 'Portable generator', 10.00, 'HR');
+INSERT INTO assetmanagement_plant.plantequipmenttype (plantequipmenttypekey, code, description, rate, unitofwork) VALUES (2, 'PUMP', 'Pump', 12.00, 'HR');
+
 INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELECT ROW_NUMBER() OVER (ORDER BY accessid), 1, accessid FROM core_accesscontrol.accessitem;

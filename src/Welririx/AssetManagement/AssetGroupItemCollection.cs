@@ -16,13 +16,6 @@ namespace Welririx.AssetManagement
 		#endregion
 
 		#region List
-		/// <summary>Empties the list (not the database).</summary>
-		public new Result Clear()
-		{
-			base.Clear();
-			return Result.Success;
-		}
-
 		/// <summary>Removes from the list (not the database) every item whose GroupItemKey is <paramref name="groupItemKey"/>; NoDataFound when none has it.</summary>
 		public Result RemoveByKey(int groupItemKey)
 		{

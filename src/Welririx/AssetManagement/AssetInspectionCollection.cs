@@ -17,21 +17,9 @@ namespace Welririx.AssetManagement
 		public int Asset { get; set; }
 		#endregion
 
-		#region Load
+		#region AutoPage
 		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
 		public bool AutoPage { get; set; }
-
-		/// <summary>
-		/// Loads the items matching the filter properties and the where-ops (the select-ops are
-		/// not needed: whole components are loaded), ordered by the order-ops' CommonIDs when
-		/// given, else by key; at most MaxRecords rows.
-		/// </summary>
-		public Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool distinct, bool countRows, MappingScope scope)
-		{
-			Result r = OrderOps.Apply(this, order);
-			if (r.HasFailed) return r;
-			return Load(where);
-		}
 		#endregion
 	}
 	#endregion

@@ -34,8 +34,8 @@ namespace Welririx.AssetManagement
 		public double LowestValue { get; set; }
 		/// <summary>Highest acceptable reading.</summary>
 		public double HighestValue { get; set; }
-		/// <summary>What a reading out of range does: 0 nothing, 1 ask, 2 create a work order.</summary>
-		public int CreateWorkOrder { get; set; }
+		/// <summary>What a reading out of range does: never, confirm or always create a work order.</summary>
+		public AlwaysConfirmNever CreateWorkOrder { get; set; }
 		/// <summary>Activity of the work order created.</summary>
 		[Column("ACTKEY")]
 		public IActivityDefinition Activity

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.AccessControl;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.AssetManagement
 {
@@ -30,12 +32,10 @@ namespace Welririx.AssetManagement
 		public string ComponentTypeCode { get; set; } = string.Empty;
 		/// <summary>Full type name of the asset component of this type.</summary>
 		public string ComponentMoniker { get; set; } = string.Empty;
-		/// <summary>Moniker of the asset lookup of this type.</summary>
+		/// <summary>Moniker of the asset lookup applet of this type.</summary>
 		public string AppletMoniker { get; set; } = string.Empty;
 		/// <summary>Full type name of the unit type component of this type.</summary>
 		public string UnitTypeComponentMoniker { get; set; } = string.Empty;
-		/// <summary>Namespace of the module whose schema holds the type's asset and inspection tables.</summary>
-		public string TablesProductFamily { get; set; } = string.Empty;
 		/// <summary>Full type name of the inspection component of this type (empty: no inspections).</summary>
 		public string InspectionMoniker { get; set; } = string.Empty;
 		/// <summary>Full type name of the inspection type component of this type (empty: no inspection types).</summary>
@@ -74,19 +74,20 @@ namespace Welririx.AssetManagement
 		#region Access
 		/// <summary>
 		/// True when the user holds the right Work Management / Work Order / Asset Type /
-		/// &lt;description&gt; / &lt;access type&gt;. False when the component has no user.
+		/// &lt;description&gt; / &lt;access type&gt; where that item exists for this type, else the
+		/// right for every type, Work Management / Work Order / Asset Type / &lt;access type&gt;.
+		/// False when the component has no user.
 		/// </summary>
 		public bool HasWorkOrderAccess(AssetTypeAccessType accessType)
 		{
-			IAccessUser user = UserInfo;
-			if (user == null) return false;
-			return user.HasAccess(new string[] { "Work Management", "Work Order", "Asset Type", Description ?? string.Empty, accessType.ToString() });
+			return HasRight(new string[] { "Work Management", "Work Order", "Asset Type" }, accessType.ToString());
 		}
 
 		/// <summary>
 		/// True when the user holds the right Asset Management / Asset Type / &lt;description&gt; /
-		/// &lt;accessType&gt; (View, Edit, ...); for "Edit" the access item EditAccessId also grants it.
-		/// False when the component has no user.
+		/// &lt;accessType&gt; (View, Edit, ...) where that item exists for this type, else Asset
+		/// Management / Asset Type / &lt;accessType&gt;; for "Edit" the access item EditAccessId
+		/// also grants it. False when the component has no user.
 		/// </summary>
 		public bool HasAccess(string accessType)
 		{
@@ -94,7 +95,23 @@ namespace Welririx.AssetManagement
 			if (user == null || string.IsNullOrEmpty(accessType)) return false;
 			if (string.Equals(accessType, "Edit", StringComparison.OrdinalIgnoreCase) && EditAccessId > 0 && user.HasAccess(EditAccessId))
 				return true;
-			return user.HasAccess(new string[] { "Asset Management", "Asset Type", Description ?? string.Empty, accessType });
+			return HasRight(new string[] { "Asset Management", "Asset Type" }, accessType);
+		}
+
+		/// <summary>The right &lt;groups&gt;/&lt;description&gt;/&lt;item&gt; when that item exists, else &lt;groups&gt;/&lt;item&gt;.</summary>
+		private bool HasRight(string[] groups, string item)
+		{
+			IAccessUser user = UserInfo;
+			if (user == null) return false;
+			List<string> own = new List<string>(groups);
+			own.Add(Description ?? string.Empty);
+			own.Add(item);
+			Result r;
+			int id = user.GetAccessId(string.Join("/", own), out r);
+			if (id > 0) return user.HasAccess(id);
+			List<string> all = new List<string>(groups);
+			all.Add(item);
+			return user.HasAccess(all.ToArray());
 		}
 		#endregion
 
@@ -162,11 +179,12 @@ namespace Welririx.AssetManagement
 		}
 		#endregion
 
-		#region Clear
-		/// <summary>Resets every property to its null default.</summary>
-		public Result Clear()
+
+		#region Load by where-ops
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		public Result Load(DBOperativeCollection where)
 		{
-			return ComponentReset.Clear(this);
+			return ComponentQuery.LoadFirst(this, where);
 		}
 		#endregion
 	}

@@ -14,15 +14,6 @@ namespace Welririx.AssetManagement
 		/// <summary>Loads only the items whose Asset equals this value (unset: all).</summary>
 		public int Asset { get; set; }
 		#endregion
-
-		#region Clear
-		/// <summary>Empties the collection (not the database).</summary>
-		public new Result Clear()
-		{
-			base.Clear();
-			return Result.Success;
-		}
-		#endregion
 	}
 	#endregion
 }

@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Loads only the items whose AssetGroup equals this value (unset: all).</summary>
 		int AssetGroup { get; set; }
-		/// <summary>Empties the list.</summary>
-		new Result Clear();
 		/// <summary>Removes from the list the item with that GroupItemKey; NoDataFound when none.</summary>
 		Result RemoveByKey(int groupItemKey);
 	}

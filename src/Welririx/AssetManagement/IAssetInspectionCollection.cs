@@ -15,8 +15,8 @@ namespace Welririx.AssetManagement
 		int Asset { get; set; }
 		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
 		bool AutoPage { get; set; }
-		/// <summary>Loads the inspections matching the where-ops, ordered by the order-ops' columns when given.</summary>
-		Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool distinct, bool countRows, MappingScope scope);
+		/// <summary>Loads the inspections matching the where-ops (and the filter properties when useFilterProperties), ordered by the order-ops (null: by key); see ComponentCollection.</summary>
+		Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool useFilterProperties, MappingScope scope);
 	}
 	#endregion
 }

@@ -20,8 +20,8 @@ namespace Welririx.AssetManagement
 		double LowestValue { get; set; }
 		/// <summary>Highest acceptable reading.</summary>
 		double HighestValue { get; set; }
-		/// <summary>What a reading out of range does: 0 nothing, 1 ask, 2 create a work order.</summary>
-		int CreateWorkOrder { get; set; }
+		/// <summary>What a reading out of range does: never, confirm or always create a work order.</summary>
+		AlwaysConfirmNever CreateWorkOrder { get; set; }
 		/// <summary>Activity of the work order created.</summary>
 		IActivityDefinition Activity { get; set; }
 		/// <summary>Standard work order to create instead (unset: none).</summary>

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.AccessControl;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.AssetManagement
 {
@@ -16,12 +18,10 @@ namespace Welririx.AssetManagement
 		string ComponentTypeCode { get; set; }
 		/// <summary>Full type name of the asset component of this type.</summary>
 		string ComponentMoniker { get; set; }
-		/// <summary>Moniker of the asset lookup of this type.</summary>
+		/// <summary>Moniker of the asset lookup applet of this type.</summary>
 		string AppletMoniker { get; set; }
 		/// <summary>Full type name of the unit type component of this type.</summary>
 		string UnitTypeComponentMoniker { get; set; }
-		/// <summary>Namespace of the module whose schema holds the type's asset and inspection tables.</summary>
-		string TablesProductFamily { get; set; }
 		/// <summary>Full type name of the inspection component of this type (empty: no inspections).</summary>
 		string InspectionMoniker { get; set; }
 		/// <summary>Full type name of the inspection type component of this type (empty: no inspection types).</summary>
@@ -62,8 +62,8 @@ namespace Welririx.AssetManagement
 		string ExchangeAssetMoniker();
 		/// <summary>Moniker of the remove-asset applet.</summary>
 		string RemoveAssetMoniker();
-		/// <summary>Resets every property to its null default.</summary>
-		Result Clear();
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		Result Load(DBOperativeCollection where);
 	}
 	#endregion
 }

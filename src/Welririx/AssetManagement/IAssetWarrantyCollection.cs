@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Loads only the items whose Asset equals this value (unset: all).</summary>
 		int Asset { get; set; }
-		/// <summary>Empties the collection.</summary>
-		new Result Clear();
 	}
 	#endregion
 }

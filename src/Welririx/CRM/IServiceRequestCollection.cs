@@ -4,7 +4,6 @@ using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Data.Mapping;
-using Welririx.AssetManagement;
 
 namespace Welririx.CRM
 {
@@ -16,8 +15,8 @@ namespace Welririx.CRM
 		int Address { get; set; }
 		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
 		bool AutoPage { get; set; }
-		/// <summary>Loads the requests matching the where-ops, ordered by the order-ops' columns when given.</summary>
-		Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool distinct, bool countRows, MappingScope scope);
+		/// <summary>Loads the requests matching the where-ops (and the filter properties when useFilterProperties), ordered by the order-ops (null: by key); see ComponentCollection.</summary>
+		Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool useFilterProperties, MappingScope scope);
 	}
 	#endregion
 }

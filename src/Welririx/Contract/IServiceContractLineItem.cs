@@ -25,8 +25,6 @@ namespace Welririx.Contract
 		decimal MinimumRate { get; set; }
 		/// <summary>Highest rate.</summary>
 		decimal MaximumRate { get; set; }
-		/// <summary>Resets every property to its null default.</summary>
-		Result Clear();
 	}
 	#endregion
 }

@@ -35,14 +35,6 @@ namespace Welririx.Contract
 		/// <summary>Highest rate.</summary>
 		public decimal MaximumRate { get; set; }
 		#endregion
-
-		#region Clear
-		/// <summary>Resets every property to its null default.</summary>
-		public Result Clear()
-		{
-			return Welririx.AssetManagement.ComponentReset.Clear(this);
-		}
-		#endregion
 	}
 	#endregion
 }

@@ -23,8 +23,11 @@ namespace Welririx.Core
 			return Convert.ToString(value, CultureInfo.CurrentCulture);
 		}
 
-		/// <summary>The value as an int; null, DBNull and text that is no number give 0. A decimal text is truncated.</summary>
-		public static int CastToInt(object value)
+		/// <summary>
+		/// The value as an int; null, DBNull and text that is no number give 0. A decimal text is
+		/// truncated. Also an extension: <c>keys[0].CastToInt()</c>.
+		/// </summary>
+		public static int CastToInt(this object value)
 		{
 			if (value == null || value is DBNull)
 				return Welririx.Core.Business.NullDefault.IntDefault;
@@ -95,6 +98,12 @@ namespace Welririx.Core
 
 		/// <summary>Same as <see cref="CastToInt"/>.</summary>
 		public static int ConvertToInt(object value)
+		{
+			return CastToInt(value);
+		}
+
+		/// <summary>Same as <see cref="CastToInt"/>.</summary>
+		public static int ConvertToInt32(object value)
 		{
 			return CastToInt(value);
 		}

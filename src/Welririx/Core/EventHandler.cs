@@ -35,7 +35,7 @@ namespace Welririx.Core
 	public interface IWelririxEvent : IComponent
 	{
 		/// <summary>The key.</summary>
-		int WelririxEventKey { get; set; }
+		int EventKey { get; set; }
 		/// <summary>The product family (namespace) of the component.</summary>
 		string ProductFamilyName { get; set; }
 		/// <summary>The component's class name.</summary>
@@ -106,7 +106,8 @@ namespace Welririx.Core
 	public class WelririxEvent : Component, IWelririxEvent
 	{
 		/// <summary>The key.</summary>
-		public int WelririxEventKey { get; set; }
+		[Key]
+		public int EventKey { get; set; }
 		/// <summary>The product family.</summary>
 		[ID]
 		public string ProductFamilyName { get; set; }

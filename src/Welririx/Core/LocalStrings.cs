@@ -36,6 +36,32 @@ namespace Welririx.Core
 			return Result.NoDataFound;
 		}
 
+		/// <summary>
+		/// As <see cref="LoadLocalString(ref string, object, string)"/>, then fills the text's
+		/// placeholders {0}, {1} ... with <paramref name="args"/> (a text whose placeholders do
+		/// not fit the arguments is kept as it is).
+		/// </summary>
+		public Result LoadLocalString(ref string text, object context, string id, params string[] args)
+		{
+			Result r = LoadLocalString(ref text, context, id);
+			if (args != null && args.Length > 0 && text != null)
+			{
+				try
+				{
+					text = string.Format(Culture, text, args);
+				}
+				catch (FormatException) { /* text kept: its placeholders do not fit the arguments */ }
+			}
+			return r;
+		}
+
+		/// <summary>The text for an id (first for the context's class); the id itself when the table has none.</summary>
+		public string LoadLocalString(string id, object context)
+		{
+			string text;
+			return TryGet(id, context, out text) ? text : id;
+		}
+
 		/// <summary>Looks an id up without a context.</summary>
 		public Result LoadLocalString(ref string text, string id)
 		{

@@ -82,6 +82,9 @@ namespace Welririx.Core
 		/// <summary>A result with a code, severity, description and the exception that caused it.</summary>
 		public Result(long code, ResultSeverity severity, string description, Exception exception) : this(null, code, severity, description, exception) { }
 
+		/// <summary>A result made from an exception: its message is the description.</summary>
+		public Result(long code, ResultSeverity severity, Exception exception) : this(null, code, severity, exception == null ? "" : exception.Message, exception) { }
+
 		/// <summary>A result raised by <paramref name="source"/>.</summary>
 		public Result(object source, long code, ResultSeverity severity, string description) : this(source, code, severity, description, (Exception)null) { }
 
@@ -196,11 +199,24 @@ namespace Welririx.Core
 			return this;
 		}
 
+		/// <summary>Same as <see cref="AddSubResult"/>: adds a result under this one and returns this one.</summary>
+		public Result Add(Result sub)
+		{
+			return AddSubResult(sub);
+		}
+
 		/// <summary>Throws the result's exception when the result is a failure.</summary>
 		public void Assert()
 		{
 			if (HasFailed)
 				throw Exception;
+		}
+
+		/// <summary>Throws an exception with <paramref name="message"/> (and this result's as inner one) when the result is a failure.</summary>
+		public void Assert(string message)
+		{
+			if (HasFailed)
+				throw new ResultException(message, this);
 		}
 
 		/// <summary>

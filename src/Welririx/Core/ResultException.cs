@@ -15,6 +15,13 @@ namespace Welririx.Core
 			m_Result = result ?? Result.Failed;
 		}
 
+		/// <summary>Wraps <paramref name="result"/> with a message of the caller's.</summary>
+		public ResultException(string message, Result result)
+			: base(message + (result == null ? "" : ": " + result.Description), result == null ? null : (result.Exception is Welririx.Core.Exceptions.WelririxException ? null : result.Exception))
+		{
+			m_Result = result ?? Result.Failed;
+		}
+
 		/// <summary>The result carried.</summary>
 		public Result Result { get { return m_Result; } }
 	}

@@ -18,20 +18,20 @@ namespace Welririx.Core
 		/// Creates a component (or collection) by full type name, or by the full name of its
 		/// interface. Null when no such class exists.
 		/// </summary>
-		public static object NewComponent(string typeName)
+		public static IComponent NewComponent(string typeName)
 		{
 			return NewComponent(typeName, null);
 		}
 
 		/// <summary>Creates a component by full type name for a user. Null when no such class exists.</summary>
-		public static object NewComponent(string typeName, IAccessUser user)
+		public static IComponent NewComponent(string typeName, IAccessUser user)
 		{
 			Type t = MapRegistry.FindType(typeName);
-			return t == null ? null : NewComponent(t, user);
+			return t == null ? null : NewComponent(t, user) as IComponent;
 		}
 
 		/// <summary>Creates a component by full type name for a user (the middle argument, a parent, is not used).</summary>
-		public static object NewComponent(string typeName, object parent, IAccessUser user)
+		public static IComponent NewComponent(string typeName, object parent, IAccessUser user)
 		{
 			return NewComponent(typeName, user);
 		}

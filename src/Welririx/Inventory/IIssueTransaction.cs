@@ -53,8 +53,6 @@ namespace Welririx.Inventory
 		Result AddIssue(bool allowNegativeStock);
 		/// <summary>Issues the direct shipment received as that receipt: no stock is touched; the transaction is added with the receipt as its ReceiptTransactionNumber.</summary>
 		Result AddDirectShipment(int receiptTransactionNumber);
-		/// <summary>Resets every property to its null default.</summary>
-		Result Clear();
 	}
 	#endregion
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
+using System.Linq.Expressions;
 
 namespace Welririx.Inventory
 {
@@ -25,8 +26,10 @@ namespace Welririx.Inventory
 		decimal AverageCost { get; set; }
 		/// <summary>Unit the part is issued in.</summary>
 		IUnitOfMeasure IssueUnitOfMeasure { get; set; }
-		/// <summary>Resets every property to its null default.</summary>
-		Result Clear();
+		/// <summary>Loads the first stock row (by key) for which the expression holds; NoDataFound when none.</summary>
+		Result Load<T>(Expression<Func<T, bool>> where);
+		/// <summary>Loads the first stock row (by key) for which the expression holds; NoDataFound when none.</summary>
+		Result Load(Expression<Func<IStockInformation, bool>> where);
 	}
 	#endregion
 }

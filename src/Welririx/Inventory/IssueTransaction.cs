@@ -192,12 +192,12 @@ namespace Welririx.Inventory
 		#endregion
 
 		#region Clear
-		/// <summary>Resets every property to its null default (and the transient settings).</summary>
-		public Result Clear()
+		/// <summary>Empties the transaction (see <see cref="Component.Clear"/>) and forgets the units named and OverrideSerial.</summary>
+		public override Result Clear()
 		{
 			OverrideSerial = false;
 			TrackedParts = null;
-			return Welririx.AssetManagement.ComponentReset.Clear(this);
+			return base.Clear();
 		}
 		#endregion
 	}

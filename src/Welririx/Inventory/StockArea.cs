@@ -34,12 +34,18 @@ namespace Welririx.Inventory
 		#endregion
 
 		#region Access
-		/// <summary>True when the user holds the right Inventory / Stock Area / &lt;code&gt; / Issue. False without a user.</summary>
+		/// <summary>
+		/// True when the user holds the right Inventory / Stock Area / &lt;code&gt; / Issue where
+		/// that item exists for this area, else Inventory / Stock Area / Issue. False without a user.
+		/// </summary>
 		public bool HasStockAreaAccess()
 		{
 			IAccessUser user = UserInfo;
 			if (user == null) return false;
-			return user.HasAccess(new string[] { "Inventory", "Stock Area", (StockArea ?? string.Empty).Trim(), "Issue" });
+			Result r;
+			int id = user.GetAccessId("Inventory/Stock Area/" + (StockArea ?? string.Empty).Trim() + "/Issue", out r);
+			if (id > 0) return user.HasAccess(id);
+			return user.HasAccess(new string[] { "Inventory", "Stock Area", "Issue" });
 		}
 		#endregion
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
+using System.Linq.Expressions;
 
 namespace Welririx.Inventory
 {
@@ -51,11 +52,18 @@ namespace Welririx.Inventory
 		}
 		#endregion
 
-		#region Clear
-		/// <summary>Resets every property to its null default.</summary>
-		public Result Clear()
+
+		#region Load by expression
+		/// <summary>Loads the first stock row (by key) for which the expression holds; NoDataFound when none.</summary>
+		public Result Load<T>(Expression<Func<T, bool>> where)
 		{
-			return Welririx.AssetManagement.ComponentReset.Clear(this);
+			return Welririx.AssetManagement.ComponentQuery.LoadFirst(this, where);
+		}
+
+		/// <summary>Loads the first stock row (by key) for which the expression holds; NoDataFound when none.</summary>
+		public Result Load(Expression<Func<IStockInformation, bool>> where)
+		{
+			return Welririx.AssetManagement.ComponentQuery.LoadFirst(this, where);
 		}
 		#endregion
 	}

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.Planning
 {
@@ -21,6 +23,8 @@ namespace Welririx.Planning
 		IPlanInspectionTypeCollection PlanInspectionTypes { get; }
 		/// <summary>The resources planned.</summary>
 		IPlanResourceTypeCollection PlanResourceTypes { get; }
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		Result Load(DBOperativeCollection where);
 	}
 	#endregion
 }

@@ -22,6 +22,8 @@ namespace Welririx.Planning
 		double PlannedUnits { get; set; }
 		/// <summary>Cost planned in the month.</summary>
 		decimal PlannedCost { get; set; }
+		/// <summary>Begins a transaction named after the component on its provider (CommitTransaction() / RollBackTransaction() end it).</summary>
+		Result BeginTransaction();
 	}
 	#endregion
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.WorkManagement;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.Planning
 {
@@ -24,6 +26,8 @@ namespace Welririx.Planning
 		string UnitOfWork { get; set; }
 		/// <summary>The planned units by month.</summary>
 		IPlanActivityCollection PlanActivities { get; }
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		Result Load(DBOperativeCollection where);
 	}
 	#endregion
 }

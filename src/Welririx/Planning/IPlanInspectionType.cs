@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.AssetManagement;
+using Welririx.Core.Data;
 
 namespace Welririx.Planning
 {
@@ -26,6 +27,8 @@ namespace Welririx.Planning
 		AssetInspectionSource Source { get; set; }
 		/// <summary>The planned inspections by month.</summary>
 		IPlanInspectionCollection PlanInspections { get; }
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		Result Load(DBOperativeCollection where);
 	}
 	#endregion
 }

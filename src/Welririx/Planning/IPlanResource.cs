@@ -23,6 +23,8 @@ namespace Welririx.Planning
 		double Available { get; set; }
 		/// <summary>Units needed in the month.</summary>
 		double Need { get; set; }
+		/// <summary>Begins a transaction named after the component on its provider (CommitTransaction() / RollBackTransaction() end it).</summary>
+		Result BeginTransaction();
 	}
 	#endregion
 }

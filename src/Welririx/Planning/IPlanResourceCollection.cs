@@ -11,6 +11,8 @@ namespace Welririx.Planning
 	{
 		/// <summary>Loads only the items whose PlanResourceTypeKey equals this value (unset: all).</summary>
 		int PlanResourceTypeKey { get; set; }
+		/// <summary>The month at a position.</summary>
+		IPlanResource this[int index] { get; }
 	}
 	#endregion
 }

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.Planning
 {
@@ -25,6 +27,8 @@ namespace Welririx.Planning
 		string UnitOfWork { get; set; }
 		/// <summary>Availability and need by month.</summary>
 		IPlanResourceCollection PlanResources { get; }
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		Result Load(DBOperativeCollection where);
 	}
 	#endregion
 }

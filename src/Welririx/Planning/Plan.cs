@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.Planning
 {
@@ -53,6 +55,14 @@ namespace Welririx.Planning
 			if (PlanKey <= 1)
 				PlanKey = 0;
 			return base.Add();
+		}
+		#endregion
+
+		#region Load by where-ops
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		public Result Load(DBOperativeCollection where)
+		{
+			return ComponentQuery.LoadFirst(this, where);
 		}
 		#endregion
 	}

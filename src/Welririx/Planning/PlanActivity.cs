@@ -38,6 +38,15 @@ namespace Welririx.Planning
 		/// <summary>Cost planned in the month.</summary>
 		public decimal PlannedCost { get; set; }
 		#endregion
+
+
+		#region Unnamed transaction
+		/// <summary>Begins a transaction named after the component on its provider (CommitTransaction() / RollBackTransaction() end it).</summary>
+		public Result BeginTransaction()
+		{
+			return BeginTransaction(GetType().Name);
+		}
+		#endregion
 	}
 	#endregion
 }

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.WorkManagement;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.Planning
 {
@@ -40,6 +42,15 @@ namespace Welririx.Planning
 		public IPlanActivityCollection PlanActivities
 		{
 			get { return GetCollection<IPlanActivityCollection>("PlanActivities", "PlanActivityTypeKey"); }
+		}
+		#endregion
+
+
+		#region Load by where-ops
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		public Result Load(DBOperativeCollection where)
+		{
+			return ComponentQuery.LoadFirst(this, where);
 		}
 		#endregion
 	}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.AssetManagement;
+using Welririx.Core.Data;
 
 namespace Welririx.Planning
 {
@@ -45,6 +46,15 @@ namespace Welririx.Planning
 		public IPlanInspectionCollection PlanInspections
 		{
 			get { return GetCollection<IPlanInspectionCollection>("PlanInspections", "PlanInspectionTypeKey"); }
+		}
+		#endregion
+
+
+		#region Load by where-ops
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		public Result Load(DBOperativeCollection where)
+		{
+			return ComponentQuery.LoadFirst(this, where);
 		}
 		#endregion
 	}

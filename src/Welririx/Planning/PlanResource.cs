@@ -46,6 +46,14 @@ namespace Welririx.Planning
 			set { Category = ResourceCategories.ToCode(value); }
 		}
 		#endregion
+
+		#region Unnamed transaction
+		/// <summary>Begins a transaction named after the component on its provider (CommitTransaction() / RollBackTransaction() end it).</summary>
+		public Result BeginTransaction()
+		{
+			return BeginTransaction(GetType().Name);
+		}
+		#endregion
 	}
 	#endregion
 }

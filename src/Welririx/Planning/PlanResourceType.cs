@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.Data;
+using Welririx.AssetManagement;
 
 namespace Welririx.Planning
 {
@@ -48,6 +50,14 @@ namespace Welririx.Planning
 		{
 			get { return ResourceCategories.FromCode(Category); }
 			set { Category = ResourceCategories.ToCode(value); }
+		}
+		#endregion
+
+		#region Load by where-ops
+		/// <summary>Loads the first row (by key) matching the where-ops; NoDataFound when none.</summary>
+		public Result Load(DBOperativeCollection where)
+		{
+			return ComponentQuery.LoadFirst(this, where);
 		}
 		#endregion
 	}

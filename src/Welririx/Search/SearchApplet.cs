@@ -25,6 +25,7 @@ namespace Welririx.Search
 		private bool m_UseDistinctSelect;
 		private DBOperativeCollection m_FixedWheres;
 		private DBOperativeCollection m_LastWheres;
+		private int m_MaxRecords;
 		#endregion
 
 		#region Properties
@@ -33,6 +34,13 @@ namespace Welririx.Search
 		{
 			get { return m_UseDistinctSelect; }
 			set { m_UseDistinctSelect = value; }
+		}
+
+		/// <summary>The most rows a search loads (0: no limit).</summary>
+		protected int MaxRecords
+		{
+			get { return m_MaxRecords; }
+			set { m_MaxRecords = value < 0 ? 0 : value; }
 		}
 
 		/// <summary>True when the lookup was opened as a popup.</summary>
@@ -157,6 +165,7 @@ namespace Welririx.Search
 				return Result.Failure("The lookup has no collection to search");
 			}
 			coll.Clear();
+			coll.MaxRecords = m_MaxRecords;
 			Result result = coll.Load(all);
 			if (!result.IsSuccess)
 			{

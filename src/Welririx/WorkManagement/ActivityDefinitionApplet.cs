@@ -23,6 +23,7 @@ namespace Welririx.WorkManagement
 	using Welririx.Admin.Setup;
 
 	using Converter=Welririx.Core.Converter;
+	using ComponentCollection=Welririx.Core.Business.ComponentCollection;
 
 	/// <summary>
 	/// Screen controller for the activity template tree. The tree's node ids carry their kind and
@@ -645,7 +646,7 @@ namespace Welririx.WorkManagement
 		private string GetSelectedNodeId()
 		{
 			string nodeId  = "";			
-			TreeSelectionState selState = base.GetControlValue(this.IDC_ACTIVITY_TREE) as TreeSelectionState;
+			TreeSelectionState selState = base.GetControlValue(IDC_ACTIVITY_TREE) as TreeSelectionState;
 			if (selState == null)
 				return nodeId;
 

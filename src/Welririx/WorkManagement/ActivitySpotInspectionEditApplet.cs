@@ -19,7 +19,7 @@ namespace Welririx.WorkManagement
 		#region Member Variables
         // This section holds the member veriables, public properties and constants.
         private bool SelectRule = false;
-        protected override string PageUrl { get { return Path.Combine(PagePath, ASPXPage); } }
+        protected override string PageUrl { get { return System.IO.Path.Combine(PagePath, ASPXPage); } }
         private const string bo_ActSpotInspection = "ActSpotInspection";
         private const string m_WindowTitle = "WindowTitle";
         private const string Source = "_SOURCE";

@@ -18,6 +18,7 @@ using Welririx.AssetManagement.Plant;
 using Welririx.Resources;
 using Welririx.Workflow;
 using Welririx.Core.Business;
+using Component = Welririx.Core.Business.Component;
 
 using Welririx.Core.Security;
 using Welririx.Security.BL;
@@ -55,7 +56,7 @@ namespace Welririx.WorkManagement
 
             if (days > 0)
             {
-                result += ResourceUsageUtils.CalculateUsagePercentage(toolParams.Usage, days, percentageHours, out totalUsage);
+                result += ResourceUsageUtils.CalculateUsagePercentage(toolParams.Usage, days, percentageHours, ref totalUsage);
             }
 
             toolCost2.Tool.Code = toolParams.ToolCode;

@@ -21,6 +21,8 @@ using Welririx.Search;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.UI.Web.Controls.Charts;
+using Label = Welririx.UI.Web.Controls.Label;
+using Button = Welririx.UI.Web.Controls.Button;
 using Welririx.UI.Web.Server;
 using Welririx.Core.Security;
 

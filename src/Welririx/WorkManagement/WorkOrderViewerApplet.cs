@@ -122,6 +122,7 @@ namespace Welririx.WorkManagement
 		
 		// For AIE/IE generic initialisation
 		private const string _createStandardWorkOrderMoniker = "Welririx.WorkManagement.CreateStandardWorkOrderApplet";
+		private const string _updateLinkedWOPopupMoniker = "Welririx.WorkManagement.UpdateLinkedWOPopupApplet";
 
 		#endregion
 		

@@ -57,6 +57,35 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			return Add(wo);
 		}
 
+		/// <summary>A saved activity definition with a prefixed code.</summary>
+		public ActivityDefinition Activity(string code)
+		{
+			ActivityDefinition a = new ActivityDefinition();
+			a.ActivityCode = Prefix + code;
+			a.Description = code;
+			return Add(a);
+		}
+
+		/// <summary>An approval type with one level per amount, saved.</summary>
+		public WOApprovalType ApprovalType(string name, params decimal[] amounts)
+		{
+			WOApprovalType t = new WOApprovalType();
+			t.Name = Prefix + name;
+			Ok(t.AddWOApprovalType());
+			Track(t);
+			int n = 0;
+			foreach (decimal a in amounts)
+			{
+				WOApprovalLevel l = new WOApprovalLevel();
+				l.ApprovalType = t;
+				l.Name = "L" + (++n);
+				l.Amount = a;
+				Ok(l.AddWOApprovalLevel());
+				Track(l);
+			}
+			return t;
+		}
+
 		public void Dispose()
 		{
 			for (int i = m_Added.Count - 1; i >= 0; i--)

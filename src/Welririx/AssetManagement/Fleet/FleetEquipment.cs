@@ -84,7 +84,7 @@ namespace Welririx.AssetManagement.Fleet
 		#endregion
 
 		#region Usage
-		[NonSerialized]
+		/// <summary>The total usage as last loaded (NaN: not loaded).</summary>
 		private double m_LoadedUsage = double.NaN;
 
 		/// <summary>Loads by key and remembers the total usage read (to tell later whether it changed).</summary>

@@ -23,8 +23,6 @@ namespace Welririx.AssetManagement.Roadway
 		double RoadwayLengthInFeet { get; set; }
 		/// <summary>What happened to the roadway (splits, merges, length changes).</summary>
 		IRoadwayHistoryCollection History { get; }
-		/// <summary>Resets every property to its null default.</summary>
-		Result Clear();
 	}
 	#endregion
 }

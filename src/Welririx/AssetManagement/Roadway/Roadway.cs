@@ -67,14 +67,6 @@ namespace Welririx.AssetManagement.Roadway
 			get { return GetCollection<IRoadwayHistoryCollection>("History", "Roadway"); }
 		}
 		#endregion
-
-		#region Clear
-		/// <summary>Resets every property to its null default.</summary>
-		public Result Clear()
-		{
-			return ComponentReset.Clear(this);
-		}
-		#endregion
 	}
 	#endregion
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Welririx.Core.Data;
+using Welririx.Core.Data.Mapping;
 
 namespace Welririx.AssetManagement.Roadway
 {
@@ -21,13 +22,11 @@ namespace Welririx.AssetManagement.Roadway
 		#region Load
 		/// <summary>
 		/// Loads the rows matching the filter properties and the seek-ops (the get-ops name the
-		/// columns wanted: whole rows are loaded), ordered by the order-ops' CommonIDs.
+		/// columns wanted: whole rows are loaded), ordered by the order-ops.
 		/// </summary>
 		public Result Load(DBOperativeCollection where, DBOperativeCollection seek, DBOperativeCollection order)
 		{
-			Result r = OrderOps.Apply(this, order);
-			if (r.HasFailed) return r;
-			return Load(seek);
+			return Load(where, seek, order, true, true, MappingScope.Shallow);
 		}
 		#endregion
 	}

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Npgsql;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Core.Prefs;
 
@@ -9,14 +10,19 @@ namespace Welririx.Core.AccessControl
 {
 	/// <summary>
 	/// A signed-in user read from CORE_ACCESSCONTROL.ACCESSUSER; his rights are the access
-	/// items granted to him in CORE_ACCESSCONTROL.USERRIGHT (read once per user object).
+	/// items granted to him in CORE_ACCESSCONTROL.USERRIGHT (read once per user object, again
+	/// after a Load). The user is also a read-only component over his account row (callers cast
+	/// the current user to IReadOnlyComponent); the account's table belongs to UserAccount.
 	/// </summary>
 	[Serializable]
-	public class AccessUser : IAccessUser
+	[NotPersistent]
+	public class AccessUser : IAccessUser, IReadOnlyComponent
 	{
-		private readonly int m_UserKey;
-		private readonly string m_UserName;
-		private readonly string m_EmployeeID;
+		private int m_UserKey;
+		private string m_UserName;
+		private string m_EmployeeID;
+		private bool m_AutoLoad = true;
+		private bool m_ProcessCollectionsRecursively;
 		private HashSet<int> m_Rights;
 		[NonSerialized] private Welririx.Resources.IEmployee m_Employee;
 		private UserPreferences m_Preferences;
@@ -24,9 +30,16 @@ namespace Welririx.Core.AccessControl
 		/// <summary>A user from his account row.</summary>
 		public AccessUser(IUserAccount account)
 		{
+			Take(account);
+		}
+
+		private void Take(IUserAccount account)
+		{
 			m_UserKey = account.UserKey;
 			m_UserName = account.UserName;
 			m_EmployeeID = account.EmployeeID;
+			m_Rights = null;
+			m_Employee = null;
 		}
 
 		/// <summary>
@@ -170,6 +183,86 @@ namespace Welririx.Core.AccessControl
 				result = new Result(this, 7003, ResultSeverity.Error, ex.Message, ex);
 				return 0;
 			}
+		}
+		#endregion
+
+		#region Read-only component
+		/// <summary>True: the user is made from his loaded account.</summary>
+		public bool IsLoaded { get { return true; } }
+
+		/// <summary>As for components (the user loads nothing by himself).</summary>
+		public bool AutoLoad
+		{
+			get { return m_AutoLoad; }
+			set { m_AutoLoad = value; }
+		}
+
+		/// <summary>As for components (the user has no child collections).</summary>
+		public bool ProcessCollectionsRecursively
+		{
+			get { return m_ProcessCollectionsRecursively; }
+			set { m_ProcessCollectionsRecursively = value; }
+		}
+
+		/// <summary>The user's key; setting it names the account <see cref="LoadByKey"/> reads.</summary>
+		public object PrimaryKey
+		{
+			get { return m_UserKey; }
+			set { m_UserKey = Converter.CastToInt(value); }
+		}
+
+		/// <summary>A user works for himself: setting another user is refused.</summary>
+		IAccessUser IReadOnlyComponent.UserInfo
+		{
+			get { return this; }
+			set
+			{
+				if (value != null && !ReferenceEquals(value, this))
+					throw new InvalidOperationException("The user " + m_UserName + " works for himself");
+			}
+		}
+
+		/// <summary>Reads the account again by sign-in name (rights are read again when next asked).</summary>
+		public Result Load() { return LoadByID(); }
+
+		/// <summary>Reads the account with the user's key.</summary>
+		public Result LoadByKey()
+		{
+			UserAccount account = new UserAccount();
+			account.UserKey = m_UserKey;
+			return Read(account, account.LoadByKey());
+		}
+
+		/// <summary>Reads the account with the user's sign-in name.</summary>
+		public Result LoadByID()
+		{
+			UserAccount account = new UserAccount();
+			account.UserName = m_UserName;
+			return Read(account, account.LoadByID());
+		}
+
+		/// <summary>Reads the first account matching the where-ops.</summary>
+		public Result Load(DBOperativeCollection where)
+		{
+			UserAccount account = new UserAccount();
+			return Read(account, account.Load(where));
+		}
+
+		/// <summary>As <see cref="Load(DBOperativeCollection)"/>.</summary>
+		public Result Load(DBOperativeCollection select, DBOperativeCollection where) { return Load(where); }
+
+		private Result Read(UserAccount account, Result r)
+		{
+			if (r.IsSuccess && !r.IsNoDataFound)
+				Take(account);
+			return r;
+		}
+
+		/// <summary>A public property of the user by name (null when none).</summary>
+		public object GetProperty(string propertyName)
+		{
+			System.Reflection.PropertyInfo p = GetType().GetProperty(propertyName ?? "", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.IgnoreCase);
+			return p == null || p.GetIndexParameters().Length > 0 ? null : p.GetValue(this, null);
 		}
 		#endregion
 

@@ -98,13 +98,20 @@ namespace Welririx.Core.Business
 			get { return m_IsLoaded; }
 		}
 
-		/// <summary>The key's value.</summary>
+		/// <summary>The key's value; set converts the value to the key's type (a component without a key refuses it).</summary>
 		public object PrimaryKey
 		{
 			get
 			{
 				ComponentMap m = Map;
 				return m.Key == null ? null : m.Key.Property.GetValue(this, null);
+			}
+			set
+			{
+				ComponentMap m = Map;
+				if (m.Key == null)
+					throw new InvalidOperationException(GetType().Name + " has no key");
+				m.Key.Property.SetValue(this, DbValues.ChangeType(value, m.Key.Property.PropertyType), null);
 			}
 		}
 
@@ -124,6 +131,8 @@ namespace Welririx.Core.Business
 
 		/// <summary>Begins a named transaction on the provider.</summary>
 		public Result BeginTransaction(string name) { return GetProvider().BeginTransaction(name); }
+		/// <summary>Begins a transaction named by the provider.</summary>
+		public Result BeginTransaction() { return GetProvider().BeginTransaction(null); }
 		/// <summary>Commits the named transaction.</summary>
 		public Result CommitTransaction(string name) { return GetProvider().Commit(name); }
 		/// <summary>Commits the innermost transaction.</summary>
@@ -242,6 +251,20 @@ namespace Welririx.Core.Business
 			return slot.Collection as T;
 		}
 
+		/// <summary>
+		/// The filter property that the getter of child collection <paramref name="property"/>
+		/// passes to GetCollection (read from a new, unloaded instance); null when it uses none.
+		/// </summary>
+		internal static string ChildFilterProperty(Type componentClass, PropertyInfo property)
+		{
+			Component c = Activator.CreateInstance(componentClass) as Component;
+			if (c == null) return null;
+			property.GetValue(c, null);
+			ChildSlot slot;
+			if (c.m_Children.TryGetValue(property.Name, out slot)) return slot.FilterProperty;
+			return c.m_Children.Count == 1 ? new List<ChildSlot>(c.m_Children.Values)[0].FilterProperty : null;
+		}
+
 		private void SetFilter(ChildSlot slot)
 		{
 			PropertyInfo p = slot.Collection.GetType().GetProperty(slot.FilterProperty, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
@@ -347,6 +370,18 @@ namespace Welririx.Core.Business
 			return ComponentEngine.LoadBySetProperties(this);
 		}
 
+		/// <summary>Loads the first row (in key order) matching the where-ops. NoDataFound when none.</summary>
+		public virtual Result Load(DBOperativeCollection where)
+		{
+			return ComponentEngine.LoadByOperatives(this, where);
+		}
+
+		/// <summary>As <see cref="Load(DBOperativeCollection)"/> (the whole component is loaded, whatever the select list).</summary>
+		public virtual Result Load(DBOperativeCollection select, DBOperativeCollection where)
+		{
+			return ComponentEngine.LoadByOperatives(this, where);
+		}
+
 		/// <summary>Loads the row with this key. NoDataFound when none.</summary>
 		public virtual Result LoadByKey()
 		{
@@ -387,6 +422,53 @@ namespace Welririx.Core.Business
 				r += DeleteChildren();
 			if (r.HasFailed) return r;
 			return r + ComponentEngine.Delete(this);
+		}
+		#endregion
+
+		#region Clear and table
+		/// <summary>
+		/// Empties the component for reuse: every mapped property back to its null default (0, "",
+		/// MinValue, false), every reference to no component, the child collections dropped (they
+		/// are made again when next read) and the component no longer loaded. The database is not
+		/// touched.
+		/// </summary>
+		public virtual Result Clear()
+		{
+			try
+			{
+				foreach (PropertyMap pm in Map.Columns)
+				{
+					if (pm.IsReference)
+					{
+						ReferenceSlot slot = Slot(pm.Name);
+						slot.Value = null;
+						slot.Key = null;
+						continue;
+					}
+					pm.Property.SetValue(this, DbValues.FromDb(null, pm.Property.PropertyType), null);
+				}
+				m_Children.Clear();
+				m_IsLoaded = false;
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 2004, ResultSeverity.Error, "Cannot clear " + GetType().Name + ": " + ex.Message, ex);
+			}
+		}
+
+		/// <summary>The name of the component's table.</summary>
+		public string TableName { get { return Map.Table; } }
+
+		/// <summary>The module the schema of the component's table is named after ("AssetManagement.Roadway").</summary>
+		public string TablesProductFamily { get { return ProductFamilyOf(Map); } }
+
+		/// <summary>The namespace after "Welririx." when the schema is named after it, else the schema.</summary>
+		internal static string ProductFamilyOf(ComponentMap map)
+		{
+			string ns = map.Type.Namespace ?? "";
+			if (ComponentMap.SchemaOfNamespace(ns) != map.Schema) return map.Schema;
+			return ns.StartsWith("Welririx.", StringComparison.Ordinal) ? ns.Substring("Welririx.".Length) : ns;
 		}
 		#endregion
 

@@ -25,7 +25,32 @@ namespace Welririx.Core.Business
 	/// default (0, "", MinValue, false). The items are of the class that implements T.
 	/// </summary>
 	[Serializable]
-	public abstract class ComponentCollection<T> : IComponentCollection, IEnumerable<T> where T : class, IReadOnlyComponent
+	public abstract class ComponentCollection : IEnumerable
+	{
+		/// <summary>Number of items.</summary>
+		public abstract int Count { get; }
+
+		/// <summary>Adds an item (not to the database); it must be of the collection's item type.</summary>
+		public abstract Result Add(IComponent item);
+
+		/// <summary>
+		/// Loads the items matching the where-ops, sorted by the sort list (null: by key). With
+		/// <paramref name="clear"/> the items loaded replace those held, else they are added to
+		/// them; with <paramref name="useFilterProperties"/> the collection's filter properties
+		/// apply too. A select list marked IsDistinctSelection loads each distinct row of its
+		/// columns once, filling only those properties. <paramref name="scope"/>: see MappingScope.
+		/// </summary>
+		public abstract Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool useFilterProperties, MappingScope scope);
+
+		/// <summary>Enumerates the items.</summary>
+		protected abstract IEnumerator Items();
+
+		IEnumerator IEnumerable.GetEnumerator() { return Items(); }
+	}
+
+	/// <summary>The collection of items of interface <typeparamref name="T"/> (see <see cref="ComponentCollection"/>).</summary>
+	[Serializable]
+	public abstract class ComponentCollection<T> : ComponentCollection, IComponentCollection, IEnumerable<T> where T : class, IReadOnlyComponent
 	{
 		#region Fields
 		private readonly List<T> m_Items = new List<T>();
@@ -76,8 +101,12 @@ namespace Welririx.Core.Business
 		/// <summary>True after a load.</summary>
 		public bool IsLoaded { get { return m_IsLoaded; } }
 
-		/// <summary>Always null: a collection has no key.</summary>
-		public object PrimaryKey { get { return null; } }
+		/// <summary>Always null: a collection has no key (setting one is refused).</summary>
+		public object PrimaryKey
+		{
+			get { return null; }
+			set { throw new InvalidOperationException(GetType().Name + " is a collection and has no key"); }
+		}
 
 		/// <summary>The most rows a load returns (0: no limit).</summary>
 		public int MaxRecords
@@ -87,7 +116,13 @@ namespace Welririx.Core.Business
 		}
 
 		/// <summary>Number of items.</summary>
-		public int Count { get { return m_Items.Count; } }
+		public override int Count { get { return m_Items.Count; } }
+
+		/// <summary>The name of the items' table.</summary>
+		public string TableName { get { return ItemMap.Table; } }
+
+		/// <summary>The module the schema of the items' table is named after.</summary>
+		public string TablesProductFamily { get { return Component.ProductFamilyOf(ItemMap); } }
 
 		/// <summary>The item at a position.</summary>
 		public T this[int index]
@@ -102,6 +137,8 @@ namespace Welririx.Core.Business
 		public CDBProvider GetProvider() { return m_User != null ? m_User.GetProvider() : CDBProvider.Default; }
 		/// <summary>Begins a named transaction.</summary>
 		public Result BeginTransaction(string name) { return GetProvider().BeginTransaction(name); }
+		/// <summary>Begins a transaction named by the provider.</summary>
+		public Result BeginTransaction() { return GetProvider().BeginTransaction(null); }
 		/// <summary>Commits the named transaction.</summary>
 		public Result CommitTransaction(string name) { return GetProvider().Commit(name); }
 		/// <summary>Commits the innermost transaction.</summary>
@@ -116,7 +153,19 @@ namespace Welririx.Core.Business
 		/// <summary>Loads the items matching the filter properties (NoDataFound when none).</summary>
 		public virtual Result Load()
 		{
-			return LoadWith(null);
+			return LoadCore(null, null, null, true, true);
+		}
+
+		/// <summary>Loads the items matching the filter properties; with <paramref name="clear"/> false they are added to the items held.</summary>
+		public virtual Result Load(bool clear)
+		{
+			return LoadCore(null, null, null, clear, true);
+		}
+
+		/// <summary>See <see cref="ComponentCollection.Load(DBOperativeCollection, DBOperativeCollection, DBOperativeCollection, bool, bool, MappingScope)"/>.</summary>
+		public override Result Load(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool useFilterProperties, MappingScope scope)
+		{
+			return LoadCore(select, where, order, clear, useFilterProperties);
 		}
 
 		/// <summary>Same as <see cref="Load()"/>.</summary>
@@ -128,13 +177,13 @@ namespace Welririx.Core.Business
 		/// <summary>Loads the items matching the filter properties and the where-ops.</summary>
 		public virtual Result Load(DBOperativeCollection where)
 		{
-			return LoadWith(where);
+			return LoadCore(null, where, null, true, true);
 		}
 
 		/// <summary>Loads the items matching the where-ops; the select list is not needed as whole items are loaded.</summary>
 		public virtual Result Load(DBOperativeCollection select, DBOperativeCollection where)
 		{
-			return LoadWith(where);
+			return LoadCore(null, where, null, true, true);
 		}
 
 		/// <summary>Loads the items matching the filter properties and the expression.</summary>
@@ -142,7 +191,7 @@ namespace Welririx.Core.Business
 		{
 			DBOperativeCollection ops = new DBOperativeCollection();
 			ops.Add(where);
-			return LoadWith(ops);
+			return LoadCore(null, ops, null, true, true);
 		}
 
 		/// <summary>Sets the order of the next loads (a property path of the item); replaces an order set before.</summary>
@@ -173,7 +222,7 @@ namespace Welririx.Core.Business
 			try
 			{
 				QueryContext ctx = new QueryContext(ItemMap);
-				string where = WhereSql(ctx, null);
+				string where = WhereSql(ctx, null, true);
 				object n = GetProvider().Scalar("SELECT COUNT(*)" + ctx.From() + (where.Length > 0 ? " WHERE " + where : ""), ctx.Parameters);
 				return Converter.CastToInt(n);
 			}
@@ -184,10 +233,10 @@ namespace Welririx.Core.Business
 			}
 		}
 
-		private string WhereSql(QueryContext ctx, DBOperativeCollection where)
+		private string WhereSql(QueryContext ctx, DBOperativeCollection where, bool useFilters)
 		{
 			List<string> parts = new List<string>();
-			foreach (KeyValuePair<PropertyInfo, object> f in ActiveFilters())
+			foreach (KeyValuePair<PropertyInfo, object> f in useFilters ? ActiveFilters() : new KeyValuePair<PropertyInfo, object>[0])
 			{
 				ResolvedColumn rc = ResolveFilter(ctx, f.Key.Name);
 				parts.Add(ctx.Compare(rc, ComparisonOperator.Equal, f.Value));
@@ -215,7 +264,7 @@ namespace Welririx.Core.Business
 			{
 				if (!p.CanRead || !p.CanWrite || p.GetIndexParameters().Length > 0) continue;
 				Type d = p.DeclaringType;
-				if (d.IsGenericType && d.GetGenericTypeDefinition() == typeof(ComponentCollection<>)) continue;
+				if (d == typeof(ComponentCollection) || (d.IsGenericType && d.GetGenericTypeDefinition() == typeof(ComponentCollection<>))) continue;
 				if (p.IsDefined(typeof(NotMappedAttribute), true)) continue;
 				if (!ComponentMap.IsSimpleType(p.PropertyType)) continue;
 				object v = p.GetValue(this, null);
@@ -224,33 +273,64 @@ namespace Welririx.Core.Business
 			}
 		}
 
-		/// <summary>Loads with the filter properties and the where-ops: replaces the items.</summary>
-		protected Result LoadWith(DBOperativeCollection where)
+		/// <summary>Loads with the where-ops (and the filter properties): see <see cref="Load(DBOperativeCollection, DBOperativeCollection, DBOperativeCollection, bool, bool, MappingScope)"/>.</summary>
+		protected Result LoadCore(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool useFilters)
 		{
-			m_Items.Clear();
+			if (clear) m_Items.Clear();
 			try
 			{
 				ComponentMap map = ItemMap;
 				QueryContext ctx = new QueryContext(map);
-				string w = WhereSql(ctx, where);
-				string order = "";
-				if (m_Order.Count > 0)
-					order = " ORDER BY " + string.Join(", ", m_Order.Select(o => ctx.ResolvePath(o.Key.Split('.'), 0).Sql + (o.Value == OrderByDirection.Descending ? " DESC" : " ASC")));
-				else if (map.Key != null)
-					order = " ORDER BY " + SqlNames.Quote(ctx.RootAlias) + "." + map.Key.QuotedColumn;
-				DataTable dt = ComponentEngine.Select(GetProvider(), ctx, w, order, m_MaxRecords);
+				string w = WhereSql(ctx, where, useFilters);
+				bool distinct = select != null && select.IsDistinctSelection && select.Count > 0;
+				List<PropertyMap> filled = new List<PropertyMap>();
+				string sql;
+				if (distinct)
+				{
+					List<string> cols = new List<string>();
+					foreach (IDOperative op in select)
+					{
+						IDOperativeByCommonID c = op as IDOperativeByCommonID;
+						if (c == null) continue;
+						ResolvedColumn rc = ctx.Resolve(c.Module, c.CommonID);
+						if (rc.Alias != ctx.RootAlias || filled.Contains(rc.Property))
+							throw new MappingException(c.CommonID + " is no column of " + map.Type.Name + " to fill its items with");
+						filled.Add(rc.Property);
+						cols.Add(rc.Sql);
+					}
+					sql = "SELECT DISTINCT " + string.Join(", ", cols);
+				}
+				else
+				{
+					sql = ComponentEngine.SelectList(ctx);
+				}
+				string orderSql = order != null && order.Count > 0 ? ctx.OrderBy(order) : "";
+				if (orderSql.Length == 0 && m_Order.Count > 0)
+					orderSql = " ORDER BY " + string.Join(", ", m_Order.Select(o => ctx.ResolvePath(o.Key.Split('.'), 0).Sql + (o.Value == OrderByDirection.Descending ? " DESC" : " ASC")));
+				else if (orderSql.Length == 0 && !distinct && map.Key != null)
+					orderSql = " ORDER BY " + SqlNames.Quote(ctx.RootAlias) + "." + map.Key.QuotedColumn;
+				sql += ctx.From() + (w.Length > 0 ? " WHERE " + w : "") + orderSql + (m_MaxRecords > 0 ? " LIMIT " + m_MaxRecords : "");
+				DataTable dt = GetProvider().Select(sql, ctx.Parameters);
 				Result r = Result.Success;
 				foreach (DataRow row in dt.Rows)
 				{
 					Component item = (Component)CreateItem();
-					ComponentEngine.Fill(item, map, row);
-					if (m_ProcessCollectionsRecursively)
-						r += item.LoadChildren();
+					if (distinct)
+					{
+						for (int i = 0; i < filled.Count; i++)
+							item.SetMember(filled[i].Name, row[i] is DBNull ? null : row[i]);
+					}
+					else
+					{
+						ComponentEngine.Fill(item, map, row);
+						if (m_ProcessCollectionsRecursively)
+							r += item.LoadChildren();
+					}
 					m_Items.Add((T)(object)item);
 				}
 				m_IsLoaded = true;
 				if (r.HasFailed) return r;
-				return m_Items.Count == 0 ? Result.NoDataFound : Result.Success;
+				return dt.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
 			}
 			catch (Exception ex)
 			{
@@ -323,7 +403,7 @@ namespace Welririx.Core.Business
 		}
 
 		/// <summary>Adds an item (not to the database); it must implement T.</summary>
-		public Result Add(IComponent item)
+		public override Result Add(IComponent item)
 		{
 			T t = item as T;
 			if (t == null) return new Result(this, 2054, ResultSeverity.Error, "Item is not a " + typeof(T).Name);
@@ -356,8 +436,12 @@ namespace Welririx.Core.Business
 		/// <summary>Removes the item at a position.</summary>
 		public void RemoveAt(int index) { m_Items.RemoveAt(index); }
 
-		/// <summary>Empties the collection.</summary>
-		public void Clear() { m_Items.Clear(); }
+		/// <summary>Empties the collection (not the database).</summary>
+		public Result Clear()
+		{
+			m_Items.Clear();
+			return Result.Success;
+		}
 
 		/// <summary>True when the item is in the collection.</summary>
 		public bool Contains(T item) { return m_Items.Contains(item); }
@@ -399,7 +483,8 @@ namespace Welririx.Core.Business
 		/// <summary>Enumerates the items.</summary>
 		public IEnumerator<T> GetEnumerator() { return m_Items.GetEnumerator(); }
 
-		IEnumerator IEnumerable.GetEnumerator() { return m_Items.GetEnumerator(); }
+		/// <summary>Enumerates the items.</summary>
+		protected override IEnumerator Items() { return m_Items.GetEnumerator(); }
 		#endregion
 
 		#region Properties by name

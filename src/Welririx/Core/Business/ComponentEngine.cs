@@ -103,6 +103,31 @@ namespace Welririx.Core.Business
 			}
 		}
 
+		/// <summary>Loads the first row (in key order) matching the where-ops; with none, as <see cref="LoadBySetProperties"/>.</summary>
+		public static Result LoadByOperatives(Component comp, DBOperativeCollection where)
+		{
+			if (where == null || where.Count == 0)
+				return LoadBySetProperties(comp);
+			try
+			{
+				QueryContext ctx = new QueryContext(comp.Map);
+				string w = ctx.Where(where, Concatinator.And);
+				string order = comp.Map.Key == null ? "" : " ORDER BY " + SqlNames.Quote(ctx.RootAlias) + "." + comp.Map.Key.QuotedColumn;
+				DataTable dt = Select(comp.GetProvider(), ctx, w, order, 1);
+				if (dt.Rows.Count == 0)
+				{
+					comp.SetLoaded(false);
+					return Result.NoDataFound;
+				}
+				Fill(comp, ctx.Root, dt.Rows[0]);
+				return comp.ProcessCollectionsRecursively ? comp.LoadChildren() : Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return Failure(comp, 2013, "Load of " + comp.GetType().Name + " failed: " + ex.Message, ex);
+			}
+		}
+
 		/// <summary>Loads the first row matching the properties that have a value other than their null default.</summary>
 		public static Result LoadBySetProperties(Component comp)
 		{

@@ -40,8 +40,10 @@ namespace Welririx.Core.Business
 				return new Result(this, 2101, ResultSeverity.Error, "A component needs an id in the component list");
 			if (component == null)
 				return new Result(this, 2102, ResultSeverity.Error, "No component to add as " + id);
-			IReadOnlyComponent c = component as IReadOnlyComponent;
-			if (c != null && c.UserInfo == null && m_User != null)
+			IComponent c = component as IComponent;
+			if (c == null)
+				return new Result(this, 2104, ResultSeverity.Error, "Not a component: " + component.GetType().FullName + " (" + id + ")");
+			if (c.UserInfo == null && m_User != null)
 				c.UserInfo = m_User;
 			m_Items[id] = component;
 			return Result.Success;
@@ -64,13 +66,16 @@ namespace Welririx.Core.Business
 		}
 
 		/// <summary>The component under an id, or null.</summary>
-		public object GetByID(string id)
+		public IComponent GetByID(string id)
 		{
-			return id != null && m_Items.Contains(id) ? m_Items[id] : null;
+			return id != null && m_Items.Contains(id) ? m_Items[id] as IComponent : null;
 		}
 
 		/// <summary>The component under an id, or null.</summary>
-		public object GetById(string id) { return GetByID(id); }
+		public IComponent GetById(string id) { return GetByID(id); }
+
+		/// <summary>The component under an id, or null.</summary>
+		public IComponent this[string id] { get { return GetByID(id); } }
 
 		/// <summary>The component under an id as <typeparamref name="T"/>, or null.</summary>
 		public T GetById<T>(string id) where T : class { return GetByID(id) as T; }
@@ -98,8 +103,12 @@ namespace Welririx.Core.Business
 			return Result.Success;
 		}
 
-		/// <summary>Removes every component.</summary>
-		public void Clear() { m_Items.Clear(); }
+		/// <summary>Removes every component (the components themselves are not changed).</summary>
+		public Result Clear()
+		{
+			m_Items.Clear();
+			return Result.Success;
+		}
 
 		/// <summary>Number of components.</summary>
 		public int Count { get { return m_Items.Count; } }

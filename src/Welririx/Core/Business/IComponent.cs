@@ -41,8 +41,17 @@ namespace Welririx.Core.Business
 		/// </summary>
 		bool ProcessCollectionsRecursively { get; set; }
 
-		/// <summary>The value of the key property (null for a collection).</summary>
-		object PrimaryKey { get; }
+		/// <summary>The value of the key property (null for a collection, which has none to set).</summary>
+		object PrimaryKey { get; set; }
+
+		/// <summary>
+		/// Loads by where-ops: a component the first row that matches them (NoDataFound when
+		/// none), a collection every row that matches them and its filter properties.
+		/// </summary>
+		Result Load(DBOperativeCollection where);
+
+		/// <summary>As <see cref="Load(DBOperativeCollection)"/>; whole components are loaded, so the select list is not needed.</summary>
+		Result Load(DBOperativeCollection select, DBOperativeCollection where);
 
 		/// <summary>The user the component works for (may be null).</summary>
 		IAccessUser UserInfo { get; set; }
@@ -72,8 +81,26 @@ namespace Welririx.Core.Business
 		/// <summary>Copies the values of the properties that both have in common, except the key.</summary>
 		Result CopyFrom(object source);
 
+		/// <summary>
+		/// Empties the component: every mapped property back to its null default, references to
+		/// none, not loaded (a collection: no items). Nothing changes in the database.
+		/// </summary>
+		Result Clear();
+
+		/// <summary>The name of the component's table (a collection: its items' table).</summary>
+		string TableName { get; }
+
+		/// <summary>
+		/// The product family of the component's table: the module the table's schema is named
+		/// after ("AssetManagement.Roadway" for schema ASSETMANAGEMENT_ROADWAY).
+		/// </summary>
+		string TablesProductFamily { get; }
+
 		/// <summary>Begins a named transaction on the component's provider.</summary>
 		Result BeginTransaction(string name);
+
+		/// <summary>Begins a transaction named by the provider (end it with the unnamed Commit or RollBack).</summary>
+		Result BeginTransaction();
 
 		/// <summary>Commits the named transaction.</summary>
 		Result CommitTransaction(string name);
@@ -98,12 +125,6 @@ namespace Welririx.Core.Business
 		/// <summary>Number of items.</summary>
 		int Count { get; }
 
-		/// <summary>Loads the items that match the filter properties and the where-ops.</summary>
-		Result Load(DBOperativeCollection where);
-
-		/// <summary>Loads with select-ops (ignored: whole components are loaded) and where-ops.</summary>
-		Result Load(DBOperativeCollection select, DBOperativeCollection where);
-
 		/// <summary>Loads the items for which the expression holds (plus the filter properties).</summary>
 		Result Load<T>(Expression<Func<T, bool>> where);
 
@@ -118,9 +139,6 @@ namespace Welririx.Core.Business
 
 		/// <summary>Removes an item from the collection; with ProcessCollectionsRecursively the next Update deletes it.</summary>
 		Result Remove(IComponent item);
-
-		/// <summary>Empties the collection.</summary>
-		void Clear();
 
 		/// <summary>Finds an item by its key.</summary>
 		Result FindByKey(object key, out IComponent item);

@@ -345,6 +345,28 @@ namespace Welririx.Core.Data
 		}
 		#endregion
 
+		#region Name
+		/// <summary>The provider's name: "PostgreSQL:host/database" (no credentials).</summary>
+		public override string ToString()
+		{
+			try
+			{
+				NpgsqlConnectionStringBuilder b = new NpgsqlConnectionStringBuilder(m_ConnectionString);
+				return "PostgreSQL:" + b.Host + "/" + b.Database;
+			}
+			catch (ArgumentException)
+			{
+				return "PostgreSQL";
+			}
+		}
+
+		/// <summary>A provider where its name is wanted (see <see cref="ToString"/>).</summary>
+		public static implicit operator string(CDBProvider provider)
+		{
+			return provider == null ? null : provider.ToString();
+		}
+		#endregion
+
 		#region Value readers
 		/// <summary>A database value as an int (NULL: 0).</summary>
 		public int GetInt(object value) { return Converter.CastToInt(value); }

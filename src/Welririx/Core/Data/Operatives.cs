@@ -213,6 +213,11 @@ namespace Welririx.Core.Data
 		public string Module { get; private set; }
 		/// <summary>The CommonID ("WorkOrder.Activity.ActivityCode").</summary>
 		public string CommonID { get; private set; }
+		/// <summary>
+		/// The CommonID as given, starting with the component it is rooted at
+		/// ("Address.StreetName"); callers test it to see which component a criterion is on.
+		/// </summary>
+		public string QualifiedCommonID { get { return CommonID ?? ""; } }
 		/// <summary>The comparison.</summary>
 		public ComparisonOperator Operator { get; private set; }
 		/// <summary>The value compared with.</summary>
@@ -224,8 +229,7 @@ namespace Welririx.Core.Data
 
 		internal override string ToWhereSql(QueryContext ctx)
 		{
-			ResolvedColumn col = ctx.Resolve(Module, CommonID);
-			return ctx.Compare(col, Operator, Value);
+			return ctx.Condition(Module, CommonID, Operator, Value);
 		}
 	}
 	#endregion
@@ -332,17 +336,40 @@ namespace Welririx.Core.Data
 	#endregion
 
 	#region DBOperativeCollection
+	/// <summary>A list of select columns, where-ops or sorts (see <see cref="DBOperativeCollection"/>).</summary>
+	public interface IDBOperativeCollection : IEnumerable<IDOperative>
+	{
+		/// <summary>Adds a part; returns its position.</summary>
+		int Add(IDOperative op);
+
+		/// <summary>Number of parts.</summary>
+		int Count { get; }
+
+		/// <summary>The part at a position.</summary>
+		IDOperative this[int index] { get; }
+
+		/// <summary>Removes all parts.</summary>
+		void Clear();
+	}
+
 	/// <summary>
 	/// A list of select columns, where-ops or sorts. Where-ops are joined in order, each with its
 	/// own Concatinator (And unless given).
 	/// </summary>
 	[Serializable]
-	public class DBOperativeCollection : IEnumerable<IDOperative>
+	public class DBOperativeCollection : IDBOperativeCollection
 	{
 		private readonly List<IDOperative> m_Items = new List<IDOperative>();
 
 		/// <summary>An empty list.</summary>
 		public DBOperativeCollection() { }
+
+		/// <summary>
+		/// For a select list: when true the rows are made distinct (SELECT DISTINCT) over the
+		/// selected columns, and a collection loaded with it fills only the selected properties
+		/// of its items (callers load each item in full afterwards).
+		/// </summary>
+		public bool IsDistinctSelection { get; set; }
 
 		/// <summary>Adds a part.</summary>
 		public int Add(IDOperative op)
@@ -376,8 +403,8 @@ namespace Welririx.Core.Data
 		/// <summary>The part at a position.</summary>
 		public IDOperative this[int index] { get { return m_Items[index]; } }
 
-		/// <summary>The parts as an ArrayList.</summary>
-		public ArrayList GetArrayList() { return new ArrayList(m_Items); }
+		/// <summary>The parts as a new list (changing it does not change this one).</summary>
+		public List<IDOperative> GetArrayList() { return new List<IDOperative>(m_Items); }
 
 		/// <summary>Enumerates the parts.</summary>
 		public IEnumerator<IDOperative> GetEnumerator() { return m_Items.GetEnumerator(); }

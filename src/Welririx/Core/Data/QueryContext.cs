@@ -42,13 +42,24 @@ namespace Welririx.Core.Data
 		private readonly Dictionary<string, string> m_Joins = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, ComponentMap> m_JoinMaps = new Dictionary<string, ComponentMap>(StringComparer.OrdinalIgnoreCase);
 		private readonly List<string> m_JoinSql = new List<string>();
-		private readonly HashSet<string> m_Aliases = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-		private readonly List<NpgsqlParameter> m_Params = new List<NpgsqlParameter>();
+		private readonly HashSet<string> m_Aliases;
+		private readonly List<NpgsqlParameter> m_Params;
+		private readonly Dictionary<string, KeyValuePair<string, ComponentMap>> m_Rooted = new Dictionary<string, KeyValuePair<string, ComponentMap>>(StringComparer.OrdinalIgnoreCase);
 
 		/// <summary>A query whose root is <paramref name="root"/> (null: set by the first CommonID).</summary>
 		public QueryContext(ComponentMap root)
 		{
+			m_Aliases = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			m_Params = new List<NpgsqlParameter>();
 			if (root != null) SetRoot(root);
+		}
+
+		/// <summary>A sub-query of <paramref name="outer"/> (an EXISTS over a child collection): shares its parameters and aliases.</summary>
+		private QueryContext(QueryContext outer, ComponentMap root)
+		{
+			m_Aliases = outer.m_Aliases;
+			m_Params = outer.m_Params;
+			SetRoot(root);
 		}
 
 		/// <summary>The root component's map.</summary>
@@ -109,8 +120,107 @@ namespace Welririx.Core.Data
 		/// </summary>
 		public ResolvedColumn Resolve(string module, string commonId)
 		{
-			string[] segs = SplitCommonID(module, commonId);
-			return ResolvePath(segs, 1);
+			string[] segs;
+			ComponentMap map;
+			string alias, prefix;
+			Locate(module, commonId, out segs, out map, out alias, out prefix);
+			return ResolveFrom(map, alias, prefix, segs, 1);
+		}
+
+		/// <summary>
+		/// The SQL of a CommonID compared with a value. A part of the CommonID that is a child
+		/// collection of the component before it ("GroupProject.WorkOrders.IsCompleted") makes an
+		/// EXISTS over the collection's rows of that component, with the rest of the CommonID
+		/// compared inside it.
+		/// </summary>
+		public string Condition(string module, string commonId, ComparisonOperator op, object value)
+		{
+			string[] segs;
+			ComponentMap map;
+			string alias, prefix;
+			Locate(module, commonId, out segs, out map, out alias, out prefix);
+			return ConditionFrom(map, alias, prefix, segs, 1, op, value);
+		}
+
+		/// <summary>Where a CommonID starts: the root, or a component joined to it in reverse (<see cref="JoinReverse"/>).</summary>
+		private void Locate(string module, string commonId, out string[] segs, out ComponentMap map, out string alias, out string prefix)
+		{
+			KeyValuePair<string, ComponentMap> rooted;
+			string first = (commonId ?? "").Split('.')[0];
+			if (Root != null && m_Rooted.TryGetValue(first, out rooted))
+			{
+				segs = commonId.Split('.');
+				alias = rooted.Key;
+				map = rooted.Value;
+				prefix = first + ":";
+				return;
+			}
+			segs = SplitCommonID(module, commonId);
+			map = Root;
+			alias = RootAlias;
+			prefix = "";
+		}
+
+		private string ConditionFrom(ComponentMap map, string alias, string prefix, string[] segs, int start, ComparisonOperator op, object value)
+		{
+			ComponentMap m = map;
+			for (int i = start; i < segs.Length - 1; i++)
+			{
+				PropertyMap pm = m.Find(segs[i]);
+				if (pm != null)
+				{
+					if (!pm.IsReference || pm.RefMap == null) break;
+					m = pm.RefMap;
+					continue;
+				}
+				ChildCollection cc = ChildCollection.Of(m, segs[i]);
+				if (cc == null) break;
+				string ownerAlias = i == start ? alias : JoinPath(map, alias, prefix, segs, start, i);
+				QueryContext sub = new QueryContext(this, cc.ItemMap);
+				string link = SqlNames.Quote(sub.RootAlias) + "." + cc.ItemColumn.QuotedColumn + " = " + SqlNames.Quote(ownerAlias) + "." + cc.OwnerColumn(m).QuotedColumn;
+				string inner = sub.ConditionFrom(sub.Root, sub.RootAlias, "", segs, i + 1, op, value);
+				return "EXISTS (SELECT 1" + sub.From() + " WHERE " + link + " AND " + inner + ")";
+			}
+			return Compare(ResolveFrom(map, alias, prefix, segs, start), op, value);
+		}
+
+		/// <summary>Joins the references segs[start..end-1] from (map, alias) and gives the alias reached.</summary>
+		private string JoinPath(ComponentMap map, string alias, string prefix, string[] segs, int start, int end)
+		{
+			string path = prefix;
+			for (int i = start; i < end; i++)
+			{
+				PropertyMap pm = map.Find(segs[i]);
+				if (pm == null || !pm.IsReference)
+					throw new MappingException("'" + segs[i] + "' of " + map.Type.Name + " is no reference (" + string.Join(".", segs) + ")");
+				path = path.Length == 0 || path.EndsWith(":") ? path + segs[i] : path + "." + segs[i];
+				alias = Join(alias, path, pm);
+				map = pm.RefMap;
+			}
+			return alias;
+		}
+
+		/// <summary>
+		/// Joins a component that refers to the root ("ActivityDefinition.StandardWorkOrder" with
+		/// root StandardWorkOrder): LEFT JOIN its table, aliased by its table name, on its foreign
+		/// key. CommonIDs that start with that component then resolve from the join.
+		/// </summary>
+		public string JoinReverse(string module, string commonId)
+		{
+			string[] segs = (commonId ?? "").Split('.');
+			KeyValuePair<string, ComponentMap> done;
+			if (m_Rooted.TryGetValue(segs[0], out done)) return done.Key;
+			ComponentMap m = MapRegistry.GetMap(MapRegistry.FindComponentClass(module, segs[0]));
+			if (m == null || !m.IsPersistent)
+				throw new MappingException("No component '" + segs[0] + "' in module " + module);
+			PropertyMap pm = segs.Length == 2 ? m.Find(segs[1]) : null;
+			if (pm == null || !pm.IsReference || pm.RefMap == null || pm.RefTarget == null || pm.RefMap.Table != Root.Table || pm.RefMap.Schema != Root.Schema)
+				throw new MappingException(commonId + " is no reference of " + segs[0] + " to " + Root.Type.Name);
+			string alias = NewAlias(m.Table);
+			m_JoinSql.Add(" LEFT JOIN " + m.QuotedTable + " " + SqlNames.Quote(alias) + " ON " + SqlNames.Quote(alias) + "." + pm.QuotedColumn
+				+ " = " + SqlNames.Quote(RootAlias) + "." + pm.RefTarget.QuotedColumn);
+			m_Rooted[segs[0]] = new KeyValuePair<string, ComponentMap>(alias, m);
+			return alias;
 		}
 
 		/// <summary>Resolves a CommonID that ends at a component to the alias of its table (joining it).</summary>
@@ -168,9 +278,12 @@ namespace Welririx.Core.Data
 		/// <summary>Resolves a property path from the root ("Asset.AssetKey") starting at segs[start].</summary>
 		public ResolvedColumn ResolvePath(string[] segs, int start)
 		{
-			ComponentMap map = Root;
-			string alias = RootAlias;
-			string path = "";
+			return ResolveFrom(Root, RootAlias, "", segs, start);
+		}
+
+		private ResolvedColumn ResolveFrom(ComponentMap map, string alias, string prefix, string[] segs, int start)
+		{
+			string path = prefix;
 			if (start >= segs.Length)
 			{
 				if (map.Key == null) throw new MappingException(map.Type.Name + " has no key");
@@ -193,7 +306,7 @@ namespace Welririx.Core.Data
 					ResolvedColumn fk = Column(alias, pm);
 					return fk;
 				}
-				path = path.Length == 0 ? segs[i] : path + "." + segs[i];
+				path = path.Length == 0 || path.EndsWith(":") ? path + segs[i] : path + "." + segs[i];
 				alias = Join(alias, path, pm);
 				map = rm;
 			}

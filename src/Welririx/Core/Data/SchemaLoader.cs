@@ -194,7 +194,7 @@ namespace Welririx.Core.Data
 					cols.Add(SqlNames.Quote(ctx.RootAlias) + "." + pm.QuotedColumn + " AS \"" + pm.Column + "\"");
 			string w = ctx.Where(where, Concatinator.And);
 			string o = ctx.OrderBy(order);
-			return "SELECT " + string.Join(", ", cols) + ctx.From() + (w.Length > 0 ? " WHERE " + w : "") + o + (limit > 0 ? " LIMIT " + limit : "");
+			return "SELECT " + (select != null && select.IsDistinctSelection ? "DISTINCT " : "") + string.Join(", ", cols) + ctx.From() + (w.Length > 0 ? " WHERE " + w : "") + o + (limit > 0 ? " LIMIT " + limit : "");
 		}
 	}
 }

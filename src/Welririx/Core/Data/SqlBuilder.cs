@@ -83,6 +83,15 @@ namespace Welririx.Core.Data
 			return Result.Success;
 		}
 
+		/// <summary>Adds a nest of where-ops (a group in parentheses) to the where-ops.</summary>
+		public Result AddWhereNestOperative(IDOpNestCollection nest)
+		{
+			if (nest == null)
+				return new Result(this, 4022, ResultSeverity.Error, "No where-op nest to add");
+			WhereOperatives.Add(nest);
+			return Result.Success;
+		}
+
 		/// <summary>Replaces the where-ops.</summary>
 		public Result SetAllWhereOperatives(DBOperativeCollection ops)
 		{
@@ -107,21 +116,10 @@ namespace Welririx.Core.Data
 		public Result ExecuteSql(out DataSetPager data)
 		{
 			data = new DataSetPager();
-			DataTablePager table = new DataTablePager();
-			data.Tables.Add(table);
+			DataTablePager table = data.Tables.Add(new DataTablePager());
 			try
 			{
-				QueryContext ctx = new QueryContext(null);
-				foreach (string t in m_Tables)
-				{
-					// The first part sets the root; a longer CommonID joins its reference.
-					ctx.Resolve(m_Module, t.IndexOf('.') > 0 ? t : t + "." + RootKeyOf(t));
-					if (t.IndexOf('.') > 0)
-					{
-						ComponentMap m;
-						ctx.ResolveTable(m_Module, t, out m);
-					}
-				}
+				QueryContext ctx = NewContext();
 				string sql = DataSource.BuildSelect(ctx, SelectOperatives, WhereOperatives, OrderOperatives, MaxRecords);
 				DataTable dt = (m_Provider ?? CDBProvider.Default).Select(sql, ctx.Parameters);
 				table.Merge(dt);
@@ -133,6 +131,113 @@ namespace Welririx.Core.Data
 			}
 		}
 
+		/// <summary>
+		/// Runs the query once per where list of <paramref name="unions"/> (each with the
+		/// builder's select columns and tables, and its where-ops added to the builder's) and
+		/// combines the rows with UNION ALL or UNION as each list says; the builder's sorts order
+		/// the combined rows. Within one list a row is given once.
+		/// </summary>
+		public Result ExecuteSql(UnionList unions, out DataSetPager data)
+		{
+			data = new DataSetPager();
+			DataTablePager table = data.Tables.Add(new DataTablePager());
+			if (unions == null || unions.Count == 0)
+				return ExecuteSql(out data);
+			try
+			{
+				List<string> parts = new List<string>();
+				List<Npgsql.NpgsqlParameter> ps = new List<Npgsql.NpgsqlParameter>();
+				string order = "";
+				for (int i = 0; i < unions.Count; i++)
+				{
+					QueryContext ctx = NewContext();
+					// Parameter names must not repeat across the parts of one statement.
+					for (int k = 0; k < ps.Count; k++) ctx.AddParameter(null);
+					DBOperativeCollection where = new DBOperativeCollection();
+					where.AddRange(WhereOperatives);
+					where.AddRange(unions[i].Where);
+					DBOperativeCollection select = new DBOperativeCollection();
+					select.AddRange(SelectOperatives);
+					select.IsDistinctSelection = true;
+					parts.Add("(" + DataSource.BuildSelect(ctx, select, where, null, 0) + ")");
+					ps.AddRange(ctx.Parameters.GetRange(ps.Count, ctx.Parameters.Count - ps.Count));
+					if (i == 0) order = OutputOrder(ctx);
+				}
+				System.Text.StringBuilder sql = new System.Text.StringBuilder(parts[0]);
+				for (int i = 1; i < parts.Count; i++)
+					sql.Append(unions[i].Type == UnionType.Union ? " UNION " : " UNION ALL ").Append(parts[i]);
+				sql.Append(order);
+				if (MaxRecords > 0) sql.Append(" LIMIT ").Append(MaxRecords);
+				DataTable dt = (m_Provider ?? CDBProvider.Default).Select(sql.ToString(), ps);
+				table.Merge(dt);
+				return dt.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 4023, ResultSeverity.Error, "Query failed: " + ex.Message, ex);
+			}
+		}
+
+		/// <summary>ORDER BY over the output columns (as named by BuildSelect) for the sorts.</summary>
+		private string OutputOrder(QueryContext ctx)
+		{
+			List<string> parts = new List<string>();
+			foreach (IDOperative op in OrderOperatives)
+			{
+				IDOperativeByCommonID o = op as IDOperativeByCommonID;
+				if (o == null) continue;
+				ResolvedColumn rc = ctx.Resolve(o.Module, o.CommonID);
+				int n = 0;
+				foreach (IDOperative sop in SelectOperatives)
+				{
+					IDOperativeByCommonID so = sop as IDOperativeByCommonID;
+					if (so == null) continue;
+					ResolvedColumn sc = ctx.Resolve(so.Module, so.CommonID);
+					if (sc.Sql == rc.Sql) { n = -1; break; }
+				}
+				if (n == -1)
+					parts.Add("\"" + rc.Column.ToUpperInvariant() + "\"" + (o.Direction == OrderByDirection.Descending ? " DESC" : " ASC"));
+			}
+			return parts.Count == 0 ? "" : " ORDER BY " + string.Join(", ", parts);
+		}
+
+		/// <summary>
+		/// The query's tables: the root is the component of the first select column (else of the
+		/// first table); a table under the root joins its references; a table of another
+		/// component that refers to the root ("ActivityDefinition.StandardWorkOrder") is joined on
+		/// that reference.
+		/// </summary>
+		private QueryContext NewContext()
+		{
+			QueryContext ctx = new QueryContext(null);
+			foreach (IDOperative op in SelectOperatives)
+			{
+				IDOperativeByCommonID c = op as IDOperativeByCommonID;
+				if (c == null) continue;
+				if (m_Module == null) m_Module = c.Module;
+				ctx.Resolve(c.Module, c.CommonID);
+				break;
+			}
+			foreach (string t in m_Tables)
+			{
+				string first = t.Split('.')[0];
+				if (ctx.Root == null)
+					ctx.Resolve(m_Module, first + "." + RootKeyOf(first));
+				ComponentMap m;
+				bool underRoot = string.Equals(first, ctx.Root.Type.Name, StringComparison.OrdinalIgnoreCase)
+					|| MapRegistry.GetMap(MapRegistry.FindComponentClass(m_Module, first)) == ctx.Root;
+				if (underRoot)
+				{
+					if (t.IndexOf('.') > 0) ctx.ResolveTable(m_Module, t, out m);
+				}
+				else
+				{
+					ctx.JoinReverse(m_Module, t);
+				}
+			}
+			return ctx;
+		}
+
 		private string RootKeyOf(string componentId)
 		{
 			ComponentMap map = MapRegistry.GetMap(MapRegistry.FindComponentClass(m_Module, componentId));
@@ -141,4 +246,61 @@ namespace Welririx.Core.Data
 			return map.Key.Name;
 		}
 	}
+
+	#region Unions
+	/// <summary>How a where list of a <see cref="UnionList"/> joins the rows of the lists before it.</summary>
+	public enum UnionType
+	{
+		/// <summary>UNION ALL: rows found by several lists are given once for each.</summary>
+		UnionAll = 0,
+		/// <summary>UNION: rows found by several lists are given once.</summary>
+		Union = 1
+	}
+
+	/// <summary>One where list of a <see cref="UnionList"/>.</summary>
+	[Serializable]
+	public class UnionPart
+	{
+		/// <summary>A where list and how it joins the lists before it.</summary>
+		public UnionPart(DBOperativeCollection where, UnionType type)
+		{
+			Where = where ?? new DBOperativeCollection();
+			Type = type;
+		}
+
+		/// <summary>The where-ops of this part.</summary>
+		public DBOperativeCollection Where { get; private set; }
+
+		/// <summary>How its rows join those before.</summary>
+		public UnionType Type { get; private set; }
+	}
+
+	/// <summary>
+	/// Where lists whose searches are combined into one result (SqlBuilder.ExecuteSql(UnionList, ...)):
+	/// each list is searched with the same columns and tables.
+	/// </summary>
+	[Serializable]
+	public class UnionList : IEnumerable<UnionPart>
+	{
+		private readonly List<UnionPart> m_Parts = new List<UnionPart>();
+
+		/// <summary>Adds a where list.</summary>
+		public int Add(DBOperativeCollection where, UnionType type)
+		{
+			m_Parts.Add(new UnionPart(where, type));
+			return m_Parts.Count - 1;
+		}
+
+		/// <summary>Number of lists.</summary>
+		public int Count { get { return m_Parts.Count; } }
+
+		/// <summary>The part at a position.</summary>
+		public UnionPart this[int index] { get { return m_Parts[index]; } }
+
+		/// <summary>Enumerates the parts.</summary>
+		public IEnumerator<UnionPart> GetEnumerator() { return m_Parts.GetEnumerator(); }
+
+		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return m_Parts.GetEnumerator(); }
+	}
+	#endregion
 }

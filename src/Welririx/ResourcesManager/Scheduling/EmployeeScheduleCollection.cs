@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using Welririx.Core;
 using Welririx.Core.Business;
 using System.Data;
+using Welririx.Core.Data;
+using Welririx.Core.Data.Mapping;
 
 namespace Welririx.ResourcesManager.Scheduling
 {

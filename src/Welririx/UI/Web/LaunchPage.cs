@@ -45,13 +45,13 @@ namespace Welririx.UI.Web
 			{
 				if (String.IsNullOrEmpty(key))
 				{
-					result += applet.InitView();
+					result += applet.InvokeInitView(new object[0]);
 				}
 				else
 				{
 					int number;
 					object arg = Int32.TryParse(key, out number) ? (object)number : key;
-					result += applet.InitView(arg);
+					result += applet.InvokeInitView(new object[] { arg });
 				}
 			}
 			AppletStore.Put(session, applet);

@@ -1,17 +1,21 @@
 #region Using
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using Welririx.Core;
+using Welririx.Core.Calendar;
+using Welririx.UI.Web.Controls;
 #endregion
 
 namespace Welririx.UI.Web
 {
 	/// <summary>
-	/// The applet of the start page: it holds the dashboard items (contained applets) of the session.
+	/// The applet of the start page: it holds the dashboard items of the session (their applets are
+	/// its children) and passes the rules their grids and commands fire on to them.
 	/// </summary>
 	public class StartPageApplet : VisualApplet
 	{
@@ -21,35 +25,87 @@ namespace Welririx.UI.Web
 			get { return "~/Default.aspx"; }
 		}
 
-		/// <summary>Adds each dashboard item whose applet is in the build at its anchor ("dash_" + class name).</summary>
-		public Result AddDashboardItems(IEnumerable<string> monikers)
-		{
-			Result result = Result.Success;
-			foreach (string moniker in monikers)
-			{
-				if (AppletStore.FindAppletType(moniker) == null || FindChild(moniker) != null)
-				{
-					continue;
-				}
-				Result item = AddChildAppletEx(null, moniker, StartPage.AnchorOf(moniker), null);
-				if (!item.IsSuccess)
-				{
-					OpenMessageBox(moniker + ": " + item.Description);
-				}
-			}
-			return result;
-		}
-
 		/// <summary>Shows the start page.</summary>
 		public override Result InitView()
 		{
 			return SetViewPage(PageUrl);
 		}
+
+		/// <summary>
+		/// The applet of the dashboard item of the moniker (created, with SetDefaultValues and
+		/// InitView, the first time); null when the build has no such applet.
+		/// </summary>
+		public VisualApplet GetDashboardItem(string moniker)
+		{
+			if (AppletStore.FindAppletType(moniker) == null)
+			{
+				return null;
+			}
+			string anchor = StartPage.AnchorOf(moniker);
+			VisualDelegate link = ChildDelegates.Find(d => d.UniqueName == anchor);
+			VisualApplet item = link == null ? null : GetApplet(link);
+			if (item == null)
+			{
+				item = AppletStore.Create(Session, moniker);
+				item.VContext.Page = Page;
+				item.SetAnchor(anchor);
+				ChildDelegates.Add(new ContainedVisualDelegate(item.AppletID, new VisualMoniker(moniker), null, anchor));
+				Result result = item.RunSetDefaultValues();
+				if (result.IsSuccess)
+				{
+					result += item.InvokeInitView(new object[0]);
+				}
+				if (!result.IsSuccess)
+				{
+					OpenMessageBox(StartPage.DefaultTitleOf(moniker) + ": " + result.Description);
+				}
+			}
+			if (item != null)
+			{
+				item.VContext.Page = Page;
+			}
+			return item;
+		}
+
+		/// <summary>
+		/// Runs the rule: the start page's own, else that of the dashboard item whose box holds the
+		/// control that fired it (a rule fired without values gets the item's grid id).
+		/// </summary>
+		public override Result Execute(string ruleName, params object[] args)
+		{
+			System.Reflection.MethodInfo method;
+			object[] callArgs;
+			if (FindMethod(GetType(), ruleName, args ?? new object[0], out method, out callArgs))
+			{
+				return base.Execute(ruleName, args);
+			}
+			string source = VContext == null ? null : VContext.SourceID;
+			foreach (string moniker in StartPage.DashboardItems)
+			{
+				string anchor = StartPage.AnchorOf(moniker);
+				if (source == null || (source != anchor && !source.StartsWith(anchor + "_", StringComparison.Ordinal)))
+				{
+					continue;
+				}
+				VisualApplet item = GetDashboardItem(moniker);
+				if (item == null)
+				{
+					break;
+				}
+				item.VContext.SourceID = source;
+				object[] itemArgs = args == null || args.Length == 0 ? new object[] { StartPage.GridIdOf(moniker) } : args;
+				return item.Execute(ruleName, itemArgs);
+			}
+			return base.Execute(ruleName, args);
+		}
 	}
 
 	/// <summary>
 	/// Default.aspx, the start page: a link for each screen a user opens directly (shared/JOBS.md)
-	/// whose applet is in the build (opened by moniker through Launch.aspx), and the dashboard items.
+	/// whose applet is in the build (opened by moniker through Launch.aspx), and the dashboard: a box
+	/// for each dashboard item in the build, titled as the user set it, with the item's to-do list
+	/// (IToDoList: its grid and action commands) or calendar (ICalendarPopulator: this month's summary)
+	/// and a link to its preferences when it has an editor.
 	/// </summary>
 	public class StartPage : Welririx.UI.Web.Controls.Page
 	{
@@ -67,24 +123,30 @@ namespace Welririx.UI.Web
 			new string[] { "Group plans", "Welririx.WorkManagement.GroupPlanLookupApplet", "Welririx.WorkManagement.GroupPlanCreateApplet" },
 			new string[] { "Cost viewers", "Welririx.WorkManagement.WorkOrderCostViewerApplet", "Welririx.WorkManagement.RoadwayCostViewerApplet", "Welririx.WorkManagement.InspectionCostViewerApplet", "Welririx.WorkManagement.ServiceRequestCostViewerApplet" },
 			new string[] { "Approval types", "Welririx.WorkManagement.ApprovalTypeLookupApplet", "Welririx.WorkManagement.CreateApprovalTypeApplet" },
-			new string[] { "Work order approvals", "Welririx.WorkManagement.WorkOrderPendingApprovalsApplet", "Welririx.WorkManagement.WorkOrderApprovalsForReviewApplet", "Welririx.WorkManagement.WorkOrderReviewedApprovalsApplet" },
 			new string[] { "Spot inspection types", "Welririx.WorkManagement.SpotInspectionTypeSetupApplet" },
 			new string[] { "Global settings", "Welririx.WorkManagement.GlobalSettingsApplet" }
 		};
 
-		/// <summary>The dashboard items (contained applets) of the start page.</summary>
+		/// <summary>
+		/// The dashboard items of the start page: the to-do lists (IToDoList), among them the work
+		/// order approvals, and the calendars (ICalendarPopulator).
+		/// </summary>
 		public static readonly string[] DashboardItems = new string[]
 		{
 			"Welririx.WorkManagement.MyWelririxOpenWorkOrdersApplet",
 			"Welririx.WorkManagement.MyWelririxOpenWOSupervisorApplet",
 			"Welririx.WorkManagement.MyWelririxClosedWorkOrdersApplet",
 			"Welririx.WorkManagement.WorkOrderToDoListApplet",
+			"Welririx.WorkManagement.WorkOrderPendingApprovalsApplet",
+			"Welririx.WorkManagement.WorkOrderApprovalsForReviewApplet",
+			"Welririx.WorkManagement.WorkOrderReviewedApprovalsApplet",
 			"Welririx.WorkManagement.WorkOrderCalendarApplet",
 			"Welririx.WorkManagement.WOAssignedCalendarApplet",
 			"Welririx.WorkManagement.GroupProjectCalendarApplet"
 		};
 		#endregion
 
+		#region Fields
 		private const string SessionKey = "Welririx.StartPageApplet";
 
 		/// <summary>The list of screens.</summary>
@@ -93,12 +155,58 @@ namespace Welririx.UI.Web
 		/// <summary>The dashboard area.</summary>
 		protected PlaceHolder phDashboard;
 
-		/// <summary>The anchor id of a dashboard item.</summary>
-		public static string AnchorOf(string moniker)
+		private readonly Dictionary<string, Welririx.UI.Web.Controls.Grid> m_Grids = new Dictionary<string, Welririx.UI.Web.Controls.Grid>();
+		private readonly Dictionary<string, Literal> m_Calendars = new Dictionary<string, Literal>();
+		#endregion
+
+		#region Names
+		/// <summary>The class name of a moniker.</summary>
+		public static string NameOf(string moniker)
 		{
-			return "dash_" + moniker.Substring(moniker.LastIndexOf('.') + 1);
+			return moniker.Substring(moniker.LastIndexOf('.') + 1);
 		}
 
+		/// <summary>The anchor id (the box) of a dashboard item.</summary>
+		public static string AnchorOf(string moniker)
+		{
+			return "dash_" + NameOf(moniker);
+		}
+
+		/// <summary>The id of the to-do grid of a dashboard item.</summary>
+		public static string GridIdOf(string moniker)
+		{
+			return AnchorOf(moniker) + "_grid";
+		}
+
+		/// <summary>The moniker of the preference editor of a dashboard item ("Edit" + its class name, same namespace).</summary>
+		public static string EditorOf(string moniker)
+		{
+			int dot = moniker.LastIndexOf('.');
+			return moniker.Substring(0, dot + 1) + "Edit" + moniker.Substring(dot + 1);
+		}
+
+		/// <summary>The title a dashboard item has before the user sets one ("MyWelririxOpenWorkOrdersApplet" -> "My Welririx Open Work Orders").</summary>
+		public static string DefaultTitleOf(string moniker)
+		{
+			string name = NameOf(moniker);
+			if (name.EndsWith("Applet", StringComparison.Ordinal))
+			{
+				name = name.Substring(0, name.Length - "Applet".Length);
+			}
+			StringBuilder title = new StringBuilder();
+			for (int i = 0; i < name.Length; i++)
+			{
+				if (i > 0 && Char.IsUpper(name[i]) && (Char.IsLower(name[i - 1]) || (i + 1 < name.Length && Char.IsLower(name[i + 1]))))
+				{
+					title.Append(' ');
+				}
+				title.Append(name[i]);
+			}
+			return title.ToString();
+		}
+		#endregion
+
+		#region Page
 		/// <summary>The session's start page applet (created on the first visit).</summary>
 		protected override string RequestedAppletID
 		{
@@ -115,17 +223,74 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		/// <summary>Builds the screen list and the dashboard anchors, and adds the dashboard items.</summary>
+		/// <summary>Builds the screen list and the dashboard boxes (the same controls on every request).</summary>
 		protected override void OnInit(EventArgs e)
 		{
 			base.OnInit(e);
+			litScreens.EnableViewState = false;
+			litScreens.Text = ScreenList();
+			StartPageApplet start = Applet as StartPageApplet;
+			if (start == null)
+			{
+				return;
+			}
+			foreach (string moniker in DashboardItems)
+			{
+				VisualApplet item = start.GetDashboardItem(moniker);
+				if (item is IToDoList || item is ICalendarPopulator)
+				{
+					phDashboard.Controls.Add(BuildBox(moniker, item));
+				}
+			}
+			AppletStore.TakeNavigation(AppletSession);
+		}
+
+		/// <summary>
+		/// Fills the calendars (this month's summary) on every request, and the to-do lists when the
+		/// page is first shown (postbacks keep the grids' state).
+		/// </summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			StartPageApplet start = Applet as StartPageApplet;
+			foreach (KeyValuePair<string, Literal> entry in m_Calendars)
+			{
+				ICalendarPopulator calendar = start == null ? null : start.GetDashboardItem(entry.Key) as ICalendarPopulator;
+				if (calendar != null)
+				{
+					entry.Value.Text = MonthHtml(calendar, entry.Key, ServerApplication.GetDateToday());
+				}
+			}
+			if (IsPostBack)
+			{
+				return;
+			}
+			foreach (KeyValuePair<string, Welririx.UI.Web.Controls.Grid> entry in m_Grids)
+			{
+				IToDoList list = start == null ? null : start.GetDashboardItem(entry.Key) as IToDoList;
+				if (list == null)
+				{
+					continue;
+				}
+				Result result = list.InitializeToDoListGrid(entry.Value, Applet.CurrentUser, new StringDictionary());
+				if (!result.IsSuccess)
+				{
+					AddMessage(DefaultTitleOf(entry.Key) + ": " + result.Description);
+				}
+			}
+		}
+		#endregion
+
+		#region Building
+		private static string ScreenList()
+		{
 			StringBuilder html = new StringBuilder("<ul id=\"screens\">");
 			foreach (string[] screen in Screens)
 			{
 				html.Append("<li>").Append(HttpUtility.HtmlEncode(screen[0]));
 				for (int i = 1; i < screen.Length; i++)
 				{
-					string name = screen[i].Substring(screen[i].LastIndexOf('.') + 1);
+					string name = NameOf(screen[i]);
 					if (AppletStore.FindAppletType(screen[i]) != null)
 					{
 						html.Append(" <a href=\"Launch.aspx?moniker=").Append(HttpUtility.UrlEncode(screen[i])).Append("\">").Append(HttpUtility.HtmlEncode(name)).Append("</a>");
@@ -138,23 +303,118 @@ namespace Welririx.UI.Web
 				html.Append("</li>");
 			}
 			html.Append("</ul>");
-			litScreens.Text = html.ToString();
-			foreach (string moniker in DashboardItems)
+			return html.ToString();
+		}
+
+		/// <summary>
+		/// The month of the day as a table, a row a week from Monday, each day with the summary
+		/// items the calendar gives for the signed-in user's employee.
+		/// </summary>
+		private string MonthHtml(ICalendarPopulator calendar, string moniker, DateTime day)
+		{
+			DateTime first = new DateTime(day.Year, day.Month, 1);
+			DateTime next = first.AddMonths(1);
+			SummaryCalendarItemCollection items = new SummaryCalendarItemCollection(first, next);
+			string employee = Applet.CurrentUser == null || Applet.CurrentUser.Employee == null ? null : Applet.CurrentUser.Employee.EmployeeID;
+			string[] employees = String.IsNullOrEmpty(employee) ? new string[0] : new string[] { employee };
+			Result result = calendar.GetSummaryCalendarItems(items, employees, false, false);
+			if (!result.IsSuccess)
 			{
-				PlaceHolder anchor = new PlaceHolder();
-				anchor.ID = AnchorOf(moniker);
-				phDashboard.Controls.Add(anchor);
+				AddMessage(DefaultTitleOf(moniker) + ": " + result.Description);
 			}
-			StartPageApplet start = Applet as StartPageApplet;
-			if (start != null)
+			Dictionary<DateTime, List<string>> byDay = new Dictionary<DateTime, List<string>>();
+			foreach (SummaryCalendarItem entry in items)
 			{
-				Result result = start.AddDashboardItems(DashboardItems);
+				List<string> texts;
+				if (!byDay.TryGetValue(entry.Date.Date, out texts))
+				{
+					texts = new List<string>();
+					byDay[entry.Date.Date] = texts;
+				}
+				texts.Add(entry.Text);
+			}
+			StringBuilder html = new StringBuilder("<table class=\"dash-month\" border=\"1\" cellspacing=\"0\"><caption>");
+			html.Append(HttpUtility.HtmlEncode(first.ToString("MMMM yyyy", System.Globalization.CultureInfo.CurrentCulture))).Append("</caption><tr>");
+			int offset = ((int)first.DayOfWeek + 6) % 7;
+			for (int i = 0; i < offset; i++)
+			{
+				html.Append("<td></td>");
+			}
+			for (DateTime d = first; d < next; d = d.AddDays(1))
+			{
+				if (d > first && d.DayOfWeek == DayOfWeek.Monday)
+				{
+					html.Append("</tr><tr>");
+				}
+				html.Append("<td><b>").Append(d.Day).Append("</b>");
+				List<string> texts;
+				if (byDay.TryGetValue(d, out texts))
+				{
+					foreach (string text in texts)
+					{
+						html.Append("<br/>").Append(HttpUtility.HtmlEncode(text));
+					}
+				}
+				html.Append("</td>");
+			}
+			html.Append("</tr></table>");
+			return html.ToString();
+		}
+
+		private Control BuildBox(string moniker, VisualApplet item)
+		{
+			MyWelririxItemUserConfig config = MyWelririxItemUserConfig.Load(Applet.CurrentUser == null ? null : Applet.CurrentUser.Preferences, moniker, DefaultTitleOf(moniker));
+			GroupBox box = new GroupBox();
+			box.ID = AnchorOf(moniker);
+			box.Caption = config.Title;
+			box.EnableViewState = false;
+			if (!String.IsNullOrEmpty(config.BackColor))
+			{
+				box.Style[HtmlTextWriterStyle.BackgroundColor] = config.BackColor;
+			}
+			StringBuilder links = new StringBuilder("<div class=\"dash-links\">");
+			if (AppletStore.FindAppletType(EditorOf(moniker)) != null)
+			{
+				links.Append("<a href=\"DashboardPreferences.aspx?moniker=").Append(HttpUtility.UrlEncode(moniker)).Append("\">Preferences</a> ");
+			}
+			links.Append("<a href=\"Default.aspx\">Refresh</a>");
+			links.Append("</div>");
+			box.Controls.Add(new LiteralControl(links.ToString()));
+			IToDoList list = item as IToDoList;
+			if (list == null)
+			{
+				Literal month = new Literal();
+				month.ID = box.ID + "_month";
+				month.EnableViewState = false;
+				box.Controls.Add(month);
+				m_Calendars[moniker] = month;
+			}
+			else
+			{
+				MenuCommandCollection commands = new MenuCommandCollection();
+				Result result = list.PopulateToDoListActionCommands(commands);
+				int index = 0;
+				foreach (MenuCommand command in commands)
+				{
+					command.ID = box.ID + "_cmd" + index.ToString();
+					box.Controls.Add(command);
+					box.Controls.Add(new LiteralControl(" "));
+					index++;
+				}
 				if (!result.IsSuccess)
 				{
-					AddMessage(result.Description);
+					AddMessage(config.Title + ": " + result.Description);
 				}
-				AppletStore.TakeNavigation(AppletSession);
+				Welririx.UI.Web.Controls.Grid grid = new Welririx.UI.Web.Controls.Grid();
+				grid.ID = GridIdOf(moniker);
+				grid.CanAdd = false;
+				grid.CanDelete = false;
+				grid.CanEdit = false;
+				box.Controls.Add(grid);
+				m_Grids[moniker] = grid;
 			}
+			return box;
 		}
+		#endregion
 	}
 }

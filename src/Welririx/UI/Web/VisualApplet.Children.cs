@@ -18,6 +18,7 @@ namespace Welririx.UI.Web
 		private string m_Anchor;
 		private readonly Dictionary<string, string[]> m_ContainerViews = new Dictionary<string, string[]>();
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
+		private bool m_ShownInPage;
 		#endregion
 
 		#region Properties
@@ -430,7 +431,8 @@ namespace Welririx.UI.Web
 
 		/// <summary>
 		/// Loads the user control into the container; on a live page at once, so that view.Content
-		/// and FindControl reach its controls in the same rule.
+		/// and FindControl reach its controls in the same rule. An applet without a page of its own
+		/// (it shows in its parent's page) runs its InitialLoad when its first view is loaded.
 		/// </summary>
 		protected Result SwapView(string containerID, string url, out CmdSwapView view)
 		{
@@ -438,7 +440,13 @@ namespace Welririx.UI.Web
 			view = new CmdSwapView(containerID, url);
 			if (Page != null && Page.IsLive)
 			{
-				return view.Execute(Page);
+				Result result = view.Execute(Page);
+				if (result.IsSuccess && String.IsNullOrEmpty(m_ViewUrl) && !m_ShownInPage)
+				{
+					m_ShownInPage = true;
+					result += InitialLoad((string)null);
+				}
+				return result;
 			}
 			QueueCommand(view);
 			return Result.Success;

@@ -331,6 +331,30 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		/// <summary>
+		/// Lines up the controls in the container (a group box): each captioned control gets the
+		/// caption width labelWidth (in em) and spacing pixels below it.
+		/// </summary>
+		protected Result AlignChildControls(string containerName, int labelWidth, int spacing)
+		{
+			Control container = FindControl(containerName);
+			if (container == null)
+			{
+				return Result.NoDataFound;
+			}
+			foreach (Control child in container.Controls)
+			{
+				WelririxControl control = child as WelririxControl;
+				if (control == null || control is Welririx.UI.Web.Controls.Grid)
+				{
+					continue;
+				}
+				control.LabelWidth = System.Web.UI.WebControls.Unit.Parse(labelWidth.ToString(System.Globalization.CultureInfo.InvariantCulture) + "em", System.Globalization.CultureInfo.InvariantCulture);
+				control.Style[System.Web.UI.HtmlTextWriterStyle.MarginBottom] = spacing.ToString(System.Globalization.CultureInfo.InvariantCulture) + "px";
+			}
+			return Result.Success;
+		}
+
 		/// <summary>Enables or disables the control.</summary>
 		protected Result EnableControl(string name, bool enabled)
 		{

@@ -187,9 +187,9 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>
-		/// Shows in the bound controls inside the container the values of the properties they are
-		/// bound to (the grids read their collections again). Controls holding an invalid entry and
-		/// those set by SetControlValue in this request keep their values.
+		/// Shows in the bound input controls inside the container the values of the properties they
+		/// are bound to (the grids read their collections again). Controls holding an invalid entry
+		/// and those set by SetControlValue in this request keep their values.
 		/// </summary>
 		protected Result ToWindowObjects(Control container)
 		{
@@ -208,7 +208,7 @@ namespace Welririx.UI.Web
 				}
 				WelririxControl bound = control as WelririxControl;
 				IValueControl valueControl = control as IValueControl;
-				if (bound == null || valueControl == null || !bound.IsBound || !bound.IsValid || m_SetThisRequest.Contains(control.ClientID))
+				if (bound == null || valueControl == null || !(control is IPostBackDataHandler) || !bound.IsBound || !bound.IsValid || m_SetThisRequest.Contains(control.ClientID))
 				{
 					continue;
 				}
@@ -283,6 +283,16 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
+		/// <summary>Shows the components' values in every bound control of the applet's live page (ToWindowObjects on the page).</summary>
+		public Result ShowComponentValues()
+		{
+			if (Page == null || !Page.IsLive)
+			{
+				return Result.Failure("The applet's page is not being shown");
+			}
+			return ToWindowObjects(Page);
+		}
+
 		/// <summary>Called by the page when a rule of the applet ran in this request.</summary>
 		internal void NoteRuleRan()
 		{
@@ -348,6 +358,26 @@ namespace Welririx.UI.Web
 				}
 			}
 			return false;
+		}
+		#endregion
+
+		#region Zoom
+		/// <summary>The rule the page gives grid columns that name an applet to open (GridColumn.Zoom).</summary>
+		public const string ZoomRuleName = "OpenZoomApplet";
+
+		/// <summary>
+		/// A click on the value of a grid column that names an applet (GridColumn.Zoom): opens that
+		/// applet with the value as its key.
+		/// </summary>
+		public Result OpenZoomApplet(object value)
+		{
+			Welririx.UI.Web.Controls.Grid grid = FindControl(VContext == null ? null : VContext.SourceID) as Welririx.UI.Web.Controls.Grid;
+			GridColumn column = grid == null || grid.State.LastZoomColumn == null ? null : grid.State.Columns[grid.State.LastZoomColumn];
+			if (column == null || String.IsNullOrEmpty(column.Zoom))
+			{
+				return Result.Failure("The grid names no screen to open");
+			}
+			return OpenApplet(column.Zoom, value);
 		}
 		#endregion
 

@@ -9,7 +9,7 @@ namespace Welririx.UI.Web
 	/// the posted control values (keyed by decorated name, the control's ClientID), its own
 	/// instance id and moniker, and the session it lives in.
 	/// </summary>
-	public class VisualContext
+	public class VisualContext : Welririx.Core.Context
 	{
 		#region Fields
 		private string m_SourceID;
@@ -55,7 +55,7 @@ namespace Welririx.UI.Web
 		public Hashtable ControlValues { get { return m_ControlValues; } set { m_ControlValues = value ?? new Hashtable(); } }
 
 		/// <summary>The AppletID of the applet.</summary>
-		public string InstanceId { get { return m_InstanceId; } }
+		public override string InstanceId { get { return m_InstanceId; } }
 
 		/// <summary>The moniker the applet was created by.</summary>
 		public VisualMoniker Moniker { get { return m_Moniker; } }
@@ -95,6 +95,37 @@ namespace Welririx.UI.Web
 		public override string ToString()
 		{
 			return m_Name;
+		}
+
+		/// <summary>The moniker's name (a moniker is used where its name is).</summary>
+		public static implicit operator string(VisualMoniker moniker)
+		{
+			return moniker == null ? null : moniker.m_Name;
+		}
+
+		/// <summary>True when the moniker's name is the text (a null moniker equals null).</summary>
+		public static bool operator ==(VisualMoniker moniker, string name)
+		{
+			return (object)moniker == null ? name == null : moniker.m_Name == name;
+		}
+
+		/// <summary>True when the moniker's name is not the text.</summary>
+		public static bool operator !=(VisualMoniker moniker, string name)
+		{
+			return !(moniker == name);
+		}
+
+		/// <summary>True for a moniker of the same name.</summary>
+		public override bool Equals(object obj)
+		{
+			VisualMoniker other = obj as VisualMoniker;
+			return other != null ? other.m_Name == m_Name : (obj is string && (string)obj == m_Name);
+		}
+
+		/// <summary>The hash of the name.</summary>
+		public override int GetHashCode()
+		{
+			return m_Name == null ? 0 : m_Name.GetHashCode();
 		}
 	}
 }

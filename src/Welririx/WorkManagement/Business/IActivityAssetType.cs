@@ -19,11 +19,9 @@ namespace Welririx.WorkManagement
 		/// <summary>The attribute type of the activity asset type.</summary>
 		int AttributeType { get; set; }
 		/// <summary>Check For Existing Item.</summary>
-		Result CheckForExistingItem(Welririx.AssetManagement.IAssetType assetType);
+		Result CheckForExistingItem(int assetType);
 		/// <summary>The unit type of the activity asset type.</summary>
 		string UnitType { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

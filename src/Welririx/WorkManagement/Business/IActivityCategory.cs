@@ -15,9 +15,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The parent category of the activity category.</summary>
 		IActivityCategory ParentCategory { get; set; }
 		/// <summary>Search By Name.</summary>
-		Result SearchByName(string p0);
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
+		Welririx.Core.Data.Paging.DataSetPager SearchByName(string keyWord);
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

@@ -9,7 +9,7 @@ namespace Welririx.WorkManagement
 	public interface IActivityDefinition : IComponent
 	{
 		/// <summary>The acdetail types of the activity definition.</summary>
-		IActivityDetailTypeCollection ACDetailTypes { get; set; }
+		IActivityDetailTypeCollection ACDetailTypes { get; }
 		/// <summary>The activity code of the activity definition.</summary>
 		string ActivityCode { get; set; }
 		/// <summary>The activity cost of the activity definition.</summary>
@@ -25,7 +25,7 @@ namespace Welririx.WorkManagement
 		/// <summary>Whether the activity definition: allow spot inspections.</summary>
 		bool AllowSpotInspections { get; set; }
 		/// <summary>The allowed assets of the activity definition.</summary>
-		IActivityAssetTypeCollection AllowedAssets { get; set; }
+		IActivityAssetTypeCollection AllowedAssets { get; }
 		/// <summary>The approval type of the activity definition.</summary>
 		IWOApprovalType ApprovalType { get; set; }
 		/// <summary>The asset valuation type of the activity definition.</summary>
@@ -35,7 +35,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The average daily production unit of the activity definition.</summary>
 		IComponentCode AverageDailyProductionUnit { get; set; }
 		/// <summary>The average production per work order of the activity definition.</summary>
-		double AverageProductionPerWorkOrder { get; set; }
+		int AverageProductionPerWorkOrder { get; set; }
 		/// <summary>The category of the activity definition.</summary>
 		IActivityCategory Category { get; set; }
 		/// <summary>Whether the activity definition causes outage.</summary>
@@ -61,11 +61,11 @@ namespace Welririx.WorkManagement
 		/// <summary>Whether the activity definition: is completed.</summary>
 		bool IsCompleted { get; set; }
 		/// <summary>The milestones of the activity definition.</summary>
-		IMilestoneCollection Milestones { get; set; }
+		IMilestoneCollection Milestones { get; }
 		/// <summary>Whether the activity definition potential service request.</summary>
 		bool PotentialServiceRequest { get; set; }
 		/// <summary>The safety messages of the activity definition.</summary>
-		IActivitySafetyMessageCollection SafetyMessages { get; set; }
+		IActivitySafetyMessageCollection SafetyMessages { get; }
 		/// <summary>Whether the activity definition show usage details.</summary>
 		bool ShowUsageDetails { get; set; }
 		/// <summary>The standard operating procedures of the activity definition.</summary>
@@ -75,7 +75,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The standard work units of the activity definition.</summary>
 		double StandardWorkUnits { get; set; }
 		/// <summary>The task defn act key of the activity definition.</summary>
-		ITaskDefinitionCollection TaskDefnActKey { get; set; }
+		ITaskDefinitionCollection TaskDefnActKey { get; }
 		/// <summary>The unit cost of the activity definition.</summary>
 		double UnitCost { get; set; }
 		/// <summary>The unit cost measure unit of the activity definition.</summary>
@@ -84,8 +84,6 @@ namespace Welririx.WorkManagement
 		IEventHandler ValuationTypeFormula { get; set; }
 		/// <summary>Whether the activity definition workdays only.</summary>
 		bool WorkdaysOnly { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

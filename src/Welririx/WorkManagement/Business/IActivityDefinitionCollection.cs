@@ -13,9 +13,9 @@ namespace Welririx.WorkManagement
 		/// <summary>The category of the activity definition collection.</summary>
 		int Category { get; set; }
 		/// <summary>Load By Key Word.</summary>
-		Result LoadByKeyWord(string p0);
+		Result LoadByKeyWord(string keyWord);
 		/// <summary>Search By Description.</summary>
-		Result SearchByDescription(string p0);
+		Welririx.Core.Data.Paging.DataSetPager SearchByDescription(string keyWord);
 		/// <summary>The item at a position.</summary>
 		IActivityDefinition this[int index] { get; }
 	}

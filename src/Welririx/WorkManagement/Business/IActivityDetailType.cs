@@ -18,8 +18,6 @@ namespace Welririx.WorkManagement
 		string ClassName { get; set; }
 		/// <summary>The description of the activity detail type.</summary>
 		string Description { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

@@ -13,9 +13,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The activity spot inspection key of the activity spot inspection.</summary>
 		int ActivitySpotInspectionKey { get; set; }
 		/// <summary>The detail code of the activity spot inspection.</summary>
-		IComponentCode DetailCode { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
+		ISpotInspectionType DetailCode { get; set; }
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

@@ -29,9 +29,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The progression formula of the milestone.</summary>
 		IEventHandler ProgressionFormula { get; set; }
 		/// <summary>The status check milestone of the milestone.</summary>
-		IStatusCheckCollection StatusCheckMilestone { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
+		IStatusCheckCollection StatusCheckMilestone { get; }
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

@@ -22,8 +22,6 @@ namespace Welririx.WorkManagement
 		string Moniker { get; set; }
 		/// <summary>The uom of the spot inspection type.</summary>
 		IComponentCode UOM { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

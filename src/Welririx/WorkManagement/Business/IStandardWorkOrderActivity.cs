@@ -8,12 +8,16 @@ namespace Welririx.WorkManagement
 	/// <summary>A standard work order activity: the members its callers use.</summary>
 	public interface IStandardWorkOrderActivity : IComponent
 	{
+		/// <summary>The key.</summary>
+		int StandardWorkOrderActivityKey { get; set; }
+		/// <summary>The standard work order.</summary>
+		IStandardWorkOrder StandardWorkOrder { get; set; }
+		/// <summary>The activity.</summary>
+		IActivityDefinition Activity { get; set; }
 
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
+		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the child collections.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -26,11 +26,11 @@ namespace Welririx.WorkManagement
 		string TableMoniker { get; set; }
 		/// <summary>Validate Property Value.</summary>
 		Result ValidatePropertyValue();
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
+		/// <summary>Adds the detail, after checking its value when <paramref name="validate"/>.</summary>
+		Result Add(bool validate);
 	}
 }

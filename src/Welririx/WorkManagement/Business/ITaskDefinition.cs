@@ -15,17 +15,17 @@ namespace Welririx.WorkManagement
 		/// <summary>The expire date of the task definition.</summary>
 		DateTime ExpireDate { get; set; }
 		/// <summary>Whether the task definition: is effective.</summary>
-		bool IsEffective { get; set; }
+		bool IsEffective { get; }
 		/// <summary>Whether the task definition: is fixed cost.</summary>
 		bool IsFixedCost { get; set; }
 		/// <summary>The labor tasks of the task definition.</summary>
-		ITaskLaborCollection LaborTasks { get; set; }
+		ITaskLaborCollection LaborTasks { get; }
 		/// <summary>The parent activity of the task definition.</summary>
 		IActivityDefinition ParentActivity { get; set; }
 		/// <summary>The probability of use of the task definition.</summary>
 		double ProbabilityOfUse { get; set; }
 		/// <summary>The safety messages task def of the task definition.</summary>
-		IActivitySafetyMessageCollection SafetyMessagesTaskDef { get; set; }
+		IActivitySafetyMessageCollection SafetyMessagesTaskDef { get; }
 		/// <summary>The standard completion days of the task definition.</summary>
 		int StandardCompletionDays { get; set; }
 		/// <summary>The standard completion hours of the task definition.</summary>
@@ -33,29 +33,27 @@ namespace Welririx.WorkManagement
 		/// <summary>The standard completion minutes of the task definition.</summary>
 		int StandardCompletionMinutes { get; set; }
 		/// <summary>Summarize Cost Standards.</summary>
-		Result SummarizeCostStandards(ref DataSet p0);
+		Result SummarizeCostStandards(ref DataSet data);
 		/// <summary>The task code of the task definition.</summary>
 		string TaskCode { get; set; }
 		/// <summary>The task contractors of the task definition.</summary>
-		ITaskContractorCollection TaskContractors { get; set; }
+		ITaskContractorCollection TaskContractors { get; }
 		/// <summary>The task definition key of the task definition.</summary>
 		int TaskDefinitionKey { get; set; }
 		/// <summary>The task extra items of the task definition.</summary>
-		ITaskExtraItemCollection TaskExtraItems { get; set; }
+		ITaskExtraItemCollection TaskExtraItems { get; }
 		/// <summary>The task fleet equ units of the task definition.</summary>
-		ITaskFleetEquipmentCollection TaskFleetEquUnits { get; set; }
+		ITaskFleetEquipmentCollection TaskFleetEquUnits { get; }
 		/// <summary>The task materials of the task definition.</summary>
-		ITaskMaterialCollection TaskMaterials { get; set; }
+		ITaskMaterialCollection TaskMaterials { get; }
 		/// <summary>The task order of the task definition.</summary>
 		int TaskOrder { get; set; }
 		/// <summary>The task plant equ units of the task definition.</summary>
-		ITaskPlantEquipmentCollection TaskPlantEquUnits { get; set; }
+		ITaskPlantEquipmentCollection TaskPlantEquUnits { get; }
 		/// <summary>The task tools of the task definition.</summary>
-		ITaskToolCollection TaskTools { get; set; }
+		ITaskToolCollection TaskTools { get; }
 		/// <summary>The task vehicles of the task definition.</summary>
-		ITaskVehicleCollection TaskVehicles { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
+		ITaskVehicleCollection TaskVehicles { get; }
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

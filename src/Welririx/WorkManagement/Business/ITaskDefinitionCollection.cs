@@ -9,7 +9,7 @@ namespace Welririx.WorkManagement
 	public interface ITaskDefinitionCollection : IComponentCollection
 	{
 		/// <summary>Add Est Costs.</summary>
-		Result AddEstCosts(out double p0, IWorkOrder p1);
+		Result AddEstCosts(ref double cost, IWorkOrder workOrder);
 		/// <summary>The parent activity of the task definition collection.</summary>
 		int ParentActivity { get; set; }
 		/// <summary>The item at a position.</summary>

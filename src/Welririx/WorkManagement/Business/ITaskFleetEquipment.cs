@@ -16,8 +16,6 @@ namespace Welririx.WorkManagement
 		double StandardUsageTime { get; set; }
 		/// <summary>The task of the task fleet equipment.</summary>
 		ITaskDefinition Task { get; set; }
-		/// <summary>Empties the component (mapped values to their null defaults) so it can be reused.</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

@@ -34,8 +34,6 @@ namespace Welririx.WorkManagement
 		#endregion
 
 		#region Methods
-		/// <summary>Empties the entry (key, references, status, dates, comments, flag).</summary>
-		Result Clear();
 		/// <summary>Adds the entry; an empty submitted time becomes now.</summary>
 		Result AddWOApprovalLog();
 		/// <summary>Saves the entry after checking that a review date and a reviewer go together.</summary>

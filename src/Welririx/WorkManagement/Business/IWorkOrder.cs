@@ -112,8 +112,6 @@ namespace Welririx.WorkManagement
 		IPlantEquipmentCostCollection PlantEquipmentCosts { get; }
 		/// <summary>Whether the work order potential service request.</summary>
 		bool PotentialServiceRequest { get; set; }
-		/// <summary>The key as an int: the same value as <see cref="WorkOrderNumber"/>.</summary>
-		new int PrimaryKey { get; set; }
 		/// <summary>The priority of the work order.</summary>
 		IComponentCode Priority { get; set; }
 		/// <summary>The problem of the work order.</summary>
@@ -164,8 +162,6 @@ namespace Welririx.WorkManagement
 		#endregion
 
 		#region Methods
-		/// <summary>Empties the work order so it can be reused for another row.</summary>
-		Result Clear();
 		/// <summary>Checks the required values and the status rules, numbers and adds the work order with its estimated tasks and an approval request when its activity or milestone needs one.</summary>
 		Result ValidateAndAdd();
 		/// <summary>Checks the required values and the status rules, then saves the work order (and the approval request its activity or milestone needs).</summary>
@@ -239,5 +235,7 @@ namespace Welririx.WorkManagement
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
+		/// <summary>Fills the values of the standard work order (key above 1) and adds the work order as ValidateAndAdd does.</summary>
+		Result Add(int standardWorkOrderKey);
 	}
 }

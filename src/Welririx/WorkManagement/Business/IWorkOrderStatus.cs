@@ -28,8 +28,6 @@ namespace Welririx.WorkManagement
 		Result AddWorkOrderStatus();
 		/// <summary>Saves the status after checking its name.</summary>
 		Result UpdateWorkOrderStatus();
-		/// <summary>Empties the status (all filters Both).</summary>
-		Result Clear();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>

@@ -101,5 +101,7 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The key.</summary>
 		[Key] public int SafetyMessageKey { get; set; }
+		/// <summary>The date from which the message is no longer shown (empty: never).</summary>
+		public DateTime ExpireDate { get; set; }
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.Reflection;
 using Welririx.Core;
 using Welririx.Core.Business;
@@ -8,43 +9,12 @@ using Welririx.Core.Data.Mapping;
 namespace Welririx.WorkManagement
 {
 	/// <summary>
-	/// Base of the Work Management components: a <see cref="Component"/> that callers can also
-	/// empty with <see cref="Clear"/> before reusing it for another row.
+	/// Base of the Work Management components: a <see cref="Component"/> with the copy forms and
+	/// helpers its callers and subclasses use.
 	/// </summary>
 	[Serializable]
 	public abstract class WorkManagementComponent : Component
 	{
-		/// <summary>
-		/// Resets every mapped property to its null default (0, "", MinValue, false), drops the
-		/// references (they read as new empty components) and marks the component not loaded.
-		/// </summary>
-		public virtual Result Clear()
-		{
-			try
-			{
-				foreach (PropertyMap pm in Map.Columns)
-				{
-					if (pm.IsReference)
-					{
-						SetReference(pm.Name, null);
-						continue;
-					}
-					if (!pm.Property.CanWrite) continue;
-					Type t = pm.Property.PropertyType;
-					object v = t == typeof(string) ? (object)NullDefault.StringDefault
-						: t == typeof(DateTime) ? (object)NullDefault.DateTimeDefault
-						: (t.IsValueType ? Activator.CreateInstance(t) : null);
-					pm.Property.SetValue(this, v, null);
-				}
-				SetLoaded(false);
-				return Result.Success;
-			}
-			catch (Exception ex)
-			{
-				return new Result(this, 6000, ResultSeverity.Error, "Cannot clear " + GetType().Name + ": " + ex.Message, ex);
-			}
-		}
-
 		/// <summary>Copies the mapped values and references of <paramref name="source"/>; the key too when <paramref name="copyKey"/>.</summary>
 		public virtual Result CopyFrom(object source, bool copyKey)
 		{

@@ -27,13 +27,6 @@ namespace Welririx.WorkManagement
 		[Key, Column("HISTKEY")]
 		public int WorkOrderNumber { get; set; }
 
-		/// <summary>The key as an int: the same value as <see cref="WorkOrderNumber"/>.</summary>
-		[NotMapped]
-		public new int PrimaryKey
-		{
-			get { return WorkOrderNumber; }
-			set { WorkOrderNumber = value; }
-		}
 		#endregion
 
 		#region References
@@ -371,6 +364,17 @@ namespace Welririx.WorkManagement
 			if (string.IsNullOrEmpty(IsMobile)) IsMobile = "N";
 			LastModifiedDateTime = now;
 			return Result.Success;
+		}
+
+		/// <summary>Fills the values of the standard work order (key above 1), then validates and adds the work order.</summary>
+		public Result Add(int standardWorkOrderKey)
+		{
+			if (standardWorkOrderKey > 1)
+			{
+				Result r = FillFromStandardWorkOrder(standardWorkOrderKey);
+				if (r.HasFailed) return r;
+			}
+			return ValidateAndAdd();
 		}
 
 		/// <summary>Validates, numbers and adds the work order with the estimated tasks put in it, then asks for approval when needed.</summary>

@@ -1,5 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.Search;
 using Welririx.UI.Web;
@@ -28,6 +31,10 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		}
 
 		public Result Check() { return SetValidationMessage("ebName", "Name is taken"); }
+
+		public Result OpenSearch(string moniker, string commonId) { return OpenGenericSearchWindow(new EventDelegate(OnChildClosed), true, true, moniker, commonId); }
+
+		public Result PickForField(string moniker, string commonId) { return SystemPopupSearch(moniker, commonId); }
 	}
 
 	public class ChildTestApplet : ChildVisualApplet
@@ -46,6 +53,9 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 
 	public class AppletEngineTests
 	{
+		private const string GroupMoniker = "Welririx.Core.AccessControl.AccessGroup";
+		private const string ParentNameId = "AccessGroup.AccessGroupParent.AccessGroupName";
+
 		private static T Open<T>(TestSession session) where T : VisualApplet
 		{
 			T applet = (T)AppletStore.Create(session, typeof(T).FullName);
@@ -130,6 +140,92 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.True(page.RunRule("PerformSearchAddingWhereOps", extra).IsSuccess);
 			TestItemCollection items = (TestItemCollection)lookup.CompList.GetByID("Items");
 			Assert.Same(extra[0], items.LoadedWith.Single());
+		}
+	
+		[Fact]
+		public void GenericSearchListsTheReferencedValuesAndHandsThePickToTheCaller()
+		{
+			using (Welririx.WorkManagement.Tests.Core.CoreDatabase db = new Welririx.WorkManagement.Tests.Core.CoreDatabase())
+			{
+				db.Group("B", 0, true);
+				db.Group("A", 0, true);
+				TestSession session = new TestSession();
+				ParentTestApplet parent = Open<ParentTestApplet>(session);
+				Assert.True(parent.Execute("OpenSearch", GroupMoniker, ParentNameId).IsSuccess);
+				GenericSearchApplet search = (GenericSearchApplet)AppletStore.Get(session, parent.ChildDelegates.Single().AppletID);
+				Assert.Equal("AccessGroup", search.SearchComponent);
+				Assert.Equal("AccessGroupName", search.ValueProperty);
+
+				System.Data.DataTable rows;
+				Assert.True(search.FindValues(db.Prefix, out rows).IsSuccess);
+				Assert.Equal(new[] { db.Prefix + "A", db.Prefix + "B" }, rows.Rows.Cast<System.Data.DataRow>().Select(r => (string)r[GenericSearchApplet.ValueColumn]));
+
+				GridState gs = new GridState("gdResults");
+				gs.Columns.Add(new GridColumn("gcValue", "Value", GenericSearchApplet.ValueColumn));
+				gs.KeyColumn = "gcValue";
+				gs.DataSource = rows;
+				gs.SelectedKey = db.Prefix + "B";
+				Assert.True(search.Execute("OnSelect", gs).IsSuccess);
+				Assert.Equal(db.Prefix + "B", ((GridState)parent.Closed).SelectedRows[0].Cells[0].Value);
+				Assert.Null(AppletStore.Get(session, search.AppletID));
+			}
+		}
+
+		[Fact]
+		public void GenericSearchRefusesAPathThatIsNoReference()
+		{
+			string module, component, value, description;
+			Result result = GenericSearchApplet.Resolve(GroupMoniker, "AccessGroup.AccessGroupName.Code", out module, out component, out value, out description);
+			Assert.False(result.IsSuccess);
+		}
+
+		[Fact]
+		public void PickedValueGoesIntoTheFieldThatAskedAndItsProperty()
+		{
+			TestSession session = new TestSession();
+			ParentTestApplet parent = Open<ParentTestApplet>(session);
+			TestItem item = new TestItem();
+			parent.CompList.Add(item, "Item");
+			Page page = Serve(parent);
+			EditBox field = new EditBox { ID = "ebName", DataMember = "Item", PropertyName = "Name" };
+			page.Controls.Add(field);
+			parent.VContext.SourceID = "ebName";
+
+			Assert.True(page.RunRule("PickForField", GroupMoniker, ParentNameId).IsSuccess);
+			GridState gs = new GridState("gdResults");
+			gs.Columns.Add(new GridColumn("gcValue", "Value", "VALUE"));
+			System.Data.DataTable rows = new System.Data.DataTable();
+			rows.Columns.Add("VALUE");
+			rows.Rows.Add("Crew 7");
+			gs.DataSource = rows;
+			gs.SelectedKey = "Crew 7";
+			Assert.True(parent.SystemPopupClosed(gs).IsSuccess);
+			Assert.Equal("Crew 7", item.Name);
+			Assert.Equal("Crew 7", field.Text);
+		}
+	
+		[Fact]
+		public void DetailPagesShowWhenInEffectAndTheirFormulaAgrees()
+		{
+			DateTime now = DateTime.Now;
+			Welririx.Core.EventHandler formula = new Welririx.Core.EventHandler { HandlerKey = 7, ClassName = typeof(ShowByNameFormula).FullName };
+			TestDetailPageCollection.Stored.Clear();
+			TestDetailPageCollection.Stored.AddRange(new[]
+			{
+				new TestDetailPage { Key = 1, Title = "plain", ClassName = "Plain" },
+				new TestDetailPage { Key = 2, Title = "expired", ClassName = "Old", ExpireDate = now.AddDays(-1) },
+				new TestDetailPage { Key = 3, Title = "future", ClassName = "New", EffectiveDate = now.AddDays(1) },
+				new TestDetailPage { Key = 4, Title = "formula", ClassName = "ByFormula", DisplayFormula = formula },
+				new TestDetailPage { Key = 5, Title = "hidden", ClassName = "Hidden" }
+			});
+			ParentTestApplet parent = Open<ParentTestApplet>(new TestSession());
+			List<IComponent> pages;
+
+			Assert.True(new TestDetailPages(parent).Active(new TestItem { Name = "show" }, out pages).IsSuccess);
+			Assert.Equal(new[] { "plain", "formula" }, pages.Select(p => ((TestDetailPage)p).Title));
+
+			Assert.True(new TestDetailPages(parent).Active(new TestItem { Name = "other" }, out pages).IsSuccess);
+			Assert.Equal(new[] { "plain" }, pages.Select(p => ((TestDetailPage)p).Title));
 		}
 	}
 }

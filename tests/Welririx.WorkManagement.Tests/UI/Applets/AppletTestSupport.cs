@@ -47,57 +47,78 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		public bool Required { get; set; }
 	}
 
-	/// <summary>A component kept in memory; Add / Update / Delete count the saves.</summary>
-	public class TestItem : IComponent
+	/// <summary>A component kept in memory; Add and Update count the saves.</summary>
+	[NotPersistent]
+	[Serializable]
+	public class TestItem : Component
 	{
+		[Key]
 		public int Key { get; set; }
 		public string Name { get; set; }
 		public int Saves;
 
-		public Result Load() { return Result.Success; }
-		public Result LoadByKey() { return Result.Success; }
-		public Result LoadByID() { return Result.Success; }
-		public bool IsLoaded { get { return true; } }
-		public bool AutoLoad { get; set; }
-		public bool ProcessCollectionsRecursively { get; set; }
-		public object PrimaryKey { get { return Key; } }
-		public IAccessUser UserInfo { get; set; }
-		public CDBProvider GetProvider() { return null; }
-		public object GetProperty(string propertyName) { return GetType().GetProperty(propertyName).GetValue(this, null); }
-		public Result Add() { Saves++; return Result.Success; }
-		public Result Update() { Saves++; return Result.Success; }
-		public Result Delete() { return Result.Success; }
-		public Result SetProperty(string propertyName, object value) { GetType().GetProperty(propertyName).SetValue(this, value, null); return Result.Success; }
-		public Result CopyFrom(object source) { return Result.Success; }
-		public Result BeginTransaction(string name) { return Result.Success; }
-		public Result CommitTransaction(string name) { return Result.Success; }
-		public Result CommitTransaction() { return Result.Success; }
-		public Result RollBackTransaction(string name) { return Result.Success; }
-		public Result RollBackTransaction() { return Result.Success; }
+		public override Result Add() { Saves++; return Result.Success; }
+		public override Result Update() { Saves++; return Result.Success; }
+		public override Result Delete() { return Result.Success; }
 	}
 
 	/// <summary>A collection of TestItem that records the where-ops it was loaded with.</summary>
-	public class TestItemCollection : TestItem, IComponentCollection
+	[NotPersistent]
+	[Serializable]
+	public class TestItemCollection : ComponentCollection<TestItem>
 	{
-		private readonly List<IComponent> m_Items = new List<IComponent>();
 		public DBOperativeCollection LoadedWith;
 
-		public int Count { get { return m_Items.Count; } }
-		public Result Load(DBOperativeCollection where) { LoadedWith = where; return Result.Success; }
-		public Result Load(DBOperativeCollection select, DBOperativeCollection where) { LoadedWith = where; return Result.Success; }
-		public Result Load<T>(Expression<Func<T, bool>> where) { return Result.Success; }
-		public Result SetOrderBy(string propertyPath, OrderByDirection direction) { return Result.Success; }
-		public int MaxRecords { get; set; }
-		public Result Add(IComponent item) { m_Items.Add(item); return Result.Success; }
-		public Result Remove(IComponent item) { m_Items.Remove(item); return Result.Success; }
-		public void Clear() { m_Items.Clear(); }
-		public Result FindByKey(object key, out IComponent item)
+		public override Result Load(DBOperativeCollection where) { LoadedWith = where; return Result.Success; }
+	}
+
+	/// <summary>A detail page definition kept in memory.</summary>
+	[NotPersistent]
+	[Serializable]
+	public class TestDetailPage : TestItem
+	{
+		public string Title { get; set; }
+		public string ClassName { get; set; }
+		public DateTime EffectiveDate { get; set; }
+		public DateTime ExpireDate { get; set; }
+		public IEventHandler DisplayFormula { get; set; }
+	}
+
+	/// <summary>The detail page definitions the tests set up; Load takes them.</summary>
+	[NotPersistent]
+	[Serializable]
+	public class TestDetailPageCollection : ComponentCollection<TestDetailPage>
+	{
+		public static readonly List<TestDetailPage> Stored = new List<TestDetailPage>();
+
+		public override Result Load()
 		{
-			item = m_Items.Find(i => Equals(i.PrimaryKey, key));
-			return item == null ? Result.NoDataFound : Result.Success;
+			Clear();
+			foreach (TestDetailPage page in Stored) { Add(page); }
+			return Result.Success;
 		}
-		public IComponent GetItem(int index) { return m_Items[index]; }
-		public Type ItemType { get { return typeof(TestItem); } }
-		public IEnumerator GetEnumerator() { return m_Items.GetEnumerator(); }
+	}
+
+	/// <summary>A formula that shows a page only for an item named "show".</summary>
+	public class ShowByNameFormula : IEventCode
+	{
+		public Result Invoke(IAccessUser user, ref object value, object[] args)
+		{
+			value = ((TestItem)args[0]).Name == "show";
+			return Result.Success;
+		}
+	}
+
+	/// <summary>Detail pages of a TestItem; a page titled "hidden" never shows.</summary>
+	public class TestDetailPages : Welririx.UI.Web.DetailPages.DetailPageLoadBase
+	{
+		public TestDetailPages(Welririx.UI.Web.VisualApplet applet) : base(applet) { }
+
+		public Result Active(IComponent parent, out List<IComponent> pages) { return GetActivePages<TestDetailPageCollection>(parent, out pages); }
+
+		protected override bool AfterValidateVisiblity(IComponent parentComponent, IComponent detailPage, bool currentVisibility)
+		{
+			return currentVisibility && ((TestDetailPage)detailPage).Title != "hidden";
+		}
 	}
 }

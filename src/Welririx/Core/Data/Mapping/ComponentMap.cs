@@ -6,7 +6,10 @@ using Welririx.Core.Business;
 
 namespace Welririx.Core.Data.Mapping
 {
-	/// <summary>How deep a mapping reaches (kept for the callers that name it).</summary>
+	/// <summary>
+	/// How deep a mapping reaches. The engine reads references when they are first read
+	/// whatever the scope, so every scope loads the same values.
+	/// </summary>
 	public enum MappingScope
 	{
 		/// <summary>Only the component's own table.</summary>
@@ -14,7 +17,13 @@ namespace Welririx.Core.Data.Mapping
 		/// <summary>The component and the tables its references reach.</summary>
 		Full,
 		/// <summary>As the application's configuration says (same as Full).</summary>
-		Application
+		Application,
+		/// <summary>Every mapped property and reference (same as Full).</summary>
+		All,
+		/// <summary>Every mapped property of the component's own table; references load when first read (same as Shallow).</summary>
+		AllPropertyOnly,
+		/// <summary>The component and its sub-entities, the components its references reach (same as Full).</summary>
+		SubEntities
 	}
 
 	/// <summary>The mapping of one component property to a column.</summary>

@@ -84,14 +84,17 @@ namespace Welririx.Core.Data.Mapping
 				provider.Scalar("SELECT pg_advisory_xact_lock(727370)", null);
 				Dictionary<string, string> keys;
 				Dictionary<string, List<KeyValuePair<string, string>>> wanted = Wanted(out keys);
-				DataTable existing = provider.Select("SELECT table_schema, table_name, column_name, data_type FROM information_schema.columns WHERE table_schema NOT IN ('pg_catalog', 'information_schema')", null);
+				DataTable existing = provider.Select("SELECT table_schema, table_name, column_name, data_type, is_nullable FROM information_schema.columns WHERE table_schema NOT IN ('pg_catalog', 'information_schema')", null);
 				HashSet<string> haveTables = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 				Dictionary<string, string> haveColumns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				List<string[]> notNull = new List<string[]>();
 				foreach (DataRow r in existing.Rows)
 				{
 					string table = r[0] + "." + r[1];
 					haveTables.Add(table);
 					haveColumns[table + "." + r[2]] = Convert.ToString(r[3]);
+					if (Convert.ToString(r[4]) == "NO")
+						notNull.Add(new[] { table, Convert.ToString(r[0]), Convert.ToString(r[1]), Convert.ToString(r[2]) });
 				}
 				HashSet<string> haveSchemas = new HashSet<string>(
 					provider.Select("SELECT schema_name FROM information_schema.schemata", null).Rows.Cast<DataRow>().Select(r => (string)r[0]),
@@ -135,6 +138,24 @@ namespace Welririx.Core.Data.Mapping
 									.Append(" USING NULLIF(").Append(SqlNames.Quote(c.Key)).Append("::text, '')::").Append(c.Value).Append(";\n");
 						}
 					}
+				}
+				// A column the mapping no longer has (a renamed key) must not refuse the rows added
+				// without it: its primary key is dropped and it may be NULL.
+				Dictionary<string, string> pkOf = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+				foreach (DataRow r in provider.Select("SELECT k.table_schema, k.table_name, k.column_name, k.constraint_name FROM information_schema.key_column_usage k"
+					+ " JOIN information_schema.table_constraints c ON c.constraint_schema = k.constraint_schema AND c.constraint_name = k.constraint_name"
+					+ " WHERE c.constraint_type = 'PRIMARY KEY'", null).Rows)
+					pkOf[r[0] + "." + r[1] + "." + r[2]] = Convert.ToString(r[3]);
+				foreach (string[] c in notNull)
+				{
+					List<KeyValuePair<string, string>> cols;
+					if (!wanted.TryGetValue(c[0], out cols) || cols.Any(x => string.Equals(x.Key, c[3], StringComparison.OrdinalIgnoreCase)))
+						continue;
+					string qualified = SqlNames.Quote(c[1]) + "." + SqlNames.Quote(c[2]);
+					string pk;
+					if (pkOf.TryGetValue(c[0] + "." + c[3], out pk))
+						ddl.Append("ALTER TABLE ").Append(qualified).Append(" DROP CONSTRAINT IF EXISTS \"").Append(pk.Replace("\"", "")).Append("\";\n");
+					ddl.Append("ALTER TABLE ").Append(qualified).Append(" ALTER COLUMN ").Append(SqlNames.Quote(c[3])).Append(" DROP NOT NULL;\n");
 				}
 				if (ddl.Length > 0)
 					provider.Execute(ddl.ToString(), null);

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Data;
 
 namespace Welririx.Core.Data.Paging
@@ -30,19 +32,127 @@ namespace Welririx.Core.Data.Paging
 
 		/// <summary>Total number of rows.</summary>
 		public int TotalCount { get { return Rows.Count; } }
+
+		/// <summary>The table itself, as a plain DataTable (for NewRow, Rows.Add ...).</summary>
+		public DataTable DataTable { get { return this; } }
+
+		/// <summary>A copy of the columns, rows and paging settings.</summary>
+		public new DataTablePager Copy()
+		{
+			DataTablePager copy = new DataTablePager(TableName);
+			copy.Merge(this);
+			copy.AutoPage = AutoPage;
+			copy.PageSize = PageSize;
+			return copy;
+		}
+
+		/// <summary>A new empty pager for DataTable.Clone and the copies DataTable makes.</summary>
+		protected override DataTable CreateInstance()
+		{
+			return new DataTablePager();
+		}
+	}
+
+	/// <summary>The tables of a <see cref="DataSetPager"/>, each a <see cref="DataTablePager"/>.</summary>
+	public class DataTablePagerCollection : IEnumerable
+	{
+		private readonly DataSet m_Set;
+
+		internal DataTablePagerCollection(DataSet set)
+		{
+			m_Set = set;
+		}
+
+		/// <summary>Number of tables.</summary>
+		public int Count { get { return m_Set.Tables.Count; } }
+
+		/// <summary>The table at a position.</summary>
+		public DataTablePager this[int index] { get { return AsPager(index); } }
+
+		/// <summary>The table with a name (null when none).</summary>
+		public DataTablePager this[string name]
+		{
+			get
+			{
+				int i = m_Set.Tables.IndexOf(name);
+				return i < 0 ? null : AsPager(i);
+			}
+		}
+
+		/// <summary>
+		/// The table at a position; a plain DataTable put in the set through DataSet.Tables is
+		/// replaced there by a pager holding its rows.
+		/// </summary>
+		private DataTablePager AsPager(int index)
+		{
+			DataTable t = m_Set.Tables[index];
+			DataTablePager p = t as DataTablePager;
+			if (p != null) return p;
+			List<DataTable> tables = new List<DataTable>();
+			foreach (DataTable x in m_Set.Tables) tables.Add(x);
+			p = new DataTablePager(t);
+			tables[index] = p;
+			m_Set.Tables.Clear();
+			foreach (DataTable x in tables) m_Set.Tables.Add(x);
+			return p;
+		}
+
+		/// <summary>Adds a table (a plain DataTable is copied into a pager).</summary>
+		public DataTablePager Add(DataTable table)
+		{
+			DataTablePager p = table as DataTablePager ?? new DataTablePager(table);
+			m_Set.Tables.Add(p);
+			return p;
+		}
+
+		/// <summary>Adds a new empty table.</summary>
+		public DataTablePager Add() { return Add(new DataTablePager()); }
+
+		/// <summary>Adds a new empty table with a name.</summary>
+		public DataTablePager Add(string name) { return Add(new DataTablePager(name)); }
+
+		/// <summary>True when a table has that name.</summary>
+		public bool Contains(string name) { return m_Set.Tables.Contains(name); }
+
+		/// <summary>Position of a table, -1 when absent.</summary>
+		public int IndexOf(DataTable table) { return m_Set.Tables.IndexOf(table); }
+
+		/// <summary>Removes a table.</summary>
+		public void Remove(DataTable table) { m_Set.Tables.Remove(table); }
+
+		/// <summary>Removes every table.</summary>
+		public void Clear() { m_Set.Tables.Clear(); }
+
+		/// <summary>Enumerates the tables.</summary>
+		public IEnumerator GetEnumerator()
+		{
+			for (int i = 0; i < Count; i++) yield return AsPager(i);
+		}
 	}
 
 	/// <summary>A DataSet whose tables are <see cref="DataTablePager"/>s.</summary>
 	[Serializable]
 	public class DataSetPager : DataSet
 	{
+		[NonSerialized] private DataTablePagerCollection m_Tables;
+
 		/// <summary>An empty set.</summary>
 		public DataSetPager() { }
 
 		/// <summary>A set holding one table (copied into a DataTablePager when it is not one).</summary>
 		public DataSetPager(DataTable table)
 		{
-			Tables.Add(table as DataTablePager ?? new DataTablePager(table));
+			Tables.Add(table);
+		}
+
+		/// <summary>The tables, each a <see cref="DataTablePager"/>.</summary>
+		public new DataTablePagerCollection Tables
+		{
+			get
+			{
+				if (m_Tables == null) m_Tables = new DataTablePagerCollection(this);
+				return m_Tables;
+			}
 		}
 	}
 }

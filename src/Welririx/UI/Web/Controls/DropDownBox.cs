@@ -16,6 +16,11 @@ namespace Welririx.UI.Web.Controls
 		{
 		}
 
+		/// <summary>Creates an item with its text and value.</summary>
+		public DropDownItem(string text, string value) : this(text, value, null)
+		{
+		}
+
 		/// <summary>Creates an item with its text, value and description.</summary>
 		public DropDownItem(string text, string value, string description)
 		{
@@ -99,6 +104,24 @@ namespace Welririx.UI.Web.Controls
 		public void Clear()
 		{
 			m_Items.Clear();
+			m_Owner.ItemsChanged();
+		}
+
+		/// <summary>Puts the items in the order of their text (case ignored, current culture); the selection stays on its item.</summary>
+		public void Sort()
+		{
+			List<KeyValuePair<int, DropDownItem>> ordered = new List<KeyValuePair<int, DropDownItem>>();
+			for (int i = 0; i < m_Items.Count; i++)
+				ordered.Add(new KeyValuePair<int, DropDownItem>(i, m_Items[i]));
+			// stable: items with the same text keep their order
+			ordered.Sort(delegate(KeyValuePair<int, DropDownItem> a, KeyValuePair<int, DropDownItem> b)
+			{
+				int cmp = string.Compare(a.Value.Text ?? "", b.Value.Text ?? "", StringComparison.CurrentCultureIgnoreCase);
+				return cmp != 0 ? cmp : a.Key.CompareTo(b.Key);
+			});
+			m_Items.Clear();
+			foreach (KeyValuePair<int, DropDownItem> pair in ordered)
+				m_Items.Add(pair.Value);
 			m_Owner.ItemsChanged();
 		}
 

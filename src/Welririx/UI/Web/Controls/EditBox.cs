@@ -50,6 +50,7 @@ namespace Welririx.UI.Web.Controls
 
 		private string m_Text;
 		private bool m_HasText;
+		private TextBoxView m_TextBoxView;
 
 		#endregion
 
@@ -58,6 +59,26 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Creates an edit box.</summary>
 		public EditBox()
 		{
+		}
+
+		#endregion
+
+		#region TextBox face
+
+		/// <summary>Raised after a postback when the posted text differs from the text posted before.</summary>
+		public event EventHandler TextChanged;
+
+		/// <summary>
+		/// The box as a System.Web.UI.WebControls.TextBox: its Text is the box's text and its
+		/// TextChanged handlers run with the box's.
+		/// </summary>
+		public static explicit operator TextBox(EditBox box)
+		{
+			if (box == null)
+				return null;
+			if (box.m_TextBoxView == null)
+				box.m_TextBoxView = new TextBoxView(delegate { return box.Text; }, delegate(string text) { box.Text = text; });
+			return box.m_TextBoxView;
 		}
 
 		#endregion
@@ -302,9 +323,13 @@ namespace Welririx.UI.Web.Controls
 			return changed;
 		}
 
-		/// <summary>Nothing to raise: the text was written while loading.</summary>
+		/// <summary>Raises TextChanged (the text was already written while loading).</summary>
 		public void RaisePostDataChangedEvent()
 		{
+			if (TextChanged != null)
+				TextChanged(this, EventArgs.Empty);
+			if (m_TextBoxView != null)
+				m_TextBoxView.RaiseTextChanged();
 		}
 
 		/// <summary>Fires ObjectRule (popup button).</summary>

@@ -395,6 +395,46 @@ namespace Welririx.UI.Web.Controls
 			set { State.CanEdit = value; }
 		}
 
+		/// <summary>The access id the user needs to add rows (0: no check).</summary>
+		public int AddAccessID
+		{
+			get { return State.AddAccessID; }
+			set { State.AddAccessID = value; }
+		}
+
+		/// <summary>The access id the user needs to edit cells (0: no check).</summary>
+		public int EditAccessID
+		{
+			get { return State.EditAccessID; }
+			set { State.EditAccessID = value; }
+		}
+
+		/// <summary>The access id the user needs to delete rows (0: no check).</summary>
+		public int DeleteAccessID
+		{
+			get { return State.DeleteAccessID; }
+			set { State.DeleteAccessID = value; }
+		}
+
+		/// <summary>True when the access id is 0 or the applet's user has it.</summary>
+		private bool UserHasAccess(int accessId)
+		{
+			if (accessId == 0)
+				return true;
+			Welririx.UI.Web.Controls.Page page = WelririxPage;
+			return page != null && page.Applet != null && page.Applet.CurrentUser != null
+				&& page.Applet.CurrentUser.HasAccess(accessId);
+		}
+
+		/// <summary>Rows may be added now: CanAdd and the user has AddAccessID.</summary>
+		private bool AddAllowed { get { return State.CanAdd && UserHasAccess(State.AddAccessID); } }
+
+		/// <summary>Cells may be edited now: CanEdit and the user has EditAccessID.</summary>
+		private bool EditAllowed { get { return State.CanEdit && UserHasAccess(State.EditAccessID); } }
+
+		/// <summary>Rows may be deleted now: CanDelete and the user has DeleteAccessID.</summary>
+		private bool DeleteAllowed { get { return State.CanDelete && UserHasAccess(State.DeleteAccessID); } }
+
 		/// <summary>The column ids are the data fields.</summary>
 		public bool UseBindForId
 		{
@@ -520,7 +560,7 @@ namespace Welririx.UI.Web.Controls
 				state.SetPageSelection(pageRows, new List<string>(posted));
 			}
 			bool changed = false;
-			if (state.CanEdit && IsEnabled)
+			if (EditAllowed && IsEnabled)
 			{
 				List<KeyValuePair<GridState.GridRow, KeyValuePair<GridColumn, string>>> edits = new List<KeyValuePair<GridState.GridRow, KeyValuePair<GridColumn, string>>>();
 				foreach (GridState.GridRow row in pageRows)
@@ -589,7 +629,7 @@ namespace Welririx.UI.Web.Controls
 					}
 					break;
 				case "delete":
-					if (state.CanDelete && state.DeleteRow(rest).IsSuccess)
+					if (DeleteAllowed && state.DeleteRow(rest).IsSuccess)
 						FireRule(OnAfterRowDeleteRuleId, state);
 					break;
 				case "select":
@@ -619,7 +659,7 @@ namespace Welririx.UI.Web.Controls
 					}
 					break;
 				case "add":
-					if (!state.CanAdd)
+					if (!AddAllowed)
 						break;
 					if (OnAddRuleId.Length > 0)
 						FireRule(OnAddRuleId, state);
@@ -644,7 +684,7 @@ namespace Welririx.UI.Web.Controls
 
 		private bool IsEditable(GridColumn column)
 		{
-			return State.CanEdit && !column.ReadOnly && !column.IsButton && column.IsShown && !string.IsNullOrEmpty(column.Key);
+			return EditAllowed && !column.ReadOnly && !column.IsButton && column.IsShown && !string.IsNullOrEmpty(column.Key);
 		}
 
 		private bool HasSelection
@@ -660,7 +700,7 @@ namespace Welririx.UI.Web.Controls
 			IList<GridState.GridRow> rows = state.PageRows;
 			List<GridColumn> shown = new List<GridColumn>();
 			foreach (GridColumn c in state.Columns)
-				if (c.IsShown && (c.ColumnType != GridColumnType.DeleteButton || state.CanDelete))
+				if (c.IsShown && (c.ColumnType != GridColumnType.DeleteButton || DeleteAllowed))
 					shown.Add(c);
 
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
@@ -726,7 +766,7 @@ namespace Welririx.UI.Web.Controls
 			if (position != "top")
 				RenderPager(writer, state);
 
-			if (state.CanAdd && IsEnabled && (OnAddRuleId.Length > 0 || state.CanEdit))
+			if (AddAllowed && IsEnabled && (OnAddRuleId.Length > 0 || EditAllowed))
 			{
 				writer.AddAttribute(HtmlTextWriterAttribute.Href, PostBackHref("add"));
 				writer.AddAttribute(HtmlTextWriterAttribute.Class, "wx-grid-add");

@@ -90,6 +90,13 @@ namespace Welririx.UI.Web.Controls
 			Visible = true;
 		}
 
+		/// <summary>Creates a column with its id and header text; its values are the data table column of that id.</summary>
+		public GridColumn(string id, string headerText) : this()
+		{
+			ID = id;
+			HeaderText = headerText;
+		}
+
 		/// <summary>Creates a column with its id, header text and data field.</summary>
 		public GridColumn(string id, string headerText, string dataField) : this()
 		{
@@ -135,6 +142,19 @@ namespace Welririx.UI.Web.Controls
 			get { return DataField; }
 			set { DataField = value; }
 		}
+
+		/// <summary>
+		/// The column's binding: its data field, else (a data table column) its id; never null.
+		/// Setting it sets the data field.
+		/// </summary>
+		public string Bind
+		{
+			get { return !string.IsNullOrEmpty(DataField) ? DataField : (ID ?? ""); }
+			set { DataField = value; }
+		}
+
+		/// <summary>The value a row added on the page starts with in this column (null: none).</summary>
+		public object DefaultValue { get; set; }
 
 		/// <summary>The path the rows are sorted by when the header is clicked (empty: not sortable).</summary>
 		public string SortField { get; set; }

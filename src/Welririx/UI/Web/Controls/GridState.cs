@@ -88,6 +88,12 @@ namespace Welririx.UI.Web.Controls
 				}
 			}
 
+			/// <summary>The cell of the column with the id (else the data field, else the row item's value by that path).</summary>
+			public GridCell GetByInternalColumnID(string columnId)
+			{
+				return this[columnId];
+			}
+
 			/// <summary>Enumerates the cells.</summary>
 			public IEnumerator GetEnumerator()
 			{
@@ -131,6 +137,17 @@ namespace Welririx.UI.Web.Controls
 			public void Add(GridRow row)
 			{
 				m_Rows.Add(row);
+			}
+
+			/// <summary>Run by Clear (the selection's list clears the grid's selection).</summary>
+			internal Action Cleared { get; set; }
+
+			/// <summary>Removes every row; on SelectedRows this unselects every row of the grid.</summary>
+			public void Clear()
+			{
+				m_Rows.Clear();
+				if (Cleared != null)
+					Cleared();
 			}
 
 			/// <summary>Number of rows.</summary>
@@ -253,6 +270,15 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Cells may be edited.</summary>
 		public bool CanEdit { get; set; }
 
+		/// <summary>The access id needed to add rows (0: no check).</summary>
+		public int AddAccessID { get; set; }
+
+		/// <summary>The access id needed to edit cells (0: no check).</summary>
+		public int EditAccessID { get; set; }
+
+		/// <summary>The access id needed to delete rows (0: no check).</summary>
+		public int DeleteAccessID { get; set; }
+
 		/// <summary>The rule fired by a row's select link.</summary>
 		public string OnDoubleClickRuleId { get; set; }
 
@@ -344,6 +370,12 @@ namespace Welririx.UI.Web.Controls
 			NeedsRefresh = true;
 			Invalidate();
 			return Result.Success;
+		}
+
+		/// <summary>Rebuilds the rows from the data when they are shown next, keeping the pending edits.</summary>
+		public Result Refresh()
+		{
+			return Refresh(false);
 		}
 
 		/// <summary>The applet took the edits: added rows, updates and deleted keys are cleared.</summary>
@@ -705,6 +737,7 @@ namespace Welririx.UI.Web.Controls
 				foreach (GridRow row in AllRows())
 					if (ContainsKey(m_SelectedKeys, row.Key))
 						rows.Add(row);
+				rows.Cleared = delegate { m_SelectedKeys.Clear(); };
 				return rows;
 			}
 		}
@@ -845,12 +878,16 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The keys of the rows deleted on the page (the latest first), until accepted.</summary>
 		public ArrayList DeletedKeys { get { return m_DeletedKeys; } }
 
-		/// <summary>Adds an empty row at the end and returns its key.</summary>
+		/// <summary>Adds a row at the end (its cells hold the columns' default values) and returns its key.</summary>
 		public string AddRow()
 		{
 			m_NewRowCount++;
 			string key = NewRowPrefix + m_NewRowCount.ToString(CultureInfo.InvariantCulture);
-			m_Added.Add(new KeyValuePair<string, Dictionary<string, object>>(key, new Dictionary<string, object>()));
+			Dictionary<string, object> values = new Dictionary<string, object>();
+			foreach (GridColumn c in m_Columns)
+				if (c.DefaultValue != null && !c.IsButton && c.Key.Length > 0)
+					values[c.Key] = c.DefaultValue;
+			m_Added.Add(new KeyValuePair<string, Dictionary<string, object>>(key, values));
 			Invalidate();
 			return key;
 		}

@@ -39,6 +39,24 @@ namespace Welririx.UI.Web.Controls
 			m_Bar.Controls.Add(button);
 		}
 
+		/// <summary>Removes the button at the position among the bar's buttons (nothing when there is none).</summary>
+		public void RemoveButtonAt(int index)
+		{
+			int seen = 0;
+			for (int i = 0; i < m_Bar.Controls.Count; i++)
+			{
+				if (m_Bar.Controls[i] is Button)
+				{
+					if (seen == index)
+					{
+						m_Bar.Controls.RemoveAt(i);
+						return;
+					}
+					seen++;
+				}
+			}
+		}
+
 		/// <summary>Adds the button at the end.</summary>
 		public void Add(Button button)
 		{

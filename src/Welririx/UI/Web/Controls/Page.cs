@@ -30,6 +30,7 @@ namespace Welririx.UI.Web.Controls
 		private bool m_Redirected;
 		private CmdShowMessageBox m_Question;
 		private readonly HashSet<string> m_Restored = new HashSet<string>();
+		private System.Web.UI.WebControls.PlaceHolder m_MessageHolder;
 		#endregion
 
 		#region Properties
@@ -176,9 +177,22 @@ namespace Welririx.UI.Web.Controls
 			}
 			AttachApplet(applet);
 			BeginServing();
+			foreach (VisualApplet child in ChildrenOnPage())
+			{
+				child.VContext.Page = this;
+				child.VContext.Session = AppletSession;
+				child.BeginRequest();
+			}
 			if (applet != null && !String.IsNullOrEmpty(applet.WindowTitle) && String.IsNullOrEmpty(m_HeaderTitle))
 			{
 				m_HeaderTitle = applet.WindowTitle;
+			}
+			if (Form != null)
+			{
+				m_MessageHolder = new System.Web.UI.WebControls.PlaceHolder();
+				m_MessageHolder.ID = "wxMessages";
+				m_MessageHolder.EnableViewState = false;
+				Form.Controls.AddAt(0, m_MessageHolder);
 			}
 			if (Form != null && applet != null)
 			{
@@ -233,6 +247,20 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
+			foreach (Control control in AllControls())
+			{
+				Grid grid = control as Grid;
+				if (grid != null)
+				{
+					foreach (GridColumn column in grid.Columns)
+					{
+						if (!String.IsNullOrEmpty(column.Zoom) && String.IsNullOrEmpty(column.ZoomRule))
+						{
+							column.ZoomRule = VisualApplet.ZoomRuleName;
+						}
+					}
+				}
+			}
 			if (m_Applet != null && !m_Redirected)
 			{
 				Result refreshed = m_Applet.RefreshWindow();
@@ -261,6 +289,10 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (m_IsLive && m_Applet != null)
 			{
+				foreach (VisualApplet child in ChildrenOnPage())
+				{
+					child.EndRequest();
+				}
 				m_Applet.EndRequest();
 				if (!m_Applet.IsClosed)
 				{
@@ -530,11 +562,18 @@ namespace Welririx.UI.Web.Controls
 			{
 				return Result.Failure("No container " + containerID + " on the page");
 			}
+			try
+			{
+				content = LoadControl(url);
+			}
+			catch (HttpException ex)
+			{
+				return Result.Failure("The view " + url + " cannot be shown: " + ex.Message);
+			}
 			if (replace)
 			{
 				container.Controls.Clear();
 			}
-			content = LoadControl(url);
 			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(url);
 			container.Controls.Add(content);
 			return Result.Success;
@@ -546,7 +585,12 @@ namespace Welririx.UI.Web.Controls
 			{
 				return;
 			}
-			foreach (KeyValuePair<string, string[]> entry in new List<KeyValuePair<string, string[]>>(m_Applet.ContainerViews))
+			List<KeyValuePair<string, string[]>> views = new List<KeyValuePair<string, string[]>>(m_Applet.ContainerViews);
+			foreach (VisualApplet child in ChildrenOnPage())
+			{
+				views.AddRange(child.ContainerViews);
+			}
+			foreach (KeyValuePair<string, string[]> entry in views)
 			{
 				if (m_Restored.Contains("c:" + entry.Key))
 				{
@@ -558,6 +602,28 @@ namespace Welririx.UI.Web.Controls
 					m_Restored.Add("c:" + entry.Key);
 				}
 			}
+		}
+
+		/// <summary>
+		/// The children of the applet that show inside this page (a contained one, or one whose views
+		/// are loaded into this page's containers); they serve this page too.
+		/// </summary>
+		public IList<VisualApplet> ChildrenOnPage()
+		{
+			List<VisualApplet> children = new List<VisualApplet>();
+			if (m_Applet == null)
+			{
+				return children;
+			}
+			foreach (VisualDelegate link in m_Applet.ChildDelegates)
+			{
+				VisualApplet child = AppletStore.Get(m_Applet.VContext.Session, link.AppletID);
+				if (child != null && !child.IsClosed && (child.Anchor != null || (String.IsNullOrEmpty(child.ViewUrl) && child.ContainerViews.Count > 0)))
+				{
+					children.Add(child);
+				}
+			}
+			return children;
 		}
 
 		private void RestoreAddedViews()
@@ -624,8 +690,16 @@ namespace Welririx.UI.Web.Controls
 				}
 				holder = box;
 			}
+			Control content;
+			try
+			{
+				content = LoadControl(view.Url);
+			}
+			catch (HttpException ex)
+			{
+				return Result.Failure("The view " + view.Url + " cannot be shown: " + ex.Message);
+			}
 			holder.Controls.Clear();
-			Control content = LoadControl(view.Url);
 			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
 			holder.Controls.Add(content);
 			return Result.Success;
@@ -779,7 +853,11 @@ namespace Welririx.UI.Web.Controls
 
 		private void ShowMessages()
 		{
-			if (m_Question != null && Form != null)
+			if (m_MessageHolder == null)
+			{
+				return;
+			}
+			if (m_Question != null)
 			{
 				System.Text.StringBuilder html = new System.Text.StringBuilder();
 				html.Append("<div class=\"message-box\" id=\"messageBox\"><p>").Append(HttpUtility.HtmlEncode(m_Question.Message)).Append("</p>");
@@ -788,23 +866,19 @@ namespace Welririx.UI.Web.Controls
 					html.Append("<input type=\"submit\" name=\"__msgboxanswer\" value=\"").Append(answer).Append("\" /> ");
 				}
 				html.Append("</div>");
-				Form.Controls.AddAt(0, new LiteralControl(html.ToString()));
+				m_MessageHolder.Controls.Add(new LiteralControl(html.ToString()));
 			}
-			if (m_Messages.Count == 0 || Form == null)
+			if (m_Messages.Count == 0)
 			{
 				return;
 			}
-			System.Web.UI.WebControls.Panel panel = new System.Web.UI.WebControls.Panel();
-			panel.ID = "pageMessages";
-			panel.CssClass = "page-messages";
+			System.Text.StringBuilder text = new System.Text.StringBuilder("<div id=\"pageMessages\" class=\"page-messages\">");
 			foreach (string message in m_Messages)
 			{
-				System.Web.UI.WebControls.Label label = new System.Web.UI.WebControls.Label();
-				label.Text = HttpUtility.HtmlEncode(message);
-				panel.Controls.Add(label);
-				panel.Controls.Add(new LiteralControl("<br/>"));
+				text.Append("<span>").Append(HttpUtility.HtmlEncode(message)).Append("</span><br/>");
 			}
-			Form.Controls.AddAt(0, panel);
+			text.Append("</div>");
+			m_MessageHolder.Controls.Add(new LiteralControl(text.ToString()));
 		}
 		#endregion
 	}

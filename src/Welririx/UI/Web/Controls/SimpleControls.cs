@@ -46,6 +46,14 @@ namespace Welririx.UI.Web.Controls
 			set { Text = value == null ? "" : Convert.ToString(value); }
 		}
 
+		/// <summary>The box as a System.Web.UI.WebControls.TextBox whose Text is the box's text.</summary>
+		public static explicit operator System.Web.UI.WebControls.TextBox(HTMLComments box)
+		{
+			if (box == null)
+				return null;
+			return new TextBoxView(delegate { return box.Text; }, delegate(string text) { box.Text = text; });
+		}
+
 		/// <summary>Number of text lines shown.</summary>
 		public int Rows
 		{

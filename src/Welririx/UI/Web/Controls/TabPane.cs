@@ -19,6 +19,13 @@ namespace Welririx.UI.Web.Controls
 		{
 		}
 
+		/// <summary>Creates a tab page with the id (its ID and TabId).</summary>
+		public TabPage(string tabId) : this()
+		{
+			ID = tabId;
+			TabId = tabId;
+		}
+
 		/// <summary>The tab's text.</summary>
 		public string Title
 		{

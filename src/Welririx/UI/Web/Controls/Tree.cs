@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.Web.UI;
 
 namespace Welririx.UI.Web.Controls
@@ -78,11 +79,30 @@ namespace Welririx.UI.Web.Controls
 	/// <summary>What the user did in a tree: the node acted on and the selected node (the tree's value).</summary>
 	public class TreeSelectionState
 	{
-		/// <summary>The id of the node last clicked, expanded or whose menu was used.</summary>
+		private readonly List<string> m_CheckedNodeIds = new List<string>();
+
+		/// <summary>Creates the state with no node acted on.</summary>
+		public TreeSelectionState()
+		{
+			ActionNodeId = "";
+			SelectedNodeId = "";
+			PasteNodeId = "";
+		}
+
+		/// <summary>The id of the node last clicked, expanded or whose menu was used ("" when none).</summary>
 		public string ActionNodeId { get; set; }
 
-		/// <summary>The id of the selected node.</summary>
+		/// <summary>The id of the selected node ("" when none).</summary>
 		public string SelectedNodeId { get; set; }
+
+		/// <summary>
+		/// The id of the node that receives what the applet adds or pastes: the node last clicked,
+		/// selected or whose menu was used (expanding a node does not change it); "" when none.
+		/// </summary>
+		public string PasteNodeId { get; set; }
+
+		/// <summary>The ids of the nodes whose check boxes are ticked (trees with CheckBoxes), in the order ticked.</summary>
+		public IList<string> CheckedNodeIds { get { return m_CheckedNodeIds; } }
 
 		/// <summary>The tree's id.</summary>
 		public string TreeId { get; set; }
@@ -98,9 +118,10 @@ namespace Welririx.UI.Web.Controls
 	/// its rule; each time the tree's value (TreeSelectionState) names the node acted on. The nodes
 	/// are kept in the session across requests.
 	/// </summary>
-	public class Tree : WelririxControl, IValueControl, IPostBackEventHandler
+	public class Tree : WelririxControl, IValueControl, IPostBackEventHandler, IPostBackDataHandler
 	{
 		private TreeSelectionState m_State;
+		private readonly List<string> m_ShownCheckBoxes = new List<string>();
 
 		/// <summary>Creates a tree rendering as a div.</summary>
 		public Tree() : base(HtmlTextWriterTag.Div)
@@ -121,6 +142,13 @@ namespace Welririx.UI.Web.Controls
 		{
 			get { return (string)ViewState["RootText"] ?? ""; }
 			set { ViewState["RootText"] = value; }
+		}
+
+		/// <summary>Each node shows a check box; the ticked nodes are in the state's CheckedNodeIds.</summary>
+		public bool CheckBoxes
+		{
+			get { return ViewState["CheckBoxes"] != null && (bool)ViewState["CheckBoxes"]; }
+			set { ViewState["CheckBoxes"] = value; }
 		}
 
 		/// <summary>The rule fired when a node is clicked.</summary>
@@ -241,6 +269,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			State.SelectedNodeId = nodeId;
 			State.ActionNodeId = nodeId;
+			State.PasteNodeId = nodeId;
 			ExpandTo(State.Root, nodeId);
 		}
 
@@ -297,6 +326,7 @@ namespace Welririx.UI.Web.Controls
 					return;
 				state.ActionNodeId = menuNode.ID;
 				state.SelectedNodeId = menuNode.ID;
+				state.PasteNodeId = menuNode.ID;
 				FireRule(menuNode.MenuCommands[index].Rule);
 				return;
 			}
@@ -307,6 +337,7 @@ namespace Welririx.UI.Web.Controls
 			if (verb == "click")
 			{
 				state.SelectedNodeId = node.ID;
+				state.PasteNodeId = node.ID;
 				FireRule(OnClickRule);
 			}
 			else if (verb == "toggle")
@@ -317,6 +348,31 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>
+		/// Reads the ticked check boxes: the nodes that were shown with a check box (listed in the
+		/// tree's hidden field) are ticked exactly when their box was posted.
+		/// </summary>
+		public bool LoadPostData(string postDataKey, NameValueCollection postCollection)
+		{
+			string shown = postCollection[UniqueID];
+			if (shown == null || !CheckBoxes)
+				return false;
+			string[] posted = postCollection.GetValues(UniqueID + "$chk") ?? new string[0];
+			IList<string> ticked = State.CheckedNodeIds;
+			foreach (string id in shown.Split('\n'))
+				if (id.Length > 0 && Array.IndexOf(posted, id) < 0)
+					ticked.Remove(id);
+			foreach (string id in posted)
+				if (!ticked.Contains(id))
+					ticked.Add(id);
+			return false;
+		}
+
+		/// <summary>Nothing to raise: the ticks are in the state.</summary>
+		public void RaisePostDataChangedEvent()
+		{
+		}
+
 		#endregion
 
 		#region Rendering
@@ -325,6 +381,7 @@ namespace Welririx.UI.Web.Controls
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
 			RenderCaption(writer, null);
+			m_ShownCheckBoxes.Clear();
 			TreeNodeWeb root = State.Root;
 			if (RootText.Length > 0)
 			{
@@ -334,6 +391,14 @@ namespace Welririx.UI.Web.Controls
 			}
 			else
 				RenderChildren(writer, root);
+			if (CheckBoxes)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Type, "hidden");
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, string.Join("\n", m_ShownCheckBoxes.ToArray()));
+				writer.RenderBeginTag(HtmlTextWriterTag.Input);
+				writer.RenderEndTag();
+			}
 			// menu commands of the markup act on the selected node
 			base.RenderChildren(writer);
 		}
@@ -360,6 +425,17 @@ namespace Welririx.UI.Web.Controls
 				writer.Write(node.Expanded && node.Loaded ? "[-]" : "[+]");
 				writer.RenderEndTag();
 				writer.Write(" ");
+			}
+			if (CheckBoxes)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID + "$chk");
+				writer.AddAttribute(HtmlTextWriterAttribute.Value, node.ID);
+				if (State.CheckedNodeIds.Contains(node.ID))
+					writer.AddAttribute(HtmlTextWriterAttribute.Checked, "checked");
+				writer.RenderBeginTag(HtmlTextWriterTag.Input);
+				writer.RenderEndTag();
+				m_ShownCheckBoxes.Add(node.ID);
 			}
 			bool selected = node.ID == State.SelectedNodeId;
 			if (selected)

@@ -13,7 +13,7 @@ namespace Welririx.UI.Web.Controls
 	/// binding to the page's data source by a property path and the rule firing through the page.
 	/// Attributes that only matter for looks are kept as plain properties.
 	/// </summary>
-	public abstract class WelririxControl : WebControl
+	public abstract class WelririxControl : WebControl, ISearchableControl
 	{
 		#region Construction
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Web.UI;
 using Welririx.UI.Web.Controls.TimeViewer;
+using Welririx.WorkManagement;
 
 namespace Welririx.UI.Web.Controls
 {
