@@ -137,6 +137,9 @@ INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey)
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51114, 'Group Project Direct Delivery', 30);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51115, 'Group Project Usage Groups', 30);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (51116, 'Group Project Schedules', 30);
+-- Core: key 1 of the formula tables is "no formula" (applets set HandlerKey / EventKey to 1 to clear one).
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (1, NULL, NULL, NULL);
+INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname, eventkey) VALUES (1, NULL, NULL, NULL, 1);
 -- Other modules (helper other-components): the rights the asset type and stock area checks ask for
 -- when no item exists for the one type or area (Welririx.AssetManagement.AssetType.HasWorkOrderAccess
 -- and HasAccess, Welririx.Inventory.StockArea.HasStockAreaAccess).

@@ -34,6 +34,9 @@ namespace Welririx.AssetManagement
 		/// <summary>Code of the inspection type.</summary>
 		[Column("INSPTYPE")]
 		public string InspectionType { get; set; } = string.Empty;
+		/// <summary>Key of the inspection type.</summary>
+		[Column("INSPTYPEKEY")]
+		public int InspectionTypeKey { get; set; }
 		/// <summary>Responsibility code.</summary>
 		[Column("RESP")]
 		public string Responsibility { get; set; } = string.Empty;

@@ -19,6 +19,8 @@ namespace Welririx.AssetManagement
 		IAssetType AssetType { get; set; }
 		/// <summary>Code of the inspection type.</summary>
 		string InspectionType { get; set; }
+		/// <summary>Key of the inspection type.</summary>
+		int InspectionTypeKey { get; set; }
 		/// <summary>Responsibility code.</summary>
 		string Responsibility { get; set; }
 		/// <summary>When the inspection was completed.</summary>

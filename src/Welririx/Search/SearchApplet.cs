@@ -179,6 +179,69 @@ namespace Welririx.Search
 		}
 
 		/// <summary>
+		/// Searches with the where lists of the union (each combined with the builder's tables and
+		/// where-ops, and the fixed ones InitView was given): the keys of the rows they find (the
+		/// builder selects the searched component's key when it selects nothing) become the searched
+		/// collection, which the result grid shows.
+		/// </summary>
+		protected Result PerformSearch(UnionList unions, SqlBuilder builder)
+		{
+			string id = SearchCollectionID;
+			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
+			if (coll == null || builder == null)
+			{
+				return Result.Failure("The lookup has no collection to search");
+			}
+			Type itemClass = Welririx.Core.Data.Mapping.MapRegistry.ResolveClass(coll.ItemType);
+			Welririx.Core.Data.Mapping.ComponentMap map = Welririx.Core.Data.Mapping.MapRegistry.GetMap(itemClass);
+			if (map == null || map.Key == null)
+			{
+				return Result.Failure("The searched records have no key");
+			}
+			string module = ModuleOf(itemClass);
+			string keyId = itemClass.Name + "." + map.Key.Name;
+			if (builder.SelectOperatives.Count == 0)
+			{
+				builder.AddSelectColumn(module, keyId);
+			}
+			if (m_FixedWheres != null)
+			{
+				builder.WhereOperatives.AddRange(m_FixedWheres);
+			}
+			builder.MaxRecords = m_MaxRecords;
+			Welririx.Core.Data.Paging.DataSetPager pager;
+			Result result = builder.ExecuteSql(unions, out pager);
+			coll.Clear();
+			if (result.IsNoDataFound)
+			{
+				OpenMessageBox(LoadLocalString("SearchApplet_NoRecords"));
+				return Result.Success;
+			}
+			if (!result.IsSuccess)
+			{
+				return OpenErrorBox(result);
+			}
+			ArrayList keys = new ArrayList();
+			foreach (DataRow row in pager.Tables[0].Rows)
+			{
+				if (!(row[0] is DBNull) && !keys.Contains(row[0]))
+				{
+					keys.Add(row[0]);
+				}
+			}
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			wheres.Add(new IDOperativeByCommonID(module, keyId, ComparisonOperator.In, keys));
+			m_LastWheres = wheres;
+			coll.MaxRecords = m_MaxRecords;
+			result = coll.Load(wheres);
+			if (!result.IsSuccess)
+			{
+				OpenErrorBox(result);
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// The where-ops of the search form: one for each filled field of the page bound to a
 		/// property (DataField / PropertyName), over the searched collection's component: text is
 		/// matched by its start (Like), other values by equality, a range by its from / to.

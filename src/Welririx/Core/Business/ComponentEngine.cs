@@ -217,12 +217,14 @@ namespace Welririx.Core.Business
 
 		/// <summary>
 		/// The SQL of the next key of a table: its sequence (made by the schema step), moved past
-		/// the highest key present (rows loaded by seed.sql do not use the sequence).
+		/// the highest key present (rows loaded by seed.sql do not use the sequence). Key 1 is
+		/// never given: callers use it for "none" (a reference set to 1 points at no row, or at
+		/// the table's seeded placeholder or root row).
 		/// </summary>
 		internal static string NextKeySql(ComponentMap map)
 		{
 			string seq = "'" + KeySequence(map).Replace("'", "''") + "'";
-			return "(SELECT setval(" + seq + ", GREATEST(nextval(" + seq + "), (SELECT COALESCE(MAX(" + map.Key.QuotedColumn + "), 0) + 1 FROM " + map.QuotedTable + "))))";
+			return "(SELECT setval(" + seq + ", GREATEST(nextval(" + seq + "), (SELECT COALESCE(MAX(" + map.Key.QuotedColumn + "), 0) + 1 FROM " + map.QuotedTable + "), 2)))";
 		}
 
 		/// <summary>The name of the key sequence of a table: "schema"."table_key_seq".</summary>

@@ -51,6 +51,27 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		public override Result InitView() { return InitView(false, "~/Test/Lookup.ascx"); }
 	}
 
+	public class GroupLookupTestApplet : SearchApplet
+	{
+		protected override Result SetDefaultValues() { CompList.Add(new Welririx.Core.AccessControl.AccessGroupCollection(), "Groups"); return Result.Success; }
+
+		public override Result InitView() { return InitView(false, "~/Test/Groups.ascx"); }
+
+		public Result SearchEither(string first, string second)
+		{
+			SqlBuilder builder = new SqlBuilder();
+			builder.AddTableToQuery("Core.AccessControl", "AccessGroup");
+			UnionList union = new UnionList();
+			DBOperativeCollection a = new DBOperativeCollection();
+			a.Add(new IDOperativeByCommonID("Core.AccessControl", "AccessGroup.AccessGroupName", ComparisonOperator.Equals, first));
+			DBOperativeCollection b = new DBOperativeCollection();
+			b.Add(new IDOperativeByCommonID("Core.AccessControl", "AccessGroup.AccessGroupName", ComparisonOperator.Equals, second));
+			union.Add(a, UnionType.UnionAll);
+			union.Add(b, UnionType.UnionAll);
+			return PerformSearch(union, builder);
+		}
+	}
+
 	public class AppletEngineTests
 	{
 		private const string GroupMoniker = "Welririx.Core.AccessControl.AccessGroup";
@@ -226,6 +247,22 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 
 			Assert.True(new TestDetailPages(parent).Active(new TestItem { Name = "other" }, out pages).IsSuccess);
 			Assert.Equal(new[] { "plain" }, pages.Select(p => ((TestDetailPage)p).Title));
+		}
+	
+		[Fact]
+		public void UnionSearchFillsTheCollectionWithTheRowsOfEveryPart()
+		{
+			using (Welririx.WorkManagement.Tests.Core.CoreDatabase db = new Welririx.WorkManagement.Tests.Core.CoreDatabase())
+			{
+				db.Group("A", 0, true);
+				db.Group("B", 0, true);
+				db.Group("C", 0, true);
+				GroupLookupTestApplet lookup = Open<GroupLookupTestApplet>(new TestSession());
+
+				Assert.True(lookup.Execute("SearchEither", db.Prefix + "A", db.Prefix + "C").IsSuccess);
+				Welririx.Core.AccessControl.AccessGroupCollection groups = (Welririx.Core.AccessControl.AccessGroupCollection)lookup.CompList.GetByID("Groups");
+				Assert.Equal(new[] { db.Prefix + "A", db.Prefix + "C" }, groups.Cast<Welririx.Core.AccessControl.IAccessGroup>().Select(g => g.AccessGroupName).OrderBy(n => n));
+			}
 		}
 	}
 }
