@@ -140,6 +140,9 @@ INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey)
 -- Core: key 1 of the formula tables is "no formula" (applets set HandlerKey / EventKey to 1 to clear one).
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (1, NULL, NULL, NULL);
 INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname, eventkey) VALUES (1, NULL, NULL, NULL, 1);
+-- Work Management constants the applets name: category key 1 is the root of the activity tree
+-- (new top-level categories get parent 1; ActCategoryPopupApplet loads key 1 as the root).
+INSERT INTO workmanagement.activitycategory (catkey, categoryname, parent) VALUES (1, 'Activities', NULL);
 -- Other modules (helper other-components): the rights the asset type and stock area checks ask for
 -- when no item exists for the one type or area (Welririx.AssetManagement.AssetType.HasWorkOrderAccess
 -- and HasAccess, Welririx.Inventory.StockArea.HasStockAreaAccess).
@@ -158,8 +161,9 @@ INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey)
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70011, 'View', 62);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70012, 'Edit', 62);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70021, 'Issue', 64);
--- Other modules (helper other-components): the start user's employee record and the resource code
--- tables the cost and resource plan screens look codes up in.
+-- Other modules (helper other-components): the start user's employee record, the resource code
+-- tables the cost and resource plan screens look codes up in, and one stocked part (store MAIN,
+-- location A1) so that materials can be issued.
 INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (2, 'HR', 'Hours');
 INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (3, 'MI', 'Miles');
 INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (4, 'EA', 'Each');
@@ -171,5 +175,16 @@ INSERT INTO resources.paytype (paytypekey, code, description, hourlyadjustment, 
 INSERT INTO assetmanagement_fleet.fleetvehicletype (vehicletypekey, code, description, rate, unitofwork) VALUES (2, 'PICKUP', 'Pickup truck', 15.00, 'MI');
 INSERT INTO assetmanagement_fleet.fleetequipmenttype (fleetequipmenttypekey, code, description, rate, unitofwork) VALUES (2, 'GENERATOR', 'Portable generator', 10.00, 'HR');
 INSERT INTO assetmanagement_plant.plantequipmenttype (plantequipmenttypekey, code, description, rate, unitofwork) VALUES (2, 'PUMP', 'Pump', 12.00, 'HR');
+INSERT INTO resources.crewtype (crewtypekey, code, description, rate) VALUES (2, 'CREW2', 'Two-person crew', 55.00);
+INSERT INTO resources.contractortype (contractortypekey, code, description) VALUES (2, 'PAVING', 'Paving');
+INSERT INTO resources.contactidentity (identitykey, contractorid, name, contractorrate) VALUES (2, 'ACME', 'Acme Contracting', 65.00);
+INSERT INTO resources.budgetnumber (budgetnumberkey, code, description, expiredate) VALUES (2, '100-200', 'Street maintenance', NULL);
+INSERT INTO workmanagement.tool (toolkey, code, description, rate) VALUES (2, 'SAW', 'Concrete saw', 8.00);
+INSERT INTO workmanagement.extraitem (extraitemkey, code, description, rate) VALUES (2, 'CONE', 'Traffic cone', 1.50);
+INSERT INTO inventory.unitofmeasure (unitofmeasurekey, code, description) VALUES (2, 'EA', 'Each');
+INSERT INTO inventory.stockarea (stockareakey, stockarea, description, isdeleted) VALUES (2, 'MAIN', 'Main store', 0);
+INSERT INTO inventory.stocklocation (stocklocationkey, stockareakey, locationname, isdeleted) VALUES (2, 2, 'A1', 0);
+INSERT INTO inventory.partcatalog (partkey, partnumber, description, isdeleted, isserialized, istrackedbylotnumber, billcost, stockuom) VALUES (2, 'PIPE-6', 'Pipe, 6 in', 0, 'N', 'N', 14.00, 'EA');
+INSERT INTO inventory.stockinformation (stockinformationkey, partkey, stockareakey, stocklocationkey, isdeleted, quantityonhand, averagecost, issueuom) VALUES (2, 2, 2, 2, 0, 100, 12.50, 'EA');
 
 INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELECT ROW_NUMBER() OVER (ORDER BY accessid), 1, accessid FROM core_accesscontrol.accessitem;

@@ -17,6 +17,17 @@ namespace Welririx.Stubs.SignIn
 	{
 		private const string ItemKey = "Welririx.SignedInUser";
 
+		[ThreadStatic] private static IAccessUser t_User;
+
+		/// <summary>
+		/// Signs the user in on this thread outside a web request (where there is no web.config
+		/// to name him: the tests); null signs him out again.
+		/// </summary>
+		public static void SignIn(IAccessUser user)
+		{
+			t_User = user;
+		}
+
 		/// <summary>The name of the signed-in user (appSettings "SignedInUser"); null when the configuration names none.</summary>
 		public static string UserName
 		{
@@ -27,6 +38,10 @@ namespace Welririx.Stubs.SignIn
 		public static IAccessUser GetCurrentUser()
 		{
 			HttpContext context = HttpContext.Current;
+			if (context == null && t_User != null)
+			{
+				return t_User;
+			}
 			if (context != null && context.Items[ItemKey] is IAccessUser)
 			{
 				return (IAccessUser)context.Items[ItemKey];

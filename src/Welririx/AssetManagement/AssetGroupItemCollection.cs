@@ -16,16 +16,43 @@ namespace Welririx.AssetManagement
 		#endregion
 
 		#region List
-		/// <summary>Removes from the list (not the database) every item whose GroupItemKey is <paramref name="groupItemKey"/>; NoDataFound when none has it.</summary>
-		public Result RemoveByKey(int groupItemKey)
+		/// <summary>
+		/// Removes from the list (not the database) the items whose GroupItemKey is
+		/// <paramref name="key"/>; when none has it, the items of the asset with that key.
+		/// NoDataFound when no item matches.
+		/// </summary>
+		public Result RemoveByKey(int key)
 		{
 			List<IAssetGroupItem> found = new List<IAssetGroupItem>();
 			foreach (IAssetGroupItem item in this)
-				if (item.GroupItemKey == groupItemKey)
+				if (item.GroupItemKey == key)
 					found.Add(item);
+			if (found.Count == 0)
+				foreach (IAssetGroupItem item in this)
+					if (item.Asset.AssetKey == key)
+						found.Add(item);
 			foreach (IAssetGroupItem item in found)
 				Remove(item);
 			return found.Count > 0 ? Result.Success : Result.NoDataFound;
+		}
+
+		/// <summary>
+		/// The item of the asset whose key is <paramref name="assetKey"/> (a list of assets holds
+		/// each asset once); NoDataFound and null when none.
+		/// </summary>
+		public new Result FindByKey(object assetKey, out IComponent item)
+		{
+			int key = Converter.CastToInt(assetKey);
+			foreach (IAssetGroupItem i in this)
+			{
+				if (i.Asset.AssetKey == key)
+				{
+					item = i;
+					return Result.Success;
+				}
+			}
+			item = null;
+			return Result.NoDataFound;
 		}
 		#endregion
 	}

@@ -58,6 +58,10 @@ namespace Welririx.AssetManagement
 		}
 		/// <summary>Key shared by the inspections made together (one form for several assets).</summary>
 		public int CommonInspectionKey { get; set; }
+		/// <summary>Start of the inspected stretch of a linear asset, in feet.</summary>
+		public double LinearFromFeet { get; set; }
+		/// <summary>End of the inspected stretch of a linear asset, in feet.</summary>
+		public double LinearToFeet { get; set; }
 		/// <summary>The resource plan the inspection counts against (0: none).</summary>
 		public int PlanKey { get; set; }
 		#endregion

@@ -11,8 +11,10 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Loads only the items whose AssetGroup equals this value (unset: all).</summary>
 		int AssetGroup { get; set; }
-		/// <summary>Removes from the list the item with that GroupItemKey; NoDataFound when none.</summary>
-		Result RemoveByKey(int groupItemKey);
+		/// <summary>Removes from the list the items whose GroupItemKey is key (else those of the asset with that key); NoDataFound when none.</summary>
+		Result RemoveByKey(int key);
+		/// <summary>The item of the asset with that key (the list holds each asset once); NoDataFound (and null) when none.</summary>
+		new Result FindByKey(object assetKey, out IComponent item);
 	}
 	#endregion
 }

@@ -33,6 +33,10 @@ namespace Welririx.AssetManagement
 		IEmployee AssignedTo { get; set; }
 		/// <summary>Key shared by the inspections made together (one form for several assets).</summary>
 		int CommonInspectionKey { get; set; }
+		/// <summary>Start of the inspected stretch of a linear asset, in feet.</summary>
+		double LinearFromFeet { get; set; }
+		/// <summary>End of the inspected stretch of a linear asset, in feet.</summary>
+		double LinearToFeet { get; set; }
 		/// <summary>The resource plan the inspection counts against (0: none).</summary>
 		int PlanKey { get; set; }
 	}

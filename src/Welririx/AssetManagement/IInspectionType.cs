@@ -17,6 +17,8 @@ namespace Welririx.AssetManagement
 		string InspectionType { get; set; }
 		/// <summary>Description.</summary>
 		string Description { get; set; }
+		/// <summary>Unit the inspections of this type are counted in (code).</summary>
+		string UnitOfWork { get; set; }
 	}
 	#endregion
 }

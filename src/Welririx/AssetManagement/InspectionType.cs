@@ -35,6 +35,8 @@ namespace Welririx.AssetManagement
 		}
 		/// <summary>Description.</summary>
 		public string Description { get; set; } = string.Empty;
+		/// <summary>Unit the inspections of this type are counted in (code).</summary>
+		public string UnitOfWork { get; set; } = string.Empty;
 		#endregion
 	}
 	#endregion

@@ -8,7 +8,7 @@ namespace Welririx.Resources
 	#region ExtraItem
 	/// <summary>An extra item charged by quantity.</summary>
 	[Serializable]
-	[Table("RESOURCES.EXTRAITEM")]
+	[Table("WORKMANAGEMENT.EXTRAITEM")]
 	public class ExtraItem : Component, IExtraItem
 	{
 		#region Properties

@@ -8,7 +8,7 @@ namespace Welririx.Resources
 	#region Tool
 	/// <summary>A tool charged by use.</summary>
 	[Serializable]
-	[Table("RESOURCES.TOOL")]
+	[Table("WORKMANAGEMENT.TOOL")]
 	public class Tool : Component, ITool
 	{
 		#region Properties

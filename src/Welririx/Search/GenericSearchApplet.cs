@@ -82,11 +82,7 @@ namespace Welririx.Search
 			SaveStateValue("DescriptionProperty", descriptionProperty);
 			SaveStateValue("InitialSearch", initialSearch);
 			CompList.Add(NewResults(), ResultsID);
-			string title = LoadLocalString("GenericSearch_Title", component, valueProperty);
-			if (title == "GenericSearch_Title")
-			{
-				title = "Find " + component + " " + valueProperty;
-			}
+			string title = LocalStringOr("GenericSearch_Title", "Find " + component + " " + valueProperty);
 			return modal ? OpenModalWindow(PageUrl, 500, 400, title) : OpenWindow(PageUrl, title);
 		}
 
@@ -173,7 +169,7 @@ namespace Welririx.Search
 			}
 			if (rows.Rows.Count == 0)
 			{
-				OpenMessageBox(LoadLocalString("SearchApplet_NoRecords"));
+				OpenMessageBox(LocalStringOr("SearchApplet_NoRecords", "No records were found."));
 			}
 			return Result.Success;
 		}
@@ -229,7 +225,7 @@ namespace Welririx.Search
 			GridState gs = (values != null && values.Length > 0 ? values[0] : null) as GridState ?? GetControlValue("gdResults") as GridState;
 			if (gs == null || gs.SelectedRows.Count == 0)
 			{
-				return OpenMessageBox(LoadLocalString("GenericSearch_SelectARow") == "GenericSearch_SelectARow" ? "Select a row first." : LoadLocalString("GenericSearch_SelectARow"));
+				return OpenMessageBox(LocalStringOr("GenericSearch_SelectARow", "Select a row first."));
 			}
 			return CloseModalView(gs);
 		}

@@ -24,7 +24,6 @@ namespace Welririx.Search
 		#region Fields
 		private bool m_UseDistinctSelect;
 		private DBOperativeCollection m_FixedWheres;
-		private DBOperativeCollection m_LastWheres;
 		private int m_MaxRecords;
 		#endregion
 
@@ -41,18 +40,6 @@ namespace Welririx.Search
 		{
 			get { return m_MaxRecords; }
 			set { m_MaxRecords = value < 0 ? 0 : value; }
-		}
-
-		/// <summary>True when the lookup was opened as a popup.</summary>
-		protected bool IsModalSearch
-		{
-			get { return GetStateValue<bool>("SearchModal"); }
-		}
-
-		/// <summary>The where-ops of the last search.</summary>
-		public DBOperativeCollection LastWheres
-		{
-			get { return m_LastWheres; }
 		}
 
 		/// <summary>
@@ -75,12 +62,36 @@ namespace Welririx.Search
 						return key;
 					}
 				}
-				return null;
+				return SearchCollectionOfView();
 			}
 			set
 			{
 				SaveStateValue("SearchCollectionID", value);
 			}
+		}
+		/// <summary>
+		/// The collection the view's result grid names by its DataMember (the name of a component
+		/// collection class of the lookup's namespace), put into CompList under that id the first
+		/// time; null when the live view names none.
+		/// </summary>
+		private string SearchCollectionOfView()
+		{
+			if (Page == null || !Page.IsLive)
+			{
+				return null;
+			}
+			foreach (Control control in Page.AllControls())
+			{
+				Grid grid = control as Grid;
+				string member = grid == null ? null : grid.DataMember;
+				string typeName = String.IsNullOrEmpty(member) ? null : GetType().Namespace + "." + member;
+				Type type = typeName == null ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(typeName);
+				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type) && CompList.Add(typeName, member) != null)
+				{
+					return member;
+				}
+			}
+			return null;
 		}
 		#endregion
 
@@ -94,7 +105,6 @@ namespace Welririx.Search
 		/// <summary>Opens the lookup page, as a popup when modal; initialSearch runs the search when it first shows.</summary>
 		protected Result InitView(bool modal, bool initialSearch, string url)
 		{
-			SaveStateValue("SearchModal", modal);
 			SaveStateValue("SearchInitial", initialSearch);
 			return modal ? OpenModalWindow(url) : OpenWindow(url);
 		}
@@ -113,14 +123,56 @@ namespace Welririx.Search
 			return InitView(modal, initialSearch, url);
 		}
 
-		/// <summary>Runs the initial search when the lookup was opened with initialSearch.</summary>
+		/// <summary>
+		/// When the lookup first shows: the result grid shows the rows it was opened with (their
+		/// columns named as the grid's columns), else the initial search runs when it was opened
+		/// with initialSearch.
+		/// </summary>
 		protected override Result InitialLoad()
 		{
+			DataTable rows = GetStateValue("SearchRows") as DataTable;
+			if (rows != null)
+			{
+				Grid grid = ResultGrid();
+				if (grid == null)
+				{
+					return Result.Failure("The lookup page has no result grid for the rows it was given");
+				}
+				return grid.AddData(rows);
+			}
 			if (GetStateValue<bool>("SearchInitial"))
 			{
 				return PerformSearch();
 			}
 			return Result.Success;
+		}
+
+		/// <summary>The result grid of the page: the one bound to the searched collection, else the first grid.</summary>
+		protected Grid ResultGrid()
+		{
+			if (Page == null || !Page.IsLive)
+			{
+				return null;
+			}
+			string id = SearchCollectionID;
+			Grid first = null;
+			foreach (Control control in Page.AllControls())
+			{
+				Grid grid = control as Grid;
+				if (grid == null)
+				{
+					continue;
+				}
+				if (id != null && (grid.Bind == id || grid.Bind.StartsWith(id + ".", StringComparison.Ordinal)))
+				{
+					return grid;
+				}
+				if (first == null)
+				{
+					first = grid;
+				}
+			}
+			return first;
 		}
 		#endregion
 
@@ -148,6 +200,8 @@ namespace Welririx.Search
 		/// </summary>
 		protected virtual Result PerformSearch(DBOperativeCollection wheres, bool substitute)
 		{
+			// the search form keeps what the user typed (its fields are no component's values)
+			PerformToWindow = false;
 			DBOperativeCollection all = new DBOperativeCollection();
 			if (!substitute && m_FixedWheres != null)
 			{
@@ -157,7 +211,6 @@ namespace Welririx.Search
 			{
 				all.AddRange(wheres);
 			}
-			m_LastWheres = all;
 			string id = SearchCollectionID;
 			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
 			if (coll == null)
@@ -173,7 +226,7 @@ namespace Welririx.Search
 			}
 			else if (coll.Count == 0)
 			{
-				OpenMessageBox(LoadLocalString("SearchApplet_NoRecords"));
+				OpenMessageBox(LocalStringOr("SearchApplet_NoRecords", "No records were found."));
 			}
 			return result;
 		}
@@ -214,7 +267,7 @@ namespace Welririx.Search
 			coll.Clear();
 			if (result.IsNoDataFound)
 			{
-				OpenMessageBox(LoadLocalString("SearchApplet_NoRecords"));
+				OpenMessageBox(LocalStringOr("SearchApplet_NoRecords", "No records were found."));
 				return Result.Success;
 			}
 			if (!result.IsSuccess)
@@ -231,7 +284,6 @@ namespace Welririx.Search
 			}
 			DBOperativeCollection wheres = new DBOperativeCollection();
 			wheres.Add(new IDOperativeByCommonID(module, keyId, ComparisonOperator.In, keys));
-			m_LastWheres = wheres;
 			coll.MaxRecords = m_MaxRecords;
 			result = coll.Load(wheres);
 			if (!result.IsSuccess)
@@ -243,36 +295,65 @@ namespace Welririx.Search
 
 		/// <summary>
 		/// The where-ops of the search form: one for each filled field of the page bound to a
-		/// property (DataField / PropertyName), over the searched collection's component: text is
-		/// matched by its start (Like), other values by equality, a range by its from / to.
+		/// property, text matched by its start (Like), other values by equality, a range by its
+		/// from / to. A field names its property by DataField / PropertyName below the searched
+		/// collection's component; without a searched collection, its binding "Component.Path" is
+		/// the CommonID (the component named by its class).
 		/// </summary>
 		protected DBOperativeCollection GetSearchWheres()
 		{
 			DBOperativeCollection wheres = new DBOperativeCollection();
-			string id = SearchCollectionID;
-			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
-			if (coll == null || Page == null || !Page.IsLive)
+			if (Page == null || !Page.IsLive)
 			{
 				return wheres;
 			}
-			string module = ModuleOf(coll.ItemType);
-			string component = coll.ItemType.Name;
+			string id = SearchCollectionID;
+			IComponentCollection coll = id == null ? null : CompList.GetByID(id) as IComponentCollection;
+			Type itemClass = coll == null ? null : Welririx.Core.Data.Mapping.MapRegistry.ResolveClass(coll.ItemType) ?? coll.ItemType;
 			foreach (Control control in Page.AllControls())
 			{
 				IValueControl valueControl = control as IValueControl;
-				if (valueControl == null || valueControl is Grid)
+				WelririxControl field = control as WelririxControl;
+				if (valueControl == null || field == null || valueControl is Grid)
 				{
 					continue;
 				}
-				string property = (Member(control, "DataField") ?? Member(control, "PropertyName")) as string;
-				if (String.IsNullOrEmpty(property))
+				string module;
+				string commonId;
+				if (SearchField(field, itemClass, out module, out commonId))
 				{
-					continue;
+					AddWhere(wheres, module, commonId, valueControl.Value);
 				}
-				string commonId = component + "." + property.Replace('#', '.');
-				AddWhere(wheres, module, commonId, valueControl.Value);
 			}
 			return wheres;
+		}
+
+		/// <summary>The module and CommonID a search field filters on; false for a field bound to nothing searchable.</summary>
+		private static bool SearchField(WelririxControl field, Type itemClass, out string module, out string commonId)
+		{
+			module = null;
+			commonId = null;
+			string property = field.DataField.Length > 0 ? field.DataField : field.PropertyName;
+			if (itemClass != null && property.Length > 0)
+			{
+				module = ModuleOf(itemClass);
+				commonId = itemClass.Name + "." + property.Replace("#", "").TrimStart('.');
+				return true;
+			}
+			string bind = field.Bind.Replace("#", "");
+			int dot = bind.IndexOf('.');
+			if (itemClass != null || dot <= 0)
+			{
+				return false;
+			}
+			Type component = Welririx.Core.Data.Mapping.MapRegistry.FindComponentClass(null, bind.Substring(0, dot));
+			if (component == null)
+			{
+				return false;
+			}
+			module = ModuleOf(component);
+			commonId = component.Name + bind.Substring(dot);
+			return true;
 		}
 
 		/// <summary>Builds the search's where-ops into a SQL builder over the searched collection, with the dynamic ones apart.</summary>

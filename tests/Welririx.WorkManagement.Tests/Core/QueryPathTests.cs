@@ -65,6 +65,12 @@ namespace Welririx.WorkManagement.Tests.Core
 				Handler(one, "H1b");
 				Handler(two, "H2");
 
+				// The child collection of an event not saved yet finds none of the handlers.
+				WelririxEvent unsaved = new WelririxEvent();
+				Assert.True(unsaved.AssociatedEvents.Load().IsNoDataFound);
+				Assert.Equal(0, unsaved.AssociatedEvents.Count);
+				Assert.Equal(2, one.AssociatedEvents.Count);
+
 				// A path through the child collection AssociatedEvents is an EXISTS: one row per event.
 				SqlBuilder b = new SqlBuilder();
 				b.AddSelectColumn("Core", "WelririxEvent.Name");
@@ -94,6 +100,27 @@ namespace Welririx.WorkManagement.Tests.Core
 		}
 
 		[Fact]
+		public void DuplicateKeyIsAConstraintViolation()
+		{
+			try
+			{
+				WelririxEvent one = Event("One");
+				WelririxEvent copy = new WelririxEvent();
+				copy.EventKey = one.EventKey;
+				copy.ProductFamilyName = one.ProductFamilyName;
+				Result r = copy.Add();
+				Assert.True(r.HasFailed);
+				Assert.Equal((long)BusinessMap.ERROR_CODE.ConstraintViolation, r.Code);
+			}
+			finally
+			{
+				DBParameterCollection p = new DBParameterCollection();
+				p.Add("@p", m_Db.Prefix + "%");
+				DataServices.ExecSQLNonSelect(new CDBProvider(), "DELETE FROM core.welririxevent WHERE productfamilyname LIKE @p", p);
+			}
+		}
+
+		[Fact]
 		public void DistinctSelectionFillsOnlyItsColumnsAndClearEmpties()
 		{
 			try
@@ -110,7 +137,7 @@ namespace Welririx.WorkManagement.Tests.Core
 				Assert.True(r.IsSuccess, r.Description);
 				IEventHandler only = handlers.Single();
 				Assert.Equal(m_Db.Prefix + "Owner", only.Owner);
-				Assert.True(string.IsNullOrEmpty(only.HandlerDisplayName));
+				Assert.Equal("", only.HandlerDisplayName);
 				Assert.False(only.IsLoaded);
 
 				Assert.True(handlers.Load(Where("EventHandler.Owner", m_Db.Prefix + "Owner")).IsSuccess);
@@ -118,7 +145,7 @@ namespace Welririx.WorkManagement.Tests.Core
 				Assert.True(full.IsLoaded && full.Event.Name == one.Name);
 				Assert.True(full.Clear().IsSuccess);
 				Assert.True(full.HandlerKey == 0 && full.Owner == "" && !full.IsLoaded);
-				Assert.True(string.IsNullOrEmpty(full.Event.Name));
+				Assert.Equal("", full.Event.Name);
 			}
 			finally
 			{

@@ -108,6 +108,10 @@ namespace Welririx.WorkManagement.Tests.Core
 
 			// A free-form condition names the table by its name; {0} is a parameter.
 			Assert.Equal(new[] { "Gamma" }, Names(Ops(new IDOpFreeForm("ACCESSGROUP.ACCESSGROUPNAME = {0}", p + "Gamma"))));
+			// A sub-select (in parentheses or not) as the value: LIKE ANY, IN.
+			IDOpFreeForm sub = new IDOpFreeForm("(select accessgroupname from core_accesscontrol.accessgroup where accessgroupname in ({0}, {1}))", p + "Beta", p + "Gamma");
+			Assert.Equal(new[] { "Beta", "Gamma" }, Names(Ops(Name(ComparisonOperator.Like, sub))));
+			Assert.Equal(new[] { "Beta", "Gamma" }, Names(Ops(Name(ComparisonOperator.In, new IDOpFreeForm("select accessgroupname from core_accesscontrol.accessgroup where accessgroupname > {0}", p + "Alpha")))));
 
 			// Expression over the interface, through a reference.
 			int parentKey = m_Parent.AccessGroupKey;

@@ -58,14 +58,40 @@ namespace Welririx.WorkManagement.Tests.Modules
 		}
 
 		[Fact]
-		public void RemoveByKeyTakesOnlyThatItemOffTheList()
+		public void DetailIsTheAssetInTheComponentOfItsType()
+		{
+			AssetType type = new AssetType { Description = m_Db.Prefix + "Vehicles", ComponentMoniker = "Welririx.AssetManagement.Fleet.Vehicle" };
+			((IAssetTypeBase)type).AssetType = 8000 + new System.Random().Next(999);
+			m_Db.Add(type);
+			Asset asset = new Asset { ID = m_Db.Prefix + "T" };
+			asset.AssetType = type;
+			m_Db.Add(asset);
+			m_Db.Add(new Vehicle { AssetKey = asset.AssetKey, ID = asset.ID, TotalUsage = 50 });
+
+			Asset read = new Asset { AssetKey = asset.AssetKey };
+			Assert.True(read.LoadByKey().IsSuccess);
+			Assert.Equal(50.0, read.Detail.GetProperty<double>("TotalUsage"));
+			Assert.IsType<Vehicle>(read.Detail.Component);
+		}
+
+		[Fact]
+		public void AssetListFindsAndRemovesByItemOrAssetKey()
 		{
 			AssetGroupItemCollection list = new AssetGroupItemCollection();
-			list.Add(new AssetGroupItem { GroupItemKey = 7 });
-			list.Add(new AssetGroupItem { GroupItemKey = 8 });
+			AssetGroupItem first = new AssetGroupItem { GroupItemKey = 7 };
+			first.Asset.AssetKey = 70;
+			AssetGroupItem second = new AssetGroupItem { GroupItemKey = 8 };
+			second.Asset.AssetKey = 80;
+			list.Add(first);
+			list.Add(second);
+
+			Welririx.Core.Business.IComponent found;
+			Assert.True(((IAssetGroupItemCollection)list).FindByKey(80, out found).IsSuccess);
+			Assert.Same(second, found);
 			Assert.True(list.RemoveByKey(7).IsSuccess);
 			Assert.True(list.RemoveByKey(7).IsNoDataFound);
-			Assert.Equal(8, list[0].GroupItemKey);
+			Assert.True(list.RemoveByKey(80).IsSuccess);
+			Assert.Equal(0, list.Count);
 		}
 	}
 }

@@ -1,6 +1,7 @@
 using System;
 using Welririx.Core;
 using Welririx.Core.Business;
+using Welririx.Core.AccessControl;
 using Welririx.Core.Data.Paging;
 using Xunit;
 
@@ -132,6 +133,34 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			a.Acknowledged = true;
 			WmDatabase.Ok(a.UpdateWOApprovalLog());
 			Assert.True(new WOApprovalLog().LoadReviewedApprovalsDataTable(emp, false, out dp).IsNoDataFound);
+		}
+
+		[Fact]
+		public void OnlyHoldersOfTheLevelsRightMayReview()
+		{
+			WOApprovalType type = m_Db.ApprovalType("Rights", 100m);
+			WOApprovalLevelCollection levels = new WOApprovalLevelCollection { ApprovalType = type.WOApprovalTypeKey };
+			WmDatabase.Ok(levels.Load());
+			IWOApprovalLevel level = levels[0];
+
+			// Work Management/Setup/Work Order Approval Types/Approval Types/<type>/Approval Levels/<level>
+			int parent = 0;
+			foreach (string name in new[] { "Work Management", "Setup", "Work Order Approval Types", "Approval Types", type.Name, "Approval Levels" })
+				parent = m_Db.Group(name, parent);
+			AccessItem item = new AccessItem { AccessName = level.Name };
+			item.AccessGroup.AccessGroupKey = parent;
+			m_Db.Add(item);
+			UserAccount holder = m_Db.Add(new UserAccount { UserName = m_Db.Prefix + "holder" });
+			UserAccount other = m_Db.Add(new UserAccount { UserName = m_Db.Prefix + "other" });
+			UserRight right = new UserRight { User = holder, AccessItem = item };
+			m_Db.Add(right);
+
+			level.UserInfo = new AccessUser(holder);
+			Assert.True(level.CheckApprovalLevelPermission());
+			level.UserInfo = new AccessUser(other);
+			Assert.False(level.CheckApprovalLevelPermission());
+			level.UserInfo = null;
+			Assert.False(level.CheckApprovalLevelPermission());
 		}
 
 		private WOApprovalLog NewLog(IWorkOrder wo, IWOApprovalLevel level)

@@ -57,6 +57,20 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			return Add(wo);
 		}
 
+		/// <summary>The key of the access group of that name under the parent (0: a root group), made when missing.</summary>
+		public int Group(string name, int parentKey)
+		{
+			Welririx.Core.AccessControl.AccessGroupCollection found = new Welririx.Core.AccessControl.AccessGroupCollection();
+			Ok(parentKey > 0
+				? found.Load<Welririx.Core.AccessControl.IAccessGroup>(g => g.AccessGroupName == name && g.AccessGroupParent.AccessGroupKey == parentKey)
+				: found.Load<Welririx.Core.AccessControl.IAccessGroup>(g => g.AccessGroupName == name && g.AccessGroupParent.AccessGroupKey == 0));
+			if (found.Count > 0) return found[0].AccessGroupKey;
+			Welririx.Core.AccessControl.AccessGroup group = new Welririx.Core.AccessControl.AccessGroup { AccessGroupName = name };
+			if (parentKey > 0) group.AccessGroupParent.AccessGroupKey = parentKey;
+			Add(group);
+			return group.AccessGroupKey;
+		}
+
 		/// <summary>A saved activity definition with a prefixed code.</summary>
 		public ActivityDefinition Activity(string code)
 		{

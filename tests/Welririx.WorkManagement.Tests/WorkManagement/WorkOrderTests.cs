@@ -181,6 +181,19 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			Assert.Equal("North yard", read.Location);
 		}
 
+		[Fact]
+		public void StatusNamesAreUniqueAndStartUnfiltered()
+		{
+			WorkOrderStatus open = new WorkOrderStatus { Name = m_Db.Prefix + "Open", Closed = YesNoBoth.No };
+			WmDatabase.Ok(open.AddWorkOrderStatus());
+			m_Db.Track(open);
+			Assert.Equal(YesNoBoth.Both, open.Assigned);
+			Assert.True(new WorkOrderStatus { Name = open.Name.ToUpper() }.AddWorkOrderStatus().HasFailed);
+			WorkOrderStatus byName = new WorkOrderStatus { Name = open.Name };
+			WmDatabase.Ok(byName.LoadByID());
+			Assert.Equal(YesNoBoth.No, byName.Closed);
+		}
+
 		private TaskDefinition NewTask(IActivityDefinition act, string code, bool isFixed, double probability)
 		{
 			TaskDefinition t = new TaskDefinition();

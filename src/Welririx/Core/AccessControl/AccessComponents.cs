@@ -92,12 +92,23 @@ namespace Welririx.Core.AccessControl
 		/// <summary>Shown in the access tree.</summary>
 		public bool Display { get; set; }
 
-		/// <summary>Adds the group and gives its new key.</summary>
+		/// <summary>
+		/// Adds the group and gives its new key; a displayed group also gets the access item of its
+		/// own name (".../Name/Name", the item a rename of the group renames with it).
+		/// </summary>
 		public Result addAccessGrp(out int newKey)
 		{
 			AccessGroupKey = 0;
 			Result r = Add();
 			newKey = AccessGroupKey;
+			if (r.IsSuccess && Display)
+			{
+				AccessItem item = new AccessItem();
+				item.UserInfo = UserInfo;
+				item.AccessName = AccessGroupName;
+				item.AccessGroup.AccessGroupKey = newKey;
+				r += item.Add();
+			}
 			return r;
 		}
 	}

@@ -63,6 +63,24 @@ namespace Welririx.Core.Business
 		}
 		#endregion
 
+		#region Construction
+		/// <summary>
+		/// A new, empty component: its mapped text properties are "" (the null default of text,
+		/// as a loaded row gives them), so callers can read them (Code.Trim()) before any load.
+		/// </summary>
+		protected Component()
+		{
+			ComponentMap map = Map;
+			if (map == null) return;
+			foreach (PropertyMap pm in map.Columns)
+			{
+				if (pm.IsReference || pm.Property.PropertyType != typeof(string)) continue;
+				if (pm.Property.GetValue(this, null) == null)
+					pm.Property.SetValue(this, NullDefault.StringDefault, null);
+			}
+		}
+		#endregion
+
 		#region Properties
 		/// <summary>The mapping of this class.</summary>
 		protected internal ComponentMap Map { get { return MapRegistry.GetMap(GetType()); } }
@@ -235,6 +253,8 @@ namespace Welririx.Core.Business
 				slot = new ChildSlot();
 				slot.FilterProperty = filterProperty;
 				slot.Collection = ServerApplication.NewComponent(typeof(T), m_User) as IComponentCollection;
+				ComponentCollection owned = slot.Collection as ComponentCollection;
+				if (owned != null) owned.OwnerFilter = filterProperty;
 				m_Children[property] = slot;
 			}
 			object key = PrimaryKey;

@@ -46,6 +46,12 @@ namespace Welririx.Core.Business
 		protected abstract IEnumerator Items();
 
 		IEnumerator IEnumerable.GetEnumerator() { return Items(); }
+
+		/// <summary>
+		/// For a child collection of a component: the filter property that holds the owner's key.
+		/// While it has no value (the owner is not saved yet) a load finds no rows.
+		/// </summary>
+		internal string OwnerFilter { get; set; }
 	}
 
 	/// <summary>The collection of items of interface <typeparamref name="T"/> (see <see cref="ComponentCollection"/>).</summary>
@@ -180,10 +186,10 @@ namespace Welririx.Core.Business
 			return LoadCore(null, where, null, true, true);
 		}
 
-		/// <summary>Loads the items matching the where-ops; the select list is not needed as whole items are loaded.</summary>
+		/// <summary>Loads the items matching the where-ops; whole items are loaded unless the select list is marked IsDistinctSelection.</summary>
 		public virtual Result Load(DBOperativeCollection select, DBOperativeCollection where)
 		{
-			return LoadCore(null, where, null, true, true);
+			return LoadCore(select, where, null, true, true);
 		}
 
 		/// <summary>Loads the items matching the filter properties and the expression.</summary>
@@ -277,6 +283,12 @@ namespace Welririx.Core.Business
 		protected Result LoadCore(DBOperativeCollection select, DBOperativeCollection where, DBOperativeCollection order, bool clear, bool useFilters)
 		{
 			if (clear) m_Items.Clear();
+			if (useFilters && OwnerFilter != null && GetType().GetProperty(OwnerFilter, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) != null
+				&& NullDefault.IsNullDefault(GetProperty(OwnerFilter)))
+			{
+				m_IsLoaded = true;
+				return Result.NoDataFound;
+			}
 			try
 			{
 				ComponentMap map = ItemMap;
@@ -421,10 +433,21 @@ namespace Welririx.Core.Business
 			return item;
 		}
 
-		/// <summary>Removes an item from the collection (not from the database).</summary>
+		/// <summary>
+		/// Removes an item from the collection (not from the database): that object, else the
+		/// item with the same key (callers pass a copy they loaded themselves). NoDataFound when
+		/// neither is held.
+		/// </summary>
 		public Result Remove(T item)
 		{
-			return m_Items.Remove(item) ? Result.Success : Result.NoDataFound;
+			if (item == null) return Result.NoDataFound;
+			if (m_Items.Remove(item)) return Result.Success;
+			object key = item.PrimaryKey;
+			if (NullDefault.IsNullDefault(key)) return Result.NoDataFound;
+			int i = m_Items.FindIndex(x => x.GetType() == item.GetType() && Equals(x.PrimaryKey, key));
+			if (i < 0) return Result.NoDataFound;
+			m_Items.RemoveAt(i);
+			return Result.Success;
 		}
 
 		/// <summary>Removes an item from the collection (not from the database).</summary>

@@ -291,8 +291,15 @@ namespace Welririx.Core.Business
 		}
 		#endregion
 
+		/// <summary>
+		/// A failure; one that PostgreSQL raised for an integrity constraint (SQLSTATE class 23:
+		/// a duplicate key, a row still referenced ...) gets code BusinessMap.ERROR_CODE.ConstraintViolation.
+		/// </summary>
 		private static Result Failure(object source, long code, string message, Exception ex)
 		{
+			PostgresException pg = ex as PostgresException;
+			if (pg != null && pg.SqlState != null && pg.SqlState.StartsWith("23", StringComparison.Ordinal))
+				code = (long)BusinessMap.ERROR_CODE.ConstraintViolation;
 			return new Result(source, code, ResultSeverity.Error, message, ex);
 		}
 	}

@@ -8,7 +8,8 @@ namespace Welririx.Core.Business
 {
 	/// <summary>
 	/// The components an applet works with, each under an id (the applets' bo_... constants);
-	/// controls bind to them by that id (DataMember). Kept in order of adding; enumerates as an
+	/// controls bind to them by that id (DataMember). A grid's table or list may be held under an
+	/// id too (read it with <see cref="GetObject"/>). Kept in order of adding; enumerates as an
 	/// IDictionaryEnumerator (Key = id, Value = component).
 	/// </summary>
 	[Serializable]
@@ -40,10 +41,8 @@ namespace Welririx.Core.Business
 				return new Result(this, 2101, ResultSeverity.Error, "A component needs an id in the component list");
 			if (component == null)
 				return new Result(this, 2102, ResultSeverity.Error, "No component to add as " + id);
-			IComponent c = component as IComponent;
-			if (c == null)
-				return new Result(this, 2104, ResultSeverity.Error, "Not a component: " + component.GetType().FullName + " (" + id + ")");
-			if (c.UserInfo == null && m_User != null)
+			IReadOnlyComponent c = component as IReadOnlyComponent;
+			if (c != null && c.UserInfo == null && m_User != null)
 				c.UserInfo = m_User;
 			m_Items[id] = component;
 			return Result.Success;
@@ -65,10 +64,16 @@ namespace Welririx.Core.Business
 			return c as IComponent;
 		}
 
-		/// <summary>The component under an id, or null.</summary>
+		/// <summary>The component under an id, or null (also when what is held there is no component).</summary>
 		public IComponent GetByID(string id)
 		{
-			return id != null && m_Items.Contains(id) ? m_Items[id] as IComponent : null;
+			return GetObject(id) as IComponent;
+		}
+
+		/// <summary>Whatever is held under an id (a component, or a table or list a grid shows), or null.</summary>
+		public object GetObject(string id)
+		{
+			return id != null && m_Items.Contains(id) ? m_Items[id] : null;
 		}
 
 		/// <summary>The component under an id, or null.</summary>

@@ -137,7 +137,7 @@ namespace Welririx.Core.Business
 		/// <summary>Adds an item to the collection (not to the database).</summary>
 		Result Add(IComponent item);
 
-		/// <summary>Removes an item from the collection; with ProcessCollectionsRecursively the next Update deletes it.</summary>
+		/// <summary>Removes an item (or the item with its key) from the collection, not from the database.</summary>
 		Result Remove(IComponent item);
 
 		/// <summary>Finds an item by its key.</summary>

@@ -68,7 +68,11 @@ namespace Welririx.Core.Data
 					if (cs != null && !string.IsNullOrEmpty(cs.ConnectionString))
 						return cs.ConnectionString;
 				}
-				catch (ConfigurationErrorsException) { }
+				catch (Exception)
+				{
+					// No readable configuration (e.g. a test host with a stand-in web context): the
+					// environment variable or the local default below.
+				}
 				string env = Environment.GetEnvironmentVariable("WELRIRIX_DB");
 				return string.IsNullOrEmpty(env) ? DefaultConnectionString : env;
 			}

@@ -278,7 +278,33 @@ namespace Welririx.Core.Data
 				text = text.Substring(3);
 				Concatinator = Concatinator.Or;
 			}
-			return "(" + text + ")";
+			return "(" + StripOuterParentheses(text) + ")";
+		}
+
+		/// <summary>True when the text is a sub-select ("SELECT ...", also inside parentheses).</summary>
+		internal bool IsSelect
+		{
+			get { return StripOuterParentheses(Sql.Trim()).TrimStart().StartsWith("select", StringComparison.OrdinalIgnoreCase); }
+		}
+
+		/// <summary>"((x))" -> "x": parentheses that enclose the whole text are dropped (the caller wraps it once).</summary>
+		private static string StripOuterParentheses(string text)
+		{
+			string t = text.Trim();
+			while (t.Length >= 2 && t[0] == '(' && t[t.Length - 1] == ')')
+			{
+				int depth = 0;
+				bool enclosesAll = true;
+				for (int i = 0; i < t.Length; i++)
+				{
+					if (t[i] == '(') depth++;
+					else if (t[i] == ')') depth--;
+					if (depth == 0 && i < t.Length - 1) { enclosesAll = false; break; }
+				}
+				if (!enclosesAll) break;
+				t = t.Substring(1, t.Length - 2).Trim();
+			}
+			return t;
 		}
 	}
 	#endregion

@@ -54,6 +54,22 @@ namespace Welririx.Core.Data
 			if (root != null) SetRoot(root);
 		}
 
+		/// <summary>
+		/// A query (root set by the first CommonID) whose parameters go into
+		/// <paramref name="parameters"/>, shared with other queries of one statement (the parts of a UNION).
+		/// </summary>
+		internal static QueryContext SharingParameters(List<NpgsqlParameter> parameters)
+		{
+			return new QueryContext(parameters, null);
+		}
+
+		private QueryContext(List<NpgsqlParameter> parameters, ComponentMap root)
+		{
+			m_Aliases = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			m_Params = parameters;
+			if (root != null) SetRoot(root);
+		}
+
 		/// <summary>A sub-query of <paramref name="outer"/> (an EXISTS over a child collection): shares its parameters and aliases.</summary>
 		private QueryContext(QueryContext outer, ComponentMap root)
 		{
@@ -389,7 +405,7 @@ namespace Welririx.Core.Data
 			if (ff != null)
 			{
 				string sub = ff.ToWhereSql(this);
-				bool isSelect = ff.Sql.TrimStart('(', ' ').StartsWith("select", StringComparison.OrdinalIgnoreCase);
+				bool isSelect = ff.IsSelect;
 				switch (op)
 				{
 					case ComparisonOperator.Equal: return isSelect ? c + " = ANY " + sub : c + " = " + sub;

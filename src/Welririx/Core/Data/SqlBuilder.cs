@@ -119,7 +119,7 @@ namespace Welririx.Core.Data
 			DataTablePager table = data.Tables.Add(new DataTablePager());
 			try
 			{
-				QueryContext ctx = NewContext();
+				QueryContext ctx = NewContext(new List<Npgsql.NpgsqlParameter>());
 				string sql = DataSource.BuildSelect(ctx, SelectOperatives, WhereOperatives, OrderOperatives, MaxRecords);
 				DataTable dt = (m_Provider ?? CDBProvider.Default).Select(sql, ctx.Parameters);
 				table.Merge(dt);
@@ -150,9 +150,8 @@ namespace Welririx.Core.Data
 				string order = "";
 				for (int i = 0; i < unions.Count; i++)
 				{
-					QueryContext ctx = NewContext();
-					// Parameter names must not repeat across the parts of one statement.
-					for (int k = 0; k < ps.Count; k++) ctx.AddParameter(null);
+					// The parts share one parameter list, so parameter names do not repeat.
+					QueryContext ctx = NewContext(ps);
 					DBOperativeCollection where = new DBOperativeCollection();
 					where.AddRange(WhereOperatives);
 					where.AddRange(unions[i].Where);
@@ -160,7 +159,6 @@ namespace Welririx.Core.Data
 					select.AddRange(SelectOperatives);
 					select.IsDistinctSelection = true;
 					parts.Add("(" + DataSource.BuildSelect(ctx, select, where, null, 0) + ")");
-					ps.AddRange(ctx.Parameters.GetRange(ps.Count, ctx.Parameters.Count - ps.Count));
 					if (i == 0) order = OutputOrder(ctx);
 				}
 				System.Text.StringBuilder sql = new System.Text.StringBuilder(parts[0]);
@@ -178,25 +176,34 @@ namespace Welririx.Core.Data
 			}
 		}
 
-		/// <summary>ORDER BY over the output columns (as named by BuildSelect) for the sorts.</summary>
+		/// <summary>
+		/// ORDER BY over the output columns for the sorts (after a UNION only selected columns can
+		/// order the rows; a sort on a column that is not selected is left out).
+		/// </summary>
 		private string OutputOrder(QueryContext ctx)
 		{
+			Dictionary<string, string> outputName = new Dictionary<string, string>();
+			HashSet<string> names = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			foreach (IDOperative sop in SelectOperatives)
+			{
+				IDOperativeByCommonID so = sop as IDOperativeByCommonID;
+				if (so == null) continue;
+				ResolvedColumn sc = ctx.Resolve(so.Module, so.CommonID);
+				// Named as DataSource.BuildSelect names them: the column, then _2, _3 ...
+				string name = sc.Column.ToUpperInvariant();
+				int n = 1;
+				while (names.Contains(name)) name = sc.Column.ToUpperInvariant() + "_" + (++n);
+				names.Add(name);
+				if (!outputName.ContainsKey(sc.Sql)) outputName[sc.Sql] = name;
+			}
 			List<string> parts = new List<string>();
 			foreach (IDOperative op in OrderOperatives)
 			{
 				IDOperativeByCommonID o = op as IDOperativeByCommonID;
 				if (o == null) continue;
-				ResolvedColumn rc = ctx.Resolve(o.Module, o.CommonID);
-				int n = 0;
-				foreach (IDOperative sop in SelectOperatives)
-				{
-					IDOperativeByCommonID so = sop as IDOperativeByCommonID;
-					if (so == null) continue;
-					ResolvedColumn sc = ctx.Resolve(so.Module, so.CommonID);
-					if (sc.Sql == rc.Sql) { n = -1; break; }
-				}
-				if (n == -1)
-					parts.Add("\"" + rc.Column.ToUpperInvariant() + "\"" + (o.Direction == OrderByDirection.Descending ? " DESC" : " ASC"));
+				string name;
+				if (outputName.TryGetValue(ctx.Resolve(o.Module, o.CommonID).Sql, out name))
+					parts.Add("\"" + name + "\"" + (o.Direction == OrderByDirection.Descending ? " DESC" : " ASC"));
 			}
 			return parts.Count == 0 ? "" : " ORDER BY " + string.Join(", ", parts);
 		}
@@ -207,9 +214,9 @@ namespace Welririx.Core.Data
 		/// component that refers to the root ("ActivityDefinition.StandardWorkOrder") is joined on
 		/// that reference.
 		/// </summary>
-		private QueryContext NewContext()
+		private QueryContext NewContext(List<Npgsql.NpgsqlParameter> parameters)
 		{
-			QueryContext ctx = new QueryContext(null);
+			QueryContext ctx = QueryContext.SharingParameters(parameters);
 			foreach (IDOperative op in SelectOperatives)
 			{
 				IDOperativeByCommonID c = op as IDOperativeByCommonID;

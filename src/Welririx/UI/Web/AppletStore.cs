@@ -15,6 +15,7 @@ namespace Welririx.UI.Web
 		#region Constants
 		private const string SessionPrefix = "Welririx.Applet:";
 		private const string NavigationKey = "Welririx.Navigation";
+		private const string CreatedKey = "Welririx.CreatedApplets";
 		private static int s_Counter;
 		#endregion
 
@@ -64,7 +65,41 @@ namespace Welririx.UI.Web
 			applet.Attach(new VisualContext(null, null, null, id, new VisualMoniker(moniker), session));
 			applet.VContext.Session = session;
 			Put(session, applet);
+			HttpContext context = HttpContext.Current;
+			if (context != null)
+			{
+				List<VisualApplet> created = context.Items[CreatedKey] as List<VisualApplet>;
+				if (created == null)
+				{
+					created = new List<VisualApplet>();
+					context.Items[CreatedKey] = created;
+				}
+				created.Add(applet);
+			}
 			return applet;
+		}
+
+		/// <summary>
+		/// Ends the request for the applets created in it (their SaveStateSettings runs, as for
+		/// an applet whose page served the request), so that their settings are there when their
+		/// page first asks for them.
+		/// </summary>
+		public static void EndCreated(VisualApplet except)
+		{
+			HttpContext context = HttpContext.Current;
+			List<VisualApplet> created = context == null ? null : context.Items[CreatedKey] as List<VisualApplet>;
+			if (created == null)
+			{
+				return;
+			}
+			context.Items.Remove(CreatedKey);
+			foreach (VisualApplet applet in created)
+			{
+				if (applet != except && !applet.IsClosed)
+				{
+					applet.EndRequest();
+				}
+			}
 		}
 		#endregion
 
@@ -119,6 +154,21 @@ namespace Welririx.UI.Web
 		}
 		#endregion
 
+		#region Preferences
+		/// <summary>The settings of the screen of the moniker kept in the session (made empty on first use).</summary>
+		public static System.Collections.Hashtable PreferencesOf(HttpSessionStateBase session, string moniker)
+		{
+			string key = "Welririx.AppletPreferences:" + moniker;
+			System.Collections.Hashtable preferences = session[key] as System.Collections.Hashtable;
+			if (preferences == null)
+			{
+				preferences = new System.Collections.Hashtable();
+				session[key] = preferences;
+			}
+			return preferences;
+		}
+		#endregion
+
 		#region Navigation
 		/// <summary>Asks that the browser go to the url when the current request ends (the last ask wins).</summary>
 		public static void RequestNavigation(HttpSessionStateBase session, string url)
@@ -126,6 +176,16 @@ namespace Welririx.UI.Web
 			if (session != null)
 			{
 				session[NavigationKey] = url;
+			}
+		}
+
+		/// <summary>Drops the navigation asked for in this request when it shows the applet of the id.</summary>
+		public static void DropNavigationTo(HttpSessionStateBase session, string appletID)
+		{
+			string url = session == null ? null : session[NavigationKey] as string;
+			if (url != null && appletID != null && url.Contains("appletid=" + HttpUtility.UrlEncode(appletID)))
+			{
+				session.Remove(NavigationKey);
 			}
 		}
 
@@ -141,10 +201,41 @@ namespace Welririx.UI.Web
 			return url;
 		}
 
-		/// <summary>The navigation asked for in this request, left in place.</summary>
-		public static string PeekNavigation(HttpSessionStateBase session)
+		/// <summary>
+		/// The page or user control a navigation shows: the path of the url, or for the host page
+		/// the view of the applet it names. Null when the url names nothing to check.
+		/// </summary>
+		public static string ViewFileOf(HttpSessionStateBase session, string url)
 		{
-			return session == null ? null : session[NavigationKey] as string;
+			if (String.IsNullOrEmpty(url))
+			{
+				return null;
+			}
+			int q = url.IndexOf('?');
+			string path = q < 0 ? url : url.Substring(0, q);
+			if (path.EndsWith("/Host.aspx", StringComparison.OrdinalIgnoreCase) && q >= 0)
+			{
+				string id = HttpUtility.ParseQueryString(url.Substring(q + 1))["appletid"];
+				VisualApplet applet = Get(session, id);
+				if (applet != null && !String.IsNullOrEmpty(applet.ViewUrl))
+				{
+					string view = applet.ViewUrl;
+					int vq = view.IndexOf('?');
+					return vq < 0 ? view : view.Substring(0, vq);
+				}
+			}
+			return path;
+		}
+
+		/// <summary>True when the page or user control a navigation shows exists in the web root.</summary>
+		public static bool ViewExists(HttpSessionStateBase session, string url)
+		{
+			string file = ViewFileOf(session, url);
+			if (file == null || !System.Web.Hosting.HostingEnvironment.IsHosted)
+			{
+				return true;
+			}
+			return System.Web.Hosting.HostingEnvironment.VirtualPathProvider.FileExists(file);
 		}
 		#endregion
 	}

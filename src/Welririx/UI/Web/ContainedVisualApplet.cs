@@ -34,25 +34,45 @@ namespace Welririx.UI.Web
 			return InitViewEx(key, ucc == null ? null : ucc.ID);
 		}
 
-		/// <summary>Opens the view inside the anchor (AddChildAppletEx): InitViewEx(key, id) with the first argument as key.</summary>
+		/// <summary>
+		/// Opens the view inside the anchor (AddChildAppletEx) with the arguments: the first is the
+		/// key. The InitViewEx overload that takes (key, anchor id, every argument) runs when the
+		/// class has one (e.g. (key, id, workOrder) for a single work order argument), else the one
+		/// that takes (key, anchor id, the other arguments), else InitViewEx(key, id).
+		/// </summary>
 		internal override Result InitContained(object[] args, string anchorID)
 		{
 			object key = args != null && args.Length > 0 ? args[0] : null;
-			object[] more = args != null && args.Length > 1 ? args : null;
-			if (more != null)
+			if (args != null && args.Length > 0)
 			{
-				object[] withId = new object[args.Length + 1];
-				withId[0] = key;
-				withId[1] = anchorID;
-				Array.Copy(args, 1, withId, 2, args.Length - 1);
-				System.Reflection.MethodInfo method;
-				object[] callArgs;
-				if (FindMethod(GetType(), "InitViewEx", withId, out method, out callArgs) && method.GetParameters().Length == withId.Length)
+				object[] withAll = new object[args.Length + 2];
+				withAll[0] = key;
+				withAll[1] = anchorID;
+				Array.Copy(args, 0, withAll, 2, args.Length);
+				if (HasInitViewEx(withAll))
 				{
-					return Execute("InitViewEx", withId);
+					return Execute("InitViewEx", withAll);
+				}
+				if (args.Length > 1)
+				{
+					object[] withRest = new object[args.Length + 1];
+					withRest[0] = key;
+					withRest[1] = anchorID;
+					Array.Copy(args, 1, withRest, 2, args.Length - 1);
+					if (HasInitViewEx(withRest))
+					{
+						return Execute("InitViewEx", withRest);
+					}
 				}
 			}
 			return InitViewEx(key, anchorID);
+		}
+
+		private bool HasInitViewEx(object[] args)
+		{
+			System.Reflection.MethodInfo method;
+			object[] callArgs;
+			return FindMethod(GetType(), "InitViewEx", args, out method, out callArgs) && method.GetParameters().Length == args.Length;
 		}
 
 		private Result OpenInAnchor(string id)

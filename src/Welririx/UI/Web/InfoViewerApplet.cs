@@ -12,27 +12,15 @@ namespace Welririx.UI.Web
 	public abstract class InfoViewerApplet : ChildVisualApplet
 	{
 		#region Fields
-		private ArrayList m_RecordKeys = new ArrayList();
+		private readonly ArrayList m_RecordKeys = new ArrayList();
 		private int m_RecordIndex = -1;
 		#endregion
 
 		#region Records
-		/// <summary>The keys previous / next move over (those of the list the viewer was opened from).</summary>
-		public ArrayList RecordKeys
-		{
-			get { return m_RecordKeys; }
-			set { m_RecordKeys = value ?? new ArrayList(); m_RecordIndex = m_RecordKeys.Count > 0 ? 0 : -1; }
-		}
-
-		/// <summary>The key of the record shown.</summary>
-		protected object CurrentKey
-		{
-			get { return GetStateValue("InfoViewerKey"); }
-		}
-
 		/// <summary>
-		/// Records the key of the record and the CompList id of its component; the component
-		/// is created there if CompList does not hold it.
+		/// Records the key of the record shown and the CompList id of its component (the screen's
+		/// primary component, which DefaultUpdateRule saves); the key joins the records previous /
+		/// next move over.
 		/// </summary>
 		public virtual Result InitInfoViewer(object key, string componentName)
 		{

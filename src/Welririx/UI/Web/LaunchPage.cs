@@ -22,7 +22,12 @@ namespace Welririx.UI.Web
 			string moniker = Request.QueryString["moniker"];
 			HttpSessionStateBase session = new HttpSessionStateWrapper(Session);
 			Result result = Launch(session, moniker, Request.QueryString["key"]);
+			AppletStore.EndCreated(null);
 			string url = AppletStore.TakeNavigation(session);
+			if (result.IsSuccess && !String.IsNullOrEmpty(url) && !AppletStore.ViewExists(session, url))
+			{
+				result = Result.Failure("The page " + AppletStore.ViewFileOf(session, url) + " of the screen " + moniker + " is not in this build.");
+			}
 			if (result.IsSuccess && !String.IsNullOrEmpty(url))
 			{
 				Response.Redirect(ResolveUrl(url), false);
@@ -53,6 +58,12 @@ namespace Welririx.UI.Web
 					object arg = Int32.TryParse(key, out number) ? (object)number : key;
 					result += applet.InvokeInitView(new object[] { arg });
 				}
+			}
+			if (!result.IsSuccess)
+			{
+				AppletStore.DropNavigationTo(session, applet.AppletID);
+				AppletStore.Remove(session, applet.AppletID);
+				return result;
 			}
 			AppletStore.Put(session, applet);
 			return result;

@@ -110,8 +110,22 @@ namespace Welririx.UI.Web
 			{
 				result += child.InvokeInitView(args);
 			}
+			if (!result.IsSuccess)
+			{
+				DropFailedChild(child);
+				return result;
+			}
 			AppletStore.Put(Session, child);
 			return result;
+		}
+
+		/// <summary>Takes a child whose opening failed out of the session and its links; the page it asked for is not shown.</summary>
+		private void DropFailedChild(VisualApplet child)
+		{
+			m_ChildDelegates.RemoveAll(d => d.AppletID == child.AppletID);
+			AppletStore.DropNavigationTo(Session, child.AppletID);
+			child.m_IsClosed = true;
+			AppletStore.Remove(Session, child.AppletID);
 		}
 
 		/// <summary>Creates the child applet of the moniker and opens it without a callback.</summary>
@@ -152,6 +166,12 @@ namespace Welririx.UI.Web
 			if (result.IsSuccess)
 			{
 				result += child.InitContained(args, anchorID);
+			}
+			if (!result.IsSuccess)
+			{
+				m_ContainerViews.Remove(anchorID);
+				DropFailedChild(child);
+				return result;
 			}
 			AppletStore.Put(Session, child);
 			return result;
@@ -441,6 +461,11 @@ namespace Welririx.UI.Web
 			if (Page != null && Page.IsLive)
 			{
 				Result result = view.Execute(Page);
+				if (result.IsNoDataFound)
+				{
+					QueueCommand(view);
+					return Result.Success;
+				}
 				if (result.IsSuccess && String.IsNullOrEmpty(m_ViewUrl) && !m_ShownInPage)
 				{
 					m_ShownInPage = true;
@@ -458,11 +483,23 @@ namespace Welririx.UI.Web
 			return SwapView(containerID, url);
 		}
 
-		/// <summary>Loads the user control into the tab page of the tab pane.</summary>
+		/// <summary>
+		/// Loads the user control into the tab page of the tab pane; on a live page at once, so
+		/// that FindControl reaches its controls in the same rule.
+		/// </summary>
 		protected Result FillTab(string tabPaneID, string tabPageID, string url)
 		{
 			m_ContainerViews[tabPageID] = new string[] { AppletID, url };
-			QueueCommand(new CmdFillTab(tabPaneID, tabPageID, url, false, ""));
+			CmdFillTab fill = new CmdFillTab(tabPaneID, tabPageID, url, false, "");
+			if (Page != null && Page.IsLive)
+			{
+				Result result = fill.Execute(Page);
+				if (!result.IsNoDataFound)
+				{
+					return result;
+				}
+			}
+			QueueCommand(fill);
 			return Result.Success;
 		}
 
@@ -501,18 +538,6 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		/// <summary>The view loaded into the container or tab page, or null.</summary>
-		public string GetContainerView(string containerID)
-		{
-			string[] entry;
-			return m_ContainerViews.TryGetValue(containerID, out entry) ? entry[1] : null;
-		}
-
-		/// <summary>Runs InitialLoad(id) for a view just loaded into the container or tab page.</summary>
-		public Result RunContainerLoad(string containerID)
-		{
-			return InitialLoad(containerID);
-		}
 		#endregion
 	}
 

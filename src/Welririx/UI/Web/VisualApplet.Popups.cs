@@ -193,6 +193,16 @@ namespace Welririx.UI.Web
 		/// </summary>
 		protected Result ToWindowObjects(Control container)
 		{
+			return ToWindowObjects(container, false);
+		}
+
+		/// <summary>
+		/// Shows the bound values in the input controls inside the container; onlyUntouched leaves
+		/// the controls whose value the rule of this request changed (it differs from the value the
+		/// control had when the rule began).
+		/// </summary>
+		private Result ToWindowObjects(Control container, bool onlyUntouched)
+		{
 			Welririx.UI.Web.Controls.Page page = Page;
 			if (container == null || page == null)
 			{
@@ -209,6 +219,10 @@ namespace Welririx.UI.Web
 				WelririxControl bound = control as WelririxControl;
 				IValueControl valueControl = control as IValueControl;
 				if (bound == null || valueControl == null || !(control is IPostBackDataHandler) || !bound.IsBound || !bound.IsValid || m_SetThisRequest.Contains(control.ClientID))
+				{
+					continue;
+				}
+				if (onlyUntouched && (!ControlValues.ContainsKey(control.ClientID) || !Object.Equals(ControlValues[control.ClientID], valueControl.Value)))
 				{
 					continue;
 				}
@@ -270,7 +284,7 @@ namespace Welririx.UI.Web
 				{
 					continue;
 				}
-				object component = CompList.GetByID(bind.Substring(0, dot));
+				object component = CompList.GetObject(bind.Substring(0, dot));
 				try
 				{
 					DataPath.SetValue(component, bind.Substring(dot + 1), valueControl.Value);
@@ -301,14 +315,15 @@ namespace Welririx.UI.Web
 
 		/// <summary>
 		/// Called by the page before it renders: after a rule, unless the rule set PerformToWindow
-		/// false, the bound controls show the components' values again.
+		/// false, the bound controls the rule left as they were show the components' values again
+		/// (a property the rule changed shows its new value).
 		/// </summary>
 		public Result RefreshWindow()
 		{
 			Result result = Result.Success;
 			if (m_RuleRan && m_PerformToWindow && Page != null && Page.IsLive)
 			{
-				result = ToWindowObjects(Page);
+				result = ToWindowObjects(Page, true);
 			}
 			return result;
 		}

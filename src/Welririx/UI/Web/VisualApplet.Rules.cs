@@ -89,32 +89,7 @@ namespace Welririx.UI.Web
 		}
 		#endregion
 
-		#region Server rules
-		/// <summary>
-		/// Runs the applet's rules marked [ServerRule] for the control's event (the control's id,
-		/// or a decorated name ending with it) with the arguments.
-		/// </summary>
-		public Result RunServerRules(string controlID, Welririx.UI.Web.Rules.ServerRuleEvent ruleEvent, params object[] args)
-		{
-			Result result = Result.Success;
-			if (String.IsNullOrEmpty(controlID))
-			{
-				return result;
-			}
-			foreach (System.Reflection.MethodInfo method in GetType().GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance))
-			{
-				foreach (Welririx.UI.Web.Rules.ServerRuleAttribute rule in method.GetCustomAttributes(typeof(Welririx.UI.Web.Rules.ServerRuleAttribute), true))
-				{
-					if (rule.Enabled && rule.Event == ruleEvent && rule.ControlID != null
-						&& (controlID == rule.ControlID || controlID.EndsWith("_" + rule.ControlID, StringComparison.Ordinal)))
-					{
-						result += Execute(method.Name, args);
-					}
-				}
-			}
-			return result;
-		}
-
+		#region Menus
 		/// <summary>The file that configures the applet's menus (in the module's page folder).</summary>
 		protected virtual string MenuConfigFile
 		{

@@ -130,6 +130,19 @@ namespace Welririx.WorkManagement
 		public string ClassName { get; set; }
 		/// <summary>The description of the activity detail type.</summary>
 		public string Description { get; set; }
+		/// <summary>Position among the detail pages.</summary>
+		public int DisplayOrder { get; set; }
+		/// <summary>From when the detail shows (empty: always).</summary>
+		public DateTime EffectiveDate { get; set; }
+		/// <summary>From when the detail no longer shows (empty: never).</summary>
+		public DateTime ExpireDate { get; set; }
+		/// <summary>The kind of application the detail belongs to (stored by code).</summary>
+		[Column("APPLICATIONTYPE", RefProperty = "Code")]
+		public DetailApplicationType ApplicationType
+		{
+			get { return GetReference<DetailApplicationType>("ApplicationType"); }
+			set { SetReference("ApplicationType", value); }
+		}
 		#endregion
 	}
 

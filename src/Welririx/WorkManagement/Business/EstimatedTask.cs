@@ -99,14 +99,35 @@ namespace Welririx.WorkManagement
 
 		#region Rules
 		/// <summary>
-		/// False once the task is completed or the work order is closed: a planned task can then
-		/// no longer be changed.
+		/// False once the task is completed or the work order is closed, and while the work flow
+		/// setting of "Tasks" at the work order's milestone (else for its activity) is display only
+		/// or not present: a planned task can then not be changed.
 		/// </summary>
 		public bool CanUpdateTask()
 		{
 			if (CompletedDate != NullDefault.DateTimeDefault) return false;
-			if (WorkOrder.WorkOrderNumber > 0 && WorkOrder.IsCompleted) return false;
-			return true;
+			if (WorkOrder.WorkOrderNumber <= 0) return true;
+			if (WorkOrder.IsCompleted) return false;
+			// The work flow setting of "Tasks" at the work order's milestone, else for its activity.
+			string edit = "";
+			int milestone = WorkOrder.Milestone.MilestoneKey;
+			if (milestone > 1)
+			{
+				ActivityWorkFlow flow = new ActivityWorkFlow();
+				flow.UserInfo = UserInfo;
+				flow.Milestone = milestone;
+				flow.WorkFlowItem = "Tasks";
+				if (flow.Inquire().IsSuccess && flow.LoadByKey().IsSuccess) edit = flow.EditOption ?? "";
+			}
+			if (edit.Length == 0 && WorkOrder.Activity.ActivityDefinitionKey > 0)
+			{
+				ActivityConstraintCollection constraints = NewCollection<ActivityConstraintCollection>();
+				constraints.Activity = WorkOrder.Activity.ActivityDefinitionKey;
+				constraints.WorkFlowItem = "Tasks";
+				if (constraints.Load().IsSuccess && constraints.Count > 0) edit = constraints[0].EditOption ?? "";
+			}
+			string e = edit.Replace(" ", "").ToLowerInvariant();
+			return !(e.Contains("displayonly") || e.Contains("notpresent"));
 		}
 
 		/// <summary>Saves the task; a completion date needs the one who completed it.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity asset type: the members its callers use.</summary>
+	/// <summary>An asset type (optionally a unit type, attribute or feature) an activity may be done on (table WORKMANAGEMENT.ACTIVITYASSETTYPE).</summary>
 	public interface IActivityAssetType : IComponent
 	{
 		/// <summary>The activity of the activity asset type.</summary>
@@ -18,7 +18,10 @@ namespace Welririx.WorkManagement
 		Welririx.AssetManagement.IAssetType AssetType { get; set; }
 		/// <summary>The attribute type of the activity asset type.</summary>
 		int AttributeType { get; set; }
-		/// <summary>Check For Existing Item.</summary>
+		/// <summary>
+		/// Looks for another row of this activity with the given asset type and this unit type:
+		/// Success (and that row loaded) when one exists, NoDataFound when the pair is free.
+		/// </summary>
 		Result CheckForExistingItem(int assetType);
 		/// <summary>The unit type of the activity asset type.</summary>
 		string UnitType { get; set; }

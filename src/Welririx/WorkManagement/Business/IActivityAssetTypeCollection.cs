@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity asset type collection: loads by its filter properties.</summary>
+	/// <summary>The ActivityAssetType items, filtered by the properties below.</summary>
 	public interface IActivityAssetTypeCollection : IComponentCollection
 	{
 		/// <summary>The activity of the activity asset type collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity category: the members its callers use.</summary>
+	/// <summary>A category of the activity tree (table WORKMANAGEMENT.ACTIVITYCATEGORY, key CATKEY, parent PARENT).</summary>
 	public interface IActivityCategory : IComponent
 	{
 		/// <summary>The category key of the activity category.</summary>
@@ -14,7 +14,10 @@ namespace Welririx.WorkManagement
 		string CategoryName { get; set; }
 		/// <summary>The parent category of the activity category.</summary>
 		IActivityCategory ParentCategory { get; set; }
-		/// <summary>Search By Name.</summary>
+		/// <summary>
+		/// The categories whose name contains the keyword, as a table with the columns CATKEY,
+		/// CATEGORYNAME and PARENT.
+		/// </summary>
 		Welririx.Core.Data.Paging.DataSetPager SearchByName(string keyWord);
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity category collection: loads by its filter properties.</summary>
+	/// <summary>The ActivityCategory items, filtered by the properties below.</summary>
 	public interface IActivityCategoryCollection : IComponentCollection
 	{
 		/// <summary>The parent category of the activity category collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity constraint: the members its callers use.</summary>
+	/// <summary>The create and edit option of one work flow item for all work orders of an activity (table WORKMANAGEMENT.ACTIVITYCONSTRAINT).</summary>
 	public interface IActivityConstraint : IComponent
 	{
 		/// <summary>The activity of the activity constraint.</summary>

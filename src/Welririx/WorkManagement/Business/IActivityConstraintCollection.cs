@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity constraint collection: loads by its filter properties.</summary>
+	/// <summary>The ActivityConstraint items, filtered by the properties below.</summary>
 	public interface IActivityConstraintCollection : IComponentCollection
 	{
 		/// <summary>The activity of the activity constraint collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity definition: the members its callers use.</summary>
+	/// <summary>An activity definition (table WORKMANAGEMENT.ACTDEFN, key ACTKEY): what work orders do, with its tasks, milestones, allowed asset types, details, safety messages and settings. An expired activity is kept for the work orders that name it.</summary>
 	public interface IActivityDefinition : IComponent
 	{
 		/// <summary>The acdetail types of the activity definition.</summary>
@@ -42,7 +42,11 @@ namespace Welririx.WorkManagement
 		bool CausesOutage { get; set; }
 		/// <summary>The comments of the activity definition.</summary>
 		string Comments { get; set; }
-		/// <summary>Delete Activity.</summary>
+		/// <summary>
+		/// Deletes the activity with its tasks, milestones and settings. An activity that work
+		/// orders or standard work orders still name is expired instead (ExpireDate = now) and code
+		/// 1002998 is returned; when even that fails, code 1002999.
+		/// </summary>
 		Result DeleteActivity();
 		/// <summary>The description of the activity definition.</summary>
 		string Description { get; set; }
@@ -56,7 +60,7 @@ namespace Welririx.WorkManagement
 		DateTime ExpireDate { get; set; }
 		/// <summary>Whether the activity definition generate updated indexes.</summary>
 		bool GenerateUpdatedIndexes { get; set; }
-		/// <summary>Inquire.</summary>
+		/// <summary>Finds the setting of this milestone and work flow item: sets the key (Success) or NoDataFound.</summary>
 		Result Inquire();
 		/// <summary>Whether the activity definition: is completed.</summary>
 		bool IsCompleted { get; set; }

@@ -5,16 +5,19 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity definition collection: loads by its filter properties.</summary>
+	/// <summary>The ActivityDefinition items, filtered by the properties below.</summary>
 	public interface IActivityDefinitionCollection : IComponentCollection
 	{
 		/// <summary>The activity definition key of the activity definition collection.</summary>
 		int ActivityDefinitionKey { get; set; }
 		/// <summary>The category of the activity definition collection.</summary>
 		int Category { get; set; }
-		/// <summary>Load By Key Word.</summary>
+		/// <summary>Loads the activities whose code or description contains the keyword (case ignored).</summary>
 		Result LoadByKeyWord(string keyWord);
-		/// <summary>Search By Description.</summary>
+		/// <summary>
+		/// The activities whose description or code contains the keyword, as a table with the
+		/// columns ACTKEY, ACTCODE, DESCRIPTION and CATEGORY.
+		/// </summary>
 		Welririx.Core.Data.Paging.DataSetPager SearchByDescription(string keyWord);
 		/// <summary>The item at a position.</summary>
 		IActivityDefinition this[int index] { get; }

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity detail: the members its callers use.</summary>
+	/// <summary>A detail value kept with a milestone detail type (table WORKMANAGEMENT.ACTIVITYDETAIL).</summary>
 	public interface IActivityDetail : IComponent
 	{
 		/// <summary>The activity detail key of the activity detail.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity detail type: the members its callers use.</summary>
+	/// <summary>A detail an activity asks for at a milestone: a component (ClassName) filled in with the work order, shown when its formula holds (table WORKMANAGEMENT.ACTIVITYDETAILTYPE).</summary>
 	public interface IActivityDetailType : IComponent
 	{
 		/// <summary>The activity of the activity detail type.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity detail type collection: loads by its filter properties.</summary>
+	/// <summary>The ActivityDetailType items, filtered by the properties below.</summary>
 	public interface IActivityDetailTypeCollection : IComponentCollection
 	{
 		/// <summary>The activity of the activity detail type collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity safety message: the members its callers use.</summary>
+	/// <summary>A safety message shown for an activity or one of its tasks (table WORKMANAGEMENT.ACTIVITYSAFETYMESSAGE).</summary>
 	public interface IActivitySafetyMessage : IComponent
 	{
 		/// <summary>The activity key of the activity safety message.</summary>

@@ -5,10 +5,10 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity safety message collection: loads by its filter properties.</summary>
+	/// <summary>The ActivitySafetyMessage items, filtered by the properties below.</summary>
 	public interface IActivitySafetyMessageCollection : IComponentCollection
 	{
-		/// <summary>Update All.</summary>
+		/// <summary>Saves every item (new ones are added).</summary>
 		Result UpdateAll();
 		/// <summary>The item at a position.</summary>
 		IActivitySafetyMessage this[int index] { get; }

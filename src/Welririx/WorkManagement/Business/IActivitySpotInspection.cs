@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A activity spot inspection: the members its callers use.</summary>
+	/// <summary>A spot inspection type that work orders of an activity record (table WORKMANAGEMENT.ACTIVITYSPOTINSPECTION).</summary>
 	public interface IActivitySpotInspection : IComponent
 	{
 		/// <summary>The activity of the activity spot inspection.</summary>

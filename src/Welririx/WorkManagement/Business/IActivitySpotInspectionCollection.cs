@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity spot inspection collection: loads by its filter properties.</summary>
+	/// <summary>The ActivitySpotInspection items, filtered by the properties below.</summary>
 	public interface IActivitySpotInspectionCollection : IComponentCollection
 	{
 		/// <summary>The activity of the activity spot inspection collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The activity work flow collection: loads by its filter properties.</summary>
+	/// <summary>The ActivityWorkFlow items, filtered by the properties below.</summary>
 	public interface IActivityWorkFlowCollection : IComponentCollection
 	{
 		/// <summary>The milestone of the activity work flow collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A affected indexes: the members its callers use.</summary>
+	/// <summary>An inspection index of an asset type that an activity updates through its formula (table WORKMANAGEMENT.AFFECTEDINDEXES).</summary>
 	public interface IAffectedIndexes : IComponent
 	{
 		/// <summary>The activity of the affected indexes.</summary>

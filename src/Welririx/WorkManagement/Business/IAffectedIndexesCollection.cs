@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The affected indexes collection: loads by its filter properties.</summary>
+	/// <summary>The AffectedIndexes items, filtered by the properties below.</summary>
 	public interface IAffectedIndexesCollection : IComponentCollection
 	{
 		/// <summary>The activity of the affected indexes collection.</summary>

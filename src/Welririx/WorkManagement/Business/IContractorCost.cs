@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A contractor cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for a contractor or contracted service (table WORKMANAGEMENT.COSTCONT): the work order's actual contractor total is the sum of these.</summary>
 	public interface IContractorCost : IComponent
 	{
 		/// <summary>The charge date time of the contractor cost.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A estimated contractor: the members its callers use.</summary>
+	/// <summary>An estimated contractor line of a planned task (table WORKMANAGEMENT.ESTIMATEDCONTRACTOR).</summary>
 	public interface IEstimatedContractor : IComponent
 	{
 		/// <summary>The contract type.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The estimated contractor collection: loads by its filter properties.</summary>
+	/// <summary>The estimated contractor lines of a planned task.</summary>
 	public interface IEstimatedContractorCollection : IComponentCollection
 	{
 		/// <summary>Filter: the planned task key.</summary>

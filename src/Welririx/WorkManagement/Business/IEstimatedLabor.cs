@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A estimated labor: the members its callers use.</summary>
+	/// <summary>An estimated labor line of a planned task (table WORKMANAGEMENT.ESTLABOR).</summary>
 	public interface IEstimatedLabor : IComponent
 	{
 		/// <summary>The estimated hours of the estimated labor.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The estimated labor collection: loads by its filter properties.</summary>
+	/// <summary>The estimated labor lines of a planned task.</summary>
 	public interface IEstimatedLaborCollection : IComponentCollection
 	{
 		/// <summary>Filter: the planned task key.</summary>

@@ -5,12 +5,19 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A estimated task: the members its callers use.</summary>
+	/// <summary>/// A planned task of a work order (table WORKMANAGEMENT.ESTTASK, key ESTKEY): a copy of a task definition of the work order's activity, with its estimated labor and contractors, and its completion. Its estimated cost is the task definition's resources at their rates, scaled by the planned quantity (not for a fixed-cost task) and by the probability of use. </summary>
 	public interface IEstimatedTask : IComponent
 	{
-		/// <summary>Add Estimated Resources.</summary>
+		/// <summary>
+		/// Copies the task definition (key <paramref name="taskDefinitionKey"/>) into this planned
+		/// task and adds its estimated labor and contractor lines for the planned quantity; the
+		/// task is saved first when it is new.
+		/// </summary>
 		Result AddEstimatedResources(int taskDefinitionKey, double plannedQuantity);
-		/// <summary>Can Update Task.</summary>
+		/// <summary>
+		/// False once the task is completed or the work order is closed: a planned task can then
+		/// no longer be changed.
+		/// </summary>
 		bool CanUpdateTask();
 		/// <summary>The comments of the estimated task.</summary>
 		string Comments { get; set; }
@@ -20,7 +27,7 @@ namespace Welririx.WorkManagement
 		string CompletedComments { get; set; }
 		/// <summary>The completed date of the estimated task.</summary>
 		DateTime CompletedDate { get; set; }
-		/// <summary>Delete Estimated Resources.</summary>
+		/// <summary>Deletes the estimated labor and contractor lines of the task.</summary>
 		Result DeleteEstimatedResources();
 		/// <summary>The estimated contractor of the estimated task.</summary>
 		IEstimatedContractorCollection EstimatedContractor { get; }
@@ -38,7 +45,11 @@ namespace Welririx.WorkManagement
 		int StandardCompletionHours { get; set; }
 		/// <summary>The standard completion minutes of the estimated task.</summary>
 		int StandardCompletionMinutes { get; set; }
-		/// <summary>Summarize Est Cost.</summary>
+		/// <summary>
+		/// Appends the task's standard resource usage to <paramref name="data"/> (made when null)
+		/// with the columns gcOrdinal, gcTaskKey, gcUsageType, gcType, gcItem, gcDescription,
+		/// gcUsage, gcUnits, gcComments.
+		/// </summary>
 		Result SummarizeEstCost(ref DataSet data);
 		/// <summary>The task code of the estimated task.</summary>
 		string TaskCode { get; set; }

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The estimated task collection: loads by its filter properties.</summary>
+	/// <summary>The planned tasks of a work order.</summary>
 	public interface IEstimatedTaskCollection : IComponentCollection
 	{
 		/// <summary>The work order of the estimated task collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A extra item cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for an extra item (table WORKMANAGEMENT.COSTXTRA): the work order's actual extraitem total is the sum of these.</summary>
 	public interface IExtraItemCost : IComponent
 	{
 		/// <summary>The charge date time of the extra item cost.</summary>
@@ -17,15 +17,15 @@ namespace Welririx.WorkManagement
 		/// <summary>The cost key of the extra item cost.</summary>
 		int CostKey { get; set; }
 		/// <summary>The destination budget key of the extra item cost.</summary>
-		int DestinationBudgetKey { get; set; }
+		Welririx.Resources.IBudgetNumber DestinationBudgetKey { get; set; }
 		/// <summary>The extra item of the extra item cost.</summary>
 		Welririx.Resources.IExtraItem ExtraItem { get; set; }
 		/// <summary>The quantity used of the extra item cost.</summary>
 		double QuantityUsed { get; set; }
 		/// <summary>The rate of the extra item cost.</summary>
-		double Rate { get; set; }
+		decimal Rate { get; set; }
 		/// <summary>The source budget key of the extra item cost.</summary>
-		int SourceBudgetKey { get; set; }
+		Welririx.Resources.IBudgetNumber SourceBudgetKey { get; set; }
 		/// <summary>The task of the extra item cost.</summary>
 		ITaskDefinition Task { get; set; }
 		/// <summary>The total cost of the extra item cost.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The extra item cost collection: loads by its filter properties.</summary>
+	/// <summary>The ExtraItemCost items, filtered by the properties below.</summary>
 	public interface IExtraItemCostCollection : IComponentCollection
 	{
 		/// <summary>The number of rows the filter matches, without loading them.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A fleet equipment cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for fleet equipment (table WORKMANAGEMENT.COSTFEQ): the work order's actual fleetequipment total is the sum of these.</summary>
 	public interface IFleetEquipmentCost : IComponent
 	{
 		/// <summary>The charge date time of the fleet equipment cost.</summary>

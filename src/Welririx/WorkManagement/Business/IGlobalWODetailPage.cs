@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A global wodetail page: the members its callers use.</summary>
+	/// <summary>A detail page shown on every work order (of an activity, asset type or unit type when given) or in bulk update (table WORKMANAGEMENT.GLOBALWODETAILPAGE).</summary>
 	public interface IGlobalWODetailPage : IComponent
 	{
 		/// <summary>The activity of the global wodetail page.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The global wodetail page collection: loads by its filter properties.</summary>
+	/// <summary>The GlobalWODetailPage items, filtered by the properties below.</summary>
 	public interface IGlobalWODetailPageCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A global wolog detail page: the members its callers use.</summary>
+	/// <summary>A detail page shown on work order log entries (of a log type when given) (table WORKMANAGEMENT.GLOBALWOLOGDETAILPAGE).</summary>
 	public interface IGlobalWOLogDetailPage : IComponent
 	{
 		/// <summary>The log type of the global wolog detail page.</summary>

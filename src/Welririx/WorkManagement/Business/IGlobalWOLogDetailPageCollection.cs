@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The global wolog detail page collection: loads by its filter properties.</summary>
+	/// <summary>The GlobalWOLogDetailPage items, filtered by the properties below.</summary>
 	public interface IGlobalWOLogDetailPageCollection : IComponentCollection
 	{
 

@@ -5,13 +5,16 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project: the members its callers use.</summary>
+	/// <summary>A group project (table WORKMANAGEMENT.GROUPPROJECT): work orders done together, with costs recorded on the project and distributed over its work orders.</summary>
 	public interface IGroupProject : IComponent
 	{
-		/// <summary>Display Cost Distribution.</summary>
-		Result DisplayCostDistribution(ref DataTable distribution, DataTable costs, string costing, int length);
-		/// <summary>Distribute Costs.</summary>
-		Result DistributeCosts(DataTable distribution, DataTable costs, string costing, int length);
+		/// <summary>Fills gcSummaryCost of each work order row with its share of the group project's costs.</summary>
+		Result DisplayCostDistribution(ref DataTable distribution, DistributionType type, string costing, int length);
+		/// <summary>
+		/// Moves the group project's costs onto the work orders of the rows (gcHistKey), each
+		/// getting its share of every cost line, then deletes the group project's cost lines.
+		/// </summary>
+		Result DistributeCosts(DataTable distribution, DistributionType type, string costing, int length);
 		/// <summary>The group project contractor costs of the group project.</summary>
 		IGroupProjectContractorCostCollection GroupProjectContractorCosts { get; }
 		/// <summary>The group project extra item costs of the group project.</summary>
@@ -30,19 +33,21 @@ namespace Welririx.WorkManagement
 		IGroupProjectToolCostCollection GroupProjectToolCosts { get; }
 		/// <summary>The group project vehicle costs of the group project.</summary>
 		IGroupProjectVehicleCostCollection GroupProjectVehicleCosts { get; }
-		/// <summary>Has Resource Usage.</summary>
+		/// <summary>True when any cost is recorded on the group project.</summary>
 		bool HasResourceUsage();
-		/// <summary>Inquire.</summary>
+		/// <summary>Finds the setting of this milestone and work flow item: sets the key (Success) or NoDataFound.</summary>
 		Result Inquire();
 		/// <summary>The description of the group project.</summary>
 		string ProjectDescription { get; set; }
-		/// <summary>Summarize Costs.</summary>
-		Result SummarizeCosts(out DataSet p0, string p1);
+		/// <summary>Every group project cost line in one table (columns as the work order summary).</summary>
+		Result SummarizeCosts(out DataSet summary, string costingMethod);
 		/// <summary>The work orders of the group project.</summary>
 		IWorkOrderCollection WorkOrders { get; }
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
+		/// <summary>Deletes the group project with its costs; its work orders are detached ("Detach") or detached and closed ("Close").</summary>
+		Result Delete(string mode);
 	}
 }

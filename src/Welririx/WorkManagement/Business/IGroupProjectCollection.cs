@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The group project collection: loads by its filter properties.</summary>
+	/// <summary>The GroupProject items, filtered by the properties below.</summary>
 	public interface IGroupProjectCollection : IComponentCollection
 	{
 

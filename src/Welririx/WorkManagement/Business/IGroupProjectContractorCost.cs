@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project contractor cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for a contractor or contracted service, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTCONTRACTORCOST).</summary>
 	public interface IGroupProjectContractorCost : IComponent
 	{
 		/// <summary>The charge date time of the group project contractor cost.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project contractor cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectContractorCost that the cost deletion reads (key and what it is for); implemented by GroupProjectContractorCost.</summary>
 	public interface IGroupProjectContractorCostBase : IComponent
 	{
 		/// <summary>The contract of the group project contractor cost base.</summary>

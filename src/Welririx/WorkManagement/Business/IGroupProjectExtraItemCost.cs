@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project extra item cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for an extra item, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTEXTRAITEMCOST).</summary>
 	public interface IGroupProjectExtraItemCost : IComponent
 	{
 		/// <summary>The charge date time of the group project extra item cost.</summary>
@@ -13,7 +13,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The comments of the group project extra item cost.</summary>
 		string Comments { get; set; }
 		/// <summary>The destination budget key of the group project extra item cost.</summary>
-		int DestinationBudgetKey { get; set; }
+		Welririx.Resources.IBudgetNumber DestinationBudgetKey { get; set; }
 		/// <summary>The extra item of the group project extra item cost.</summary>
 		Welririx.Resources.IExtraItem ExtraItem { get; set; }
 		/// <summary>The group project of the group project extra item cost.</summary>
@@ -21,9 +21,9 @@ namespace Welririx.WorkManagement
 		/// <summary>The hours used of the group project extra item cost.</summary>
 		double HoursUsed { get; set; }
 		/// <summary>The rate of the group project extra item cost.</summary>
-		double Rate { get; set; }
+		decimal Rate { get; set; }
 		/// <summary>The source budget key of the group project extra item cost.</summary>
-		int SourceBudgetKey { get; set; }
+		Welririx.Resources.IBudgetNumber SourceBudgetKey { get; set; }
 		/// <summary>The total cost of the group project extra item cost.</summary>
 		decimal TotalCost { get; set; }
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>

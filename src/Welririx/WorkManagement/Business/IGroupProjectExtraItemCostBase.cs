@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project extra item cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectExtraItemCost that the cost deletion reads (key and what it is for); implemented by GroupProjectExtraItemCost.</summary>
 	public interface IGroupProjectExtraItemCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project extra item cost base.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The group project extra item cost collection: loads by its filter properties.</summary>
+	/// <summary>The GroupProjectExtraItemCost items, filtered by the properties below.</summary>
 	public interface IGroupProjectExtraItemCostCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project fleet equipment cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for fleet equipment, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTFLEETEQUIPMENTCOST).</summary>
 	public interface IGroupProjectFleetEquipmentCost : IComponent
 	{
 		/// <summary>The charge date time of the group project fleet equipment cost.</summary>

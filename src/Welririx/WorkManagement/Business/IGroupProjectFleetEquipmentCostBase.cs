@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project fleet equipment cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectFleetEquipmentCost that the cost deletion reads (key and what it is for); implemented by GroupProjectFleetEquipmentCost.</summary>
 	public interface IGroupProjectFleetEquipmentCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project fleet equipment cost base.</summary>

@@ -5,10 +5,14 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project labor cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for labor, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTLABORCOST).</summary>
 	public interface IGroupProjectLaborCost : IComponent
 	{
-		/// <summary>Calculate Hours Worked.</summary>
+		/// <summary>
+		/// The hours of one day of a charge spread over <paramref name="days"/> days: the usage
+		/// divided by the days, times the percentage (a fraction; 0 counts as 1). An error when
+		/// there are no days or a day would get more than 24 hours.
+		/// </summary>
 		Result CalculateHoursWorked(double usage, double days, double percentage, ref double hoursWorked);
 		/// <summary>The charge date time of the group project labor cost.</summary>
 		DateTime ChargeDateTime { get; set; }

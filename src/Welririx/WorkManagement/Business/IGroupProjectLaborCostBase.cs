@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project labor cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectLaborCost that the cost deletion reads (key and what it is for); implemented by GroupProjectLaborCost.</summary>
 	public interface IGroupProjectLaborCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project labor cost base.</summary>

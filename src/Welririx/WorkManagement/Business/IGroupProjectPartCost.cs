@@ -5,13 +5,13 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project part cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for material (parts), to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTPARTCOST).</summary>
 	public interface IGroupProjectPartCost : IComponent
 	{
 		/// <summary>The charge date time of the group project part cost.</summary>
-		object ChargeDateTime { get; set; }
+		DateTime ChargeDateTime { get; set; }
 		/// <summary>The comments of the group project part cost.</summary>
-		object Comments { get; set; }
+		string Comments { get; set; }
 		/// <summary>The cost key of the group project part cost.</summary>
 		int CostKey { get; set; }
 		/// <summary>The destination budget key of the group project part cost.</summary>
@@ -25,8 +25,11 @@ namespace Welririx.WorkManagement
 		/// <summary>The quantity used of the group project part cost.</summary>
 		double QuantityUsed { get; set; }
 		/// <summary>The rate of the group project part cost.</summary>
-		object Rate { get; set; }
-		/// <summary>Set Rate For Check Issues.</summary>
+		decimal Rate { get; set; }
+		/// <summary>
+		/// The rate of a material issued from stock: the unit cost of its issue transaction, else
+		/// the stock's average cost, else the part's bill cost.
+		/// </summary>
 		Result SetRateForCheckIssues();
 		/// <summary>The source budget key of the group project part cost.</summary>
 		Welririx.Resources.IBudgetNumber SourceBudgetKey { get; set; }

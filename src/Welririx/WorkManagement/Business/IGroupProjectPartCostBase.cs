@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project part cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectPartCost that the cost deletion reads (key and what it is for); implemented by GroupProjectPartCost.</summary>
 	public interface IGroupProjectPartCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project part cost base.</summary>

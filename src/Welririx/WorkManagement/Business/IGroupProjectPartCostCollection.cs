@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The group project part cost collection: loads by its filter properties.</summary>
+	/// <summary>The GroupProjectPartCost items, filtered by the properties below.</summary>
 	public interface IGroupProjectPartCostCollection : IComponentCollection
 	{
 		/// <summary>The direct shipment transaction of the group project part cost collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project plant equipment cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for plant equipment, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTPLANTEQUIPMENTCOST).</summary>
 	public interface IGroupProjectPlantEquipmentCost : IComponent
 	{
 		/// <summary>The charge date time of the group project plant equipment cost.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project plant equipment cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectPlantEquipmentCost that the cost deletion reads (key and what it is for); implemented by GroupProjectPlantEquipmentCost.</summary>
 	public interface IGroupProjectPlantEquipmentCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project plant equipment cost base.</summary>

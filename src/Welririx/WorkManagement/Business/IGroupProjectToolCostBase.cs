@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project tool cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectToolCost that the cost deletion reads (key and what it is for); implemented by GroupProjectToolCost.</summary>
 	public interface IGroupProjectToolCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project tool cost base.</summary>

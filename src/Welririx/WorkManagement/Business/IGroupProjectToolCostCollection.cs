@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The group project tool cost collection: loads by its filter properties.</summary>
+	/// <summary>The GroupProjectToolCost items, filtered by the properties below.</summary>
 	public interface IGroupProjectToolCostCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project vehicle cost: the members its callers use.</summary>
+	/// <summary>A cost of a group project for a vehicle, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTVEHICLECOST).</summary>
 	public interface IGroupProjectVehicleCost : IComponent
 	{
 		/// <summary>The charge date time of the group project vehicle cost.</summary>

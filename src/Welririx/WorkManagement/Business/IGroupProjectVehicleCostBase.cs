@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A group project vehicle cost base: the members its callers use.</summary>
+	/// <summary>The part of a GroupProjectVehicleCost that the cost deletion reads (key and what it is for); implemented by GroupProjectVehicleCost.</summary>
 	public interface IGroupProjectVehicleCostBase : IComponent
 	{
 		/// <summary>The cost key of the group project vehicle cost base.</summary>

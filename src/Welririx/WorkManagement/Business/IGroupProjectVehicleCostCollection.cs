@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The group project vehicle cost collection: loads by its filter properties.</summary>
+	/// <summary>The GroupProjectVehicleCost items, filtered by the properties below.</summary>
 	public interface IGroupProjectVehicleCostCollection : IComponentCollection
 	{
 		/// <summary>Finds the item with the key; sets its index, -1 when it is missing.</summary>

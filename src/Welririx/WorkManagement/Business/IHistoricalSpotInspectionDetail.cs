@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A historical spot inspection detail: the members its callers use.</summary>
+	/// <summary>A spot inspection value recorded on a work order (table WORKMANAGEMENT.HISTORICALSPOTINSPECTIONDETAIL).</summary>
 	public interface IHistoricalSpotInspectionDetail : IComponent
 	{
 		/// <summary>The code of the historical spot inspection detail.</summary>

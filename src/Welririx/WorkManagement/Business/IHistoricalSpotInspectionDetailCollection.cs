@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The historical spot inspection detail collection: loads by its filter properties.</summary>
+	/// <summary>The HistoricalSpotInspectionDetail items, filtered by the properties below.</summary>
 	public interface IHistoricalSpotInspectionDetailCollection : IComponentCollection
 	{
 		/// <summary>The work order of the historical spot inspection detail collection.</summary>

@@ -5,12 +5,16 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A labor cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for labor (an employee's or job class's hours) (table WORKMANAGEMENT.COSTLABR): the work order's actual labor total is the sum of these.</summary>
 	public interface ILaborCost : IComponent
 	{
 		/// <summary>The benefit multiplier of the labor cost.</summary>
 		double BenefitMultiplier { get; set; }
-		/// <summary>Calculate Hours Worked.</summary>
+		/// <summary>
+		/// The hours of one day of a charge spread over <paramref name="days"/> days: the usage
+		/// divided by the days, times the percentage (a fraction; 0 counts as 1). An error when
+		/// there are no days or a day would get more than 24 hours.
+		/// </summary>
 		Result CalculateHoursWorked(double usage, double days, double percentage, ref double hoursWorked);
 		/// <summary>The charge date time of the labor cost.</summary>
 		DateTime ChargeDateTime { get; set; }

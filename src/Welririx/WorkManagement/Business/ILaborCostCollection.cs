@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The labor cost collection: loads by its filter properties.</summary>
+	/// <summary>The LaborCost items, filtered by the properties below.</summary>
 	public interface ILaborCostCollection : IComponentCollection
 	{
 		/// <summary>The number of rows the filter matches, without loading them.</summary>

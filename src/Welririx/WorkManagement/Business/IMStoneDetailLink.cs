@@ -5,10 +5,10 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A mstone detail link: the members its callers use.</summary>
+	/// <summary>A detail type linked to a milestone (table WORKMANAGEMENT.MSTONEDETAILLINK).</summary>
 	public interface IMStoneDetailLink : IComponent
 	{
-		/// <summary>Add Detail Link.</summary>
+		/// <summary>Links the detail type to the milestone; both are needed and a link is made once.</summary>
 		Result AddDetailLink();
 		/// <summary>The detail key of the mstone detail link.</summary>
 		IActivityDetailType DetailKey { get; set; }

@@ -5,12 +5,12 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The mstone detail link collection: loads by its filter properties.</summary>
+	/// <summary>The MStoneDetailLink items, filtered by the properties below.</summary>
 	public interface IMStoneDetailLinkCollection : IComponentCollection
 	{
 		/// <summary>The milestone key of the mstone detail link collection.</summary>
 		int MilestoneKey { get; set; }
-		/// <summary>Update All.</summary>
+		/// <summary>Saves every item (new ones are added).</summary>
 		Result UpdateAll();
 		/// <summary>The item at a position.</summary>
 		IMStoneDetailLink this[int index] { get; }

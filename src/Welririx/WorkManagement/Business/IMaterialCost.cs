@@ -5,11 +5,11 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A material cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for material (parts used) (table WORKMANAGEMENT.COSTPART): the work order's actual material total is the sum of these.</summary>
 	public interface IMaterialCost : IComponent
 	{
 		/// <summary>The charge date time of the material cost.</summary>
-		object ChargeDateTime { get; set; }
+		DateTime ChargeDateTime { get; set; }
 		/// <summary>The comments of the material cost.</summary>
 		string Comments { get; set; }
 		/// <summary>The cost key of the material cost.</summary>
@@ -23,8 +23,11 @@ namespace Welririx.WorkManagement
 		/// <summary>The quantity used of the material cost.</summary>
 		double QuantityUsed { get; set; }
 		/// <summary>The rate of the material cost.</summary>
-		object Rate { get; set; }
-		/// <summary>Set Rate For Check Issues.</summary>
+		decimal Rate { get; set; }
+		/// <summary>
+		/// The rate of a material issued from stock: the unit cost of its issue transaction, else
+		/// the stock's average cost, else the part's bill cost.
+		/// </summary>
 		Result SetRateForCheckIssues();
 		/// <summary>The source of the material cost.</summary>
 		string Source { get; set; }

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The material cost collection: loads by its filter properties.</summary>
+	/// <summary>The MaterialCost items, filtered by the properties below.</summary>
 	public interface IMaterialCostCollection : IComponentCollection
 	{
 		/// <summary>The direct shipment transaction of the material cost collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A milestone: the members its callers use.</summary>
+	/// <summary>A milestone of an activity (table WORKMANAGEMENT.MILESTONE): a step of its work flow, in order, with the next step, an approval type, a progression formula and status checks.</summary>
 	public interface IMilestone : IComponent
 	{
 		/// <summary>The approval type of the milestone.</summary>
@@ -14,7 +14,11 @@ namespace Welririx.WorkManagement
 		string Code { get; set; }
 		/// <summary>The comments of the milestone.</summary>
 		string Comments { get; set; }
-		/// <summary>Delete Milestone.</summary>
+		/// <summary>
+		/// Deletes the milestone. Refused with code 3966999 while work orders are at it, and with
+		/// code 3966998 while it has status checks; else its tasks, detail links and work flow
+		/// settings go with it.
+		/// </summary>
 		Result DeleteMilestone();
 		/// <summary>The description of the milestone.</summary>
 		string Description { get; set; }

@@ -5,12 +5,12 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The milestone collection: loads by its filter properties.</summary>
+	/// <summary>The Milestone items, filtered by the properties below.</summary>
 	public interface IMilestoneCollection : IComponentCollection
 	{
 		/// <summary>The parent activity of the milestone collection.</summary>
 		int ParentActivity { get; set; }
-		/// <summary>Update All.</summary>
+		/// <summary>Saves every item (new ones are added).</summary>
 		Result UpdateAll();
 		/// <summary>The item at a position.</summary>
 		IMilestone this[int index] { get; }

@@ -5,10 +5,10 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A milestone task: the members its callers use.</summary>
+	/// <summary>A task attached to a milestone (table WORKMANAGEMENT.MILESTONETASK).</summary>
 	public interface IMilestoneTask : IComponent
 	{
-		/// <summary>Add Milestone Task.</summary>
+		/// <summary>Attaches the task to the milestone; both are needed and a task is attached once.</summary>
 		Result AddMilestoneTask();
 		/// <summary>The milestone of the milestone task.</summary>
 		IMilestone Milestone { get; set; }

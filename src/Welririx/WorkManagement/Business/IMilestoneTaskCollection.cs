@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The milestone task collection: loads by its filter properties.</summary>
+	/// <summary>The MilestoneTask items, filtered by the properties below.</summary>
 	public interface IMilestoneTaskCollection : IComponentCollection
 	{
 		/// <summary>The milestone of the milestone task collection.</summary>

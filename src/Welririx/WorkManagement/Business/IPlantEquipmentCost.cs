@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A plant equipment cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for plant equipment (table WORKMANAGEMENT.COSTPEQ): the work order's actual plantequipment total is the sum of these.</summary>
 	public interface IPlantEquipmentCost : IComponent
 	{
 		/// <summary>The charge date time of the plant equipment cost.</summary>

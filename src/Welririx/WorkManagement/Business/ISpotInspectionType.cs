@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A spot inspection type: the members its callers use.</summary>
+	/// <summary>A spot inspection type (table WORKMANAGEMENT.SPOTINSPECTIONTYPE): a code and what its recorded value is (format, length, decimals, unit, or a code component named by Moniker). It expires like other set-up rows.</summary>
 	public interface ISpotInspectionType : IComponent
 	{
 		/// <summary>The code of the spot inspection type.</summary>

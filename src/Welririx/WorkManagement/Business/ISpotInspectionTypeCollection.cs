@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The spot inspection type collection: loads by its filter properties.</summary>
+	/// <summary>The SpotInspectionType items, filtered by the properties below.</summary>
 	public interface ISpotInspectionTypeCollection : IComponentCollection
 	{
 

@@ -5,18 +5,21 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A standard work order: the members its callers use.</summary>
+	/// <summary>A standard work order (table WORKMANAGEMENT.STANDARDWORKORDER): a named set of work order values (details: property and value) and the activities it applies to; a new work order can be filled from it.</summary>
 	public interface IStandardWorkOrder : IComponent
 	{
 		/// <summary>The activities of the standard work order.</summary>
 		IStandardWorkOrderActivityCollection Activities { get; }
-		/// <summary>Check Properties Contain AValue.</summary>
+		/// <summary>Error (naming the property) when a detail has no value.</summary>
 		Result CheckPropertiesContainAValue();
 		/// <summary>The description of the standard work order.</summary>
 		string Description { get; set; }
-		/// <summary>Fill From.</summary>
+		/// <summary>
+		/// Fills the details from a work order: one detail for each value the work order has among
+		/// the values a standard work order can preset, and its activity as the first activity.
+		/// </summary>
 		Result FillFrom(IWorkOrder workOrder);
-		/// <summary>Is Data Changed.</summary>
+		/// <summary>True when the property differs from the stored standard work order (always for a new one).</summary>
 		bool IsDataChanged(string propertyName);
 		/// <summary>The name of the standard work order.</summary>
 		string Name { get; set; }
@@ -24,7 +27,7 @@ namespace Welririx.WorkManagement
 		IStandardWorkOrderDetailCollection StandardWorkOrderDetails { get; }
 		/// <summary>The standard work order key of the standard work order.</summary>
 		int StandardWorkOrderKey { get; set; }
-		/// <summary>Valid Activity.</summary>
+		/// <summary>True when an activity with the code exists and has not expired.</summary>
 		bool ValidActivity(string activityCode);
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);

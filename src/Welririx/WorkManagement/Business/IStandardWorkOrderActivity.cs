@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A standard work order activity: the members its callers use.</summary>
+	/// <summary>An activity a standard work order applies to (table WORKMANAGEMENT.STANDARDWORKORDERACTIVITY).</summary>
 	public interface IStandardWorkOrderActivity : IComponent
 	{
 		/// <summary>The key.</summary>

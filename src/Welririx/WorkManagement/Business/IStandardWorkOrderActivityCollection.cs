@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The standard work order activity collection: loads by its filter properties.</summary>
+	/// <summary>The StandardWorkOrderActivity items, filtered by the properties below.</summary>
 	public interface IStandardWorkOrderActivityCollection : IComponentCollection
 	{
 

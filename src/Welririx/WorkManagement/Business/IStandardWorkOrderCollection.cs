@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The standard work order collection: loads by its filter properties.</summary>
+	/// <summary>The StandardWorkOrder items, filtered by the properties below.</summary>
 	public interface IStandardWorkOrderCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A standard work order detail: the members its callers use.</summary>
+	/// <summary>One work order value a standard work order presets (table WORKMANAGEMENT.STANDARDWORKORDERDETAIL): the property path, its value, and the value type.</summary>
 	public interface IStandardWorkOrderDetail : IComponent
 	{
 		/// <summary>Whether the standard work order detail collection auto page.</summary>
@@ -24,7 +24,7 @@ namespace Welririx.WorkManagement
 		int StandardWorkOrderDetailKey { get; set; }
 		/// <summary>The table moniker of the standard work order detail.</summary>
 		string TableMoniker { get; set; }
-		/// <summary>Validate Property Value.</summary>
+		/// <summary>Error when the property is missing or the value does not convert to the value type.</summary>
 		Result ValidatePropertyValue();
 		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
 		Result CopyFrom(object source, bool copyKey);

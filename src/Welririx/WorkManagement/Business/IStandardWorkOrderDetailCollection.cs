@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The standard work order detail collection: loads by its filter properties.</summary>
+	/// <summary>The StandardWorkOrderDetail items, filtered by the properties below.</summary>
 	public interface IStandardWorkOrderDetailCollection : IComponentCollection
 	{
 		/// <summary>Whether the standard work order detail collection auto page.</summary>

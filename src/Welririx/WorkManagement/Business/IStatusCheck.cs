@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A status check: the members its callers use.</summary>
+	/// <summary>A status check of a milestone (table WORKMANAGEMENT.STATUSCHECK): a formula that must hold before a work order passes the milestone.</summary>
 	public interface IStatusCheck : IComponent
 	{
 		/// <summary>The check formula of the status check.</summary>

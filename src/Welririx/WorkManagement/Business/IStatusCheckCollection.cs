@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The status check collection: loads by its filter properties.</summary>
+	/// <summary>The StatusCheck items, filtered by the properties below.</summary>
 	public interface IStatusCheckCollection : IComponentCollection
 	{
 		/// <summary>The milestone of the status check collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task contractor: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a contractor type needed by a task (table WORKMANAGEMENT.TASKCONT).</summary>
 	public interface ITaskContractor : IComponent
 	{
 		/// <summary>The contractor type of the task contractor.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task contractor collection: loads by its filter properties.</summary>
+	/// <summary>The TaskContractor items, filtered by the properties below.</summary>
 	public interface ITaskContractorCollection : IComponentCollection
 	{
 

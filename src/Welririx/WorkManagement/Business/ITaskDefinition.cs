@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task definition: the members its callers use.</summary>
+	/// <summary>A task of an activity definition (table WORKMANAGEMENT.TASKDEFN, key TASKKEY): its standard resources (labor, materials, vehicles, equipment, tools, extra items, contractors), completion time, probability of use and expiry.</summary>
 	public interface ITaskDefinition : IComponent
 	{
 		/// <summary>The comments of the task definition.</summary>
@@ -32,7 +32,11 @@ namespace Welririx.WorkManagement
 		int StandardCompletionHours { get; set; }
 		/// <summary>The standard completion minutes of the task definition.</summary>
 		int StandardCompletionMinutes { get; set; }
-		/// <summary>Summarize Cost Standards.</summary>
+		/// <summary>
+		/// The task's standard resource usage (labor, material, equipment, vehicles, tools, extra
+		/// items, contractors) as a table with the columns gcOrdinal, gcTaskKey, gcUsageType,
+		/// gcType, gcItem, gcDescription, gcUsage, gcUnits, gcComments.
+		/// </summary>
 		Result SummarizeCostStandards(ref DataSet data);
 		/// <summary>The task code of the task definition.</summary>
 		string TaskCode { get; set; }

@@ -5,10 +5,10 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task definition collection: loads by its filter properties.</summary>
+	/// <summary>The TaskDefinition items, filtered by the properties below.</summary>
 	public interface ITaskDefinitionCollection : IComponentCollection
 	{
-		/// <summary>Add Est Costs.</summary>
+		/// <summary>As ITaskDefinitionCollection.AddEstCosts, starting the cost at 0.</summary>
 		Result AddEstCosts(ref double cost, IWorkOrder workOrder);
 		/// <summary>The parent activity of the task definition collection.</summary>
 		int ParentActivity { get; set; }

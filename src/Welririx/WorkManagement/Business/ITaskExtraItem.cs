@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task extra item: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: an extra item needed by a task (table WORKMANAGEMENT.TASKXTRA).</summary>
 	public interface ITaskExtraItem : IComponent
 	{
 		/// <summary>The extra item of the task extra item.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task extra item collection: loads by its filter properties.</summary>
+	/// <summary>The TaskExtraItem items, filtered by the properties below.</summary>
 	public interface ITaskExtraItemCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task fleet equipment: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a fleet equipment type needed by a task (table WORKMANAGEMENT.TASKFEQ).</summary>
 	public interface ITaskFleetEquipment : IComponent
 	{
 		/// <summary>The equipment type of the task fleet equipment.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task fleet equipment collection: loads by its filter properties.</summary>
+	/// <summary>The TaskFleetEquipment items, filtered by the properties below.</summary>
 	public interface ITaskFleetEquipmentCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task labor: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a job class needed by a task (table WORKMANAGEMENT.TASKLABR).</summary>
 	public interface ITaskLabor : IComponent
 	{
 		/// <summary>The crew type of the task labor.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task labor collection: loads by its filter properties.</summary>
+	/// <summary>The TaskLabor items, filtered by the properties below.</summary>
 	public interface ITaskLaborCollection : IComponentCollection
 	{
 

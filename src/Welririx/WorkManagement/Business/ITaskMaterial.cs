@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task material: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a part needed by a task (table WORKMANAGEMENT.TASKMATL).</summary>
 	public interface ITaskMaterial : IComponent
 	{
 		/// <summary>The required material of the task material.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task material collection: loads by its filter properties.</summary>
+	/// <summary>The TaskMaterial items, filtered by the properties below.</summary>
 	public interface ITaskMaterialCollection : IComponentCollection
 	{
 

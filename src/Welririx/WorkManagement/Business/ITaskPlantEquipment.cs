@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task plant equipment: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a plant equipment type needed by a task (table WORKMANAGEMENT.TASKPEQ).</summary>
 	public interface ITaskPlantEquipment : IComponent
 	{
 		/// <summary>The equipment type of the task plant equipment.</summary>

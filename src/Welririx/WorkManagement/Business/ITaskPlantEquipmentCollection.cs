@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task plant equipment collection: loads by its filter properties.</summary>
+	/// <summary>The TaskPlantEquipment items, filtered by the properties below.</summary>
 	public interface ITaskPlantEquipmentCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task tool: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a tool needed by a task (table WORKMANAGEMENT.TASKTOOL).</summary>
 	public interface ITaskTool : IComponent
 	{
 		/// <summary>The quantity required of the task tool.</summary>

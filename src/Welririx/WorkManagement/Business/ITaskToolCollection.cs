@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task tool collection: loads by its filter properties.</summary>
+	/// <summary>The TaskTool items, filtered by the properties below.</summary>
 	public interface ITaskToolCollection : IComponentCollection
 	{
 

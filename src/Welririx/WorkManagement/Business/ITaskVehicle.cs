@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A task vehicle: the members its callers use.</summary>
+	/// <summary>One line of a task's standard resources: a vehicle type needed by a task (table WORKMANAGEMENT.TASKVEH).</summary>
 	public interface ITaskVehicle : IComponent
 	{
 		/// <summary>The quantity required of the task vehicle.</summary>

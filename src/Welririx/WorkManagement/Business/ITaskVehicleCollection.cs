@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The task vehicle collection: loads by its filter properties.</summary>
+	/// <summary>The TaskVehicle items, filtered by the properties below.</summary>
 	public interface ITaskVehicleCollection : IComponentCollection
 	{
 

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A tool cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for a tool (table WORKMANAGEMENT.COSTTOOL): the work order's actual tool total is the sum of these.</summary>
 	public interface IToolCost : IComponent
 	{
 		/// <summary>The charge date time of the tool cost.</summary>
@@ -17,13 +17,13 @@ namespace Welririx.WorkManagement
 		/// <summary>The cost key of the tool cost.</summary>
 		int CostKey { get; set; }
 		/// <summary>The destination budget key of the tool cost.</summary>
-		int DestinationBudgetKey { get; set; }
+		Welririx.Resources.IBudgetNumber DestinationBudgetKey { get; set; }
 		/// <summary>The quantity used of the tool cost.</summary>
 		double QuantityUsed { get; set; }
 		/// <summary>The rate of the tool cost.</summary>
-		double Rate { get; set; }
+		decimal Rate { get; set; }
 		/// <summary>The source budget key of the tool cost.</summary>
-		int SourceBudgetKey { get; set; }
+		Welririx.Resources.IBudgetNumber SourceBudgetKey { get; set; }
 		/// <summary>The task of the tool cost.</summary>
 		ITaskDefinition Task { get; set; }
 		/// <summary>The tool of the tool cost.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A vehicle cost: the members its callers use.</summary>
+	/// <summary>An actual cost of a work order for a vehicle (table WORKMANAGEMENT.COSTVEH): the work order's actual vehicle total is the sum of these.</summary>
 	public interface IVehicleCost : IComponent
 	{
 		/// <summary>The charge date time of the vehicle cost.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work application: the members its callers use.</summary>
+	/// <summary>A use application recorded on a work order (table WORKMANAGEMENT.WORKAPP).</summary>
 	public interface IWorkApplication : IComponent
 	{
 		/// <summary>The use application of the work application.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The work application collection: loads by its filter properties.</summary>
+	/// <summary>The use applications of a work order.</summary>
 	public interface IWorkApplicationCollection : IComponentCollection
 	{
 		/// <summary>Filter: the work order number.</summary>

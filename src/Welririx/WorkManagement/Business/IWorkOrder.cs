@@ -78,7 +78,7 @@ namespace Welririx.WorkManagement
 		DateTime InitiatedDateTime { get; set; }
 		/// <summary>Whether the work order: is asset failure.</summary>
 		bool IsAssetFailure { get; set; }
-		/// <summary>True once the work order is closed; set together with CompletedDateTime.</summary>
+		/// <summary>True once the work order is closed: kept equal to "CompletedDateTime is set" on every save.</summary>
 		bool IsCompleted { get; set; }
 		/// <summary>"Y" while the work order is checked out to a mobile device, else "N".</summary>
 		string IsMobile { get; set; }

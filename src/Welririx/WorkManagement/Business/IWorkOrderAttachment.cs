@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work order attachment: the members its callers use.</summary>
+	/// <summary>A document attached to a work order (table WORKMANAGEMENT.ATTCHMTHIST).</summary>
 	public interface IWorkOrderAttachment : IComponent
 	{
 		/// <summary>The key.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The work order attachment collection: loads by its filter properties.</summary>
+	/// <summary>The attachments of a work order.</summary>
 	public interface IWorkOrderAttachmentCollection : IComponentCollection
 	{
 		/// <summary>Filter: the work order number.</summary>

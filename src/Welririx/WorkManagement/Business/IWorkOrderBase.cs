@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work order base: the members its callers use.</summary>
+	/// <summary>The part of a work order that work order creation reads through a cast: its asset type; implemented by WorkOrder.</summary>
 	public interface IWorkOrderBase : IComponent
 	{
 		/// <summary>The asset type of the work order base.</summary>

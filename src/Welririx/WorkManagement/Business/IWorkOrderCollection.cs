@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The work order collection: loads by its filter properties.</summary>
+	/// <summary>/// Work orders, filtered by activity, asset, group project, service request, linked group or generating schedule. With <see cref="AutoPage"/> the rows are read page by page (MaxRecords each) and <see cref="AfterPage"/> is raised after each page. </summary>
 	public interface IWorkOrderCollection : IComponentCollection
 	{
 		/// <summary>The activity of the work order collection.</summary>
@@ -24,7 +24,7 @@ namespace Welririx.WorkManagement
 		int GroupProject { get; set; }
 		/// <summary>The work orders of the page just read (inside AfterPage).</summary>
 		System.Collections.IList List { get; }
-		/// <summary>New Child.</summary>
+		/// <summary>Creates a new work order for the collection's user and adds it to the collection.</summary>
 		IWorkOrder NewChild();
 		/// <summary>The service request of the work order collection.</summary>
 		int ServiceRequest { get; set; }

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work order failure: the members its callers use.</summary>
+	/// <summary>A failure recorded on a work order (table WORKMANAGEMENT.HISTFAIL).</summary>
 	public interface IWorkOrderFailure : IComponent
 	{
 		/// <summary>The key.</summary>

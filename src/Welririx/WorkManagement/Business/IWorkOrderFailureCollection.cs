@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The work order failure collection: loads by its filter properties.</summary>
+	/// <summary>The failures of a work order.</summary>
 	public interface IWorkOrderFailureCollection : IComponentCollection
 	{
 		/// <summary>Filter: the work order number.</summary>

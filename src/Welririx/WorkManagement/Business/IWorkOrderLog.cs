@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work order log: the members its callers use.</summary>
+	/// <summary>A log entry of a work order (table WORKMANAGEMENT.HISTLOG).</summary>
 	public interface IWorkOrderLog : IComponent
 	{
 		/// <summary>The history log key of the work order log.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The work order log collection: loads by its filter properties.</summary>
+	/// <summary>The log entries of a work order.</summary>
 	public interface IWorkOrderLogCollection : IComponentCollection
 	{
 		/// <summary>The work order of the work order log collection.</summary>

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work order status: the members its callers use.</summary>
+	/// <summary>/// A named work order status (table WORKMANAGEMENT.WORKORDERSTATUS): for each of assigned, initiated, scheduled, started, overdue and closed whether a work order must be so (Yes), must not be (No) or either (Both). The lookups filter by it. </summary>
 	public interface IWorkOrderStatus : IComponent
 	{
 		/// <summary>The key.</summary>

@@ -5,13 +5,10 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>A work order status base: the members its callers use.</summary>
+	/// <summary>The part of a work order status that lookups name: its name.</summary>
 	public interface IWorkOrderStatusBase : IComponent
 	{
-
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
+		/// <summary>The name of the status.</summary>
+		string Name { get; set; }
 	}
 }

@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 
 namespace Welririx.WorkManagement
 {
-	/// <summary>The work order status collection: loads by its filter properties.</summary>
+	/// <summary>All work order statuses.</summary>
 	public interface IWorkOrderStatusCollection : IComponentCollection
 	{
 

@@ -22,6 +22,10 @@ namespace Welririx.WorkManagement
 		[NotMapped] public IStandardWorkOrderDetailCollection StandardWorkOrderDetails { get { return GetCollection<IStandardWorkOrderDetailCollection>("StandardWorkOrderDetails", "StandardWorkOrder"); } }
 		/// <summary>The standard work order key of the standard work order.</summary>
 		[Key] public int StandardWorkOrderKey { get; set; }
+		/// <summary>For linear assets: where the work the template describes starts (feet; 0: anywhere).</summary>
+		public double LinearFromFeet { get; set; }
+		/// <summary>For linear assets: where it ends (feet; 0: anywhere).</summary>
+		public double LinearToFeet { get; set; }
 		#endregion
 
 		#region Methods

@@ -65,6 +65,9 @@ namespace Welririx.WorkManagement
 			int typeKey = ApprovalType.WOApprovalTypeKey;
 			if (typeKey <= 0)
 				return new Result(this, 6012, ResultSeverity.UserError, "The approval level needs an approval type");
+			// A type given by key only is read, so that its name (the access path of the level) is known.
+			if (!ApprovalType.IsLoaded && ApprovalType.LoadByKey().IsNoDataFound)
+				return new Result(this, 6014, ResultSeverity.UserError, "Approval type " + typeKey + " does not exist");
 			WOApprovalLevelCollection levels = new WOApprovalLevelCollection();
 			levels.UserInfo = UserInfo;
 			levels.ApprovalType = typeKey;
@@ -86,6 +89,8 @@ namespace Welririx.WorkManagement
 		{
 			IAccessUser user = UserInfo;
 			if (user == null) return false;
+			if (!ApprovalType.IsLoaded && ApprovalType.WOApprovalTypeKey > 0) ApprovalType.LoadByKey();
+			if (string.IsNullOrEmpty(Name) && WOApprovalLevelKey > 0) LoadByKey();
 			Result r;
 			int id = user.GetAccessId(AccessPathRoot + ApprovalType.Name + "/Approval Levels/" + Name, out r);
 			return r.IsSuccess && id > 0 && user.HasAccess(id);

@@ -33,6 +33,15 @@ namespace Welririx.WorkManagement
 		#endregion
 
 		#region Methods
+		/// <summary>Loads the type with its key; its levels are read again (the viewer reloads the type to show levels saved apart).</summary>
+		public override Result LoadByKey()
+		{
+			Result r = base.LoadByKey();
+			if (r.HasFailed || r.IsNoDataFound) return r;
+			Result lr = WOApprovalLevels.Load();
+			return lr.HasFailed ? lr : r;
+		}
+
 		/// <summary>
 		/// Adds the type: the name must be filled in and used by no other type. Levels put into
 		/// <see cref="WOApprovalLevels"/> before the add are added with it.

@@ -104,4 +104,12 @@ namespace Welririx.WorkManagement
 		/// <summary>The date from which the message is no longer shown (empty: never).</summary>
 		public DateTime ExpireDate { get; set; }
 	}
+
+	/// <summary>The kinds of application an activity detail type belongs to (table WORKMANAGEMENT.DETAILAPPLICATIONTYPE).</summary>
+	[Serializable]
+	public class DetailApplicationType : ComponentCode
+	{
+		/// <summary>The key.</summary>
+		[Key] public int DetailApplicationTypeKey { get; set; }
+	}
 }

@@ -55,15 +55,15 @@ namespace Welririx.WorkManagement
 	#endregion
 
 	#region Lookups and settings
-	/// <summary>A three-way filter: only yes, only no, or both.</summary>
+	/// <summary>A three-way filter: only yes, only no, or both (the default: no filter).</summary>
 	public enum YesNoBoth
 	{
+		/// <summary>All items (no filter).</summary>
+		Both = 0,
 		/// <summary>Only the items for which the condition holds.</summary>
-		Yes = 0,
+		Yes = 1,
 		/// <summary>Only the items for which it does not.</summary>
-		No = 1,
-		/// <summary>All items.</summary>
-		Both = 2
+		No = 2
 	}
 
 	/// <summary>Whether an action is done always, after a confirmation, or never.</summary>

@@ -15,5 +15,12 @@ namespace Welririx.WorkManagement
 			cost = 0;
 			return tasks.AddEstCosts(ref cost, workOrder);
 		}
+
+		/// <summary>As ILaborCost.CalculateHoursWorked, starting the hours at 0.</summary>
+		public static Result CalculateHoursWorked(this ILaborCost cost, double usage, double days, double percentage, out double hoursWorked)
+		{
+			hoursWorked = 0;
+			return cost.CalculateHoursWorked(usage, days, percentage, ref hoursWorked);
+		}
 	}
 }

@@ -16,7 +16,7 @@ namespace Welririx.WorkManagement
 	/// </summary>
 	[Serializable]
 	[Table("HISTORY")]
-	public class WorkOrder : WorkManagementComponent, IWorkOrder
+	public class WorkOrder : WorkManagementComponent, IWorkOrder, IWorkOrderBase
 	{
 		#region Fields
 		private IActivityDetailTypeCollection m_ActivityDetails;
@@ -338,31 +338,61 @@ namespace Welririx.WorkManagement
 		#endregion
 
 		#region Validation and saving
-		/// <summary>Keeps the status flags in step and checks the rules a saved work order must keep.</summary>
+		/// <summary>
+		/// Keeps the derived values in step before every save: the initiated date (now when empty),
+		/// IsCompleted with the completion date (a work order is closed when it has one), IsAssigned with the
+		/// assignee, IsScheduled with the scheduled date, IsWorkStarted with the start date, the
+		/// mobile flag ("N" when empty) and the last modified time.
+		/// </summary>
+		protected virtual void KeepInStep()
+		{
+			DateTime now = ServerApplication.GetDateNow();
+			if (InitiatedDateTime == NullDefault.DateTimeDefault)
+				InitiatedDateTime = now;
+			IsCompleted = CompletedDateTime != NullDefault.DateTimeDefault;
+			IsAssigned = !string.IsNullOrEmpty(AssignedTo.EmployeeID);
+			IsScheduled = ScheduledDateTime != NullDefault.DateTimeDefault;
+			IsWorkStarted = StartDateTime != NullDefault.DateTimeDefault;
+			if (string.IsNullOrEmpty(IsMobile)) IsMobile = "N";
+			LastModifiedDateTime = now;
+		}
+
+		/// <summary>Adds the work order (numbered by the engine) with its derived values in step.</summary>
+		public override Result Add()
+		{
+			KeepInStep();
+			return base.Add();
+		}
+
+		/// <summary>Saves the work order with its derived values in step.</summary>
+		public override Result Update()
+		{
+			KeepInStep();
+			return base.Update();
+		}
+
+		/// <summary>Checks the rules a saved work order must keep (activity, dates, approval before completion).</summary>
 		protected virtual Result Validate()
 		{
 			if (Activity.ActivityDefinitionKey <= 0)
 				return new Result(this, 6101, ResultSeverity.UserError, "The work order needs an activity");
-			DateTime now = ServerApplication.GetDateNow();
+			// An activity or milestone given by key only is read, so that its rules (approval type) apply.
+			if (!Activity.IsLoaded && Activity.LoadByKey().IsNoDataFound)
+				return new Result(this, 6107, ResultSeverity.UserError, "Activity " + Activity.ActivityDefinitionKey + " does not exist");
+			if (Milestone.MilestoneKey > 1 && !Milestone.IsLoaded)
+				Milestone.LoadByKey();
 			if (InitiatedDateTime == NullDefault.DateTimeDefault)
-				InitiatedDateTime = now;
-			if (IsCompleted && CompletedDateTime == NullDefault.DateTimeDefault)
-				CompletedDateTime = now;
+				InitiatedDateTime = ServerApplication.GetDateNow();
 			if (CompletedDateTime != NullDefault.DateTimeDefault)
 			{
 				if (CompletedDateTime < InitiatedDateTime.Date)
 					return new Result(this, 6102, ResultSeverity.UserError, "The completion date cannot be before the initiated date");
 				if (NeedsApproval() && !IsApproved())
 					return new Result(this, 6103, ResultSeverity.UserError, "The work order cannot be completed before it is approved");
-				IsCompleted = true;
 			}
 			if (ScheduledFinish != NullDefault.DateTimeDefault && ScheduledDateTime != NullDefault.DateTimeDefault && ScheduledFinish < ScheduledDateTime)
 				return new Result(this, 6104, ResultSeverity.UserError, "The scheduled finish cannot be before the scheduled start");
-			IsAssigned = !string.IsNullOrEmpty(AssignedTo.EmployeeID);
-			IsScheduled = ScheduledDateTime != NullDefault.DateTimeDefault;
-			IsWorkStarted = StartDateTime != NullDefault.DateTimeDefault;
-			if (string.IsNullOrEmpty(IsMobile)) IsMobile = "N";
-			LastModifiedDateTime = now;
+			KeepInStep();
 			return Result.Success;
 		}
 
@@ -408,7 +438,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The approval type the work order needs: the milestone's, else the activity's (key above 1); null when none.</summary>
 		private IWOApprovalType RequiredApprovalType()
 		{
-			if (Milestone.MilestoneKey > 0 && Milestone.ApprovalType.WOApprovalTypeKey > 1)
+			if (Milestone.MilestoneKey > 1 && Milestone.ApprovalType.WOApprovalTypeKey > 1)
 				return Milestone.ApprovalType;
 			if (Activity.ApprovalType.WOApprovalTypeKey > 1)
 				return Activity.ApprovalType;
@@ -470,7 +500,7 @@ namespace Welririx.WorkManagement
 			return r;
 		}
 
-		/// <summary>Deletes the work order and every row that belongs to it, and takes it out of its linked group.</summary>
+		/// <summary>Deletes the work order and every row that belongs to it (planned tasks, costs, failures, approvals, attachments, applications, log entries, spot inspections), and takes it out of its linked group.</summary>
 		public Result DeleteWorkOrder()
 		{
 			if (WorkOrderNumber <= 0)
@@ -497,6 +527,12 @@ namespace Welririx.WorkManagement
 			Result ll = log.Load();
 			if (ll.HasFailed) return ll;
 			r += log.Delete();
+			if (r.HasFailed) return r;
+			HistoricalSpotInspectionDetailCollection spots = NewCollection<HistoricalSpotInspectionDetailCollection>();
+			spots.WorkOrder = WorkOrderNumber;
+			ll = spots.Load();
+			if (ll.HasFailed) return ll;
+			r += spots.Delete();
 			if (r.HasFailed) return r;
 			return r + Delete();
 		}
@@ -529,7 +565,10 @@ namespace Welririx.WorkManagement
 			swo.StandardWorkOrderKey = standardWorkOrderKey;
 			Result r = swo.LoadByKey();
 			if (r.HasFailed || r.IsNoDataFound)
-				return r.HasFailed ? r : new Result(this, 6107, ResultSeverity.UserError, "Standard work order " + standardWorkOrderKey + " not found");
+				return r.HasFailed ? r : new Result(this, 6110, ResultSeverity.UserError, "Standard work order " + standardWorkOrderKey + " not found");
+			StandardWorkOrder template = swo as StandardWorkOrder;
+			if (template != null && template.LinearFromFeet > 0) LinearFromFeet = template.LinearFromFeet;
+			if (template != null && template.LinearToFeet > 0) LinearToFeet = template.LinearToFeet;
 			foreach (IStandardWorkOrderDetail d in swo.StandardWorkOrderDetails)
 			{
 				if (string.IsNullOrEmpty(d.PropertyName)) continue;
@@ -768,6 +807,26 @@ namespace Welririx.WorkManagement
 		/// <summary>Every actual cost row in one table (see the interface for the columns).</summary>
 		public Result SummarizeWorkManagementCosts(out DataSet summary, string costingMethod)
 		{
+			return Summarize(out summary, new object[][]
+			{
+				new object[] { "L", "Labor", LaborCosts, "Employee.EmployeeID", "HoursWorked" },
+				new object[] { "M", "Material", MaterialCosts, "Part.PartNumber", "QuantityUsed" },
+				new object[] { "F", "Fleet Equipment", FleetEquipmentCosts, "EquipmentUnit.ID", "QuantityUsed" },
+				new object[] { "P", "Plant Equipment", PlantEquipmentCosts, "EquipmentUnit.ID", "QuantityUsed" },
+				new object[] { "V", "Vehicle", VehicleCosts, "Vehicle.ID", "QuantityUsed" },
+				new object[] { "T", "Tool", ToolCosts, "Tool.Code", "QuantityUsed" },
+				new object[] { "X", "Extra Item", ExtraItemCosts, "ExtraItem.Code", "QuantityUsed" },
+				new object[] { "C", "Contractor", ContractorCosts, "Contract.Description", "Usage" }
+			});
+		}
+
+		/// <summary>
+		/// The cost lines of the given kinds (letter, type name, collection, item path, quantity
+		/// property) in one table: gcSummaryOrdinal (letter + cost key), gcType, gcItem,
+		/// gcChargeFrom, gcChargeTo, gcQuantity, gcRate, gcTotalCost, gcComments.
+		/// </summary>
+		internal static Result Summarize(out DataSet summary, object[][] kinds)
+		{
 			summary = new DataSet("Costs");
 			DataTable t = summary.Tables.Add("Costs");
 			t.Columns.Add("gcSummaryOrdinal", typeof(string));
@@ -779,18 +838,6 @@ namespace Welririx.WorkManagement
 			t.Columns.Add("gcRate", typeof(string));
 			t.Columns.Add("gcTotalCost", typeof(decimal));
 			t.Columns.Add("gcComments", typeof(string));
-			object[][] kinds = new object[][]
-			{
-				new object[] { "L", "Labor", LaborCosts, "Employee.EmployeeID", "HoursWorked" },
-				new object[] { "M", "Material", MaterialCosts, "Part.PartNumber", "QuantityUsed" },
-				new object[] { "F", "Fleet Equipment", FleetEquipmentCosts, "EquipmentUnit.ID", "QuantityUsed" },
-				new object[] { "P", "Plant Equipment", PlantEquipmentCosts, "EquipmentUnit.ID", "QuantityUsed" },
-				new object[] { "V", "Vehicle", VehicleCosts, "Vehicle.ID", "QuantityUsed" },
-				new object[] { "T", "Tool", ToolCosts, "Tool.Code", "QuantityUsed" },
-				new object[] { "X", "Extra Item", ExtraItemCosts, "ExtraItem.Code", "QuantityUsed" },
-				new object[] { "C", "Contractor", ContractorCosts, "Contract.Description", "Usage" }
-			};
-			Result r = Result.Success;
 			foreach (object[] k in kinds)
 			{
 				IComponentCollection c = (IComponentCollection)k[2];
@@ -816,7 +863,7 @@ namespace Welririx.WorkManagement
 					t.Rows.Add(row);
 				}
 			}
-			return r;
+			return Result.Success;
 		}
 		#endregion
 	}

@@ -31,12 +31,25 @@ namespace Welririx.WorkManagement
 		public int WorkOrderLink { get; set; }
 		#endregion
 
+		#region Order
+		/// <summary>
+		/// Sets the order of the next loads; also takes "ScheduleDateTime", the name the schedule
+		/// viewer sorts by, for ScheduledDateTime.
+		/// </summary>
+		public new Result SetOrderBy(string propertyPath, OrderByDirection direction)
+		{
+			if (string.Equals(propertyPath, "ScheduleDateTime", StringComparison.OrdinalIgnoreCase))
+				propertyPath = "ScheduledDateTime";
+			return base.SetOrderBy(propertyPath, direction);
+		}
+		#endregion
+
 		#region Paging
 		[NonSerialized]
 		private EventHandler<PagerEventArgs> m_AfterPage;
 		private List<IWorkOrder> m_Page = new List<IWorkOrder>();
 
-		/// <summary>When true, Load raises AfterPage after each MaxRecords rows (all rows still end up in the collection).</summary>
+		/// <summary>When true, Load reads every row (MaxRecords is then the page size, not a limit) and raises AfterPage for each page.</summary>
 		[NotMapped]
 		public bool AutoPage { get; set; }
 
@@ -56,7 +69,11 @@ namespace Welririx.WorkManagement
 		/// <summary>Loads the work orders; with AutoPage raises AfterPage for each page.</summary>
 		public override Result Load()
 		{
-			Result r = base.Load();
+			int pageSize = MaxRecords;
+			if (AutoPage) MaxRecords = 0;
+			Result r;
+			try { r = base.Load(); }
+			finally { MaxRecords = pageSize; }
 			RaisePages();
 			return r;
 		}
@@ -64,7 +81,11 @@ namespace Welririx.WorkManagement
 		/// <summary>Loads with where-ops; with AutoPage raises AfterPage for each page.</summary>
 		public override Result Load(DBOperativeCollection where)
 		{
-			Result r = base.Load(where);
+			int pageSize = MaxRecords;
+			if (AutoPage) MaxRecords = 0;
+			Result r;
+			try { r = base.Load(where); }
+			finally { MaxRecords = pageSize; }
 			RaisePages();
 			return r;
 		}

@@ -163,7 +163,7 @@ namespace Welririx.WorkManagement
 	/// must not be (No) or either (Both). The lookups filter by it.
 	/// </summary>
 	[Serializable]
-	public class WorkOrderStatus : WorkManagementComponent, IWorkOrderStatus
+	public class WorkOrderStatus : WorkManagementComponent, IWorkOrderStatus, IWorkOrderStatusBase
 	{
 		/// <summary>The key.</summary>
 		[Key] public int WorkOrderStatusKey { get; set; }

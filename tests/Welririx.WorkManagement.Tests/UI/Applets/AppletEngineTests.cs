@@ -35,6 +35,17 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		public Result OpenSearch(string moniker, string commonId) { return OpenGenericSearchWindow(new EventDelegate(OnChildClosed), true, true, moniker, commonId); }
 
 		public Result PickForField(string moniker, string commonId) { return SystemPopupSearch(moniker, commonId); }
+
+		public Result Explode() { throw new ResultException(Result.Failure("The due date is before the start")); }
+
+		public Result Rename()
+		{
+			((TestItem)CompList.GetByID("Item")).Name = "Renamed";
+			FindControl<EditBox>("ebOther").Text = "typed by rule";
+			return Result.Success;
+		}
+
+		public Result ShowCosts(object record) { return AddChildAppletEx(null, typeof(CostsTestApplet).FullName, "uccCosts", null, new object[] { record }); }
 	}
 
 	public class ChildTestApplet : ChildVisualApplet
@@ -49,6 +60,17 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		protected override Result SetDefaultValues() { CompList.Add(new TestItemCollection(), "Items"); return Result.Success; }
 
 		public override Result InitView() { return InitView(false, "~/Test/Lookup.ascx"); }
+	}
+
+	public class CostsTestApplet : ContainedVisualApplet
+	{
+		public object Record { get { return CompList.GetObject("Record"); } }
+
+		public Result InitViewEx(object key, string id, object record)
+		{
+			CompList.Add(record, "Record");
+			return InitViewEx(key, id);
+		}
 	}
 
 	public class GroupLookupTestApplet : SearchApplet
@@ -69,6 +91,18 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			union.Add(a, UnionType.UnionAll);
 			union.Add(b, UnionType.UnionAll);
 			return PerformSearch(union, builder);
+		}
+
+		public Result NamesLike(string start, out System.Data.DataTable rows)
+		{
+			DBOperativeCollection select = new DBOperativeCollection();
+			select.Add(new IDOperativeByCommonID("Core.AccessControl", "AccessGroup.AccessGroupName"));
+			DBOperativeCollection where = new DBOperativeCollection();
+			where.Add(new IDOperativeByCommonID("Core.AccessControl", "AccessGroup.AccessGroupName", ComparisonOperator.Like, start + "%"));
+			Welririx.Core.Data.Paging.DataSetPager pager;
+			Result result = GetSearchResults(out pager, select, where);
+			rows = pager == null ? null : pager.Tables[0];
+			return result;
 		}
 	}
 
@@ -147,6 +181,10 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.True(page.RunRule("Check").IsSuccess);
 			page.ApplyCommands();
 			Assert.Equal("Name is taken", field.ValidationMessage);
+
+			Result thrown = page.RunRule("Explode");
+			Assert.False(thrown.IsSuccess);
+			Assert.Equal("The due date is before the start", thrown.Description);
 		}
 
 		[Fact]
@@ -155,12 +193,19 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			TestSession session = new TestSession();
 			LookupTestApplet lookup = Open<LookupTestApplet>(session);
 			Page page = Serve(lookup);
+			page.Controls.Add(new EditBox { ID = "ebName", PropertyName = "Name", Text = "Pump " });
+			page.Controls.Add(new EditBox { ID = "ebFree", Text = "not a search field" });
 			DBOperativeCollection extra = new DBOperativeCollection();
 			extra.Add(new IDOperativeByCommonID("WorkManagement", "TestItem.Key", ComparisonOperator.Equals, 7));
 
 			Assert.True(page.RunRule("PerformSearchAddingWhereOps", extra).IsSuccess);
 			TestItemCollection items = (TestItemCollection)lookup.CompList.GetByID("Items");
-			Assert.Same(extra[0], items.LoadedWith.Single());
+			IDOperativeByCommonID byName = (IDOperativeByCommonID)items.LoadedWith[0];
+			Assert.Equal("TestItem.Name", byName.CommonID);
+			Assert.Equal(ComparisonOperator.Like, byName.Operator);
+			Assert.Equal("Pump%", byName.Value);
+			Assert.Same(extra[0], items.LoadedWith[1]);
+			Assert.Equal(2, items.LoadedWith.Count);
 		}
 	
 		[Fact]
@@ -180,6 +225,8 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 				System.Data.DataTable rows;
 				Assert.True(search.FindValues(db.Prefix, out rows).IsSuccess);
 				Assert.Equal(new[] { db.Prefix + "A", db.Prefix + "B" }, rows.Rows.Cast<System.Data.DataRow>().Select(r => (string)r[GenericSearchApplet.ValueColumn]));
+				search.CompList.Add(rows, GenericSearchApplet.ResultsID);
+				Assert.Same(rows, Serve(search).GetDataSource(GenericSearchApplet.ResultsID));
 
 				GridState gs = new GridState("gdResults");
 				gs.Columns.Add(new GridColumn("gcValue", "Value", GenericSearchApplet.ValueColumn));
@@ -193,11 +240,16 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		}
 
 		[Fact]
-		public void GenericSearchRefusesAPathThatIsNoReference()
+		public void GenericSearchRefusesAPathThatIsNoReferenceAndDoesNotOpen()
 		{
-			string module, component, value, description;
-			Result result = GenericSearchApplet.Resolve(GroupMoniker, "AccessGroup.AccessGroupName.Code", out module, out component, out value, out description);
-			Assert.False(result.IsSuccess);
+			TestSession session = new TestSession();
+			ParentTestApplet parent = Open<ParentTestApplet>(session);
+			AppletStore.TakeNavigation(session);
+
+			Assert.False(parent.Execute("OpenSearch", GroupMoniker, "AccessGroup.AccessGroupName.Code").IsSuccess);
+			Assert.Empty(parent.ChildDelegates);
+			Assert.Null(AppletStore.TakeNavigation(session));
+			Assert.Equal(new[] { parent }, AppletStore.All(session));
 		}
 
 		[Fact]
@@ -259,10 +311,49 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 				db.Group("C", 0, true);
 				GroupLookupTestApplet lookup = Open<GroupLookupTestApplet>(new TestSession());
 
+				System.Data.DataTable rows;
+				Assert.True(lookup.NamesLike(db.Prefix, out rows).IsSuccess);
+				Assert.Equal(3, rows.Rows.Count);
+
 				Assert.True(lookup.Execute("SearchEither", db.Prefix + "A", db.Prefix + "C").IsSuccess);
 				Welririx.Core.AccessControl.AccessGroupCollection groups = (Welririx.Core.AccessControl.AccessGroupCollection)lookup.CompList.GetByID("Groups");
 				Assert.Equal(new[] { db.Prefix + "A", db.Prefix + "C" }, groups.Cast<Welririx.Core.AccessControl.IAccessGroup>().Select(g => g.AccessGroupName).OrderBy(n => n));
 			}
+		}
+	
+		[Fact]
+		public void ContainedChildGetsItsRecordAndShowsInTheParentsContainer()
+		{
+			TestSession session = new TestSession();
+			ParentTestApplet parent = Open<ParentTestApplet>(session);
+			AppletStore.TakeNavigation(session);
+			TestItem record = new TestItem { Name = "WO 12" };
+
+			Assert.True(parent.Execute("ShowCosts", record).IsSuccess);
+			ContainedVisualDelegate link = Assert.IsType<EnhancedVisualDelegate>(parent.ChildDelegates.Single());
+			CostsTestApplet costs = (CostsTestApplet)AppletStore.Get(session, link.AppletID);
+			Assert.Same(record, costs.Record);
+			Assert.Equal("uccCosts", costs.Anchor);
+			Assert.Equal(costs.AppletID, parent.ContainerViews["uccCosts"][0]);
+			Assert.Null(AppletStore.TakeNavigation(session));
+		}
+	
+		[Fact]
+		public void AfterARuleUntouchedFieldsShowTheComponentAndChangedOnesStay()
+		{
+			ParentTestApplet parent = Open<ParentTestApplet>(new TestSession());
+			parent.CompList.Add(new TestItem { Name = "Old" }, "Item");
+			parent.CompList.Add(new TestItem { Name = "Other" }, "Item2");
+			Page page = Serve(parent);
+			EditBox name = new EditBox { ID = "ebName", DataMember = "Item", PropertyName = "Name", Text = "Old" };
+			EditBox other = new EditBox { ID = "ebOther", DataMember = "Item2", PropertyName = "Name", Text = "Other" };
+			page.Controls.Add(name);
+			page.Controls.Add(other);
+
+			Assert.True(page.RunRule("Rename").IsSuccess);
+			Assert.True(parent.RefreshWindow().IsSuccess);
+			Assert.Equal("Renamed", name.Text);
+			Assert.Equal("typed by rule", other.Text);
 		}
 	}
 }

@@ -64,10 +64,15 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>CheckValue when checked, else UncheckValue (IValueControl); setting it checks the box when it equals CheckValue or true.</summary>
+		/// <summary>CheckValue when checked, else UncheckValue (IValueControl), or Checked as a bool when the markup sets neither (the applets cast it); setting it checks the box when it equals CheckValue or true.</summary>
 		public object Value
 		{
-			get { return Checked ? CheckValue : UncheckValue; }
+			get
+			{
+				if (ViewState["CheckValue"] == null && ViewState["UncheckValue"] == null)
+					return Checked;
+				return Checked ? CheckValue : UncheckValue;
+			}
 			set { Checked = IsCheckedValue(value); }
 		}
 

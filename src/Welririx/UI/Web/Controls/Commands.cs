@@ -28,6 +28,16 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The live page the command was queued for, if any.</summary>
 		internal Page Target { get; set; }
 
+		/// <summary>A missing control once the command has waited for it: a failure that the page shows.</summary>
+		protected Result Final(Result result)
+		{
+			if (result.IsNoDataFound && Deferrals >= 1)
+			{
+				return Result.Failure(result.Description);
+			}
+			return result;
+		}
+
 		/// <summary>Keeps the view loaded into the container in the applet, so the page loads it again on later postbacks.</summary>
 		protected static void KeepView(Page page, string containerID, string url)
 		{
@@ -616,7 +626,7 @@ namespace Welririx.UI.Web.Controls
 		public override Result Execute(Page page)
 		{
 			Control content;
-			Result result = page.LoadViewInto(ContainerID, Url, DisposePreviousContent, out content);
+			Result result = Final(page.LoadViewInto(ContainerID, Url, DisposePreviousContent, out content));
 			Content = content;
 			if (result.IsSuccess)
 			{
@@ -665,7 +675,7 @@ namespace Welririx.UI.Web.Controls
 				return Result.Failure("The tab " + TabPageID + " can only be preloaded on the page being shown");
 			}
 			Result result = Execute(Target);
-			IsDone = result.IsSuccess;
+			IsDone = result.IsSuccess && !result.IsNoDataFound;
 			return result;
 		}
 
@@ -673,7 +683,7 @@ namespace Welririx.UI.Web.Controls
 		public override Result Execute(Page page)
 		{
 			Control content;
-			Result result = page.LoadViewInto(TabPageID, Url, true, out content);
+			Result result = Final(page.LoadViewInto(TabPageID, Url, true, out content));
 			if (result.IsSuccess)
 			{
 				KeepView(page, TabPageID, Url);

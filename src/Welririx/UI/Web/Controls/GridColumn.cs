@@ -317,6 +317,17 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>The column at the position (a number) or with the id (text); null when none.</summary>
+		public GridColumn this[object key]
+		{
+			get
+			{
+				if (key is int)
+					return this[(int)key];
+				return key == null ? null : this[Convert.ToString(key, System.Globalization.CultureInfo.InvariantCulture)];
+			}
+		}
+
 		/// <summary>Adds the column at the end (a column with the same id is replaced).</summary>
 		public void Add(GridColumn column)
 		{

@@ -207,16 +207,16 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnInitComplete(EventArgs e)
 		{
 			base.OnInitComplete(e);
-			RestoreContainerViews();
-			RestoreAddedViews();
+			RestoreContainerViews(false);
+			RestoreAddedViews(false);
 		}
 
 		/// <summary>Places the views whose containers came back only with the view state (tab pages added by code).</summary>
 		protected override void OnPreLoad(EventArgs e)
 		{
 			base.OnPreLoad(e);
-			RestoreContainerViews();
-			RestoreAddedViews();
+			RestoreContainerViews(true);
+			RestoreAddedViews(true);
 		}
 
 		/// <summary>Runs the page's Load, then InitialLoad the first time the view shows, and reads the control values.</summary>
@@ -293,6 +293,7 @@ namespace Welririx.UI.Web.Controls
 				{
 					child.EndRequest();
 				}
+				AppletStore.EndCreated(m_Applet);
 				m_Applet.EndRequest();
 				if (!m_Applet.IsClosed)
 				{
@@ -312,27 +313,6 @@ namespace Welririx.UI.Web.Controls
 		{
 			Result result = RunRule(ruleName, args);
 			if (!result.IsSuccess && !String.IsNullOrEmpty(result.Description))
-			{
-				AddMessage(result.Description);
-			}
-			FollowNavigation();
-		}
-
-		/// <summary>
-		/// Runs the applet's [ServerRule] rules of the control's event (a tab pane calls it with
-		/// OnBeforeTabPageActivate when a tab page is about to show), then goes where they asked.
-		/// </summary>
-		public void FireControlEvent(string controlID, Welririx.UI.Web.Rules.ServerRuleEvent ruleEvent, params object[] args)
-		{
-			if (m_Applet == null)
-			{
-				return;
-			}
-			RefreshControlValues();
-			m_Applet.VContext.SourceID = controlID;
-			m_Applet.NoteRuleRan();
-			Result result = m_Applet.RunServerRules(controlID, ruleEvent, args);
-			if (!result.IsSuccess)
 			{
 				AddMessage(result.Description);
 			}
@@ -363,6 +343,11 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			string url = AppletStore.TakeNavigation(AppletSession);
+			if (!String.IsNullOrEmpty(url) && !AppletStore.ViewExists(AppletSession, url))
+			{
+				AddMessage("The page " + AppletStore.ViewFileOf(AppletSession, url) + " is not in this build.");
+				return;
+			}
 			if (!String.IsNullOrEmpty(url))
 			{
 				m_Redirected = true;
@@ -501,9 +486,9 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>
-		/// Checks the page's controls: each validator, and each control whose Required property is
-		/// true but holds no value; a failure's message shows at the control. Returns the failed
-		/// controls' names.
+		/// Checks the page's controls: each validator, each control that holds an invalid entry
+		/// (its own message stays), and each control whose Required property is true but holds no
+		/// value (its message shows at the control). Returns the failed controls' names.
 		/// </summary>
 		public IList<string> ValidateControls()
 		{
@@ -535,6 +520,12 @@ namespace Welririx.UI.Web.Controls
 				{
 					continue;
 				}
+				WelririxControl welririx = control as WelririxControl;
+				if (welririx != null && !welririx.IsValid)
+				{
+					failed.Add(control.ClientID);
+					continue;
+				}
 				IValueControl valueControl = control as IValueControl;
 				PropertyInfo required = control.GetType().GetProperty("Required", BindingFlags.Public | BindingFlags.Instance);
 				if (valueControl != null && required != null && required.PropertyType == typeof(bool) && (bool)required.GetValue(control, null))
@@ -543,7 +534,8 @@ namespace Welririx.UI.Web.Controls
 					if (value == null || (value is string && ((string)value).Trim().Length == 0))
 					{
 						failed.Add(control.ClientID);
-						AddCommand(new CmdSetValidationMsg(control.ClientID, "This field is required."));
+						string caption = welririx != null && welririx.LabelCaption.Length > 0 ? welririx.LabelCaption : null;
+						AddCommand(new CmdSetValidationMsg(control.ClientID, caption == null ? "This field is required." : caption + " is required."));
 					}
 				}
 			}
@@ -560,7 +552,7 @@ namespace Welririx.UI.Web.Controls
 			Control container = FindAppletControl(containerID);
 			if (container == null)
 			{
-				return Result.Failure("No container " + containerID + " on the page");
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No container " + containerID + " on the page");
 			}
 			try
 			{
@@ -579,7 +571,11 @@ namespace Welririx.UI.Web.Controls
 			return Result.Success;
 		}
 
-		private void RestoreContainerViews()
+		/// <summary>
+		/// Loads the views kept in the containers; final forgets those whose container is gone and
+		/// shows why any other could not be loaded.
+		/// </summary>
+		private void RestoreContainerViews(bool final)
 		{
 			if (m_Applet == null)
 			{
@@ -597,9 +593,18 @@ namespace Welririx.UI.Web.Controls
 					continue;
 				}
 				Control content;
-				if (LoadViewInto(entry.Key, entry.Value[1], true, out content).IsSuccess)
+				Result result = LoadViewInto(entry.Key, entry.Value[1], true, out content);
+				if (result.IsSuccess && !result.IsNoDataFound)
 				{
 					m_Restored.Add("c:" + entry.Key);
+				}
+				else if (final && result.IsNoDataFound)
+				{
+					DropContainerView(entry.Key);
+				}
+				else if (final)
+				{
+					AddMessage(result.Description);
 				}
 			}
 		}
@@ -626,7 +631,18 @@ namespace Welririx.UI.Web.Controls
 			return children;
 		}
 
-		private void RestoreAddedViews()
+		/// <summary>Forgets the view of a container that is no longer on the page (its content was replaced).</summary>
+		private void DropContainerView(string containerID)
+		{
+			m_Applet.ContainerViews.Remove(containerID);
+			foreach (VisualApplet child in ChildrenOnPage())
+			{
+				child.ContainerViews.Remove(containerID);
+			}
+		}
+
+		/// <summary>Places the added views; final shows why one could not be placed.</summary>
+		private void RestoreAddedViews(bool final)
 		{
 			if (m_Applet == null)
 			{
@@ -634,9 +650,18 @@ namespace Welririx.UI.Web.Controls
 			}
 			foreach (AddedView view in new List<AddedView>(m_Applet.AddedViews))
 			{
-				if (!m_Restored.Contains("a:" + view.ID) && PlaceAddedView(view).IsSuccess)
+				if (m_Restored.Contains("a:" + view.ID))
+				{
+					continue;
+				}
+				Result result = PlaceAddedView(view);
+				if (result.IsSuccess && !result.IsNoDataFound)
 				{
 					m_Restored.Add("a:" + view.ID);
+				}
+				else if (final)
+				{
+					AddMessage(result.Description);
 				}
 			}
 		}

@@ -1,0 +1,116 @@
+using System;
+using System.Data;
+using Welririx.Core;
+using Xunit;
+
+namespace Welririx.WorkManagement.Tests.WorkManagement
+{
+	/// <summary>Work order and group project costs (jobs 6 and 9).</summary>
+	public class CostTests : IClassFixture<WmDatabase>
+	{
+		private readonly WmDatabase m_Db;
+
+		public CostTests(WmDatabase db)
+		{
+			m_Db = db;
+		}
+
+		private WorkOrder NewWorkOrder(ActivityDefinition act)
+		{
+			WorkOrder wo = new WorkOrder { Activity = act };
+			WmDatabase.Ok(wo.ValidateAndAdd());
+			m_Db.Track(wo);
+			return wo;
+		}
+
+		[Fact]
+		public void ActualCostsAddUpOnTheWorkOrder()
+		{
+			WorkOrder wo = NewWorkOrder(m_Db.Activity("COST"));
+			Assert.False(wo.HasResourceUsage());
+			LaborCost labor = new LaborCost { WorkOrder = wo, HoursWorked = 4, Rate = 25m };
+			m_Db.Add(labor);
+			Assert.Equal(100m, labor.TotalCost);
+			m_Db.Add(new ToolCost { WorkOrder = wo, QuantityUsed = 2, Rate = 7.5m });
+			m_Db.Add(new ToolCost { WorkOrder = wo, TotalCost = 10m });
+
+			double total;
+			WmDatabase.Ok(wo.GetActualLaborCosts(out total));
+			Assert.Equal(100.0, total, 3);
+			WmDatabase.Ok(wo.GetActualToolCosts(out total));
+			Assert.Equal(25.0, total, 3);
+			Assert.True(wo.HasResourceUsage());
+
+			DataSet ds;
+			WmDatabase.Ok(wo.SummarizeWorkManagementCosts(out ds, "No Checks"));
+			Assert.Equal(3, ds.Tables[0].Rows.Count);
+			Assert.Contains(ds.Tables[0].Select(), r => (string)r["gcSummaryOrdinal"] == "L" + labor.CostKey);
+		}
+
+		[Fact]
+		public void HoursAreSpreadOverTheDays()
+		{
+			LaborCost labor = new LaborCost();
+			double hours = 0;
+			WmDatabase.Ok(labor.CalculateHoursWorked(30, 5, 0.5, ref hours));
+			Assert.Equal(3.0, hours, 3);
+			Assert.True(labor.CalculateHoursWorked(80, 2, 1, ref hours).HasFailed);
+			Assert.True(labor.CalculateHoursWorked(8, 0, 1, ref hours).HasFailed);
+		}
+
+		[Fact]
+		public void GroupProjectCostsAreDistributedByMeasure()
+		{
+			ActivityDefinition act = m_Db.Activity("GP");
+			GroupProject gp = new GroupProject { ProjectDescription = m_Db.Prefix + "Resurfacing" };
+			m_Db.Add(gp);
+			WorkOrder a = NewWorkOrder(act), b = NewWorkOrder(act);
+			a.GroupProject = gp; WmDatabase.Ok(a.Update());
+			b.GroupProject = gp; WmDatabase.Ok(b.Update());
+			GroupProjectToolCost tool = new GroupProjectToolCost { GroupProject = gp, HoursUsed = 10, Rate = 10m };
+			m_Db.Add(tool);
+			Assert.True(gp.HasResourceUsage());
+
+			DataTable dist = new DataTable();
+			dist.Columns.Add("gcHistKey", typeof(int));
+			dist.Columns.Add("gcMeasure", typeof(double));
+			dist.Columns.Add("gcSummaryCost", typeof(double));
+			dist.Rows.Add(a.WorkOrderNumber, 30.0, 0.0);
+			dist.Rows.Add(b.WorkOrderNumber, 70.0, 0.0);
+			WmDatabase.Ok(gp.DisplayCostDistribution(ref dist, DistributionType.Length, "No Checks", 0));
+			Assert.Equal(30.0, (double)dist.Rows[0]["gcSummaryCost"], 3);
+			Assert.Equal(70.0, (double)dist.Rows[1]["gcSummaryCost"], 3);
+
+			WmDatabase.Ok(gp.DistributeCosts(dist, DistributionType.Length, "No Checks", 0));
+			Assert.False(gp.HasResourceUsage());
+			double total;
+			WmDatabase.Ok(b.GetActualToolCosts(out total));
+			Assert.Equal(70.0, total, 3);
+			foreach (WorkOrder w in new[] { a, b })
+				foreach (IToolCost c in w.ToolCosts) m_Db.Track(c);
+
+			WmDatabase.Ok(gp.Delete("Close"));
+			WorkOrder read = new WorkOrder { WorkOrderNumber = a.WorkOrderNumber };
+			WmDatabase.Ok(read.LoadByKey());
+			Assert.True(read.IsCompleted);
+			Assert.Equal(0, read.GroupProject.GroupProjectKey);
+		}
+
+		[Fact]
+		public void SpotInspectionValuesMustFitTheirType()
+		{
+			WorkOrder wo = NewWorkOrder(m_Db.Activity("SPOT"));
+			SpotInspectionType depth = new SpotInspectionType { Code = m_Db.Prefix + "DEPTH", FormatType = SpotInspectionFormatType.Integer, Length = 3 };
+			m_Db.Add(depth);
+			Assert.True(new SpotInspectionType { Code = depth.Code }.Add().HasFailed);
+
+			HistoricalSpotInspectionDetail value = new HistoricalSpotInspectionDetail { WorkOrder = wo, Code = depth, Value = "12a" };
+			Assert.True(value.Add().HasFailed);
+			value.Value = "1234";
+			Assert.True(value.Add().HasFailed);
+			value.Value = "120";
+			m_Db.Add(value);
+			Assert.NotEqual(DateTime.MinValue, value.Observed);
+		}
+	}
+}
