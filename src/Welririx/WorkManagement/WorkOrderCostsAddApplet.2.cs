@@ -694,7 +694,7 @@ namespace Welririx.WorkManagement
 								"",
 								newCust.Usage,
 								newCust.Comments,
-								iTaskKey);
+								iTaskKey, false);
 
 							if (result.IsSuccess)
 							{

@@ -86,6 +86,17 @@ namespace Welririx.WorkManagement.Tests.Modules
 		}
 
 		[Fact]
+		public void ResourceCategoriesShowTheirMainNameAndCode()
+		{
+			Assert.Equal("Labor", ResourceCategory.JobClass.ToString());
+			Assert.Equal("Vehicle", ResourceCategory.VehicleType.ToString());
+			Assert.Equal("PlantEquipment", ResourceCategory.Equipment.ToString());
+			Assert.Equal("F", ResourceCategories.ToCode(ResourceCategory.Fleet));
+			Assert.Equal(ResourceCategory.PlantEquipment, ResourceCategories.FromCode("p"));
+			Assert.Equal(ResourceCategory.None, ResourceCategories.FromCode("X"));
+		}
+
+		[Fact]
 		public void AddressTextLeavesEmptyPartsOut()
 		{
 			string text = null;

@@ -19,7 +19,7 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 		{
 			ActivityDefinition used = m_Db.Activity("USED");
 			ActivityDefinition free = m_Db.Activity("FREE");
-			Assert.True(new ActivityDefinition { ActivityCode = used.ActivityCode }.Add().HasFailed);
+			Assert.Equal(1002996, new ActivityDefinition { ActivityCode = used.ActivityCode }.Add().Code);
 			WorkOrder wo = new WorkOrder();
 			wo.Activity = used;
 			WmDatabase.Ok(wo.ValidateAndAdd());

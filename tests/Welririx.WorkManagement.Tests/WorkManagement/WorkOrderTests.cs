@@ -194,6 +194,27 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			Assert.Equal(YesNoBoth.No, byName.Closed);
 		}
 
+		[Fact]
+		public void DuplicateCopiesTheWorkButNotItsNumberOrClosure()
+		{
+			ActivityDefinition act = m_Db.Activity("DUP");
+			WorkOrder source = NewWorkOrder(act);
+			source.Location = "Bridge 4";
+			source.CompletedDateTime = DateTime.Now;
+			source.CompletedBy.EmployeeID = "EMP";
+			WmDatabase.Ok(source.ValidateAndAdd());
+			m_Db.Track(source);
+
+			WorkOrder copy = new WorkOrder();
+			WmDatabase.Ok(copy.DuplicateFrom(source));
+			Assert.Equal(0, copy.WorkOrderNumber);
+			Assert.Equal("Bridge 4", copy.Location);
+			Assert.Equal(act.ActivityDefinitionKey, copy.Activity.ActivityDefinitionKey);
+			Assert.False(copy.IsCompleted);
+			Assert.Equal(DateTime.MinValue, copy.CompletedDateTime);
+			Assert.Equal("", copy.CompletedBy.EmployeeID);
+		}
+
 		private TaskDefinition NewTask(IActivityDefinition act, string code, bool isFixed, double probability)
 		{
 			TaskDefinition t = new TaskDefinition();

@@ -75,6 +75,8 @@ namespace Welririx.Core.Calendar
 		public IComponent Component { get; private set; }
 		/// <summary>The components behind the item (e.g. the work orders of a group project).</summary>
 		public List<IComponent> MapComponents { get; private set; }
+		/// <summary>Whether this item may be moved to another day or employee, whatever its category allows.</summary>
+		public bool CanReschedule { get; set; }
 	}
 
 	/// <summary>The summary items of a date range.</summary>

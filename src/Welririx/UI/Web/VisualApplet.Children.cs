@@ -314,9 +314,16 @@ namespace Welririx.UI.Web
 			if (parent != null)
 			{
 				parent.m_ChildDelegates.RemoveAll(d => d.AppletID == AppletID);
-				if (parent.VContext != null && Page != null)
+				Welririx.UI.Web.Controls.Page page = Page;
+				if (page != null && page.IsLive && page.Applet == this && m_Anchor == null)
 				{
-					parent.VContext.Page = Page;
+					// the rest of the request (the callback, the commands and messages it leaves)
+					// belongs to the parent, whose page shows next
+					page.AttachApplet(parent);
+				}
+				else if (parent.VContext != null && page != null)
+				{
+					parent.VContext.Page = page;
 				}
 				if (m_Anchor == null)
 				{

@@ -69,6 +69,15 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
+		/// <summary>Keeps a message of the page for the applet's next page (the browser is sent there).</summary>
+		internal void KeepMessage(string message)
+		{
+			if (!String.IsNullOrEmpty(message) && !m_Messages.Contains(message))
+			{
+				m_Messages.Add(message);
+			}
+		}
+
 		/// <summary>Shows the text in the page's message area.</summary>
 		protected Result OpenMessageBox(string message)
 		{
@@ -234,12 +243,21 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region Control values
-		/// <summary>The value of the control (posted, or read from the live control); null when unknown.</summary>
+		/// <summary>
+		/// The value of the control (posted, or read from the live control), or of the grid cell
+		/// "gridId!columnId" of the grid's editor row; null when unknown.
+		/// </summary>
 		protected object GetControlValue(string name)
 		{
 			if (String.IsNullOrEmpty(name))
 			{
 				return null;
+			}
+			Welririx.UI.Web.Controls.Grid cellGrid;
+			string cellColumn;
+			if (IsGridCell(name, out cellGrid, out cellColumn))
+			{
+				return cellGrid == null ? null : EditorCellValue(cellGrid.State, cellColumn);
 			}
 			Control control = FindControl(name);
 			IValueControl valueControl = control as IValueControl;
@@ -296,12 +314,19 @@ namespace Welririx.UI.Web
 		/// <summary>
 		/// Sets the value of the control: on the live page at once; otherwise the value waits until
 		/// the control's page shows again (a parent's control set from a child's close callback).
+		/// "gridId!columnId" sets the cell of the grid's editor row.
 		/// </summary>
 		protected Result SetControlValue(string name, object value)
 		{
 			if (String.IsNullOrEmpty(name))
 			{
 				return Result.Failure("No control name");
+			}
+			Welririx.UI.Web.Controls.Grid cellGrid;
+			string cellColumn;
+			if (IsGridCell(name, out cellGrid, out cellColumn))
+			{
+				return cellGrid == null ? Result.Failure("No grid " + name.Substring(0, name.IndexOf('!')) + " on the page") : cellGrid.SetCellData(GridState.EditorRecordKey, cellColumn, value);
 			}
 			Control control = FindControl(name);
 			IValueControl valueControl = control as IValueControl;
@@ -320,6 +345,10 @@ namespace Welririx.UI.Web
 		/// <summary>Sets the value of the first control whose decorated name contains the text.</summary>
 		protected Result SetControlValueContaining(string part, object value)
 		{
+			if (part != null && part.IndexOf('!') > 0)
+			{
+				return SetControlValue(part, value);
+			}
 			string key = FindKeyContaining(part);
 			return SetControlValue(key ?? part, value);
 		}
@@ -359,6 +388,38 @@ namespace Welririx.UI.Web
 		protected Result EnableControl(string name, bool enabled)
 		{
 			return SetControlAttribute(name, "Enabled", enabled);
+		}
+
+		/// <summary>
+		/// True for a grid cell name "gridId!columnId" (the cell of the grid's editor row: the row
+		/// being edited, else the last one added); grid is the grid of the page, or null.
+		/// </summary>
+		private bool IsGridCell(string name, out Welririx.UI.Web.Controls.Grid grid, out string column)
+		{
+			grid = null;
+			column = null;
+			int bang = name.IndexOf('!');
+			if (bang <= 0 || bang == name.Length - 1)
+			{
+				return false;
+			}
+			column = name.Substring(bang + 1);
+			string gridName = name.Substring(0, bang);
+			grid = FindControl(gridName) as Welririx.UI.Web.Controls.Grid;
+			return true;
+		}
+
+		private static object EditorCellValue(GridState state, string column)
+		{
+			object key = state.EditorKey;
+			if (key == null)
+			{
+				GridUpdatedCollection added = state.AddedRows;
+				key = added.Count > 0 ? added[added.Count - 1].Key : null;
+			}
+			GridState.GridRow row = key == null ? null : state.FindRow(key);
+			GridState.GridCell cell = row == null ? null : row.Cells[column];
+			return cell == null ? null : cell.Value;
 		}
 
 		private string FindKeyContaining(string part)

@@ -212,14 +212,14 @@ namespace Welririx.WorkManagement
 		private Result CheckCode()
 		{
 			if (string.IsNullOrEmpty(ActivityCode) || ActivityCode.Trim().Length == 0)
-				return new Result(this, 6202, ResultSeverity.UserError, "The activity needs a code");
+				return new Result(this, 1002997, ResultSeverity.UserError, "The activity needs a code");
 			string code = ActivityCode;
 			int key = ActivityDefinitionKey;
 			ActivityDefinitionCollection same = NewCollection<ActivityDefinitionCollection>();
 			Result r = same.Load<IActivityDefinition>(a => a.ActivityCode == code && a.ActivityDefinitionKey != key);
 			if (r.HasFailed) return r;
 			if (same.Count > 0)
-				return new Result(this, 6203, ResultSeverity.UserError, "An activity with code '" + code + "' already exists");
+				return new Result(this, 1002996, ResultSeverity.UserError, "An activity with code '" + code + "' already exists");
 			return Result.Success;
 		}
 		#endregion

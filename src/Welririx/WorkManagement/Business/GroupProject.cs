@@ -54,14 +54,6 @@ namespace Welririx.WorkManagement
 			return stored.LoadByKey();
 		}
 
-		/// <summary>Adds the group project: it needs a description.</summary>
-		public override Result Add()
-		{
-			if (string.IsNullOrEmpty(ProjectDescription) || ProjectDescription.Trim().Length == 0)
-				return new Result(this, 6501, ResultSeverity.UserError, "The group project needs a description");
-			return base.Add();
-		}
-
 		/// <summary>True when any cost is recorded on the group project.</summary>
 		public bool HasResourceUsage()
 		{

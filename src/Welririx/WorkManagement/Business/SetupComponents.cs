@@ -128,6 +128,7 @@ namespace Welririx.WorkManagement
 		{
 			if (WorkOrder.WorkOrderNumber <= 0 || Code.PrimaryKey == null || Converter.CastToInt(Code.PrimaryKey) <= 0)
 				return new Result(this, 6611, ResultSeverity.UserError, "The spot inspection needs a work order and a type");
+			if (!Code.IsLoaded) Code.LoadByKey();
 			if (Observed == NullDefault.DateTimeDefault) Observed = ServerApplication.GetDateNow();
 			string v = Value ?? "";
 			if (v.Length == 0) return Result.Success;

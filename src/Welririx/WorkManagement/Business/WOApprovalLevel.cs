@@ -64,7 +64,7 @@ namespace Welririx.WorkManagement
 				return new Result(this, 6011, ResultSeverity.UserError, "The approval level needs a name");
 			int typeKey = ApprovalType.WOApprovalTypeKey;
 			if (typeKey <= 0)
-				return new Result(this, 6012, ResultSeverity.UserError, "The approval level needs an approval type");
+				return new Result(this, 6015, ResultSeverity.UserError, "The approval level needs an approval type");
 			// A type given by key only is read, so that its name (the access path of the level) is known.
 			if (!ApprovalType.IsLoaded && ApprovalType.LoadByKey().IsNoDataFound)
 				return new Result(this, 6014, ResultSeverity.UserError, "Approval type " + typeKey + " does not exist");

@@ -161,7 +161,17 @@ namespace Welririx.WorkManagement
 			string id = employeeID ?? "";
 			WOApprovalStatus pending = WOApprovalStatus.Pending;
 			Result r;
-			if (reviewed)
+			if (id.Length == 0)
+			{
+				// A user who is no employee has no work orders of his own: only the unassigned ones count.
+				if (!unassigned)
+					r = Result.NoDataFound;
+				else if (reviewed)
+					r = logs.Load<IWOApprovalLog>(l => l.Status != pending && l.Acknowledged == false && l.WorkOrder.IsAssigned == false);
+				else
+					r = logs.Load<IWOApprovalLog>(l => l.Status == pending && l.WorkOrder.IsAssigned == false);
+			}
+			else if (reviewed)
 			{
 				if (unassigned)
 					r = logs.Load<IWOApprovalLog>(l => l.Status != pending && l.Acknowledged == false

@@ -16,7 +16,7 @@ namespace Welririx.WorkManagement
 	/// </summary>
 	[Serializable]
 	[Table("HISTORY")]
-	public class WorkOrder : WorkManagementComponent, IWorkOrder, IWorkOrderBase
+	public class WorkOrder : WorkManagementComponent, IWorkOrder, IWorkOrderBase, Welririx.Builder.IWorkOrder
 	{
 		#region Fields
 		private IActivityDetailTypeCollection m_ActivityDetails;
@@ -534,8 +534,15 @@ namespace Welririx.WorkManagement
 			if (ll.HasFailed) return ll;
 			r += spots.Delete();
 			if (r.HasFailed) return r;
-			return r + Delete();
+			return r + base.Delete();
 		}
+
+		/// <summary>Deletes the work order as <see cref="DeleteWorkOrder"/> does: with every row that belongs to it.</summary>
+		public override Result Delete()
+		{
+			return DeleteWorkOrder();
+		}
+
 		#endregion
 
 		#region Copying

@@ -18,7 +18,11 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 
 		public Result OpenChild() { return CallChildApplet(typeof(ChildTestApplet).FullName, new EventDelegate(OnChildClosed), "start"); }
 
-		public Result OnChildClosed(params object[] values) { SaveStateValue("closed", values[0]); return Result.Success; }
+		public Result OnChildClosed(params object[] values)
+		{
+			SaveStateValue("closed", values[0]);
+			return Page.AddCommand(new CmdSetValidationMsg("ebName", "Picked " + values[0]));
+		}
 
 		public object Closed { get { return GetStateValue("closed"); } }
 
@@ -35,6 +39,10 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		public Result OpenSearch(string moniker, string commonId) { return OpenGenericSearchWindow(new EventDelegate(OnChildClosed), true, true, moniker, commonId); }
 
 		public Result PickForField(string moniker, string commonId) { return SystemPopupSearch(moniker, commonId); }
+
+		public Result SetCell(string value) { return SetControlValueContaining("gItems!gcName", value); }
+
+		public object Cell() { return GetControlValue("gItems!gcName"); }
 
 		public Result Explode() { throw new ResultException(Result.Failure("The due date is before the start")); }
 
@@ -70,6 +78,18 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		{
 			CompList.Add(record, "Record");
 			return InitViewEx(key, id);
+		}
+	}
+
+	public class ViewerTestApplet : InfoViewerApplet
+	{
+		public object Shown { get { return GetStateValue("shown"); } }
+
+		public override Result InitView(object key)
+		{
+			SaveStateValue("shown", key);
+			Result result = InitInfoViewer(key, "Item");
+			return result.IsSuccess ? OpenWindow("~/Test/Viewer.aspx") : result;
 		}
 	}
 
@@ -140,8 +160,11 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			VisualApplet child = AppletStore.Get(session, link.AppletID);
 			Assert.Equal("Pick", child.WindowTitle);
 
-			Assert.True(child.Execute("Pick").IsSuccess);
+			Page childPage = Serve(child);
+			Assert.True(childPage.RunRule("Pick").IsSuccess);
 			Assert.Equal(42, parent.Closed);
+			Assert.Same(parent, childPage.Applet);
+			Assert.Equal("Picked 42", ((CmdSetValidationMsg)parent.TakeCommands().Single()).Message);
 			Assert.StartsWith("~/Test/Parent.aspx?appletid=" + System.Web.HttpUtility.UrlEncode(parent.AppletID), AppletStore.TakeNavigation(session));
 			Assert.Null(AppletStore.Get(session, link.AppletID));
 			Assert.Empty(parent.ChildDelegates);
@@ -354,6 +377,39 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.True(parent.RefreshWindow().IsSuccess);
 			Assert.Equal("Renamed", name.Text);
 			Assert.Equal("typed by rule", other.Text);
+		}
+	
+		[Fact]
+		public void AGridCellNameReachesTheRowBeingAdded()
+		{
+			ParentTestApplet parent = Open<ParentTestApplet>(new TestSession());
+			Page page = Serve(parent);
+			Grid grid = new Grid { ID = "gItems" };
+			grid.Columns.Add(new GridColumn("gcName", "Name", "Name"));
+			page.Controls.Add(grid);
+			Assert.Null(parent.Cell());
+			string key = grid.State.AddRow();
+
+			Assert.True(page.RunRule("SetCell", "Crew 7").IsSuccess);
+			Assert.Equal("Crew 7", grid.State.FindRow(key).Cells["gcName"].Value);
+			Assert.Equal("Crew 7", parent.Cell());
+		}
+	
+		[Fact]
+		public void ViewerButtonsMoveOverTheRecordsShownAndStopAtTheEnds()
+		{
+			TestSession session = new TestSession();
+			ViewerTestApplet viewer = (ViewerTestApplet)AppletStore.Create(session, typeof(ViewerTestApplet).FullName);
+			Assert.True(viewer.InitView(7).IsSuccess);
+			Assert.True(viewer.InitView(9).IsSuccess);
+			Page page = Serve(viewer);
+
+			Assert.True(page.RunRule("InfoPreviousButtonClicked").IsSuccess);
+			Assert.Equal(7, viewer.Shown);
+			Assert.True(page.RunRule("InfoPreviousButtonClicked").IsNoDataFound);
+			Assert.Equal(7, viewer.Shown);
+			Assert.True(page.RunRule("InfoNextButtonClicked").IsSuccess);
+			Assert.Equal(9, viewer.Shown);
 		}
 	}
 }

@@ -261,7 +261,12 @@ namespace Welririx.UI.Web.Controls
 					}
 				}
 			}
-			if (m_Applet != null && !m_Redirected)
+			if (m_Redirected)
+			{
+				// the page the browser goes to next applies the commands and shows the messages
+				return;
+			}
+			if (m_Applet != null)
 			{
 				Result refreshed = m_Applet.RefreshWindow();
 				if (!refreshed.IsSuccess)
@@ -350,6 +355,13 @@ namespace Welririx.UI.Web.Controls
 			}
 			if (!String.IsNullOrEmpty(url))
 			{
+				if (m_Applet != null)
+				{
+					foreach (string message in m_Messages)
+					{
+						m_Applet.KeepMessage(message);
+					}
+				}
 				m_Redirected = true;
 				Response.Redirect(ResolveUrl(url), false);
 				Context.ApplicationInstance.CompleteRequest();
