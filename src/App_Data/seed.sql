@@ -188,3 +188,8 @@ INSERT INTO inventory.partcatalog (partkey, partnumber, description, isdeleted, 
 INSERT INTO inventory.stockinformation (stockinformationkey, partkey, stockareakey, stocklocationkey, isdeleted, quantityonhand, averagecost, issueuom) VALUES (2, 2, 2, 2, 0, 100, 12.50, 'EA');
 
 INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELECT ROW_NUMBER() OVER (ORDER BY accessid), 1, accessid FROM core_accesscontrol.accessitem;
+
+-- Job 1, activity definitions (helper job-activity): the tree's rules take a category key from a
+-- "Category.<key>" node only when the key has two digits or more (ActivityDefinitionApplet
+-- CreateActivityRule, OnAddCategory), so new category keys start at 10.
+SELECT setval('workmanagement.activitycategory_key_seq', 9);

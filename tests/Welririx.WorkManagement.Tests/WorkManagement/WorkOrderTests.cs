@@ -97,7 +97,7 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 		public void PlannedTasksGiveTheEstimatedCost()
 		{
 			ActivityDefinition act = m_Db.Activity("EST");
-			TaskDefinition scaled = NewTask(act, "SCALED", false, 50);
+			TaskDefinition scaled = NewTask(act, "SCALED", false, 0.5);
 			TaskDefinition fixedTask = NewTask(act, "FIXED", true, 0);
 			AddContractor(scaled, 2, 50m);
 			AddContractor(fixedTask, 1, 40m);

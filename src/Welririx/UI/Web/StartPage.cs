@@ -118,7 +118,7 @@ namespace Welririx.UI.Web
 			new string[] { "Find work orders", "Welririx.WorkManagement.WorkOrderLookupApplet" },
 			new string[] { "Bulk work order completion", "Welririx.WorkManagement.BulkWorkOrderCompletionApplet" },
 			new string[] { "Standard work orders", "Welririx.WorkManagement.StandardWorkOrderLookupApplet", "Welririx.WorkManagement.CreateStandardWorkOrderApplet" },
-			new string[] { "Group projects", "Welririx.WorkManagement.GroupProjectLookupApplet", "Welririx.WorkManagement.GroupProjectApplet" },
+			new string[] { "Group projects", "Welririx.WorkManagement.GroupProjectLookupApplet", "Welririx.WorkManagement.GroupProjectCreatorApplet" },
 			new string[] { "Resource plans", "Welririx.WorkManagement.ResourcePlanLookupApplet", "Welririx.WorkManagement.ResourcePlanCreateApplet" },
 			new string[] { "Group plans", "Welririx.WorkManagement.GroupPlanLookupApplet", "Welririx.WorkManagement.GroupPlanCreateApplet" },
 			new string[] { "Cost viewers", "Welririx.WorkManagement.WorkOrderCostViewerApplet", "Welririx.WorkManagement.RoadwayCostViewerApplet", "Welririx.WorkManagement.InspectionCostViewerApplet", "Welririx.WorkManagement.ServiceRequestCostViewerApplet" },
@@ -247,7 +247,8 @@ namespace Welririx.UI.Web
 
 		/// <summary>
 		/// Fills the calendars (this month's summary) on every request, and the to-do lists when the
-		/// page is first shown (postbacks keep the grids' state).
+		/// page is first shown (postbacks keep the grids' state). An item that fails shows its error
+		/// on the page; the others still show.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
@@ -272,7 +273,15 @@ namespace Welririx.UI.Web
 				{
 					continue;
 				}
-				Result result = list.InitializeToDoListGrid(entry.Value, Applet.CurrentUser, new StringDictionary());
+				Result result;
+				try
+				{
+					result = list.InitializeToDoListGrid(entry.Value, Applet.CurrentUser, new StringDictionary());
+				}
+				catch (Exception ex)
+				{
+					result = Result.FromException(list, ex);
+				}
 				if (!result.IsSuccess)
 				{
 					AddMessage(DefaultTitleOf(entry.Key) + ": " + result.Description);
@@ -317,7 +326,15 @@ namespace Welririx.UI.Web
 			SummaryCalendarItemCollection items = new SummaryCalendarItemCollection(first, next);
 			string employee = Applet.CurrentUser == null || Applet.CurrentUser.Employee == null ? null : Applet.CurrentUser.Employee.EmployeeID;
 			string[] employees = String.IsNullOrEmpty(employee) ? new string[0] : new string[] { employee };
-			Result result = calendar.GetSummaryCalendarItems(items, employees, false, false);
+			Result result;
+			try
+			{
+				result = calendar.GetSummaryCalendarItems(items, employees, false, false);
+			}
+			catch (Exception ex)
+			{
+				result = Result.FromException(calendar, ex);
+			}
 			if (!result.IsSuccess)
 			{
 				AddMessage(DefaultTitleOf(moniker) + ": " + result.Description);
@@ -392,7 +409,15 @@ namespace Welririx.UI.Web
 			else
 			{
 				MenuCommandCollection commands = new MenuCommandCollection();
-				Result result = list.PopulateToDoListActionCommands(commands);
+				Result result;
+				try
+				{
+					result = list.PopulateToDoListActionCommands(commands);
+				}
+				catch (Exception ex)
+				{
+					result = Result.FromException(list, ex);
+				}
 				int index = 0;
 				foreach (MenuCommand command in commands)
 				{

@@ -19,6 +19,8 @@ namespace Welririx.UI.Web
 		private readonly Dictionary<string, string[]> m_ContainerViews = new Dictionary<string, string[]>();
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
 		private bool m_ShownInPage;
+		private string m_ReturnViewUrl;
+		private bool m_ReturnModal;
 		#endregion
 
 		#region Properties
@@ -105,7 +107,7 @@ namespace Welririx.UI.Web
 			child.VContext.Page = Page;
 			child.m_ParentDelegate = new VisualDelegate(AppletID, new VisualMoniker(MonikerName), callback, null);
 			m_ChildDelegates.Add(new VisualDelegate(child.AppletID, new VisualMoniker(moniker), callback, null));
-			Result result = child.SetDefaultValues();
+			Result result = child.RunSetDefaultValues();
 			if (result.IsSuccess)
 			{
 				result += child.InvokeInitView(args);
@@ -162,10 +164,17 @@ namespace Welririx.UI.Web
 			child.m_ParentDelegate = new VisualDelegate(AppletID, new VisualMoniker(MonikerName), callback, null);
 			m_ChildDelegates.RemoveAll(d => d.UniqueName == anchorID);
 			m_ChildDelegates.Add(new EnhancedVisualDelegate(child.AppletID, new VisualMoniker(moniker), callback, anchorID));
-			Result result = child.SetDefaultValues();
+			Result result = child.RunSetDefaultValues();
 			if (result.IsSuccess)
 			{
-				result += child.InitContained(args, anchorID);
+				try
+				{
+					result += child.InitContained(args, anchorID);
+				}
+				catch (ResultException ex)
+				{
+					result = ex.Result ?? Result.FromException(child, ex);
+				}
 			}
 			if (!result.IsSuccess)
 			{
@@ -201,7 +210,7 @@ namespace Welririx.UI.Web
 				return Result.Failure("No applet " + moniker);
 			}
 			applet.VContext.Page = Page;
-			Result result = applet.SetDefaultValues();
+			Result result = applet.RunSetDefaultValues();
 			if (result.IsSuccess)
 			{
 				result += applet.InvokeInitView(args);
@@ -283,7 +292,29 @@ namespace Welririx.UI.Web
 		/// </summary>
 		protected Result CloseModalView(params object[] values)
 		{
+			// a modal window the applet opened over its own view, closed naming one of its rules:
+			// its own view shows again and the rule runs with the other values
+			if (m_ReturnViewUrl != null && values != null && values.Length > 0 && values[0] is string
+				&& GetType().GetMember((string)values[0], System.Reflection.MemberTypes.Method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).Length > 0)
+			{
+				string url = m_ReturnViewUrl;
+				m_ReturnViewUrl = null;
+				m_IsModal = m_ReturnModal;
+				Result result = ShowView(url, null);
+				object[] args = new object[values.Length - 1];
+				Array.Copy(values, 1, args, 0, args.Length);
+				return result + Execute((string)values[0], args);
+			}
 			return CloseView(true, values);
+		}
+
+		/// <summary>
+		/// Closes a view opened as a modal child: with callParent the parent's callback runs with
+		/// the values (as CloseModalView(values)); else the parent's page shows again without a callback.
+		/// </summary>
+		protected Result CloseModalView(bool callParent, params object[] values)
+		{
+			return callParent ? CloseModalView(values ?? new object[0]) : CloseView(false);
 		}
 
 		/// <summary>Closes the view; the parent's page shows again without a callback.</summary>
@@ -319,7 +350,7 @@ namespace Welririx.UI.Web
 				{
 					// the rest of the request (the callback, the commands and messages it leaves)
 					// belongs to the parent, whose page shows next
-					page.AttachApplet(parent);
+					page.AttachParentOfClosed(parent);
 				}
 				else if (parent.VContext != null && page != null)
 				{
@@ -331,7 +362,14 @@ namespace Welririx.UI.Web
 				}
 				if (callParent && m_ParentDelegate.Callback != null)
 				{
-					result += m_ParentDelegate.Callback(values ?? new object[0]);
+					try
+					{
+						result += m_ParentDelegate.Callback(values ?? new object[0]);
+					}
+					catch (ResultException ex)
+					{
+						result = ex.Result ?? Result.FromException(parent, ex);
+					}
 				}
 				AppletStore.Put(Session, parent);
 			}
@@ -398,6 +436,11 @@ namespace Welririx.UI.Web
 		/// <summary>Shows the page as a modal window: in the same browser window, plain navigation.</summary>
 		protected Result OpenModalWindow(string url, params object[] options)
 		{
+			if (m_ReturnViewUrl == null && m_Anchor == null && !String.IsNullOrEmpty(m_ViewUrl))
+			{
+				m_ReturnViewUrl = m_ViewUrl;
+				m_ReturnModal = m_IsModal;
+			}
 			m_IsModal = true;
 			return ShowView(url, options);
 		}
@@ -476,7 +519,7 @@ namespace Welririx.UI.Web
 				if (result.IsSuccess && String.IsNullOrEmpty(m_ViewUrl) && !m_ShownInPage)
 				{
 					m_ShownInPage = true;
-					result += InitialLoad((string)null);
+					result += InitialLoad();
 				}
 				return result;
 			}

@@ -139,7 +139,14 @@ namespace Welririx.UI.Web
 			{
 				return Result.Success;
 			}
-			return question.Callback(answer);
+			try
+			{
+				return question.Callback(answer);
+			}
+			catch (ResultException ex)
+			{
+				return ex.Result ?? Result.FromException(this, ex);
+			}
 		}
 
 		/// <summary>Shows the text, with a title, in the page's message area.</summary>

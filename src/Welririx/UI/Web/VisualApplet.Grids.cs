@@ -171,6 +171,53 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
+		/// <summary>
+		/// Takes the grid's edits into its bound collection without saving anything (for a grid
+		/// whose page names the rules its edits must reach first, Grid.BindEditsBefore): the added
+		/// rows become new components of the collection (BindAddedGridRows), the updated rows go
+		/// into theirs (BindUpdatedGridRows) and the deleted rows leave it; then the grid's edits
+		/// are accepted. A failure leaves the edits pending.
+		/// </summary>
+		internal Result BindGridEdits(GridState gs)
+		{
+			Result result = Result.Success;
+			bool bContinue;
+			if (gs.AddedRows.Count > 0)
+			{
+				result += BindAddedGridRows(gs, out bContinue);
+			}
+			if (result.IsSuccess && gs.UpdatedRows.Count > 0)
+			{
+				result += BindUpdatedGridRows(gs, out bContinue);
+			}
+			IComponentCollection coll = GridCollection(gs);
+			GridColumn keyColumn = gs.Columns[gs.PrimaryColumn];
+			if (result.IsSuccess && coll != null && keyColumn != null && gs.DeletedKeys.Count > 0)
+			{
+				foreach (object key in new ArrayList(gs.DeletedKeys))
+				{
+					List<IComponent> items = new List<IComponent>();
+					foreach (object item in coll)
+					{
+						items.Add(item as IComponent);
+					}
+					foreach (IComponent item in items)
+					{
+						if (item != null && Convert.ToString(DataPath.GetValue(item, keyColumn.Bind.Replace('#', '.'))) == Convert.ToString(key))
+						{
+							result += coll.Remove(item);
+							break;
+						}
+					}
+				}
+			}
+			if (result.IsSuccess)
+			{
+				result += gs.AcceptEdits();
+			}
+			return result;
+		}
+
 		/// <summary>Called after the rows of a grid were rearranged in its popup.</summary>
 		public virtual Result GridRearrangeClosed(params object[] args)
 		{

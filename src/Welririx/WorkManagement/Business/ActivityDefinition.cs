@@ -195,11 +195,16 @@ namespace Welririx.WorkManagement
 			get { return ExpireDate != NullDefault.DateTimeDefault && ExpireDate <= ServerApplication.GetDateNow(); }
 		}
 
-		/// <summary>Adds the activity: it needs a code that no other activity has.</summary>
+		/// <summary>Adds the activity: it needs a code that no other activity has; without a category it goes under the root (1).</summary>
 		public override Result Add()
 		{
 			Result r = CheckCode();
-			return r.HasFailed ? r : base.Add();
+			if (r.HasFailed)
+				return r;
+			// an activity created at the top of the tree belongs to the root category (key 1)
+			if (Category.CategoryKey <= 0)
+				Category.CategoryKey = 1;
+			return base.Add();
 		}
 
 		/// <summary>Saves the activity: it needs a code that no other activity has.</summary>

@@ -69,7 +69,7 @@ namespace Welririx.WorkManagement
 		public string Comments { get; set; }
 		/// <summary>True for a fixed-cost task (its cost does not grow with the quantity).</summary>
 		public bool IsFixedCost { get; set; }
-		/// <summary>Probability of use in percent (0: 100).</summary>
+		/// <summary>Probability of use as a fraction, as the task definition gives it (0.5: half the time; 0: always).</summary>
 		public double ProbabilityOfUse { get; set; }
 		/// <summary>Standard completion days.</summary>
 		public int StandardCompletionDays { get; set; }
@@ -221,7 +221,7 @@ namespace Welririx.WorkManagement
 
 		private double Probability()
 		{
-			return ProbabilityOfUse > 0 ? ProbabilityOfUse / 100.0 : 1.0;
+			return ProbabilityOfUse > 0 ? ProbabilityOfUse : 1.0;
 		}
 
 		/// <summary>

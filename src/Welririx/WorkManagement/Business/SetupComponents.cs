@@ -40,6 +40,18 @@ namespace Welririx.WorkManagement
 
 		#region Methods
 
+		/// <summary>Loads the type of the code when one is set (the setup pages name a type by its code), else as Component.Load.</summary>
+		public override Result Load()
+		{
+			return string.IsNullOrWhiteSpace(Code) ? base.Load() : LoadByID();
+		}
+
+		/// <summary>Loads the type of the key; without a key, the type of the code.</summary>
+		public override Result LoadByKey()
+		{
+			return SpotInspectionTypeKey == 0 && !string.IsNullOrWhiteSpace(Code) ? LoadByID() : base.LoadByKey();
+		}
+
 		/// <summary>Adds the type: it needs a code that no other type has, and a length that fits its format.</summary>
 		public override Result Add()
 		{
@@ -159,7 +171,8 @@ namespace Welririx.WorkManagement
 	public class GlobalWODetailPage : WorkManagementComponent, IGlobalWODetailPage
 	{
 		#region Properties
-		/// <summary>The activity of the global wodetail page.</summary>
+		/// <summary>The activity of the global wodetail page (stored by code, as the pages and the bulk update match it).</summary>
+		[Column("ACTIVITY", RefProperty = "ActivityCode")]
 		public IActivityDefinition Activity
 		{
 			get { return GetReference<IActivityDefinition>("Activity"); }
@@ -179,7 +192,9 @@ namespace Welririx.WorkManagement
 		[Key] public int GlobalWODetailPageKey { get; set; }
 		/// <summary>The page (control class or .ascx path) the detail shows.</summary>
 		public string ClassName { get; set; }
-		/// <summary>The title shown.</summary>
+		/// <summary>The title of the page's tab.</summary>
+		public string Title { get; set; }
+		/// <summary>The description of the page.</summary>
 		public string Description { get; set; }
 		/// <summary>Position among the detail pages.</summary>
 		public int DisplayOrder { get; set; }
@@ -219,7 +234,9 @@ namespace Welririx.WorkManagement
 		[Key] public int GlobalWOLogDetailPageKey { get; set; }
 		/// <summary>The page (control class or .ascx path) the detail shows.</summary>
 		public string ClassName { get; set; }
-		/// <summary>The title shown.</summary>
+		/// <summary>The title of the page's tab.</summary>
+		public string Title { get; set; }
+		/// <summary>The description of the page.</summary>
 		public string Description { get; set; }
 		/// <summary>Position among the detail pages.</summary>
 		public int DisplayOrder { get; set; }

@@ -221,6 +221,37 @@ namespace Welririx.WorkManagement
 			set { SetReference("Activity", value); }
 		}
 		#endregion
+
+		#region Methods
+
+		/// <summary>Adds the row; an activity given by its code only (as the pages enter it) is looked up first.</summary>
+		public override Result Add()
+		{
+			Result r = FindActivity();
+			return r.HasFailed ? r : base.Add();
+		}
+
+		/// <summary>Saves the row; an activity given by its code only is looked up first.</summary>
+		public override Result Update()
+		{
+			Result r = FindActivity();
+			return r.HasFailed ? r : base.Update();
+		}
+
+		/// <summary>Loads the activity of the code when the activity has a code but no key; an error when there is none.</summary>
+		private Result FindActivity()
+		{
+			ActivityDefinition activity = Activity as ActivityDefinition;
+			if (activity == null || activity.ActivityDefinitionKey != 0 || string.IsNullOrWhiteSpace(activity.ActivityCode))
+				return Result.Success;
+			activity.ActivityCode = activity.ActivityCode.Trim();
+			Result r = activity.Inquire();
+			if (r.HasFailed) return r;
+			if (r.IsNoDataFound)
+				return new Result(this, 6305, ResultSeverity.UserError, "There is no activity '" + activity.ActivityCode + "'");
+			return Result.Success;
+		}
+		#endregion
 	}
 
 	/// <summary>The StandardWorkOrderActivity items, filtered by the properties below.</summary>

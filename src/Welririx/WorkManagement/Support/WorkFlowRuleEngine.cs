@@ -128,9 +128,9 @@ namespace Welririx.WorkManagement
 					return workOrder.Address.AddressKey > 1;
 				case "LocationInformation":
 					return !string.IsNullOrEmpty(workOrder.Location) && workOrder.Location.Trim().Length > 0;
-				case "AssignmentInfo":
+				case "AssignmentInformation":
 					return !string.IsNullOrEmpty(workOrder.AssignedTo.EmployeeID) && workOrder.AssignedTo.EmployeeID.Trim().Length > 0;
-				case "Budget":
+				case "BudgetNumber":
 					return workOrder.Budget.BudgetNumberKey > 1;
 				case "Scheduling":
 					return workOrder.ScheduledDateTime != NullDefault.DateTimeDefault;

@@ -1,5 +1,7 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Text;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -79,14 +81,22 @@ namespace Welririx.UI.Web.Controls
 			m_Area = area;
 		}
 
-		/// <summary>Adds the controls as one row of the area.</summary>
+		/// <summary>
+		/// Adds the controls as one row of the area. The area remembers the row (each control's
+		/// type and id) and makes it again on the page's postback, so that its controls read their
+		/// posted values and keep their view state.
+		/// </summary>
 		public void AddControlRow(params Control[] controls)
 		{
-			Panel row = new Panel();
-			row.CssClass = "wx-row";
+			StringBuilder spec = new StringBuilder();
 			foreach (Control c in controls)
-				row.Controls.Add(c);
-			m_Area.Controls.Add(row);
+			{
+				if (spec.Length > 0)
+					spec.Append('|');
+				spec.Append(c.GetType().AssemblyQualifiedName).Append('*').Append(c.ID);
+			}
+			m_Area.AddRow(controls);
+			m_Area.RememberRow(spec.ToString());
 		}
 	}
 
@@ -120,6 +130,47 @@ namespace Welririx.UI.Web.Controls
 		protected override bool IsDataContainer
 		{
 			get { return true; }
+		}
+
+		/// <summary>Adds a row (a div of class wx-row) holding the controls.</summary>
+		internal void AddRow(Control[] controls)
+		{
+			Panel row = new Panel();
+			row.CssClass = "wx-row";
+			foreach (Control c in controls)
+				row.Controls.Add(c);
+			Controls.Add(row);
+		}
+
+		/// <summary>Keeps the row's spec (type*id of each control, '|' between) in the view state.</summary>
+		internal void RememberRow(string spec)
+		{
+			string rows = (string)ViewState["wx.rows"];
+			ViewState["wx.rows"] = rows == null ? spec : rows + "\n" + spec;
+		}
+
+		/// <summary>Makes again the rows that code added on the request before (their controls then load their own state).</summary>
+		protected override void LoadViewState(object savedState)
+		{
+			base.LoadViewState(savedState);
+			string rows = (string)ViewState["wx.rows"];
+			if (rows == null)
+				return;
+			foreach (string spec in rows.Split('\n'))
+			{
+				List<Control> controls = new List<Control>();
+				foreach (string part in spec.Split('|'))
+				{
+					int star = part.LastIndexOf('*');
+					Type type = star < 0 ? null : Type.GetType(part.Substring(0, star));
+					if (type == null)
+						continue;
+					Control c = (Control)Activator.CreateInstance(type);
+					c.ID = part.Substring(star + 1);
+					controls.Add(c);
+				}
+				AddRow(controls.ToArray());
+			}
 		}
 
 		/// <summary>Positions set by code ("position:absolute"...) are dropped: the page flows.</summary>

@@ -340,6 +340,26 @@ namespace Welririx.UI.Web.Controls
 			set { ViewState["OnAddRuleId"] = value; }
 		}
 
+		/// <summary>
+		/// The rules (comma separated) that the grid's edits must reach first: before one of them
+		/// runs, the added, updated and deleted rows go into the bound collection (the applet's
+		/// BindAddedGridRows / BindUpdatedGridRows), unsaved.
+		/// </summary>
+		public string BindEditsBefore
+		{
+			get { return (string)ViewState["BindEditsBefore"] ?? ""; }
+			set { ViewState["BindEditsBefore"] = value; }
+		}
+
+		/// <summary>True when BindEditsBefore names the rule.</summary>
+		internal bool BindsEditsBefore(string ruleName)
+		{
+			foreach (string rule in BindEditsBefore.Split(','))
+				if (rule.Trim().Length > 0 && string.Equals(rule.Trim(), ruleName, StringComparison.OrdinalIgnoreCase))
+					return true;
+			return false;
+		}
+
 		/// <summary>The rule fired after a cell was edited, with the GridState.</summary>
 		public string OnCellChangeRuleId
 		{

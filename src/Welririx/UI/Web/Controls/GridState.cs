@@ -71,7 +71,8 @@ namespace Welririx.UI.Web.Controls
 
 			/// <summary>
 			/// The cell of the column with the id or data field; for any other name a cell with the
-			/// value read from the row's item by that path.
+			/// value read from the row's item by that path. A path may start with the class name of
+			/// the row's component ("StandardWorkOrder.Name" for a StandardWorkOrder row).
 			/// </summary>
 			public GridCell this[string name]
 			{
@@ -81,10 +82,13 @@ namespace Welririx.UI.Web.Controls
 						if (string.Equals(cell.ColumnID, name, StringComparison.OrdinalIgnoreCase))
 							return cell;
 					string path = (name ?? "").Replace("#", "");
+					string own = m_Row.Item == null ? null : m_Row.Item.GetType().Name + ".";
+					if (own != null && path.StartsWith(own, StringComparison.OrdinalIgnoreCase) && DataPath.GetValue(m_Row.Item, path) == null)
+						path = path.Substring(own.Length);
 					foreach (GridCell cell in m_Cells)
 						if (cell.DataField != null && string.Equals(cell.DataField.Replace("#", ""), path, StringComparison.OrdinalIgnoreCase))
 							return cell;
-					return new GridCell(null, DataPath.GetValue(m_Row.Item, name));
+					return new GridCell(null, DataPath.GetValue(m_Row.Item, path));
 				}
 			}
 

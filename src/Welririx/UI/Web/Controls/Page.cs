@@ -31,6 +31,7 @@ namespace Welririx.UI.Web.Controls
 		private CmdShowMessageBox m_Question;
 		private readonly HashSet<string> m_Restored = new HashSet<string>();
 		private System.Web.UI.WebControls.PlaceHolder m_MessageHolder;
+		private bool m_ShowsClosedView;
 		#endregion
 
 		#region Properties
@@ -148,6 +149,17 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>
+		/// Gives the rest of the request to the parent of the applet whose view this page shows and
+		/// which has just closed: the controls here are not the parent's, so FindAppletControl finds
+		/// none of them and the values the parent sets wait for its own page.
+		/// </summary>
+		public void AttachParentOfClosed(VisualApplet parent)
+		{
+			AttachApplet(parent);
+			m_ShowsClosedView = true;
+		}
+
 		/// <summary>Makes the page live for this request (the request's page or a test's).</summary>
 		public void BeginServing()
 		{
@@ -238,7 +250,13 @@ namespace Welririx.UI.Web.Controls
 			ApplyPendingValues();
 			if (m_Applet != null)
 			{
+				RefreshControlValues();
+				bool firstShow = m_Applet.NeedsInitialLoad;
 				m_Applet.RunInitialLoad();
+				if (firstShow)
+				{
+					OpenCurrentTabs();
+				}
 			}
 			RefreshControlValues();
 		}
@@ -337,7 +355,46 @@ namespace Welririx.UI.Web.Controls
 			}
 			RefreshControlValues();
 			m_Applet.NoteRuleRan();
+			Result bound = Result.Success;
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				Grid grid = control as Grid;
+				if (grid != null && grid.BindsEditsBefore(ruleName))
+				{
+					bound += m_Applet.BindGridEdits(grid.State);
+				}
+			}
+			if (!bound.IsSuccess)
+			{
+				return bound;
+			}
 			return m_Applet.Execute(ruleName, args);
+		}
+
+		/// <summary>
+		/// When a view shows for the first time, the current tab of each tab pane that has no
+		/// content yet is opened as if the user chose it: its Method (with its id) and OnSelectRule run.
+		/// </summary>
+		private void OpenCurrentTabs()
+		{
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				TabPane pane = control as TabPane;
+				TabPage current = pane == null ? null : pane.Current;
+				if (current == null || current.Content != null || (current.Method.Length == 0 && current.OnSelectRule.Length == 0))
+				{
+					continue;
+				}
+				m_Applet.VContext.SourceID = pane.ClientID;
+				if (current.Method.Length > 0)
+				{
+					FireRule(current.Method, current.ID);
+				}
+				if (current.OnSelectRule.Length > 0)
+				{
+					FireRule(current.OnSelectRule);
+				}
+			}
 		}
 
 		/// <summary>Sends the browser where the request's rules asked (a redirect), if anywhere.</summary>
@@ -446,7 +503,7 @@ namespace Welririx.UI.Web.Controls
 		/// </summary>
 		public Control FindAppletControl(string name)
 		{
-			if (String.IsNullOrEmpty(name))
+			if (String.IsNullOrEmpty(name) || m_ShowsClosedView)
 			{
 				return null;
 			}

@@ -102,7 +102,13 @@ namespace Welririx.UI.Web.Controls
 			Control content;
 			Welririx.UI.Web.Controls.Page page = WelririxPage;
 			if (page != null && !string.IsNullOrEmpty(ID))
-				return page.LoadViewInto(ClientID, url, true, out content);
+			{
+				Result loaded = page.LoadViewInto(ClientID, url, true, out content);
+				// the applet keeps the view (as FillTab does), so that it shows again after a postback
+				if (loaded.IsSuccess && !loaded.IsNoDataFound && page.Applet != null)
+					page.Applet.ContainerViews[ID] = new string[] { page.Applet.AppletID, url };
+				return loaded;
+			}
 			Controls.Clear();
 			content = Page.LoadControl(url);
 			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(url);

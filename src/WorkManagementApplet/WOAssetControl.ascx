@@ -1,0 +1,2 @@
+<%@ Control language="c#" Codebehind="WOAssetControl.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.WOAssetControl" %>
+<welririx:assetcontrol id="acAsset" runat="server" labelcaption="Asset"></welririx:assetcontrol>
