@@ -20,6 +20,8 @@
 			<welririx:tabpage id="tpgInformation" runat="server" title="Information" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgTasks" runat="server" title="Tasks" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgMilestones" runat="server" title="Milestones" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgSupportedAssets" runat="server" title="Supported Assets" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgAffectedIndexes" runat="server" title="Affected Indexes" method="SwapTabPaneRule"></welririx:tabpage>
 		</welririx:tabpane>
 	</form>
 </body>

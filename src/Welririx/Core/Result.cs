@@ -17,8 +17,8 @@ namespace Welririx.Core
 		Debug = 1,
 		/// <summary>Alias of <see cref="Debug"/>.</summary>
 		debug = 1,
-		/// <summary>Information (for example no data found); counts as success.</summary>
-		Information = 2,
+		/// <summary>Alias of <see cref="Success"/>: information such as no data found (told apart by its code); callers test a plain success as Information or as Success.</summary>
+		Information = 0,
 		/// <summary>A warning the user should see; counts as success.</summary>
 		Warning = 3,
 		/// <summary>A mistake of the user (bad or missing input); a failure.</summary>

@@ -20,7 +20,6 @@ namespace Welririx.UI.Web
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
 		private bool m_ShownInPage;
 		private string m_ReturnViewUrl;
-		private bool m_ReturnModal;
 		#endregion
 
 		#region Properties
@@ -292,18 +291,21 @@ namespace Welririx.UI.Web
 		/// </summary>
 		protected Result CloseModalView(params object[] values)
 		{
-			// a modal window the applet opened over its own view, closed naming one of its rules:
-			// its own view shows again and the rule runs with the other values
-			if (m_ReturnViewUrl != null && values != null && values.Length > 0 && values[0] is string
-				&& GetType().GetMember((string)values[0], System.Reflection.MemberTypes.Method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).Length > 0)
+			// a modal window the applet opened over its own view, closed with nothing, false or the
+			// name of one of its rules: its own view shows again and the rule runs with the other values
+			if (m_ReturnViewUrl != null && (values == null || values.Length == 0 || false.Equals(values[0]) || IsOwnRule(values[0] as string)))
 			{
 				string url = m_ReturnViewUrl;
 				m_ReturnViewUrl = null;
-				m_IsModal = m_ReturnModal;
+				m_IsModal = false;
 				Result result = ShowView(url, null);
-				object[] args = new object[values.Length - 1];
-				Array.Copy(values, 1, args, 0, args.Length);
-				return result + Execute((string)values[0], args);
+				if (values != null && values.Length > 0 && values[0] is string)
+				{
+					object[] args = new object[values.Length - 1];
+					Array.Copy(values, 1, args, 0, args.Length);
+					result += Execute((string)values[0], args);
+				}
+				return result;
 			}
 			return CloseView(true, values);
 		}
@@ -314,7 +316,17 @@ namespace Welririx.UI.Web
 		/// </summary>
 		protected Result CloseModalView(bool callParent, params object[] values)
 		{
+			if (!callParent && m_ReturnViewUrl != null)
+			{
+				// a popup over the applet's own view: that view shows again
+				return CloseModalView();
+			}
 			return callParent ? CloseModalView(values ?? new object[0]) : CloseView(false);
+		}
+
+		private bool IsOwnRule(string name)
+		{
+			return !String.IsNullOrEmpty(name) && GetType().GetMember(name, System.Reflection.MemberTypes.Method, System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).Length > 0;
 		}
 
 		/// <summary>Closes the view; the parent's page shows again without a callback.</summary>
@@ -436,10 +448,10 @@ namespace Welririx.UI.Web
 		/// <summary>Shows the page as a modal window: in the same browser window, plain navigation.</summary>
 		protected Result OpenModalWindow(string url, params object[] options)
 		{
-			if (m_ReturnViewUrl == null && m_Anchor == null && !String.IsNullOrEmpty(m_ViewUrl))
+			// a popup over the applet's own (non-modal) view: CloseModalView shows that view again
+			if (!m_IsModal && m_Anchor == null && !String.IsNullOrEmpty(m_ViewUrl))
 			{
 				m_ReturnViewUrl = m_ViewUrl;
-				m_ReturnModal = m_IsModal;
 			}
 			m_IsModal = true;
 			return ShowView(url, options);

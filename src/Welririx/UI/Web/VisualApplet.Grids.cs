@@ -15,7 +15,8 @@ namespace Welririx.UI.Web
 		#region Grid state
 		/// <summary>
 		/// Takes the edits posted by the page's grids into their bound collections: the added rows
-		/// (AddGridRows), the updated rows (UpdateGridRows) and the deleted keys (DeleteGridRows).
+		/// (AddGridRows), the updated rows (UpdateGridRows) and the deleted keys (DeleteGridRows);
+		/// a grid whose edits were all saved has them accepted.
 		/// </summary>
 		protected Result UpdateGridStates()
 		{
@@ -27,6 +28,7 @@ namespace Welririx.UI.Web
 				{
 					continue;
 				}
+				bool edited = gs.AddedRows.Count > 0 || gs.UpdatedRows.Count > 0 || gs.DeletedKeys.Count > 0;
 				if (gs.AddedRows.Count > 0)
 				{
 					result += AddGridRows(gs);
@@ -38,6 +40,11 @@ namespace Welririx.UI.Web
 				if (gs.DeletedKeys.Count > 0)
 				{
 					result += DeleteGridRows(gs);
+				}
+				if (edited && result.IsSuccess)
+				{
+					// saved: the rows are the collection's now, not pending edits
+					result += gs.AcceptEdits();
 				}
 			}
 			return result;

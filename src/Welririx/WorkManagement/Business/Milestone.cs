@@ -155,6 +155,25 @@ namespace Welririx.WorkManagement
 			if (r.HasFailed) return r;
 			if (same.Count > 0)
 				return new Result(this, 6224, ResultSeverity.UserError, "The activity already has a milestone '" + code + "'");
+			return ResolveNextMilestone(act);
+		}
+
+		/// <summary>
+		/// A next milestone named only by its code (as the milestone form sets it) is looked up
+		/// among the milestones of the same activity, so that the link is saved by its key.
+		/// </summary>
+		private Result ResolveNextMilestone(int act)
+		{
+			IMilestone next = NextMilestone;
+			if (next == null || next.MilestoneKey > 0 || string.IsNullOrEmpty(next.Code))
+				return Result.Success;
+			string code = next.Code.Trim();
+			MilestoneCollection named = NewCollection<MilestoneCollection>();
+			Result r = named.Load<IMilestone>(m => m.ParentActivity.ActivityDefinitionKey == act && m.Code == code);
+			if (r.HasFailed) return r;
+			if (named.Count == 0)
+				return new Result(this, 6225, ResultSeverity.UserError, "The activity has no milestone '" + code + "'");
+			NextMilestone = named[0];
 			return Result.Success;
 		}
 		#endregion

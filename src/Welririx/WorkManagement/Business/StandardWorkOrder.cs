@@ -110,6 +110,8 @@ namespace Welririx.WorkManagement
 			if (r.HasFailed) return r;
 			List<object> acts = new List<object>(); foreach (object o in Activities) acts.Add(o);
 			List<object> dets = new List<object>(); foreach (object o in StandardWorkOrderDetails) dets.Add(o);
+			r = CheckParts(acts, dets);
+			if (r.HasFailed) return r;
 			r = base.Add();
 			if (r.HasFailed) return r;
 			return r + SaveParts(acts, dets);
@@ -122,6 +124,8 @@ namespace Welririx.WorkManagement
 			if (r.HasFailed) return r;
 			List<object> acts = new List<object>(); foreach (object o in Activities) acts.Add(o);
 			List<object> dets = new List<object>(); foreach (object o in StandardWorkOrderDetails) dets.Add(o);
+			r = CheckParts(acts, dets);
+			if (r.HasFailed) return r;
 			r = base.Update();
 			if (r.HasFailed) return r;
 			return r + SaveParts(acts, dets);
@@ -175,6 +179,24 @@ namespace Welririx.WorkManagement
 			}
 			Activities.Load();
 			StandardWorkOrderDetails.Load();
+			return r;
+		}
+
+		/// <summary>Checks the activities (each one's activity found) and the details' values before anything is stored.</summary>
+		private static Result CheckParts(List<object> acts, List<object> dets)
+		{
+			Result r = Result.Success;
+			foreach (object a in acts)
+			{
+				StandardWorkOrderActivity act = a as StandardWorkOrderActivity;
+				if (act != null) r += act.FindActivity();
+				if (r.HasFailed) return r;
+			}
+			foreach (IStandardWorkOrderDetail d in dets)
+			{
+				r += d.ValidatePropertyValue();
+				if (r.HasFailed) return r;
+			}
 			return r;
 		}
 
@@ -239,7 +261,7 @@ namespace Welririx.WorkManagement
 		}
 
 		/// <summary>Loads the activity of the code when the activity has a code but no key; an error when there is none.</summary>
-		private Result FindActivity()
+		internal Result FindActivity()
 		{
 			ActivityDefinition activity = Activity as ActivityDefinition;
 			if (activity == null || activity.ActivityDefinitionKey != 0 || string.IsNullOrWhiteSpace(activity.ActivityCode))

@@ -1,0 +1,184 @@
+using System;
+using System.Linq;
+using Welririx.Core;
+using Welririx.Core.Data;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.WorkManagement.Tests.UI.Applets;
+using Welririx.WorkManagement.Tests.WorkManagement;
+using Xunit;
+
+namespace Welririx.WorkManagement.Tests.Jobs
+{
+	/// <summary>
+	/// Jobs 1 and 2 (activity definitions, the activity viewer) through their applets as the start
+	/// page, the launcher and the pages join them: add and rename a category in the tree, create an
+	/// activity in it (a taken code is refused), open it in the viewer by code, edit and expire it,
+	/// add a task and a milestone, duplicate it, then delete the activities and the category.
+	/// </summary>
+	public class ActivityDefinitionJobTests
+	{
+		private static T Launched<T>(TestSession session, string expectedView) where T : VisualApplet
+		{
+			Assert.Contains(expectedView, AppletStore.TakeNavigation(session));
+			return AppletStore.All(session).OfType<T>().Last();
+		}
+
+		private static Page Serve(VisualApplet applet, params System.Web.UI.Control[] controls)
+		{
+			Page page = new Page();
+			page.AttachApplet(applet);
+			page.BeginServing();
+			foreach (System.Web.UI.Control c in controls) { page.Controls.Add(c); }
+			return page;
+		}
+
+		private static TestField Tree(string nodeId)
+		{
+			return new TestField { ID = "Tree1", Value = new TreeSelectionState { ActionNodeId = nodeId, SelectedNodeId = nodeId } };
+		}
+
+		private static ActivityCategory Category(string name)
+		{
+			ActivityCategoryCollection cats = new ActivityCategoryCollection();
+			WmDatabase.Ok(cats.Load<IActivityCategory>(c => c.CategoryName == name));
+			return cats.Cast<ActivityCategory>().SingleOrDefault();
+		}
+
+		private static ActivityDefinition Activity(string code)
+		{
+			ActivityDefinitionCollection acts = new ActivityDefinitionCollection();
+			WmDatabase.Ok(acts.Load<IActivityDefinition>(a => a.ActivityCode == code));
+			return acts.Cast<ActivityDefinition>().SingleOrDefault();
+		}
+
+		[Fact]
+		public void CategoryActivityViewerTaskMilestoneAndDelete()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				string name = db.Prefix + "Roads";
+				string code = "J" + db.Prefix.Substring(1, 8).ToUpperInvariant();
+				string copy = "K" + db.Prefix.Substring(1, 8).ToUpperInvariant();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// Start page -> tree; "Create A Category" at the root opens the category dialog.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityDefinitionApplet", null));
+					ActivityDefinitionApplet tree = Launched<ActivityDefinitionApplet>(session, "WorkManagementApplet/ActivityDefinition.aspx");
+					WmDatabase.Ok(Serve(tree, Tree("Root")).RunRule("OnAddCategory"));
+					Assert.Contains("ActCategory.aspx", AppletStore.TakeNavigation(session));
+					((IActivityCategory)tree.CompList.GetByID("ActivityCategory")).CategoryName = name;
+					WmDatabase.Ok(Serve(tree, Tree("Root"), new TestField { ID = "ebCatName", Value = name }).RunRule("OnSaveCategory"));
+					Assert.Contains("ActivityDefinition.aspx", AppletStore.TakeNavigation(session));
+					ActivityCategory category = Category(name);
+					Assert.NotNull(category);
+					Assert.Equal(1, category.ParentCategory.CategoryKey);
+					string node = "Category." + category.CategoryKey;
+
+					// Rename it through the same dialog.
+					WmDatabase.Ok(Serve(tree, Tree(node)).RunRule("OnUpdateCategory"));
+					Assert.Contains("ActCategory.aspx", AppletStore.TakeNavigation(session));
+					Assert.Equal(name, ((IActivityCategory)tree.CompList.GetByID("ActivityCategory")).CategoryName);
+					((IActivityCategory)tree.CompList.GetByID("ActivityCategory")).CategoryName = name + " B";
+					WmDatabase.Ok(Serve(tree, Tree(node), new TestField { ID = "ebCatName", Value = name + " B" }).RunRule("OnSaveCategory"));
+					Assert.NotNull(Category(name + " B"));
+
+					// Create an activity in the category; the same code again is refused at the code box.
+					WmDatabase.Ok(Serve(tree, Tree(node)).RunRule("CreateActivityRule"));
+					Assert.Contains("CreateActivityDefinition.aspx", AppletStore.TakeNavigation(session));
+					IActivityDefinition created = (IActivityDefinition)tree.CompList.GetByID("ActivityDefinition");
+					created.ActivityCode = code;
+					created.Description = "Pothole patching";
+					WmDatabase.Ok(Serve(tree, Tree(node)).RunRule("CreateActivitySaveRule"));
+					Assert.Contains("ActivityDefinition.aspx", AppletStore.TakeNavigation(session));
+					Assert.Equal(category.CategoryKey, Activity(code).Category.CategoryKey);
+
+					WmDatabase.Ok(Serve(tree, Tree(node)).RunRule("CreateActivityRule"));
+					AppletStore.TakeNavigation(session);
+					((IActivityDefinition)tree.CompList.GetByID("ActivityDefinition")).ActivityCode = code;
+					((IActivityDefinition)tree.CompList.GetByID("ActivityDefinition")).Description = "Again";
+					TestField codeBox = new TestField { ID = "ebActivityCode" };
+					Page again = Serve(tree, Tree(node), codeBox);
+					again.RunRule("CreateActivitySaveRule");
+					again.ApplyCommands();
+					Assert.Contains(code, codeBox.ValidationMessage ?? "");
+					WmDatabase.Ok(again.RunRule("CreateActivityCloseRule"));
+					Assert.Contains("ActivityDefinition.aspx", AppletStore.TakeNavigation(session));
+
+					// Launcher -> viewer by code: edit the description and expire the activity.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityViewerApplet", code));
+					ActivityViewerApplet viewer = Launched<ActivityViewerApplet>(session, "ActivityViewer.aspx");
+					IActivityDefinition shown = (IActivityDefinition)viewer.CompList.GetByID("ActivityDefinition");
+					Assert.Equal("Pothole patching", shown.Description);
+					shown.Description = "Pothole patching B";
+					shown.ExpireDate = DateTime.Today.AddDays(-1);
+					WmDatabase.Ok(Serve(viewer).RunRule("UpdateRule"));
+					ActivityDefinition saved = Activity(code);
+					Assert.Equal("Pothole patching B", saved.Description);
+					Assert.True(saved.IsExpired);
+
+					// Tasks tab: add a task through the task screen; Finish reloads the viewer's grid.
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "TasksGrid1", Value = new GridState("TasksGrid1") }).RunRule("AddTasktoActivity"));
+					ActivityTaskApplet taskScreen = Launched<ActivityTaskApplet>(session, "ActivityTask.aspx");
+					ITaskDefinition task = (ITaskDefinition)taskScreen.CompList.GetByID("TaskDefinition");
+					task.TaskCode = "FILL";
+					task.Description = "Fill the hole";
+					WmDatabase.Ok(Serve(taskScreen, new TestField { ID = "ebProbabilityOfUse", Value = "50" }).RunRule("CreateTaskSaveRule"));
+					Assert.Contains("PostCreateTask.aspx", AppletStore.TakeNavigation(session));
+					WmDatabase.Ok(Serve(taskScreen).RunRule("DefaultFinishRule"));
+					ITaskDefinition listed = ((ITaskDefinitionCollection)viewer.CompList.GetByID("TaskDefinitionCollection")).Cast<ITaskDefinition>().Single();
+					Assert.Equal("FILL", listed.TaskCode);
+					Assert.Equal(0.5, listed.ProbabilityOfUse);
+
+					// Milestones tab: add a milestone through the milestone form (a popup over the viewer).
+					WmDatabase.Ok(Serve(viewer).RunRule("AddMilestonetoActivity"));
+					Assert.Contains("MilestoneForm.aspx", AppletStore.TakeNavigation(session));
+					((IMilestone)viewer.CompList.GetByID("Milestone")).Description = "Started";
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "ebMilestoneCode", Value = "START" }).RunRule("OnSaveMilestoneCode"));
+					Assert.Contains("ActivityViewer.aspx", AppletStore.TakeNavigation(session));
+					Assert.Equal("START", ((IMilestoneCollection)viewer.CompList.GetByID("MilestoneCollection")).Cast<IMilestone>().Single().Code);
+
+					// Tree: duplicate the activity with its parts into the category.
+					WmDatabase.Ok(Serve(tree, Tree("Activity." + code)).RunRule("DuplicateActivityNodeRule"));
+					DuplicateActivityPopupApplet duplicate = Launched<DuplicateActivityPopupApplet>(session, "DuplicateActivityPopup.aspx");
+					((IActivityDefinition)duplicate.CompList.GetByID("ActivityDefinition")).ActivityCode = copy;
+					((IActivityDefinition)duplicate.CompList.GetByID("ActivityDefinition")).Description = "Copy";
+					WmDatabase.Ok(Serve(duplicate, Tree("Activity." + code), new TestField { ID = "ddCategory", Value = category.CategoryKey.ToString() },
+						new TestField { ID = "cbTasks", Value = true }, new TestField { ID = "cbMilestones", Value = true }).RunRule("OnDuplicateActivity"));
+					ActivityDefinition copied = Activity(copy);
+					Assert.Equal(category.CategoryKey, copied.Category.CategoryKey);
+					Assert.Equal("FILL", copied.TaskDefnActKey.Cast<ITaskDefinition>().Single().TaskCode);
+					Assert.Equal("START", copied.Milestones.Cast<IMilestone>().Single().Code);
+					Assert.Single(Activity(code).TaskDefnActKey.Cast<ITaskDefinition>());
+
+					// Tree: delete both activities (after the confirmation), then the emptied category.
+					WmDatabase.Ok(Serve(tree, Tree("Activity." + copy)).RunRule("OnDeleteActivityNodeRule"));
+					AppletStore.TakeNavigation(session);
+					WmDatabase.Ok(Serve(tree, Tree("Activity." + copy)).RunRule("OnDeleteActivityOK"));
+					WmDatabase.Ok(Serve(tree, Tree("Activity." + code)).RunRule("OnDeleteActivityNodeRule"));
+					Assert.Contains("DeleteActivityConfirmation.aspx", AppletStore.TakeNavigation(session));
+					WmDatabase.Ok(Serve(tree, Tree("Activity." + code)).RunRule("OnDeleteActivityOK"));
+					Assert.Null(Activity(code));
+					WmDatabase.Ok(Serve(tree, Tree(node)).RunRule("OnDeleteCategory"));
+					Assert.Null(Category(name + " B"));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+					DBParameterCollection p = new DBParameterCollection();
+					p.Add("@c", code);
+					p.Add("@d", copy);
+					p.Add("@n", db.Prefix + "%");
+					CDBProvider provider = new CDBProvider();
+					string act = "SELECT actkey FROM workmanagement.actdefn WHERE actcode IN (@c, @d)";
+					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.milestone WHERE parentactivitykey IN (" + act + ")", p);
+					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.taskdefn WHERE parentactivity IN (" + act + ")", p);
+					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.actdefn WHERE actcode IN (@c, @d)", p);
+					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.activitycategory WHERE categoryname LIKE @n", p);
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,104 @@
+using System;
+using System.Linq;
+using Welririx.Core;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.WorkManagement.Tests.UI.Applets;
+using Welririx.WorkManagement.Tests.WorkManagement;
+using Xunit;
+
+namespace Welririx.WorkManagement.Tests.Jobs
+{
+	/// <summary>
+	/// Job 3 (create a work order) through the wizard's pages as the start page and the launcher
+	/// join them: an unknown activity code is refused with its message; the activity's code leads
+	/// to the task check-list (one task is optional), the details page saves the work order with
+	/// its first milestone, the ticked task planned and its estimated cost, and the summary page
+	/// opens the work order viewer.
+	/// </summary>
+	public class CreateWorkOrderJobTests
+	{
+		private static T Launched<T>(TestSession session, string expectedView) where T : VisualApplet
+		{
+			Assert.Contains(expectedView, AppletStore.TakeNavigation(session));
+			return AppletStore.All(session).OfType<T>().Last();
+		}
+
+		private static Page Serve(VisualApplet applet, params System.Web.UI.Control[] controls)
+		{
+			Page page = new Page();
+			page.AttachApplet(applet);
+			page.BeginServing();
+			foreach (System.Web.UI.Control c in controls) { page.Controls.Add(c); }
+			return page;
+		}
+
+		private static TaskDefinition Task(WmDatabase db, IActivityDefinition act, string code, int order, double probability)
+		{
+			return db.Add(new TaskDefinition { ParentActivity = act, TaskCode = code, Description = code, TaskOrder = order, ProbabilityOfUse = probability });
+		}
+
+		[Fact]
+		public void ActivityTasksDetailsSaveAndOpenViewer()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("POTHOLE");
+				Milestone open = db.Add(new Milestone { ParentActivity = act, Code = db.Prefix + "OPEN", MilestoneOrder = 1 });
+				db.Add(new Milestone { ParentActivity = act, Code = db.Prefix + "DONE", MilestoneOrder = 2 });
+				TaskDefinition fill = Task(db, act, "FILL", 1, 1);
+				TaskDefinition sweep = Task(db, act, "SWEEP", 2, 0.3);
+				db.Add(new TaskContractor { Task = fill, StandardUsageHours = 2, Rate = 50m });
+				db.Add(new TaskContractor { Task = sweep, StandardUsageHours = 1, Rate = 80m });
+
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// Start page -> step 1; a code that names no activity is refused.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.CreateWorkOrderApplet", null));
+					CreateWorkOrderApplet create = Launched<CreateWorkOrderApplet>(session, "CreateWorkOrderStep1.aspx");
+					WmDatabase.Ok(Serve(create, new Tree { ID = "Tree1" }, new EditBox { ID = "ebActivityCode", Text = db.Prefix + "NOSUCH" }).RunRule("OnNextFromActivityTree"));
+					Assert.Contains("Select code from tree", create.TakeMessages());
+					Assert.Null(AppletStore.TakeNavigation(session));
+
+					// The activity's code: its optional task sends the user to the check-list.
+					WmDatabase.Ok(Serve(create, new Tree { ID = "Tree1" }, new EditBox { ID = "ebActivityCode", Text = act.ActivityCode }).RunRule("OnNextFromActivityTree"));
+					Assert.Contains("CreateWorkOrderActTask.aspx", AppletStore.TakeNavigation(session));
+					Page tasks = Serve(create, new Welririx.UI.Web.Controls.CheckBox { ID = "cb" + fill.TaskDefinitionKey, Checked = true },
+						new Welririx.UI.Web.Controls.CheckBox { ID = "cb" + sweep.TaskDefinitionKey, Checked = false });
+					WmDatabase.Ok(tasks.RunRule("OnCreateWorkOrderActTaskNextClick"));
+					Assert.Contains("CreateWorkOrder.aspx", AppletStore.TakeNavigation(session));
+
+					// Details, then save: the summary page shows next.
+					IWorkOrder wo = (IWorkOrder)create.CompList.GetByID("WorkOrder");
+					Assert.Equal(open.MilestoneKey, wo.Milestone.MilestoneKey);
+					wo.Location = "North lane";
+					wo.ScheduledDateTime = new DateTime(2027, 1, 15, 8, 0, 0);
+					Result saved = Serve(create).RunRule("CreateWorkOrderSaveRule");
+					if (wo.WorkOrderNumber > 0) { db.Track(wo); }
+					WmDatabase.Ok(saved);
+					Assert.Contains("PostSubmitWO.aspx", AppletStore.TakeNavigation(session));
+
+					WorkOrder stored = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(act.ActivityDefinitionKey, stored.Activity.ActivityDefinitionKey);
+					Assert.Equal(open.MilestoneKey, stored.Milestone.MilestoneKey);
+					Assert.Equal("North lane", stored.Location);
+					Assert.Equal(new[] { "FILL" }, stored.EstimatedTasks.Cast<IEstimatedTask>().Select(t => t.TaskCode));
+					// 2 h x 50 for the ticked task; the unticked one is not planned
+					Assert.Equal(100m, stored.EstimatedCost);
+
+					// The summary page opens the work order viewer on the new work order.
+					WmDatabase.Ok(Serve(create).RunRule("OpenInfoviewer"));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					Assert.Equal(wo.WorkOrderNumber, ((IWorkOrder)viewer.CompList.GetByID("WorkOrder")).WorkOrderNumber);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+	}
+}
