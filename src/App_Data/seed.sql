@@ -193,3 +193,21 @@ INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELEC
 -- "Category.<key>" node only when the key has two digits or more (ActivityDefinitionApplet
 -- CreateActivityRule, OnAddCategory), so new category keys start at 10.
 SELECT setval('workmanagement.activitycategory_key_seq', 9);
+
+-- Jobs 14 and 17, work order approvals and the dashboard (helper job-dashboard): the start user, who
+-- holds every access item above, also holds those the setup screens add later (the level items of a new
+-- approval type, WOApprovalLevel.CheckApprovalLevelPermission), so that he can review approvals; the
+-- grant goes when the item goes.
+CREATE FUNCTION core_accesscontrol.start_user_rights() RETURNS trigger LANGUAGE plpgsql AS $$
+BEGIN
+	IF TG_OP = 'INSERT' THEN
+		INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid)
+		VALUES ((SELECT setval('core_accesscontrol.userright_key_seq', GREATEST(nextval('core_accesscontrol.userright_key_seq'),
+			(SELECT COALESCE(MAX(userrightkey), 0) + 1 FROM core_accesscontrol.userright), 2))), 1, NEW.accessid);
+		RETURN NEW;
+	END IF;
+	DELETE FROM core_accesscontrol.userright WHERE accessid = OLD.accessid;
+	RETURN OLD;
+END $$;
+CREATE TRIGGER start_user_rights AFTER INSERT OR DELETE ON core_accesscontrol.accessitem
+	FOR EACH ROW EXECUTE FUNCTION core_accesscontrol.start_user_rights();

@@ -20,8 +20,11 @@
 			<welririx:tabpage id="tpgInformation" runat="server" title="Information" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgTasks" runat="server" title="Tasks" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgMilestones" runat="server" title="Milestones" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgStatusChecks" runat="server" title="Status Checks" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgDetails" runat="server" title="Detail Types" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgSupportedAssets" runat="server" title="Supported Assets" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgAffectedIndexes" runat="server" title="Affected Indexes" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgSpotInspections" runat="server" title="Spot Inspections" method="SwapTabPaneRule"></welririx:tabpage>
 		</welririx:tabpane>
 	</form>
 </body>

@@ -16,4 +16,20 @@
 	<welririx:editbox id="ebComments" runat="server" visible="true" propertyname="Comments" required="false"
 		isnewline="true" labelcaption="Comments" labelwidth="100px" width="250px" columns="50"></welririx:editbox>
 </welririx:groupbox>
+<welririx:groupbox id="gbSafety" runat="server" caption="Safety Messages" visible="true">
+	<welririx:grid id="gdActSafetyMessage" runat="server" visible="true" datamember="ActivitySafetyMessages" caption="Activity"
+		keycolumn="gcSafetyKey" canadd="false" canedit="false" candelete="false" showselection="false" pagesize="10" pagerposition="Bottom">
+		<welririx:gridcolumn id="gcSafetyCode" runat="server" datafield="#Code.Code" headertext="Safety Code"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSafetyDescription" runat="server" datafield="#Code.Description" headertext="Description"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSafetyComments" runat="server" datafield="Comments" headertext="Comments"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSafetyKey" runat="server" datafield="SafetyMessageKey" columntype="Hidden"></welririx:gridcolumn>
+	</welririx:grid>
+	<welririx:grid id="gdSafetyMessage" runat="server" visible="true" datamember="TaskSafetyMessages" caption="Tasks"
+		keycolumn="gcTaskSafetyKey" canadd="false" canedit="false" candelete="false" showselection="false" pagesize="10" pagerposition="Bottom">
+		<welririx:gridcolumn id="gcTaskSafetyTask" runat="server" datafield="#Task.TaskCode" headertext="Task"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcTaskSafetyCode" runat="server" datafield="#Code.Code" headertext="Safety Code"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcTaskSafetyDescription" runat="server" datafield="#Code.Description" headertext="Description"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcTaskSafetyKey" runat="server" datafield="SafetyMessageKey" columntype="Hidden"></welririx:gridcolumn>
+	</welririx:grid>
+</welririx:groupbox>
 </div>

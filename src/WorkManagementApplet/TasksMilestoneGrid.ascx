@@ -10,4 +10,5 @@
 	<welririx:gridcolumn id="gdTaskKey" runat="server" datafield="TaskDefinitionKey" columntype="Hidden"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcDelete" runat="server" headertext="" columntype="DeleteButton"></welririx:gridcolumn>
 </welririx:grid>
+<welririx:button id="btnAddExisting" runat="server" buttontext="Add Activity Tasks" rule="AddTasktoActivity" causesvalidation="false"></welririx:button>
 </div>

@@ -1,2 +1,2 @@
 <%@ Control language="c#" Codebehind="WOAssetControl.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.WOAssetControl" %>
-<welririx:assetcontrol id="acAsset" runat="server" labelcaption="Asset"></welririx:assetcontrol>
+<welririx:assetcontrol id="acAsset" runat="server" propertyname="Asset" labelcaption="Asset"></welririx:assetcontrol>

@@ -1,7 +1,7 @@
 <%@ Control language="c#" Codebehind="CostsTab.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.WorkOrderInfoPanel" %>
 <div class="content">
 <welririx:grouparea id="GROUPAREA1" runat="server" datamember="ActivityDefinition">
-	<welririx:editbox id="ebActivityCode" runat="server" visible="true" propertyname="ActivityCode" isnewline="true" labelcaption="Activity Code"
+	<welririx:editbox id="ebActivityCode" runat="server" visible="true" isnewline="true" labelcaption="Activity Code"
 		labelwidth="140px" columns="20" objectrule="ActivityDefnPopupSearch"></welririx:editbox>
 	<welririx:editbox id="ebStandardWorkOrder" runat="server" visible="true" isnewline="true" labelcaption="Standard Work Order"
 		labelwidth="140px" columns="30" objectrule="OnStandardWorkOrderPopup"></welririx:editbox>

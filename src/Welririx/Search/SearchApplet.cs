@@ -433,6 +433,23 @@ namespace Welririx.Search
 		{
 			return CloseView(false);
 		}
+
+		/// <summary>
+		/// A popup lookup's Select: it closes with the result grid's GridState (its selected rows)
+		/// for the caller; with no row selected it says so and stays open.
+		/// </summary>
+		public virtual Result SelectSearchResult()
+		{
+			Grid grid = ResultGrid();
+			GridState state = grid == null ? null : grid.State;
+			if (state == null || (state.SelectedRows.Count == 0 && state.SelectedKey == null))
+			{
+				string message = "Select a row first.";
+				LoadLocalString(ref message, "SelectARow");
+				return OpenMessageBox(message);
+			}
+			return CloseModalView(state);
+		}
 		#endregion
 	}
 }

@@ -459,7 +459,7 @@ namespace Welririx.WorkManagement
 				}
                 case "tpgSpotInspections":
                 {
-                    csPage = "/SpotInspections/ActivtySpotGrid.ascx";
+                    csPage = "/SpotInspections/ActivitySpotGrid.ascx";
                     break;
                 }
                 case "tpgAffectedIndexes":

@@ -45,7 +45,7 @@ namespace Welririx.WorkManagement
 				// 23:59:59.
 				operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.ScheduledStartDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
 				operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.ScheduledStartDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
-				operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.GroupProject", ComparisonOperator.Equal, 1));
+				operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.GroupProject", ComparisonOperator.GreaterThan, 1));
 				operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.Employee.EmployeeID", ComparisonOperator.In, employeeIds));
 				if (!showCompleted)
 				{	
@@ -125,7 +125,7 @@ namespace Welririx.WorkManagement
 					DBOperativeCollection operativesAnd = new DBOperativeCollection();
 					operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.ScheduledStartDateTime", ComparisonOperator.GreaterThanEqual, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day, 0, 0, 0)));
 					operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.ScheduledStartDateTime", ComparisonOperator.LessThanEqual, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day, 23, 59, 59)));
-					operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.GroupProject", ComparisonOperator.Equal, 1));
+					operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.GroupProject", ComparisonOperator.GreaterThan, 1));
 					operativesAnd.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.Employee.EmployeeID", ComparisonOperator.In, employeeIds));
 					if (!showCompleted)
 					{

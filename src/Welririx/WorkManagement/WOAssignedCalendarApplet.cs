@@ -51,7 +51,7 @@ namespace Welririx.WorkManagement
                 dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator._in, empIdAL));
                 if (!showCompleted)
                 {
-                    dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsCompleted", ComparisonOperator.Equal_To, "Y"));
+                    dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.IsCompleted", ComparisonOperator.NotEqual_To, "Y"));
                 }
                 // Load results are added into ret, so the caller sees a failed load even though
                 // items are only built on success.
@@ -125,7 +125,7 @@ namespace Welririx.WorkManagement
                     dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator._in, empIdAL));
 					if (!showCompleted)
 					{
-						dbOps.Add(new IDOperativeByCommonID("WorkManagement","WorkOrder.IsCompleted", ComparisonOperator.Equal_To, "Y"));
+						dbOps.Add(new IDOperativeByCommonID("WorkManagement","WorkOrder.IsCompleted", ComparisonOperator.NotEqual_To, "Y"));
 					}
 
 					ret += woColl.Load(dbOps);

@@ -56,7 +56,7 @@ namespace Welririx.WorkManagement
 				operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.WorkOrder", ComparisonOperator.GreaterThan, 1));
 				operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.Employee.EmployeeID", ComparisonOperator.In, employeeIds));
 				if (!showCompleted)
-					operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.WorkOrder.IsCompleted", ComparisonOperator.Equal, "Y"));
+					operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.WorkOrder.IsCompleted", ComparisonOperator.NotEqual, "Y"));
 				result += schedules.Load(operatives);
 
 				if (result.IsSuccess && schedules.Count > 0)
@@ -115,7 +115,7 @@ namespace Welririx.WorkManagement
 					operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.WorkOrder", ComparisonOperator.GreaterThan, 1));
 					operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.Employee.EmployeeID", ComparisonOperator.In, employeeIds));
 					if (!showCompleted)
-						operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.WorkOrder.IsCompleted", ComparisonOperator.Equal, "Y"));
+						operatives.Add(new IDOperativeByCommonID("ResourcesManager.Scheduling", "EmployeeSchedule.WorkOrder.IsCompleted", ComparisonOperator.NotEqual, "Y"));
 					result += schedules.Load(operatives);
 
 					if (schedules.Count > 0)

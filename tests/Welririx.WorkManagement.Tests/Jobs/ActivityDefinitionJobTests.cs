@@ -180,5 +180,35 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void NextMilestoneAndSpotTypeGivenByCodeAreLookedUp()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition activity = db.Activity("NEXT");
+				Milestone done = db.Add(new Milestone { Code = "DONE", ParentActivity = activity });
+				Milestone start = new Milestone { Code = "START", ParentActivity = activity };
+				start.NextMilestone.Code = "NOPE";
+				Result missing = start.Add();
+				Assert.True(missing.HasFailed);
+				Assert.Equal(6225, missing.Code);
+				start.NextMilestone.Code = "DONE";
+				db.Add(start);
+				Milestone reloaded = new Milestone { MilestoneKey = start.MilestoneKey };
+				WmDatabase.Ok(reloaded.LoadByKey());
+				Assert.Equal(done.MilestoneKey, reloaded.NextMilestone.MilestoneKey);
+
+				SpotInspectionType type = db.Add(new SpotInspectionType { Code = db.Prefix + "DEPTH", Description = "Pipe depth" });
+				ActivitySpotInspection spot = new ActivitySpotInspection { Activity = activity };
+				spot.DetailCode.Code = db.Prefix + "NONE";
+				Assert.Equal(6262, spot.Add().Code);
+				spot.DetailCode.Code = type.Code;
+				db.Add(spot);
+				ActivitySpotInspection saved = new ActivitySpotInspection { ActivitySpotInspectionKey = spot.ActivitySpotInspectionKey };
+				WmDatabase.Ok(saved.LoadByKey());
+				Assert.Equal(type.SpotInspectionTypeKey, ((SpotInspectionType)saved.DetailCode).SpotInspectionTypeKey);
+			}
+		}
 	}
 }

@@ -13,8 +13,8 @@ namespace Welririx.WorkManagement.Tests.Jobs
 	/// Job 3 (create a work order) through the wizard's pages as the start page and the launcher
 	/// join them: an unknown activity code is refused with its message; the activity's code leads
 	/// to the task check-list (one task is optional), the details page saves the work order with
-	/// its first milestone, the ticked task planned and its estimated cost, and the summary page
-	/// opens the work order viewer.
+	/// its first milestone, the ticked task planned and its estimated cost, the summary page
+	/// opens the work order viewer, and another work order for the same activity keeps it.
 	/// </summary>
 	public class CreateWorkOrderJobTests
 	{
@@ -93,6 +93,79 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(Serve(create).RunRule("OpenInfoviewer"));
 					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
 					Assert.Equal(wo.WorkOrderNumber, ((IWorkOrder)viewer.CompList.GetByID("WorkOrder")).WorkOrderNumber);
+
+					// Another work order for the same activity (the wizard gives it the activity's code only).
+					WmDatabase.Ok(Serve(create).RunRule("RestartProcesswithActivity"));
+					Assert.Contains("CreateWorkOrderActTask.aspx", AppletStore.TakeNavigation(session));
+					WmDatabase.Ok(Serve(create, new Welririx.UI.Web.Controls.CheckBox { ID = "cb" + fill.TaskDefinitionKey, Checked = false },
+						new Welririx.UI.Web.Controls.CheckBox { ID = "cb" + sweep.TaskDefinitionKey, Checked = false }).RunRule("OnCreateWorkOrderActTaskNextClick"));
+					AppletStore.TakeNavigation(session);
+					IWorkOrder second = (IWorkOrder)create.CompList.GetByID("WorkOrder");
+					saved = Serve(create).RunRule("CreateWorkOrderSaveRule");
+					if (second.WorkOrderNumber > 0) { db.Track(second); }
+					WmDatabase.Ok(saved);
+					WorkOrder storedSecond = new WorkOrder { WorkOrderNumber = second.WorkOrderNumber };
+					WmDatabase.Ok(storedSecond.LoadByKey());
+					Assert.NotEqual(wo.WorkOrderNumber, storedSecond.WorkOrderNumber);
+					Assert.Equal(act.ActivityDefinitionKey, storedSecond.Activity.ActivityDefinitionKey);
+					Assert.Empty(storedSecond.EstimatedTasks);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void ActivityAndStandardWorkOrderPickedInTheirPopups()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("CURB");
+				db.Add(new Milestone { ParentActivity = act, Code = db.Prefix + "OPEN", MilestoneOrder = 1 });
+				StandardWorkOrder swo = db.Add(new StandardWorkOrder { Name = db.Prefix + "STD", Description = "Standard curb job" });
+				db.Add(new StandardWorkOrderActivity { StandardWorkOrder = swo, Activity = act });
+				db.Add(new StandardWorkOrderDetail { StandardWorkOrder = swo, PropertyName = "Location", PropertyValue = "Kerb side" });
+
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.CreateWorkOrderApplet", null));
+					CreateWorkOrderApplet create = Launched<CreateWorkOrderApplet>(session, "CreateWorkOrderStep1.aspx");
+
+					// The code box's popup: the activity picked in its tree comes back to the box.
+					Page step1 = Serve(create, new EditBox { ID = "ebActivityCode", Text = "" });
+					create.VContext.SourceID = "ebActivityCode";
+					WmDatabase.Ok(step1.RunRule("ActivityDefnPopupSearch"));
+					ActivityDefnPopupApplet activities = Launched<ActivityDefnPopupApplet>(session, "ActivityDefinitionPopup.aspx");
+					Page popup = Serve(activities, new TestField { ID = "Tree1", Value = new TreeSelectionState { ActionNodeId = "Activity." + act.ActivityCode } });
+					WmDatabase.Ok(popup.RunRule("OnSelect"));
+					Assert.Contains("CreateWorkOrderStep1.aspx", AppletStore.TakeNavigation(session));
+
+					// The standard work order popup lists the activity's; the one selected comes back.
+					WmDatabase.Ok(Serve(create, new EditBox { ID = "ebStandardWorkOrder", Text = "" }).RunRule("OnStandardWorkOrderPopup"));
+					StandardWorkOrderPopupApplet standards = Launched<StandardWorkOrderPopupApplet>(session, "StandardWorkOrder/StandardWorkOrderPopup.aspx");
+					Grid grid = new Grid { ID = "sGrid", DataMember = "StandardWorkOrderCollection" };
+					grid.Columns.Add(new GridColumn("gcName", "Name", "Name"));
+					grid.Columns.Add(new GridColumn("gcKey", "", "StandardWorkOrderKey"));
+					grid.KeyColumn = "gcKey";
+					Page list = Serve(standards, grid);
+					WmDatabase.Ok(list.RunRule("PerformSearch"));
+					grid.State.BindSource(standards.CompList.GetByID("StandardWorkOrderCollection"));
+					WmDatabase.Ok(grid.State.SelectRowByKey(swo.StandardWorkOrderKey, true));
+					WmDatabase.Ok(list.RunRule("OnSelect"));
+					Assert.Contains("CreateWorkOrderStep1.aspx", AppletStore.TakeNavigation(session));
+
+					// Next takes both; the details page fills the work order from the standard one.
+					Page next = Serve(create, new TestField { ID = "Tree1", Value = new TreeSelectionState() });
+					WmDatabase.Ok(next.RunRule("OnNextFromActivityTree"));
+					Assert.Contains("CreateWorkOrder.aspx", AppletStore.TakeNavigation(session));
+					IWorkOrder wo = (IWorkOrder)create.CompList.GetByID("WorkOrder");
+					Assert.Equal(act.ActivityDefinitionKey, wo.Activity.ActivityDefinitionKey);
+					WmDatabase.Ok(wo.FillFromStandardWorkOrder(swo.StandardWorkOrderKey));
+					Assert.Equal("Kerb side", wo.Location);
 				}
 				finally
 				{

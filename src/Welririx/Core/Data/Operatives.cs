@@ -135,7 +135,7 @@ namespace Welririx.Core.Data
 		None = 2,
 		/// <summary>Alias of None.</summary>
 		Blank = 2,
-		/// <summary>As the inner operator of a nest: NOT (the items joined with AND).</summary>
+		/// <summary>As the inner operator of a nest: the items joined with AND, as None (MyWelririxClosedWorkOrdersApplet nests its completed check so).</summary>
 		NotIn = 3
 	}
 
@@ -312,7 +312,7 @@ namespace Welririx.Core.Data
 	#region IDOpNestCollection
 	/// <summary>
 	/// A group of where-ops in parentheses: <c>inner</c> joins the items, <c>outer</c> joins the
-	/// group to what comes before it. (Concatinator.NotIn as inner: NOT (items joined with AND).)
+	/// group to what comes before it. (Concatinator.NotIn as inner: the items joined with AND.)
 	/// </summary>
 	[Serializable]
 	public class IDOpNestCollection : DBOperative
@@ -335,7 +335,7 @@ namespace Welririx.Core.Data
 			string body = ctx.Where(Items, Inner == Concatinator.Or ? Concatinator.Or : Concatinator.And);
 			if (body.Length == 0)
 				return "";
-			return Inner == Concatinator.NotIn ? "(NOT (" + body + "))" : "(" + body + ")";
+			return "(" + body + ")";
 		}
 	}
 	#endregion

@@ -161,12 +161,30 @@ namespace Welririx.Core.Data
 				}
 				string sql = BuildSelect(ctx, select, where, order, MaxRecords);
 				DataTable dt = m_Provider.Select(sql, ctx.Parameters);
+				CaptionByCommonID(dt, select);
 				table.Merge(dt);
 				return dt.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
 			}
 			catch (Exception ex)
 			{
 				return new Result(this, 4012, ResultSeverity.Error, "Search failed: " + ex.Message, ex);
+			}
+		}
+
+		/// <summary>
+		/// Gives each selected column (named after its table column, HISTKEY) its CommonID as caption
+		/// (WorkOrder.WorkOrderNumber), so that grids whose columns bind CommonIDs find it.
+		/// </summary>
+		private static void CaptionByCommonID(DataTable dt, DBOperativeCollection select)
+		{
+			if (select == null) return;
+			int i = 0;
+			foreach (IDOperative op in select)
+			{
+				IDOperativeByCommonID c = op as IDOperativeByCommonID;
+				if (c == null) continue;
+				if (i < dt.Columns.Count) dt.Columns[i].Caption = c.CommonID;
+				i++;
 			}
 		}
 

@@ -104,7 +104,7 @@ namespace Welririx.UI.Web
 	/// Default.aspx, the start page: a link for each screen a user opens directly (shared/JOBS.md)
 	/// whose applet is in the build (opened by moniker through Launch.aspx), and the dashboard: a box
 	/// for each dashboard item in the build, titled as the user set it, with the item's to-do list
-	/// (IToDoList: its grid and action commands) or calendar (ICalendarPopulator: this month's summary)
+	/// (IToDoList: its grid and action commands) or calendar (ICalendarPopulator: this month in a CalendarView)
 	/// and a link to its preferences when it has an editor.
 	/// </summary>
 	public class StartPage : Welririx.UI.Web.Controls.Page
@@ -156,7 +156,6 @@ namespace Welririx.UI.Web
 		protected PlaceHolder phDashboard;
 
 		private readonly Dictionary<string, Welririx.UI.Web.Controls.Grid> m_Grids = new Dictionary<string, Welririx.UI.Web.Controls.Grid>();
-		private readonly Dictionary<string, Literal> m_Calendars = new Dictionary<string, Literal>();
 		#endregion
 
 		#region Names
@@ -246,22 +245,14 @@ namespace Welririx.UI.Web
 		}
 
 		/// <summary>
-		/// Fills the calendars (this month's summary) on every request, and the to-do lists when the
-		/// page is first shown (postbacks keep the grids' state). An item that fails shows its error
-		/// on the page; the others still show.
+		/// Fills the to-do lists when the page is first shown (postbacks keep the grids' state); the
+		/// calendars (CalendarView) fill themselves. An item that fails shows its error on the page;
+		/// the others still show.
 		/// </summary>
 		protected override void OnLoad(EventArgs e)
 		{
 			base.OnLoad(e);
 			StartPageApplet start = Applet as StartPageApplet;
-			foreach (KeyValuePair<string, Literal> entry in m_Calendars)
-			{
-				ICalendarPopulator calendar = start == null ? null : start.GetDashboardItem(entry.Key) as ICalendarPopulator;
-				if (calendar != null)
-				{
-					entry.Value.Text = MonthHtml(calendar, entry.Key, ServerApplication.GetDateToday());
-				}
-			}
 			if (IsPostBack)
 			{
 				return;
@@ -315,69 +306,6 @@ namespace Welririx.UI.Web
 			return html.ToString();
 		}
 
-		/// <summary>
-		/// The month of the day as a table, a row a week from Monday, each day with the summary
-		/// items the calendar gives for the signed-in user's employee.
-		/// </summary>
-		private string MonthHtml(ICalendarPopulator calendar, string moniker, DateTime day)
-		{
-			DateTime first = new DateTime(day.Year, day.Month, 1);
-			DateTime next = first.AddMonths(1);
-			SummaryCalendarItemCollection items = new SummaryCalendarItemCollection(first, next);
-			string employee = Applet.CurrentUser == null || Applet.CurrentUser.Employee == null ? null : Applet.CurrentUser.Employee.EmployeeID;
-			string[] employees = String.IsNullOrEmpty(employee) ? new string[0] : new string[] { employee };
-			Result result;
-			try
-			{
-				result = calendar.GetSummaryCalendarItems(items, employees, false, false);
-			}
-			catch (Exception ex)
-			{
-				result = Result.FromException(calendar, ex);
-			}
-			if (!result.IsSuccess)
-			{
-				AddMessage(DefaultTitleOf(moniker) + ": " + result.Description);
-			}
-			Dictionary<DateTime, List<string>> byDay = new Dictionary<DateTime, List<string>>();
-			foreach (SummaryCalendarItem entry in items)
-			{
-				List<string> texts;
-				if (!byDay.TryGetValue(entry.Date.Date, out texts))
-				{
-					texts = new List<string>();
-					byDay[entry.Date.Date] = texts;
-				}
-				texts.Add(entry.Text);
-			}
-			StringBuilder html = new StringBuilder("<table class=\"dash-month\" border=\"1\" cellspacing=\"0\"><caption>");
-			html.Append(HttpUtility.HtmlEncode(first.ToString("MMMM yyyy", System.Globalization.CultureInfo.CurrentCulture))).Append("</caption><tr>");
-			int offset = ((int)first.DayOfWeek + 6) % 7;
-			for (int i = 0; i < offset; i++)
-			{
-				html.Append("<td></td>");
-			}
-			for (DateTime d = first; d < next; d = d.AddDays(1))
-			{
-				if (d > first && d.DayOfWeek == DayOfWeek.Monday)
-				{
-					html.Append("</tr><tr>");
-				}
-				html.Append("<td><b>").Append(d.Day).Append("</b>");
-				List<string> texts;
-				if (byDay.TryGetValue(d, out texts))
-				{
-					foreach (string text in texts)
-					{
-						html.Append("<br/>").Append(HttpUtility.HtmlEncode(text));
-					}
-				}
-				html.Append("</td>");
-			}
-			html.Append("</tr></table>");
-			return html.ToString();
-		}
-
 		private Control BuildBox(string moniker, VisualApplet item)
 		{
 			MyWelririxItemUserConfig config = MyWelririxItemUserConfig.Load(Applet.CurrentUser == null ? null : Applet.CurrentUser.Preferences, moniker, DefaultTitleOf(moniker));
@@ -400,11 +328,15 @@ namespace Welririx.UI.Web
 			IToDoList list = item as IToDoList;
 			if (list == null)
 			{
-				Literal month = new Literal();
+				// This month of the calendar for the signed-in user's employee.
+				string employee = Applet.CurrentUser == null || Applet.CurrentUser.Employee == null ? null : Applet.CurrentUser.Employee.EmployeeID;
+				CalendarView month = new CalendarView();
 				month.ID = box.ID + "_month";
 				month.EnableViewState = false;
+				month.Populator = item as ICalendarPopulator;
+				month.EmployeeIDs = String.IsNullOrEmpty(employee) ? new string[0] : new string[] { employee };
+				month.Month = ServerApplication.GetDateToday();
 				box.Controls.Add(month);
-				m_Calendars[moniker] = month;
 			}
 			else
 			{

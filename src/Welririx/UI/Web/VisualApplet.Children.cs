@@ -20,6 +20,8 @@ namespace Welririx.UI.Web
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
 		private bool m_ShownInPage;
 		private string m_ReturnViewUrl;
+		private bool m_ModalOverAnchor;
+		private string m_AnchorViewUrl;
 		#endregion
 
 		#region Properties
@@ -293,6 +295,10 @@ namespace Welririx.UI.Web
 		{
 			// a modal window the applet opened over its own view, closed with nothing, false or the
 			// name of one of its rules: its own view shows again and the rule runs with the other values
+			if (m_ModalOverAnchor && (values == null || values.Length == 0 || false.Equals(values[0]) || IsOwnRule(values[0] as string)))
+			{
+				return CloseModalOverAnchor(values);
+			}
 			if (m_ReturnViewUrl != null && (values == null || values.Length == 0 || false.Equals(values[0]) || IsOwnRule(values[0] as string)))
 			{
 				string url = m_ReturnViewUrl;
@@ -316,12 +322,35 @@ namespace Welririx.UI.Web
 		/// </summary>
 		protected Result CloseModalView(bool callParent, params object[] values)
 		{
-			if (!callParent && m_ReturnViewUrl != null)
+			if (!callParent && (m_ReturnViewUrl != null || m_ModalOverAnchor))
 			{
-				// a popup over the applet's own view: that view shows again
+				// a popup over the applet's own view (or its parent's page): that view shows again
 				return CloseModalView();
 			}
 			return callParent ? CloseModalView(values ?? new object[0]) : CloseView(false);
+		}
+
+		/// <summary>
+		/// Closes a modal window that an applet shown in its parent's page (at an anchor, such as a
+		/// dashboard item) opened: the applet shows in the parent's page again, that page shows, and
+		/// the rule named first runs with the other values.
+		/// </summary>
+		private Result CloseModalOverAnchor(object[] values)
+		{
+			m_ModalOverAnchor = false;
+			m_IsModal = false;
+			m_ViewUrl = m_AnchorViewUrl;
+			VisualApplet parent = GetApplet(m_ParentDelegate);
+			string back = parent == null ? null : (String.IsNullOrEmpty(parent.m_ViewUrl) ? parent.PageUrl : parent.m_ViewUrl);
+			AppletStore.RequestNavigation(Session, String.IsNullOrEmpty(back) ? "~/Default.aspx" : parent.GetViewRequestUrl(back));
+			Result result = Result.Success;
+			if (values != null && values.Length > 0 && values[0] is string)
+			{
+				object[] args = new object[values.Length - 1];
+				Array.Copy(values, 1, args, 0, args.Length);
+				result += Execute((string)values[0], args);
+			}
+			return result;
 		}
 
 		private bool IsOwnRule(string name)
@@ -453,6 +482,13 @@ namespace Welririx.UI.Web
 			{
 				m_ReturnViewUrl = m_ViewUrl;
 			}
+			// a popup over a view shown in the parent's page: its page shows in the window, and
+			// CloseModalView shows the parent's page again
+			if (!m_IsModal && m_Anchor != null)
+			{
+				m_ModalOverAnchor = true;
+				m_AnchorViewUrl = m_ViewUrl;
+			}
 			m_IsModal = true;
 			return ShowView(url, options);
 		}
@@ -491,7 +527,7 @@ namespace Welririx.UI.Web
 			m_IsClean = true;
 			m_ContainerViews.Clear();
 			m_AddedViews.Clear();
-			if (m_Anchor != null)
+			if (m_Anchor != null && !m_ModalOverAnchor)
 			{
 				VisualApplet parent = GetApplet(m_ParentDelegate);
 				if (parent != null)

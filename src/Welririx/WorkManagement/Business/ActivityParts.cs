@@ -235,6 +235,36 @@ namespace Welririx.WorkManagement
 			set { SetReference("DetailCode", value); }
 		}
 		#endregion
+
+		#region Methods
+		/// <summary>Adds the spot inspection; a type named only by its code (as the edit page sets it) is looked up first.</summary>
+		public override Result Add()
+		{
+			Result r = ResolveDetailCode();
+			return r.HasFailed ? r : base.Add();
+		}
+
+		/// <summary>Saves the spot inspection; a type named only by its code is looked up first.</summary>
+		public override Result Update()
+		{
+			Result r = ResolveDetailCode();
+			return r.HasFailed ? r : base.Update();
+		}
+
+		private Result ResolveDetailCode()
+		{
+			SpotInspectionType type = DetailCode as SpotInspectionType;
+			if (type == null || type.SpotInspectionTypeKey > 0)
+				return Result.Success;
+			if (string.IsNullOrEmpty(type.Code) || type.Code.Trim().Length == 0)
+				return new Result(this, 6261, ResultSeverity.UserError, "The spot inspection needs a type");
+			Result r = type.LoadByID();
+			if (r.HasFailed) return r;
+			if (r.IsNoDataFound || type.SpotInspectionTypeKey <= 0)
+				return new Result(this, 6262, ResultSeverity.UserError, "There is no spot inspection type '" + type.Code + "'");
+			return Result.Success;
+		}
+		#endregion
 	}
 
 	/// <summary>The ActivitySpotInspection items, filtered by the properties below.</summary>

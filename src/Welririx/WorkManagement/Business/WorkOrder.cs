@@ -90,6 +90,14 @@ namespace Welririx.WorkManagement
 			set { SetReference("CompletedBy", value); }
 		}
 
+		/// <summary>The employee the work order is checked out to on a mobile device (stored by employee ID).</summary>
+		[Column("MOBILEEMPLOYEE", RefProperty = "EmployeeID")]
+		public Welririx.Resources.IEmployee MobileEmployee
+		{
+			get { return GetReference<Welririx.Resources.IEmployee>("MobileEmployee"); }
+			set { SetReference("MobileEmployee", value); }
+		}
+
 		/// <summary>The budget number charged.</summary>
 		public Welririx.Resources.IBudgetNumber Budget
 		{
@@ -342,11 +350,14 @@ namespace Welririx.WorkManagement
 		/// Keeps the derived values in step before every save: the initiated date (now when empty),
 		/// IsCompleted with the completion date (a work order is closed when it has one), IsAssigned with the
 		/// assignee, IsScheduled with the scheduled date, IsWorkStarted with the start date, the
-		/// mobile flag ("N" when empty) and the last modified time.
+		/// mobile flag ("N" when empty) and the last modified time. An activity given by its code
+		/// only (no key yet) is read by that code, so that its key is saved.
 		/// </summary>
 		protected virtual void KeepInStep()
 		{
 			DateTime now = ServerApplication.GetDateNow();
+			if (Activity.ActivityDefinitionKey <= 0 && !string.IsNullOrEmpty(Activity.ActivityCode))
+				Activity.LoadByID();
 			if (InitiatedDateTime == NullDefault.DateTimeDefault)
 				InitiatedDateTime = now;
 			IsCompleted = CompletedDateTime != NullDefault.DateTimeDefault;

@@ -8,7 +8,10 @@ namespace Welririx.UI.Web.Controls
 	/// <summary>
 	/// The asset of a record: an asset type list (from AssetTypeList, built by CreateDropDownList),
 	/// the asset type code box ("typecodeEB") and the asset id box ("assetidEB"). Its value is the
-	/// asset id entered.
+	/// asset id entered. Bound to a record's asset (DataMember "WorkOrder", PropertyName "Asset"),
+	/// it shows that asset, and on postback the asset of the id entered (of the type chosen, when
+	/// one is) becomes the record's asset, and its type the record's AssetType when it has one; an
+	/// id that names no asset is refused with a message; an emptied id leaves the record without asset.
 	/// </summary>
 	public class AssetControl : WelririxControl, IValueControl, INamingContainer
 	{
@@ -153,10 +156,59 @@ namespace Welririx.UI.Web.Controls
 			EnsureChildControls();
 		}
 
-		/// <summary>The type list shows when it has entries, else the type code box.</summary>
+		/// <summary>On postback a bound control makes the asset entered the record's asset.</summary>
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			if (Page != null && Page.IsPostBack && IsBound && IsEnabled && !ReadOnly && Visible)
+				TakeAsset();
+		}
+
+		private void TakeAsset()
+		{
+			EnsureChildControls();
+			ClearValidation();
+			string id = m_AssetId.Text.Trim();
+			Welririx.AssetManagement.IAsset bound = ReadBoundValue() as Welririx.AssetManagement.IAsset;
+			if (id.Length == 0)
+			{
+				if (bound != null && bound.AssetKey > 1)
+					WriteAsset(ServerApplication.NewComponent<Welririx.AssetManagement.IAsset>());
+				return;
+			}
+			if (bound != null && bound.AssetKey > 1 && string.Equals(bound.ID, id, StringComparison.OrdinalIgnoreCase))
+				return;
+			Welririx.AssetManagement.IAsset asset = ServerApplication.NewComponent<Welririx.AssetManagement.IAsset>();
+			asset.ID = id;
+			Result found = asset.LoadByID();
+			int type = AssetTypeValue;
+			if (found.HasFailed || found.IsNoDataFound || (type > 0 && asset.AssetType.AssetType != type))
+			{
+				SetInvalid("Asset " + id + " was not found" + (type > 0 ? " among the assets of type " + type : "") + ".");
+				return;
+			}
+			WriteAsset(asset);
+		}
+
+		private void WriteAsset(Welririx.AssetManagement.IAsset asset)
+		{
+			WriteBoundValue(asset);
+			object record = GetBoundObject();
+			System.Reflection.PropertyInfo typeProperty = record == null ? null : DataPath.FindProperty(record.GetType(), "AssetType");
+			if (typeProperty != null && typeProperty.CanWrite && typeProperty.PropertyType.IsAssignableFrom(asset.AssetType.GetType()))
+				typeProperty.SetValue(record, asset.AssetType, null);
+		}
+
+		/// <summary>The type list shows when it has entries, else the type code box; a bound control shows its record's asset.</summary>
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
+			Welririx.AssetManagement.IAsset bound = IsBound ? ReadBoundValue() as Welririx.AssetManagement.IAsset : null;
+			if (bound != null && bound.AssetKey > 1 && IsValid)
+			{
+				m_AssetId.Text = bound.ID;
+				AssetTypeValue = bound.AssetType.AssetType;
+			}
 			m_Types.Visible = m_Types.Items.Count > 0;
 			m_TypeCode.Visible = !m_Types.Visible;
 		}

@@ -80,8 +80,15 @@ namespace Welririx.UI.Web.Controls
 				value = row[name.Replace('.', '_')];
 			else
 			{
+				// A column captioned with the name (a data source's column named after its table
+				// column, captioned with its CommonID), else the last step of the name.
+				DataColumn captioned = null;
+				foreach (DataColumn c in cols)
+					if (c.Caption == name) { captioned = c; break; }
 				int dot = name.LastIndexOf('.');
-				if (dot >= 0 && cols.Contains(name.Substring(dot + 1)))
+				if (captioned != null)
+					value = row[captioned];
+				else if (dot >= 0 && cols.Contains(name.Substring(dot + 1)))
 					value = row[name.Substring(dot + 1)];
 			}
 			return value is DBNull ? null : value;

@@ -227,6 +227,9 @@ namespace Welririx.UI.Web.Controls
 			{
 				if (FormatType != TextFormats.General)
 					return FormatType;
+				// a DateTime box shows the time too (when there is one), so that it is posted back unchanged
+				if (IsDate && string.Equals(DataFieldType, "DateTime", StringComparison.OrdinalIgnoreCase))
+					return TextFormats.General;
 				return IsDate ? TextFormats.Date : TextFormats.General;
 			}
 		}

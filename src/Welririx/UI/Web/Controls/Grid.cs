@@ -509,10 +509,10 @@ namespace Welririx.UI.Web.Controls
 			return State.AddData(data, append);
 		}
 
-		/// <summary>Adds an empty row and returns its key.</summary>
+		/// <summary>Adds an empty row that the applet fills as data and returns its key (edited on the page, it is one of the UpdatedRows).</summary>
 		public string AddRow()
 		{
-			return State.AddRow();
+			return State.AddDataRow();
 		}
 
 		/// <summary>Sets a cell of a row.</summary>
@@ -598,7 +598,7 @@ namespace Welririx.UI.Web.Controls
 					}
 				}
 				foreach (KeyValuePair<GridState.GridRow, KeyValuePair<GridColumn, string>> edit in edits)
-					state.SetCellValue(edit.Key.Key, edit.Value.Key, edit.Value.Value);
+					state.SetPostedCellValue(edit.Key.Key, edit.Value.Key, edit.Value.Value);
 				changed = edits.Count > 0;
 			}
 			return changed;

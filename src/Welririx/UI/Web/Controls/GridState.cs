@@ -200,6 +200,7 @@ namespace Welririx.UI.Web.Controls
 		private readonly ArrayList m_DeletedKeys = new ArrayList();
 		private readonly Dictionary<string, Dictionary<string, object>> m_Updates = new Dictionary<string, Dictionary<string, object>>();
 		private readonly List<string> m_UpdateOrder = new List<string>();
+		private readonly List<string> m_DataRows = new List<string>();
 		private readonly List<KeyValuePair<string, Dictionary<string, object>>> m_Added = new List<KeyValuePair<string, Dictionary<string, object>>>();
 		private readonly Dictionary<string, IDictionary> m_ValueLists = new Dictionary<string, IDictionary>();
 		private int m_NewRowCount;
@@ -395,6 +396,7 @@ namespace Welririx.UI.Web.Controls
 			m_Added.Clear();
 			m_Updates.Clear();
 			m_UpdateOrder.Clear();
+			m_DataRows.Clear();
 			m_DeletedKeys.Clear();
 			m_ValueLists.Clear();
 		}
@@ -871,7 +873,7 @@ namespace Welririx.UI.Web.Controls
 				List<GridRow> all = AllRows();
 				foreach (string key in m_UpdateOrder)
 				{
-					GridRow row = all.Find(delegate(GridRow r) { return !r.IsAdded && KeyText(r.Key) == key; });
+					GridRow row = all.Find(delegate(GridRow r) { return (!r.IsAdded || m_DataRows.Contains(key)) && KeyText(r.Key) == key; });
 					if (row != null)
 						rows.Add(row);
 				}
@@ -894,6 +896,27 @@ namespace Welririx.UI.Web.Controls
 			m_Added.Add(new KeyValuePair<string, Dictionary<string, object>>(key, values));
 			Invalidate();
 			return key;
+		}
+
+		/// <summary>
+		/// Adds a row that the applet fills by code as data (Grid.AddRow, an unbound grid's rows):
+		/// once the page edits it, it is one of the UpdatedRows.
+		/// </summary>
+		public string AddDataRow()
+		{
+			string key = AddRow();
+			m_DataRows.Add(key);
+			return key;
+		}
+
+		/// <summary>Sets a cell to the value edited on the page; a data row added by code then counts as updated.</summary>
+		public Result SetPostedCellValue(object rowKey, GridColumn column, object value)
+		{
+			Result result = SetCellValue(rowKey, column, value);
+			string text = KeyText(ResolveKey(rowKey));
+			if (result.IsSuccess && m_DataRows.Contains(text) && !m_UpdateOrder.Contains(text))
+				m_UpdateOrder.Add(text);
+			return result;
 		}
 
 		/// <summary>Deletes the row with the key: a row added on the page goes away, a data row's key goes into DeletedKeys.</summary>

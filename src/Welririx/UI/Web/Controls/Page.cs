@@ -247,6 +247,10 @@ namespace Welririx.UI.Web.Controls
 				}
 				FollowNavigation();
 			}
+			if (m_Applet != null && !IsPostBack && !m_Applet.NeedsInitialLoad)
+			{
+				RestoreUnboundValues();
+			}
 			ApplyPendingValues();
 			if (m_Applet != null)
 			{
@@ -534,6 +538,27 @@ namespace Welririx.UI.Web.Controls
 				}
 			}
 			return byId ?? bySuffix;
+		}
+
+		/// <summary>
+		/// When the applet's view shows again (a popup it opened has closed), its unbound edit and
+		/// check boxes show what they held when the page was left (the applet's context keeps it).
+		/// </summary>
+		private void RestoreUnboundValues()
+		{
+			Hashtable values = m_Applet.VContext == null ? null : m_Applet.VContext.ControlValues;
+			if (values == null)
+			{
+				return;
+			}
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				WelririxControl field = control as WelririxControl;
+				if ((field is EditBox || field is CheckBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
+				{
+					((IValueControl)control).Value = values[control.ClientID];
+				}
+			}
 		}
 
 		/// <summary>Reads the values of the page's value controls into the applet's context, by ClientID.</summary>
