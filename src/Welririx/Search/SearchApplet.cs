@@ -374,9 +374,10 @@ namespace Welririx.Search
 			{
 				return;
 			}
-			object from = Member(value, "From") ?? Member(value, "FromValue");
-			object to = Member(value, "To") ?? Member(value, "ToValue");
-			if (from != null || to != null)
+			SearchRange range = value as SearchRange;
+			object from = range != null ? RangeEnd(range, 0) : Member(value, "From") ?? Member(value, "FromValue");
+			object to = range != null ? RangeEnd(range, 1) : Member(value, "To") ?? Member(value, "ToValue");
+			if (from != null || to != null || range != null)
 			{
 				if (from != null && !(from is string && ((string)from).Length == 0))
 				{
@@ -396,6 +397,25 @@ namespace Welririx.Search
 			{
 				wheres.Add(new IDOperativeByCommonID(module, commonId, ComparisonOperator.Equals, value));
 			}
+		}
+
+		/// <summary>
+		/// The value of a search range's box (0 from, 1 to): null when empty, a date when the range
+		/// is of dates (the "to" date up to the end of its day), else the text.
+		/// </summary>
+		private static object RangeEnd(SearchRange range, int index)
+		{
+			string text = range.Items[index].Text.Trim();
+			if (text.Length == 0)
+			{
+				return null;
+			}
+			DateTime date;
+			if (range.DataFieldType.StartsWith("Date", StringComparison.OrdinalIgnoreCase) && DateTime.TryParse(text, out date))
+			{
+				return index == 1 && date.TimeOfDay == TimeSpan.Zero ? date.AddDays(1).AddTicks(-1) : date;
+			}
+			return text;
 		}
 
 		private static string ModuleOf(Type type)

@@ -1,0 +1,17 @@
+<%@ Page language="c#" Codebehind="DuplicatePlan.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.DuplicatePlan" %>
+<!DOCTYPE html>
+<html>
+<head runat="server"><title>Duplicate Resource Plan</title></head>
+<body>
+	<form id="Form1" runat="server">
+		<h1>Duplicate Resource Plan</h1>
+		<welririx:grouparea id="GroupArea1" runat="server" caption="New Plan" datamember="ResourcePlan">
+			<welririx:editbox id="ebPlanCode" runat="server" bind="" isnewline="true" labelcaption="Plan Code" labelwidth="120px" maxlength="20"></welririx:editbox>
+			<welririx:editbox id="ebDescription" runat="server" propertyname="Description" isnewline="true" labelcaption="Description" labelwidth="120px" width="250px"></welririx:editbox>
+			<welririx:searchrange id="srPlanDate" runat="server" isnewline="true" labelcaption="Plan Dates" labelwidth="120px"></welririx:searchrange>
+		</welririx:grouparea>
+		<welririx:button id="button1" runat="server" buttontext="Save" rule="SavePlan"></welririx:button>
+		<welririx:button id="button2" runat="server" buttontext="Cancel" rule="DefaultCancelRule" causesvalidation="false"></welririx:button>
+	</form>
+</body>
+</html>
