@@ -61,7 +61,7 @@
 	<welririx:grid id="gdSearch" runat="server" visible="true" datamember="WorkOrderCol"
 		keycolumn="gcWorkOrderKey" canadd="false" candelete="false" canedit="false" showselection="true" multiselect="true"
 		pagesize="15" pagerposition="Bottom" caption="Work Orders">
-		<welririx:gridcolumn id="gcWorkOrderKey" runat="server" datafield="WorkOrderNumber" sortfield="WorkOrderNumber" headertext="Work Order #"
+		<welririx:gridcolumn id="gcWorkOrderKey" runat="server" datafield="WorkOrder.WorkOrderNumber" sortfield="WorkOrderNumber" headertext="Work Order #"
 			zoom="Welririx.WorkManagement.WorkOrderViewerApplet" zoomcolumn="gcWorkOrderKey"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcActivity" runat="server" datafield="Activity#.ActivityCode" headertext="Activity"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcLocation" runat="server" datafield="Location" sortfield="Location" headertext="Location"></welririx:gridcolumn>

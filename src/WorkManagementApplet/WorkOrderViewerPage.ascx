@@ -10,5 +10,9 @@
 <welririx:editbox id="EditBox3" runat="server" datamember="WorkOrder" propertyname="Milestone.Description" readonly="true" columns="30"></welririx:editbox>
 <welririx:tabpane id="tpnWorkOrderInfo" runat="server" datamember="WorkOrder">
 	<welririx:tabpage id="tpgInformation" runat="server" title="Information" method="Swap_Information"></welririx:tabpage>
+	<welririx:tabpage id="tpgComments" runat="server" title="Comments" method="Swap_Comments"></welririx:tabpage>
+	<welririx:tabpage id="tpgLog" runat="server" title="Log" method="Swap_Log"></welririx:tabpage>
+	<welririx:tabpage id="tpgFailures" runat="server" title="Failures" method="Swap_Failures"></welririx:tabpage>
+	<welririx:tabpage id="tpgLinkedWorkOrders" runat="server" title="Linked Work Orders" method="Swap_LinkedWorkOrders"></welririx:tabpage>
 </welririx:tabpane>
 </div>

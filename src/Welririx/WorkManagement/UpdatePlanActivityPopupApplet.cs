@@ -597,7 +597,7 @@ namespace Welririx.WorkManagement
 			}
 			}
 
-			res += base.DefaultCloseRule();		
+			res += CloseView(true, new object[0]);		
 			return res;
 		}
 		#endregion

@@ -652,7 +652,7 @@ namespace Welririx.WorkManagement
 					result += SetResourceNeed(oPIT, oPRClt);
 				}
 			}
-			result += base.DefaultCloseRule();
+			result += CloseView(true, new object[0]);
 			
 			return result;
 		}		

@@ -5,10 +5,9 @@
 <body>
 	<form id="Form1" runat="server">
 		<h1>Duplicate Resource Plan</h1>
-		<welririx:grouparea id="GroupArea1" runat="server" caption="New Plan" datamember="ResourcePlan">
-			<welririx:editbox id="ebPlanCode" runat="server" bind="" isnewline="true" labelcaption="Plan Code" labelwidth="120px" maxlength="20"></welririx:editbox>
+		<welririx:grouparea id="GroupArea1" runat="server" caption="Copy of the plan, with its activities, inspections and resources" datamember="ResourcePlan">
+			<welririx:editbox id="ebPlanCode" runat="server" propertyname="Code" isnewline="true" labelcaption="Plan Code" labelwidth="120px" maxlength="20"></welririx:editbox>
 			<welririx:editbox id="ebDescription" runat="server" propertyname="Description" isnewline="true" labelcaption="Description" labelwidth="120px" width="250px"></welririx:editbox>
-			<welririx:searchrange id="srPlanDate" runat="server" isnewline="true" labelcaption="Plan Dates" labelwidth="120px"></welririx:searchrange>
 		</welririx:grouparea>
 		<welririx:button id="button1" runat="server" buttontext="Save" rule="SavePlan"></welririx:button>
 		<welririx:button id="button2" runat="server" buttontext="Cancel" rule="DefaultCancelRule" causesvalidation="false"></welririx:button>

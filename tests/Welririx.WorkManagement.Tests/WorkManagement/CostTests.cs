@@ -55,7 +55,9 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			WmDatabase.Ok(labor.CalculateHoursWorked(30, 5, 0.5, ref hours));
 			Assert.Equal(3.0, hours, 3);
 			Assert.True(labor.CalculateHoursWorked(80, 2, 1, ref hours).HasFailed);
-			Assert.True(labor.CalculateHoursWorked(8, 0, 1, ref hours).HasFailed);
+			// a charge within one day (no days) keeps the whole usage
+			WmDatabase.Ok(labor.CalculateHoursWorked(8, 0, 1, ref hours));
+			Assert.Equal(8.0, hours, 3);
 		}
 
 		[Fact]

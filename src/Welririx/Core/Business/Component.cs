@@ -133,6 +133,16 @@ namespace Welririx.Core.Business
 			}
 		}
 
+		/// <summary>
+		/// A fresh read of the row: the child collections read so far load again from the database
+		/// the next time they are read (rows added or removed since show).
+		/// </summary>
+		internal void ForgetLoadedChildren()
+		{
+			foreach (ChildSlot slot in m_Children.Values)
+				slot.LoadedFor = null;
+		}
+
 		/// <summary>Sets IsLoaded (used by the engine and by components that load themselves).</summary>
 		protected internal void SetLoaded(bool loaded)
 		{

@@ -51,6 +51,7 @@ namespace Welririx.Core.Business
 					pm.Property.SetValue(comp, DbValues.FromDb(v, pm.Property.PropertyType), null);
 			}
 			comp.SetLoaded(true);
+			comp.ForgetLoadedChildren();
 		}
 
 		private static Result LoadWhere(Component comp, QueryContext ctx, string where)

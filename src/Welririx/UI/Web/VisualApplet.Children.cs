@@ -20,6 +20,8 @@ namespace Welririx.UI.Web
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
 		private bool m_ShownInPage;
 		private string m_ReturnViewUrl;
+		/// <summary>The view that m_ReturnViewUrl names was itself a modal window.</summary>
+		private bool m_ReturnModal;
 		private bool m_ModalOverAnchor;
 		private string m_AnchorViewUrl;
 		#endregion
@@ -303,7 +305,8 @@ namespace Welririx.UI.Web
 			{
 				string url = m_ReturnViewUrl;
 				m_ReturnViewUrl = null;
-				m_IsModal = false;
+				m_IsModal = m_ReturnModal;
+				m_ReturnModal = false;
 				Result result = ShowView(url, null);
 				if (values != null && values.Length > 0 && values[0] is string)
 				{
@@ -380,6 +383,12 @@ namespace Welririx.UI.Web
 		/// </summary>
 		protected Result CloseView(bool callParent, params object[] values)
 		{
+			// closing (without a value) a window opened over the applet's own view, as a confirmation's
+			// Cancel does: that view shows again
+			if (!callParent && m_ReturnViewUrl != null)
+			{
+				return CloseModalView();
+			}
 			Result result = Result.Success;
 			VisualApplet parent = GetApplet(m_ParentDelegate);
 			CleanUpApplet();
@@ -481,6 +490,13 @@ namespace Welririx.UI.Web
 			if (!m_IsModal && m_Anchor == null && !String.IsNullOrEmpty(m_ViewUrl))
 			{
 				m_ReturnViewUrl = m_ViewUrl;
+			}
+			// a second window over the applet's own modal page (a popup's editor): CloseModalView
+			// shows that modal page again
+			else if (m_IsModal && m_Anchor == null && m_ReturnViewUrl == null && !String.IsNullOrEmpty(m_ViewUrl) && m_ViewUrl != url)
+			{
+				m_ReturnViewUrl = m_ViewUrl;
+				m_ReturnModal = true;
 			}
 			// a popup over a view shown in the parent's page: its page shows in the window, and
 			// CloseModalView shows the parent's page again

@@ -440,14 +440,27 @@ namespace Welririx.UI.Web
 			{
 				return part;
 			}
+			// a control named exactly so (its decorated name ends with the text after a separator)
+			// before one whose name merely holds it (ebContractor before ebContractorTotalCost)
+			string contained = null;
 			foreach (object key in values.Keys)
 			{
-				if (key.ToString().Contains(part))
+				string name = key.ToString();
+				int at = name.LastIndexOf(part, StringComparison.Ordinal);
+				if (at < 0)
 				{
-					return key.ToString();
+					continue;
+				}
+				if (at + part.Length == name.Length && (at == 0 || !Char.IsLetterOrDigit(name[at - 1])))
+				{
+					return name;
+				}
+				if (contained == null)
+				{
+					contained = name;
 				}
 			}
-			return null;
+			return contained;
 		}
 
 		private static T ConvertValue<T>(object value)

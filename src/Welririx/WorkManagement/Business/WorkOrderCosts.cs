@@ -88,15 +88,19 @@ namespace Welririx.WorkManagement
 
 		/// <summary>
 		/// The hours of one day of a charge spread over <paramref name="days"/> days: the usage
-		/// divided by the days, times the percentage (a fraction; 0 counts as 1). An error when
-		/// there are no days or a day would get more than 24 hours.
+		/// divided by the days, times the percentage (a fraction; 0 counts as 1); a charge within
+		/// one day (no days, as ResourceUsageDateAndTimeCosting passes it) keeps the whole usage.
+		/// An error when the hours are negative or a day of several would get more than 24 hours.
 		/// </summary>
 		public Result CalculateHoursWorked(double usage, double days, double percentage, ref double hoursWorked)
 		{
-			if (days <= 0)
-				return new Result(this, 6401, ResultSeverity.UserError, "The charge covers no working day");
 			if (usage < 0)
 				return new Result(this, 6402, ResultSeverity.UserError, "The hours cannot be negative");
+			if (days <= 0)
+			{
+				hoursWorked = usage;
+				return Result.Success;
+			}
 			double perDay = usage / days * (percentage > 0 ? percentage : 1);
 			if (perDay > 24)
 				return new Result(this, 6403, ResultSeverity.UserError, "More than 24 hours a day (" + Math.Round(perDay, 2) + ")");

@@ -51,6 +51,7 @@ namespace Welririx.UI.Web.Controls
 			}
 
 			object current = source;
+			bool first = true;
 			foreach (string step in clean.Split('.'))
 			{
 				if (current == null)
@@ -63,6 +64,13 @@ namespace Welririx.UI.Web.Controls
 					continue;
 				}
 				PropertyInfo prop = FindProperty(current.GetType(), step);
+				// a path in CommonID form starts with the component's class name ("WorkOrder.WorkOrderNumber")
+				if (prop == null && first && clean.IndexOf('.') > 0 && String.Equals(step, current.GetType().Name, StringComparison.OrdinalIgnoreCase))
+				{
+					first = false;
+					continue;
+				}
+				first = false;
 				if (prop == null)
 					return null;
 				current = prop.GetValue(current, null);

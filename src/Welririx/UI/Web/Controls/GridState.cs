@@ -330,7 +330,11 @@ namespace Welririx.UI.Web.Controls
 			Invalidate();
 		}
 
-		/// <summary>Shows the data (a DataTable, DataView, DataSet's first table or a list); append adds the rows of a table to the current table.</summary>
+		/// <summary>
+		/// Shows the data (a DataTable, DataView, DataSet's first table or a list); append adds the
+		/// rows of a table to the current table, else the data replaces the rows and the pending
+		/// edits (the applet rebuilt the rows from what it saved).
+		/// </summary>
 		public Result AddData(object data, bool append)
 		{
 			if (data is DataSet)
@@ -339,7 +343,10 @@ namespace Welririx.UI.Web.Controls
 			if (append && current != null && data is DataTable)
 				current.Merge((DataTable)data);
 			else
+			{
 				m_DataSource = data;
+				ClearEdits();
+			}
 			m_ExplicitData = true;
 			Invalidate();
 			return Result.Success;

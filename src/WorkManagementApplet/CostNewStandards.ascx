@@ -1,0 +1,26 @@
+<%@ Control language="c#" Codebehind="CostNewStandards.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.CostNewStandards" %>
+<welririx:groupbox id="GroupBox2" runat="server" caption="Estimated Usage of the Task">
+	<welririx:grid id="gridUsageStandards" runat="server" keycolumn="gcOrdinal" multiselect="true" canedit="true" pagesize="20" pagerposition="Bottom">
+		<welririx:gridcolumn id="gcOrdinal" runat="server" datafield="gcOrdinal" columntype="Hidden"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcTaskKey" runat="server" datafield="gcTaskKey" columntype="Hidden"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcUsageType" runat="server" datafield="gcUsageType" columntype="Hidden"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcType" runat="server" datafield="gcType" headertext="Type" readonly="true"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item" readonly="true"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcUsage" runat="server" datafield="gcUsage" headertext="Usage"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcUnits" runat="server" datafield="gcUnits" headertext="Units" readonly="true"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcComments" runat="server" datafield="gcComments" headertext="Comments"></welririx:gridcolumn>
+	</welririx:grid>
+</welririx:groupbox>
+<welririx:groupbox id="GroupBox3" runat="server" caption="Charge" datamember="persist">
+	<welririx:editbox id="editboxPayType" runat="server" datamember="persist" propertyname="PayType.Code"
+		isnewline="true" labelcaption="Pay Type" labelwidth="120px" columns="20"></welririx:editbox>
+	<welririx:editbox id="editboxChargeFrom" runat="server" datamember="persist" propertyname="ChargeDateTime" datafieldtype="Date"
+		isnewline="true" labelcaption="Charge From" labelwidth="120px" columns="12"></welririx:editbox>
+	<welririx:editbox id="editboxChargeTo" runat="server" datamember="persist" propertyname="ChargeDateTimeEnd" datafieldtype="Date"
+		labelcaption="To" labelwidth="40px" columns="12"></welririx:editbox>
+	<welririx:editbox id="editboxWorkFrom" runat="server" datamember="persist2" propertyname="ChargeDateTime" formattype="Time"
+		isnewline="true" labelcaption="Work From" labelwidth="120px" columns="8"></welririx:editbox>
+	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" formattype="Time"
+		labelcaption="To" labelwidth="40px" columns="8"></welririx:editbox>
+</welririx:groupbox>

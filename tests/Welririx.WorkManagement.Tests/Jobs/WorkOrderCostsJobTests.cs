@@ -1,0 +1,115 @@
+using System;
+using System.Data;
+using System.Linq;
+using Welririx.Core;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.WorkManagement.Tests.UI.Applets;
+using Welririx.WorkManagement.Tests.WorkManagement;
+using Xunit;
+
+namespace Welririx.WorkManagement.Tests.Jobs
+{
+	/// <summary>
+	/// Job 6 (work order costs) as the viewer opens the resource usage screen: a labor cost
+	/// (employee, hours, rate) is added to the work order, the labor total and the work order's
+	/// cost summary take it, and an unknown employee adds nothing.
+	/// </summary>
+	public class WorkOrderCostsJobTests
+	{
+		private static T Launched<T>(TestSession session, string expectedView) where T : VisualApplet
+		{
+			Assert.Contains(expectedView, AppletStore.TakeNavigation(session));
+			return AppletStore.All(session).OfType<T>().Last();
+		}
+
+		private static Page Serve(VisualApplet applet, params System.Web.UI.Control[] controls)
+		{
+			Page page = new Page();
+			page.AttachApplet(applet);
+			page.BeginServing();
+			foreach (System.Web.UI.Control c in controls) { page.Controls.Add(c); }
+			return page;
+		}
+
+		private static Page LaborPage(WorkOrderCostsAddApplet add, string activityCode, EditBox total)
+		{
+			DropDownBox costType = new DropDownBox { ID = "DropDownBoxCostType" };
+			costType.AddItem("Labor", "Labor");
+			costType.SelectedValue = "Labor";
+			return Serve(add, costType, new EditBox { ID = "ebActivity", Text = activityCode }, total);
+		}
+
+		[Fact]
+		public void LaborCostAddedAndTotalsUpdated()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("POTHOLE");
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Main St" });
+				Welririx.Resources.Employee crew = db.Add(new Welririx.Resources.Employee { EmployeeID = db.Prefix + "CREW1", Name = "Crew one" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The viewer's resource usage link opens the add screen on the work order.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddResourceUsages"));
+					WorkOrderCostsAddApplet add = Launched<WorkOrderCostsAddApplet>(session, "CostsAdd.aspx");
+					add.EndRequest(); // as the request that opened it ends
+					Assert.Equal(wo.WorkOrderNumber, ((IWorkOrder)add.CompList.GetByID("WorkOrder")).WorkOrderNumber);
+
+					ILaborCost entry = (ILaborCost)add.CompList.GetByID("LaborCost");
+					ILaborCost charge = (ILaborCost)add.CompList.GetByID("persist");
+					ILaborCost times = (ILaborCost)add.CompList.GetByID("persist2");
+					charge.ChargeDateTime = new DateTime(2026, 12, 14);
+					times.ChargeDateTime = new DateTime(2026, 12, 14, 8, 0, 0);
+					times.ChargeDateTimeEnd = new DateTime(2026, 12, 14, 12, 0, 0);
+					charge.Rate = 30m;
+					entry.HoursWorked = 4;
+					entry.Comments = "Patching";
+
+					// An employee who does not exist is refused; nothing is added.
+					entry.Employee.EmployeeID = db.Prefix + "NOBODY";
+					EditBox total = new EditBox { ID = "ebLaborTotalCost" };
+					WmDatabase.Ok(LaborPage(add, act.ActivityCode, total).RunRule("RuleAddResource"));
+					LaborCostCollection costs = new LaborCostCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(costs.Load());
+					Assert.Empty(costs);
+					Assert.Contains("Invalid employee: " + db.Prefix + "NOBODY", add.TakeMessages());
+
+					// The start user's employee record: 4 h x 30 is added and totalled.
+					entry.Employee.EmployeeID = crew.EmployeeID;
+					Result added = LaborPage(add, act.ActivityCode, total).RunRule("RuleAddResource");
+					costs = new LaborCostCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(costs.Load());
+					foreach (ILaborCost c in costs) { db.Track(c); }
+					WmDatabase.Ok(added);
+					Assert.True(costs.Count == 1, "no cost added: " + string.Join(" / ", add.TakeMessages()));
+					ILaborCost cost = costs.Cast<ILaborCost>().Single();
+					Assert.Equal(crew.EmployeeID, cost.Employee.EmployeeID);
+					Assert.Equal(4.0, cost.HoursWorked, 3);
+					Assert.Equal(120m, cost.TotalCost);
+					Assert.Equal(new DateTime(2026, 12, 14, 8, 0, 0), cost.ChargeDateTime);
+					Assert.Equal("120", total.Text);
+
+					// The work order's cost summary (the costs tab and the add screen's list) has the line.
+					DataSet summary;
+					WmDatabase.Ok(wo.SummarizeWorkManagementCosts(out summary, "No Checks"));
+					DataRow line = summary.Tables[0].Rows.Cast<DataRow>().Single();
+					Assert.Equal("Labor", line["gcType"]);
+					Assert.Equal(120m, (decimal)line["gcTotalCost"]);
+
+					// Close shows the viewer again.
+					WmDatabase.Ok(Serve(add).RunRule("DefaultCloseRule"));
+					Assert.Contains("WorkOrderViewer.aspx", AppletStore.TakeNavigation(session));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+	}
+}
