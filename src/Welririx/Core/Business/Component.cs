@@ -51,6 +51,8 @@ namespace Welririx.Core.Business
 		{
 			public object Key;
 			public IReadOnlyComponent Value;
+			/// <summary>The identifying value a held, unloaded reference was last loaded for.</summary>
+			public object TriedFor;
 		}
 
 		[Serializable]
@@ -192,6 +194,23 @@ namespace Welririx.Core.Business
 						target.Property.SetValue(comp, DbValues.ChangeType(slot.Key, target.Property.PropertyType), null);
 						if (target.IsKey) comp.LoadByKey();
 						else ComponentEngine.LoadByProperties(comp, new[] { target });
+					}
+				}
+			}
+			else if (slot.Key == null)
+			{
+				// a reference made empty whose identifying value (not its key) was set afterwards,
+				// as a page's binding writes ExtraItem.Code: loaded once for that value
+				Component held = slot.Value as Component;
+				PropertyMap pm = Map.Find(property);
+				PropertyMap target = pm != null ? pm.RefTarget : null;
+				if (held != null && !held.IsLoaded && target != null && !target.IsKey)
+				{
+					object value = target.Property.GetValue(held, null);
+					if (!NullDefault.IsNullDefault(value) && !Equals(value, slot.TriedFor))
+					{
+						slot.TriedFor = value;
+						ComponentEngine.LoadByProperties(held, new[] { target });
 					}
 				}
 			}
