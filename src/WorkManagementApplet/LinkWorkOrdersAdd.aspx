@@ -5,7 +5,7 @@
 <body>
 	<form id="Form1" runat="server">
 		<h1>Link Work Orders</h1>
-		<welririx:dropdownbox id="rbWOListSelection" runat="server" objectrule="OnWorkOrderListSelectionChange" isnewline="true" labelcaption="Open work orders of the same" labelwidth="200px">
+		<welririx:dropdownbox id="rbWOListSelection" runat="server" noautopostback="false" objectrule="OnWorkOrderListSelectionChange" isnewline="true" labelcaption="Open work orders of the same" labelwidth="200px">
 			<welririx:dropdownitem runat="server" text="Asset" value="0"></welririx:dropdownitem>
 			<welririx:dropdownitem runat="server" text="Activity" value="1"></welririx:dropdownitem>
 		</welririx:dropdownbox>

@@ -14,5 +14,7 @@
 	<welririx:tabpage id="tpgLog" runat="server" title="Log" method="Swap_Log"></welririx:tabpage>
 	<welririx:tabpage id="tpgFailures" runat="server" title="Failures" method="Swap_Failures"></welririx:tabpage>
 	<welririx:tabpage id="tpgLinkedWorkOrders" runat="server" title="Linked Work Orders" method="Swap_LinkedWorkOrders"></welririx:tabpage>
+	<welririx:tabpage id="tpgStatusChecks" runat="server" title="Status Checks" method="Swap_StatusChecks"></welririx:tabpage>
+	<welririx:tabpage id="tpgPlannedTasks" runat="server" title="Planned Tasks" method="Swap_PlannedTasks"></welririx:tabpage>
 </welririx:tabpane>
 </div>

@@ -57,6 +57,7 @@ namespace Welririx.AssetManagement
 			set { SetReference("AssignedTo", value); }
 		}
 		/// <summary>Key shared by the inspections made together (one form for several assets).</summary>
+		[Column("COMMONKEY")]
 		public int CommonInspectionKey { get; set; }
 		/// <summary>Start of the inspected stretch of a linear asset, in feet.</summary>
 		public double LinearFromFeet { get; set; }

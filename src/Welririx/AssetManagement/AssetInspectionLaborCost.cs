@@ -38,6 +38,9 @@ namespace Welririx.AssetManagement
 		/// <summary>When it was charged.</summary>
 		[Column("CHRGDTTM")]
 		public DateTime ChargeDateTime { get; set; } = NullDefault.DateTimeDefault;
+		/// <summary>When the charge ended (the charge-date search of the inspection cost viewer compares it).</summary>
+		[Column("CHRGDTTMTO")]
+		public DateTime ChargeDateTimeEnd { get; set; } = NullDefault.DateTimeDefault;
 		#endregion
 	}
 	#endregion

@@ -12,7 +12,7 @@ namespace Welririx.CRM
 	#region ServiceRequest
 	/// <summary>A service request from a citizen.</summary>
 	[Serializable]
-	[Table("CRM.REQUEST")]
+	[Table("CRM.CUSTPROB")]
 	public class ServiceRequest : Component, IServiceRequest
 	{
 		#region Properties

@@ -872,7 +872,7 @@ namespace Welririx.WorkManagement
 						{
 							result += CalculateSubTotal(subGridTotals, out lineTotal);
 							grandTotal += lineTotal;
-							result += AddRowToDataTable(subGridTotals, ref dataTable, lineTotal, new object[] { Converter.CastToString(oSR.ServiceRequestNumber), oSR.RequestType.RequestType, oSR.Asset.AssetType.Description, oSR.Asset.GetFormattedAssetID(), oSR.InspectedDateTime });
+							result += AddRowToDataTable(subGridTotals, ref dataTable, lineTotal, CurrentUser.HasLicense("Asset Management") ? new object[] { Converter.CastToString(oSR.ServiceRequestNumber), oSR.RequestType.RequestType, oSR.Asset.AssetType.Description, oSR.Asset.GetFormattedAssetID(), oSR.InspectedDateTime } : new object[] { Converter.CastToString(oSR.ServiceRequestNumber), oSR.RequestType.RequestType, oSR.Asset.GetFormattedAssetID(), oSR.InspectedDateTime });
 						}
 					}
 				}

@@ -13,7 +13,8 @@ namespace Welririx.WorkManagement.Tests.Jobs
 	/// <summary>
 	/// Job 6 (work order costs) as the viewer opens the resource usage screen: a labor cost
 	/// (employee, hours, rate) is added to the work order, the labor total and the work order's
-	/// cost summary take it, and an unknown employee adds nothing.
+	/// cost summary take it, and an unknown employee adds nothing; an extra item is charged at the
+	/// rate of the code typed.
 	/// </summary>
 	public class WorkOrderCostsJobTests
 	{
@@ -104,6 +105,51 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					// Close shows the viewer again.
 					WmDatabase.Ok(Serve(add).RunRule("DefaultCloseRule"));
 					Assert.Contains("WorkOrderViewer.aspx", AppletStore.TakeNavigation(session));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void ExtraItemTakesTheRateOfTheCodeTyped()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("CONES");
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act });
+				Welririx.Resources.ExtraItem cone = db.Add(new Welririx.Resources.ExtraItem { Code = db.Prefix + "CONE", Rate = 1.5m });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddResourceUsages"));
+					WorkOrderCostsAddApplet add = Launched<WorkOrderCostsAddApplet>(session, "CostsAdd.aspx");
+					add.EndRequest();
+
+					// The page shows the cost's (still empty) extra item, then its binding writes the code.
+					IExtraItemCost entry = (IExtraItemCost)add.CompList.GetByID("ExtraItemCost");
+					Assert.Equal("", entry.ExtraItem.Description);
+					entry.ExtraItem.Code = cone.Code;
+					ILaborCost times = (ILaborCost)add.CompList.GetByID("persist2");
+					times.ChargeDateTime = new DateTime(2026, 12, 14, 8, 0, 0);
+					times.ChargeDateTimeEnd = new DateTime(2026, 12, 14, 10, 0, 0);
+					entry.QuantityUsed = 10;
+					DropDownBox costType = new DropDownBox { ID = "DropDownBoxCostType" };
+					costType.AddItem("Extra Items", "ExtraItem");
+					costType.SelectedValue = "ExtraItem";
+					Result added = Serve(add, costType, new EditBox { ID = "ebActivity", Text = act.ActivityCode }).RunRule("RuleAddResource");
+					ExtraItemCostCollection costs = new ExtraItemCostCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(costs.Load());
+					foreach (IExtraItemCost c in costs) { db.Track(c); }
+					WmDatabase.Ok(added);
+					IExtraItemCost cost = costs.Cast<IExtraItemCost>().Single();
+					Assert.Equal(1.5m, cost.Rate);
+					Assert.Equal(15m, cost.TotalCost);
 				}
 				finally
 				{

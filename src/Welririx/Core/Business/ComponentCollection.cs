@@ -25,10 +25,25 @@ namespace Welririx.Core.Business
 	/// default (0, "", MinValue, false). The items are of the class that implements T.
 	/// </summary>
 	[Serializable]
-	public abstract class ComponentCollection : IEnumerable
+	public abstract class ComponentCollection : ICollection
 	{
 		/// <summary>Number of items.</summary>
 		public abstract int Count { get; }
+
+		/// <summary>Copies the items into the array from the index on.</summary>
+		void ICollection.CopyTo(Array array, int index)
+		{
+			foreach (object item in this)
+			{
+				array.SetValue(item, index++);
+			}
+		}
+
+		/// <summary>The collection itself.</summary>
+		object ICollection.SyncRoot { get { return this; } }
+
+		/// <summary>False: the collection is not thread safe.</summary>
+		bool ICollection.IsSynchronized { get { return false; } }
 
 		/// <summary>Adds an item (not to the database); it must be of the collection's item type.</summary>
 		public abstract Result Add(IComponent item);

@@ -468,6 +468,13 @@ namespace Welririx.UI.Web
 		/// <summary>Shows this applet's current view again (after a child closed).</summary>
 		internal void ShowAgain()
 		{
+			// an applet shown inside its parent's page (a tab's grid) shows again with that page
+			VisualApplet holder = m_Anchor == null ? null : GetApplet(m_ParentDelegate);
+			if (holder != null)
+			{
+				holder.ShowAgain();
+				return;
+			}
 			if (!String.IsNullOrEmpty(m_ViewUrl))
 			{
 				AppletStore.RequestNavigation(Session, GetViewRequestUrl(m_ViewUrl));
@@ -549,6 +556,17 @@ namespace Welririx.UI.Web
 				if (parent != null)
 				{
 					parent.m_ContainerViews[m_Anchor] = new string[] { AppletID, url };
+					// added by a rule of the page being shown (a tab filled now): placed at once
+					Controls.Page page = parent.Page;
+					if (page != null && page.IsLive)
+					{
+						System.Web.UI.Control content;
+						Result placed = page.LoadViewInto(m_Anchor, url, true, out content);
+						if (placed.IsSuccess && !placed.IsNoDataFound)
+						{
+							return RunInitialLoad();
+						}
+					}
 				}
 				return Result.Success;
 			}

@@ -300,12 +300,16 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The button chosen by default.</summary>
 		public MessageBoxButton DefaultButton { get; private set; }
 
-		/// <summary>The answers the box offers.</summary>
+		/// <summary>
+		/// The answers the box offers: those of the buttons given, else those of the box's type (a
+		/// single plain button, such as No for a Yes/No question, names the default button only).
+		/// </summary>
 		public string[] Answers
 		{
 			get
 			{
-				if (Buttons != null && Buttons.Length > 0)
+				bool onlyDefault = Buttons != null && Buttons.Length == 1 && Buttons[0] != MessageBoxButton.YesNo && Buttons[0] != MessageBoxButton.YesNoCancel;
+				if (Buttons != null && Buttons.Length > 0 && !onlyDefault)
 				{
 					System.Collections.Generic.List<string> answers = new System.Collections.Generic.List<string>();
 					foreach (MessageBoxButton button in Buttons)

@@ -263,7 +263,10 @@ namespace Welririx.UI.Web.Controls
 				DateTime date;
 				if (!ValueFormatter.TryParseDate(trimmed, DisplayDateTimeFormat, out date))
 					return caption + ": '" + trimmed + "' is not a valid date.";
-				parsed = date;
+				// a time box holds a time of day only (on the first day), so that two times compare
+				// by the hour whatever day they were typed on
+				bool timeOnly = FormatType == TextFormats.Time || string.Equals(DataFieldType, "Time", StringComparison.OrdinalIgnoreCase);
+				parsed = timeOnly ? DateTime.MinValue + date.TimeOfDay : date;
 				return null;
 			}
 			if (IsNumeric)

@@ -373,12 +373,19 @@ namespace Welririx.UI.Web.Controls
 
 		/// <summary>
 		/// Rebuilds the rows from the data when they are shown next; with dropEdits the pending
-		/// added rows, updates and deleted keys are dropped as well (the applet took them).
+		/// added rows, updates and deleted keys are dropped as well (the applet took them). Rows
+		/// that code added as data (AddDataRow) are the grid's data and stay.
 		/// </summary>
 		public Result Refresh(bool dropEdits)
 		{
 			if (dropEdits)
+			{
+				List<KeyValuePair<string, Dictionary<string, object>>> dataRows = m_Added.FindAll(delegate(KeyValuePair<string, Dictionary<string, object>> a) { return m_DataRows.Contains(a.Key); });
+				List<string> dataKeys = new List<string>(m_DataRows);
 				ClearEdits();
+				m_Added.AddRange(dataRows);
+				m_DataRows.AddRange(dataKeys);
+			}
 			NeedsRefresh = true;
 			Invalidate();
 			return Result.Success;

@@ -372,7 +372,29 @@ namespace Welririx.UI.Web.Controls
 			{
 				return bound;
 			}
-			return m_Applet.Execute(ruleName, args);
+			return RuleOwner(ruleName, args).Execute(ruleName, args);
+		}
+
+		/// <summary>
+		/// The applet that has the rule: the page's, else a child shown inside the page (the grid of
+		/// a contained applet's view names the child's rule).
+		/// </summary>
+		private VisualApplet RuleOwner(string ruleName, object[] args)
+		{
+			System.Reflection.MethodInfo method;
+			object[] callArgs;
+			object[] given = args ?? new object[0];
+			if (!VisualApplet.FindMethod(m_Applet.GetType(), ruleName, given, out method, out callArgs))
+			{
+				foreach (VisualApplet child in ChildrenOnPage())
+				{
+					if (VisualApplet.FindMethod(child.GetType(), ruleName, given, out method, out callArgs))
+					{
+						return child;
+					}
+				}
+			}
+			return m_Applet;
 		}
 
 		/// <summary>

@@ -1,0 +1,2 @@
+<%@ Control language="c#" AutoEventWireup="false" Inherits="WorkManagementApplet.ServiceRequestCostViewer_List" %>
+<welririx:grid id="gdSearch" runat="server" visible="true" canadd="false" candelete="false" canedit="false" pagesize="20" pagerposition="Bottom" caption="Service Request Costs"></welririx:grid>

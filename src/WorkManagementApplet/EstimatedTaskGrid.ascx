@@ -1,0 +1,9 @@
+<%@ Control language="c#" AutoEventWireup="false" %>
+<welririx:grid id="EstTasksGrid" runat="server" datamember="WorkOrder" propertyname="EstimatedTasks" keycolumn="gcEstTaskKey"
+	canadd="false" canedit="false" candelete="true" onafterrowdeleteruleid="DeleteEstTaskOfActivity" pagesize="15" caption="Planned Tasks">
+	<welririx:gridcolumn id="gcTaskCode" runat="server" datafield="TaskCode" headertext="Task"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcTaskDescription" runat="server" datafield="TaskDescription" headertext="Description"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcTaskOrder" runat="server" datafield="TaskOrder" headertext="Order"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcTaskDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcEstTaskKey" runat="server" datafield="EstimatedTaskKey" columntype="Hidden"></welririx:gridcolumn>
+</welririx:grid>
