@@ -16,9 +16,9 @@
 		isnewline="true" labelcaption="Charge From" labelwidth="120px" columns="12"></welririx:editbox>
 	<welririx:editbox id="editboxChargeTo" runat="server" datamember="persist" propertyname="ChargeDateTimeEnd" datafieldtype="Date"
 		labelcaption="To" labelwidth="40px" columns="12"></welririx:editbox>
-	<welririx:editbox id="editboxWorkFrom" runat="server" datamember="persist2" propertyname="ChargeDateTime" formattype="Time"
+	<welririx:editbox id="editboxWorkFrom" runat="server" datamember="persist2" propertyname="ChargeDateTime" datafieldtype="Time" formattype="Time"
 		isnewline="true" labelcaption="Work From" labelwidth="120px" columns="8"></welririx:editbox>
-	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" formattype="Time"
+	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" datafieldtype="Time" formattype="Time"
 		labelcaption="To" labelwidth="40px" columns="8"></welririx:editbox>
 	<welririx:label id="lblSourceBudgetNum" runat="server" text="Source Budget" isnewline="true"></welririx:label>
 	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server"></welririx:usercontrolcontainer>

@@ -80,6 +80,11 @@ namespace Welririx.WorkManagement.Tests.UI.Controls
 			Assert.Contains("greater than 23", hours.Validate("24", out parsed));
 			Assert.Contains("negative", hours.Validate("-1", out parsed));
 			Assert.Contains("not a valid number", hours.Validate("x1", out parsed));
+
+			// a time box keeps the time of day only, on the first day
+			EditBox time = new EditBox { ID = "eb", LabelCaption = "Work From", DataFieldType = "Time", FormatType = EditBox.TextFormats.Time };
+			Assert.Null(time.Validate("08:30", out parsed));
+			Assert.Equal(DateTime.MinValue.AddHours(8.5), parsed);
 		}
 
 		[Fact]
