@@ -1,6 +1,5 @@
 <%@ Control language="c#" Codebehind="BulkWorkOrderCompletion.ascx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.BulkWorkOrderCompletion" %>
 <div class="content">
-<p><a href="../Default.aspx">Start page</a></p>
 <h1>Bulk Work Order Completion</h1>
 <welririx:navigationbar id="NavigationBar1" runat="server">
 	<welririx:button id="button1" runat="server" buttontext="Search" rule="PerformSearch" causesvalidation="false"></welririx:button>
@@ -8,7 +7,7 @@
 	<welririx:button id="btnClose" runat="server" buttontext="Close" rule="QuitSearch" causesvalidation="false"></welririx:button>
 </welririx:navigationbar>
 <welririx:searchgridlayout id="SearchGridLayout1" runat="server" visible="true">
-	<welririx:groupbox id="GroupBox1" runat="server" caption="Open work orders" visible="true">
+	<welririx:groupbox id="GroupBox1" runat="server" caption="Open work orders" datamember="WorkOrderCol" visible="true">
 		<welririx:editbox id="ebWONumber" runat="server" propertyname="WorkOrderNumber" datafieldtype="Integer" isnewline="true"
 			labelcaption="Work Order #" labelwidth="120px" width="120px"></welririx:editbox>
 		<welririx:editbox id="ebActivity" runat="server" propertyname="Activity#.ActivityCode" isnewline="true"

@@ -40,6 +40,14 @@ namespace Welririx.Resources
 		/// <summary>Last day the employee may be charged (NullDefault: no end).</summary>
 		public DateTime ExpireDate { get; set; } = NullDefault.DateTimeDefault;
 		#endregion
+
+		#region Methods
+		/// <summary>The employee's ID (what a completed-by field holds).</summary>
+		public override string ToString()
+		{
+			return EmployeeID;
+		}
+		#endregion
 	}
 	#endregion
 }

@@ -303,7 +303,8 @@ namespace Welririx.Search
 		protected DBOperativeCollection GetSearchWheres()
 		{
 			DBOperativeCollection wheres = new DBOperativeCollection();
-			if (Page == null || !Page.IsLive)
+			// a closed popup's fields are no search form of this applet
+			if (Page == null || !Page.IsLive || Page.ShowsClosedView)
 			{
 				return wheres;
 			}

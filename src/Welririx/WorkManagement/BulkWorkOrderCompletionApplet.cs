@@ -182,7 +182,7 @@ namespace Welririx.WorkManagement
             {
                 IWorkOrder oWO = null;
                 IWorkOrderCollection oWOCol = (IWorkOrderCollection) this.CompList.GetByID(bo_WorkOrderCol);
-                
+                oWOCol.Clear();
                 int iRows = myGrid.SelectedRows.Count;
 
                 this.SaveStateValue("NumberOfWorkOrders", iRows);

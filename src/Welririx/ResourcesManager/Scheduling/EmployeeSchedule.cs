@@ -10,12 +10,12 @@ namespace Welririx.ResourcesManager.Scheduling
 	#region EmployeeSchedule
 	/// <summary>An employee booked on a work order or group project for a time span.</summary>
 	[Serializable]
-	[Table("RESOURCESMANAGER_SCHEDULING.EMPLOYEESCHEDULE")]
+	[Table("RESOURCESMANAGER_SCHEDULING.EMPSCHEDULE")]
 	public class EmployeeSchedule : Component, IEmployeeSchedule
 	{
 		#region Properties
 		/// <summary>Key of the schedule.</summary>
-		[Key]
+		[Key, Column("SCHEDKEY")]
 		public int ScheduleKey { get; set; }
 		/// <summary>The employee booked.</summary>
 		[Column("EMPLOYEE", RefProperty = "EmployeeID")]
@@ -25,7 +25,7 @@ namespace Welririx.ResourcesManager.Scheduling
 			set { SetReference("Employee", value); }
 		}
 		/// <summary>The work order (unset for a group project).</summary>
-		[Column("WORKORDER", RefProperty = "WorkOrderNumber")]
+		[Column("HISTKEY", RefProperty = "WorkOrderNumber")]
 		public IWorkOrder WorkOrder
 		{
 			get { return GetReference<IWorkOrder>("WorkOrder"); }

@@ -10,12 +10,12 @@ namespace Welririx.ResourcesManager.Scheduling
 	#region PlantEquipmentSchedule
 	/// <summary>A plant equipment unit booked on a work order or group project for a time span.</summary>
 	[Serializable]
-	[Table("RESOURCESMANAGER_SCHEDULING.PLANTEQUIPMENTSCHEDULE")]
+	[Table("RESOURCESMANAGER_SCHEDULING.PEQSCHEDULE")]
 	public class PlantEquipmentSchedule : Component, IPlantEquipmentSchedule
 	{
 		#region Properties
 		/// <summary>Key of the schedule.</summary>
-		[Key]
+		[Key, Column("SCHEDKEY")]
 		public int ScheduleKey { get; set; }
 		/// <summary>The equipment booked.</summary>
 		[Column("PLANTEQUIPMENT")]
@@ -25,7 +25,7 @@ namespace Welririx.ResourcesManager.Scheduling
 			set { SetReference("PlantEquipment", value); }
 		}
 		/// <summary>The work order (unset for a group project).</summary>
-		[Column("WORKORDER", RefProperty = "WorkOrderNumber")]
+		[Column("HISTKEY", RefProperty = "WorkOrderNumber")]
 		public IWorkOrder WorkOrder
 		{
 			get { return GetReference<IWorkOrder>("WorkOrder"); }

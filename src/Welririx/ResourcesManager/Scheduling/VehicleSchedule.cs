@@ -10,12 +10,12 @@ namespace Welririx.ResourcesManager.Scheduling
 	#region VehicleSchedule
 	/// <summary>A vehicle booked on a work order or group project for a time span.</summary>
 	[Serializable]
-	[Table("RESOURCESMANAGER_SCHEDULING.VEHICLESCHEDULE")]
+	[Table("RESOURCESMANAGER_SCHEDULING.VEHSCHEDULE")]
 	public class VehicleSchedule : Component, IVehicleSchedule
 	{
 		#region Properties
 		/// <summary>Key of the schedule.</summary>
-		[Key]
+		[Key, Column("SCHEDKEY")]
 		public int ScheduleKey { get; set; }
 		/// <summary>The vehicle booked.</summary>
 		[Column("VEHICLE")]
@@ -25,7 +25,7 @@ namespace Welririx.ResourcesManager.Scheduling
 			set { SetReference("Vehicle", value); }
 		}
 		/// <summary>The work order (unset for a group project).</summary>
-		[Column("WORKORDER", RefProperty = "WorkOrderNumber")]
+		[Column("HISTKEY", RefProperty = "WorkOrderNumber")]
 		public IWorkOrder WorkOrder
 		{
 			get { return GetReference<IWorkOrder>("WorkOrder"); }

@@ -67,6 +67,12 @@ namespace Welririx.UI.Web.Controls
 			get { return m_IsLive; }
 		}
 
+		/// <summary>True when the page shows the view of a closed child while its parent finishes the request.</summary>
+		public bool ShowsClosedView
+		{
+			get { return m_ShowsClosedView; }
+		}
+
 		/// <summary>True when the page's values are saved (CmdSetPageState).</summary>
 		public bool IsSaved
 		{
