@@ -6,7 +6,7 @@
 	<welririx:button id="btnClear" runat="server" buttontext="Clear" rule="ClearForm" causesvalidation="false"></welririx:button>
 	<welririx:button id="btnDelete" runat="server" buttontext="Delete Selected" rule="DeleteGroupProjectsRule" causesvalidation="false"></welririx:button>
 </welririx:navigationbar>
-<welririx:searchgridlayout id="SearchGridLayout1" runat="server" visible="true">
+<welririx:searchgridlayout id="SearchGridLayout1" runat="server" visible="true" datamember="GroupProjectColl">
 	<welririx:editbox id="SearchEdit_ebGroupProjectKey" runat="server" propertyname="GroupProjectKey" datafieldtype="Integer"
 		isnewline="true" labelcaption="Group Project #" labelwidth="120px" width="120px"></welririx:editbox>
 	<welririx:editbox id="ebDescription" runat="server" propertyname="ProjectDescription"
