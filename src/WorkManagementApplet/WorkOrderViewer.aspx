@@ -11,6 +11,7 @@
 		</welririx:groupbox>
 		<welririx:navigationbar id="nbWorkOrder" runat="server">
 			<welririx:button id="btnSave" runat="server" buttontext="Save" rule="UpdateRule"></welririx:button>
+			<welririx:button id="btnChangeActivityCode" runat="server" buttontext="Change activity code" rule="ChangeActivityCode" causesvalidation="false"></welririx:button>
 			<welririx:button id="btnClose" runat="server" buttontext="Close" rule="CloseRule" causesvalidation="false"></welririx:button>
 		</welririx:navigationbar>
 	</form>

@@ -215,7 +215,7 @@ namespace Welririx.WorkManagement
 			
 			string sActivityDescription = "";
 
-			loResult += loWorkOrder.Activity.Load();
+			loResult += loWorkOrder.Activity.LoadByID();
 			if (loResult.IsSuccess && !loResult.IsNoDataFound)
 			{
 				sActivityDescription = loWorkOrder.Activity.Description;

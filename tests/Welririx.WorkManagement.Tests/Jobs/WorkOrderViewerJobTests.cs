@@ -97,5 +97,90 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void StatusPopupAddsAndSelectsAStatus()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The lookup's status box opens the status list; Add new status opens the settings page.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderLookupApplet", null));
+					WorkOrderLookupApplet lookup = Launched<WorkOrderLookupApplet>(session, "Host.aspx");
+					WmDatabase.Ok(Serve(lookup).RunRule("WorkOrderStatusPopup"));
+					WorkOrderStatusApplet statuses = Launched<WorkOrderStatusApplet>(session, "WorkOrderStatusPopup.aspx");
+					WmDatabase.Ok(Serve(statuses).RunRule("OnAddNewStatus"));
+					Assert.Contains("WorkOrderStatusSettings.aspx", AppletStore.TakeNavigation(session));
+					WorkOrderStatus status = (WorkOrderStatus)statuses.CompList.GetByID("WorkOrderStatus");
+					status.Name = db.Prefix + "OPEN";
+					status.Closed = YesNoBoth.No;
+					WmDatabase.Ok(Serve(statuses).RunRule("SaveWorkOrderStatus"));
+					WorkOrderStatus stored = new WorkOrderStatus { Name = db.Prefix + "OPEN" };
+					WmDatabase.Ok(stored.LoadByID());
+					db.Track(stored);
+					Assert.Equal(YesNoBoth.No, stored.Closed);
+
+					// A second status of the same name is refused with a message on the name box.
+					WmDatabase.Ok(Serve(statuses).RunRule("OnAddNewStatus"));
+					((WorkOrderStatus)statuses.CompList.GetByID("WorkOrderStatus")).Name = db.Prefix + "OPEN";
+					TestField name = new TestField { ID = "ebWorkOrderStatus" };
+					Page again = Serve(statuses, name);
+					again.RunRule("SaveWorkOrderStatus");
+					again.ApplyCommands();
+					Assert.False(string.IsNullOrEmpty(name.ValidationMessage));
+					Assert.False(statuses.IsClosed);
+
+					// Selecting the saved status closes the list.
+					GridState gs = new GridState("gWorkOrderStatus");
+					gs.Columns.Add(new GridColumn("gcKey", "", "WorkOrderStatusKey"));
+					gs.KeyColumn = "gcKey";
+					gs.BindSource((WorkOrderStatusCollection)statuses.CompList.GetByID("WorkOrderStatuses"));
+					gs.SelectedKey = stored.WorkOrderStatusKey;
+					WmDatabase.Ok(Serve(statuses, new TestField { ID = "gWorkOrderStatus", Value = gs }).RunRule("SelectRecord"));
+					Assert.True(statuses.IsClosed);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void ChangeActivityCodeSavesTheNewActivity()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition pothole = db.Activity("POTHOLE");
+				ActivityDefinition patch = db.Activity("PATCH");
+				WorkOrder wo = db.Add(new WorkOrder { Activity = pothole, Location = db.Prefix + "East road" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("ChangeActivityCode"));
+					ChangeWorkOrderActivityCodeApplet change = Launched<ChangeWorkOrderActivityCodeApplet>(session, "ChangeWorkOrderActivityCode.aspx");
+
+					// The entered code is looked up and its description shown; Save stores the new activity.
+					TestField desc = new TestField { ID = "ebActivityDesc" };
+					WmDatabase.Ok(Serve(change, new TestField { ID = "ebActivityCode", Value = patch.ActivityCode }, desc).RunRule("OnChangeActivityCode"));
+					Assert.Equal("PATCH", desc.Value);
+					WmDatabase.Ok(Serve(change).RunRule("OnSaveActivityCodeChange"));
+					Assert.True(change.IsClosed);
+					WorkOrder stored = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(patch.ActivityCode, stored.Activity.ActivityCode);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }

@@ -438,6 +438,9 @@ namespace Welririx.Core.Data
 				case ComparisonOperator.Equal:
 					if (IsNullValue(value, col) || isNullWord)
 						return isText ? "(" + c + " IS NULL OR " + c + " = '')" : c + " IS NULL";
+					// key 1 of a reference is "none" (see ComponentEngine.NextKeySql): a null key is none too
+					if (IsNoneKey(value, col))
+						return "(" + c + " IS NULL OR " + c + " = " + AddTyped(value, vt) + ")";
 					return c + " = " + AddTyped(value, vt);
 				case ComparisonOperator.NotEqual:
 					if (IsNullValue(value, col) || isNullWord)
@@ -460,6 +463,12 @@ namespace Welririx.Core.Data
 				default:
 					return c + " " + SqlOp(op) + " " + AddTyped(value, vt);
 			}
+		}
+
+		/// <summary>True for the value 1 compared with a reference's key column: the key callers use for "none".</summary>
+		private static bool IsNoneKey(object value, ResolvedColumn col)
+		{
+			return col.Property != null && col.Property.IsReference && !(value is string) && Converter.CastToDouble(value) == 1;
 		}
 
 		private static bool IsNullValue(object value, ResolvedColumn col)
