@@ -16,5 +16,6 @@
 	<welririx:tabpage id="tpgLinkedWorkOrders" runat="server" title="Linked Work Orders" method="Swap_LinkedWorkOrders"></welririx:tabpage>
 	<welririx:tabpage id="tpgStatusChecks" runat="server" title="Status Checks" method="Swap_StatusChecks"></welririx:tabpage>
 	<welririx:tabpage id="tpgPlannedTasks" runat="server" title="Planned Tasks" method="Swap_PlannedTasks"></welririx:tabpage>
+	<welririx:tabpage id="tpSchedule" runat="server" title="Schedule" method="Swap_Schedules" onselectrule="OnSelectSchedulesTab"></welririx:tabpage>
 </welririx:tabpane>
 </div>

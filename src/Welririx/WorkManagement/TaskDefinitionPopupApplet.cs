@@ -217,7 +217,7 @@ namespace Welririx.WorkManagement
 					dbOperativeOptionalWhere.Add(new IDOperativeByCommonID(sNameSpace, sOrderBy, ComparisonOperator.GreaterThanOrEqual, DateTime.Now));
 					dbOperativeOptionalWhere.Add(new IDOperativeByCommonID(sNameSpace, sOrderBy, ComparisonOperator.Is, "null"));
 					//Concat the 2
-					dbOperativeTaskKeys.Add(new IDOpNestCollection(dbOperativeOptionalWhere, Concatinator.And, Concatinator.None));
+					dbOperativeTaskKeys.Add(new IDOpNestCollection(dbOperativeOptionalWhere, Concatinator.Or, Concatinator.None));
 
 					//loop thru wo's estimated tasks
 					sOrderBy = "TaskDefinition.TaskCode";
