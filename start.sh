@@ -9,6 +9,7 @@ ROOT=$(cd "$(dirname "$0")" && pwd)
 RUN=$ROOT/.run
 PORT=${PORT:-8080}
 PGPORT=${PGPORT:-55432}
+export PGPORT
 FCGIPORT=${FCGIPORT:-9031}
 PGBIN=$(ls -d /usr/lib/postgresql/*/bin 2>/dev/null | sort -V | tail -1)
 export MONO_IOMAP=all

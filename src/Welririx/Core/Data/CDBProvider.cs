@@ -56,25 +56,36 @@ namespace Welririx.Core.Data
 
 		/// <summary>
 		/// The application's connection string: connectionStrings["Welririx"] of the
-		/// configuration, else the environment variable WELRIRIX_DB, else the local default.
+		/// configuration, else the environment variable WELRIRIX_DB, else the local default;
+		/// its port is the one start.sh started the database on (PGPORT) where that is set.
 		/// </summary>
 		public static string ConnectionString
 		{
 			get
 			{
+				string conn = null;
 				try
 				{
 					ConnectionStringSettings cs = ConfigurationManager.ConnectionStrings["Welririx"];
 					if (cs != null && !string.IsNullOrEmpty(cs.ConnectionString))
-						return cs.ConnectionString;
+						conn = cs.ConnectionString;
 				}
 				catch (Exception)
 				{
 					// No readable configuration (e.g. a test host with a stand-in web context): the
 					// environment variable or the local default below.
 				}
-				string env = Environment.GetEnvironmentVariable("WELRIRIX_DB");
-				return string.IsNullOrEmpty(env) ? DefaultConnectionString : env;
+				if (conn == null)
+				{
+					string env = Environment.GetEnvironmentVariable("WELRIRIX_DB");
+					conn = string.IsNullOrEmpty(env) ? DefaultConnectionString : env;
+				}
+				string port = Environment.GetEnvironmentVariable("PGPORT");
+				if (string.IsNullOrEmpty(port))
+					return conn;
+				NpgsqlConnectionStringBuilder b = new NpgsqlConnectionStringBuilder(conn);
+				b.Port = int.Parse(port);
+				return b.ConnectionString;
 			}
 		}
 
