@@ -108,6 +108,10 @@ namespace Welririx.UI.Web
 				return Result.Failure("No applet " + moniker);
 			}
 			child.VContext.Page = Page;
+			if (callback != null && callback.Target == this && callback.Method.Name == "SystemPopupClosed")
+			{
+				SavePopupTarget();
+			}
 			child.m_ParentDelegate = new VisualDelegate(AppletID, new VisualMoniker(MonikerName), callback, null);
 			m_ChildDelegates.Add(new VisualDelegate(child.AppletID, new VisualMoniker(moniker), callback, null));
 			Result result = child.RunSetDefaultValues();

@@ -122,6 +122,15 @@ namespace Welririx.UI.Web
 
 		private Result OpenSystemPopup(string moniker, string commonId, EventDelegate callback)
 		{
+			return OpenGenericSearchWindow(callback, true, true, moniker, commonId);
+		}
+
+		/// <summary>
+		/// Keeps the control that opened a popup (and the property it is bound to) as the field
+		/// SystemPopupClosed fills: CallChildApplet does it for every child called back there.
+		/// </summary>
+		private void SavePopupTarget()
+		{
 			string sourceId = VContext == null ? null : VContext.SourceID;
 			string member = null;
 			string path = null;
@@ -132,7 +141,6 @@ namespace Welririx.UI.Web
 				path = bound.Bind.Substring(bound.Bind.IndexOf('.') + 1).Replace("#", "");
 			}
 			SaveStateValue(PopupTargetKey, new string[] { bound != null ? bound.ClientID : sourceId, member, path });
-			return OpenGenericSearchWindow(callback, true, true, moniker, commonId);
 		}
 		#endregion
 
