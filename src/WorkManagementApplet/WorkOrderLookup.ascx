@@ -57,6 +57,7 @@
 		<welririx:menucommand id="mcDeleteWorkOrders" runat="server" text="Delete selected work orders" rule="DeleteWorkOrders"></welririx:menucommand>
 		<welririx:menucommand id="mcDeleteWorkOrder" runat="server" text="Delete (asking about usage)" rule="DeleteWorkOrder"></welririx:menucommand>
 		<welririx:menucommand id="mcCheckInWorkOrders" runat="server" text="Check in selected work orders" rule="CheckInWorkOrders"></welririx:menucommand>
+		<welririx:menucommand id="mcCompleteWorkOrders" runat="server" text="Complete selected work orders" rule="CompleteWorkOrders"></welririx:menucommand>
 		<welririx:menucommand id="mcProjectViewer" runat="server" text="Schedule of the results" rule="LookupWOProjectViewer"></welririx:menucommand>
 	</p>
 	<welririx:grid id="gdSearch" runat="server" visible="true" datamember="WorkOrderCol"

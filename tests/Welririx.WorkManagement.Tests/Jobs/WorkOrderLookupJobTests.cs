@@ -100,6 +100,103 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		private static IWorkOrderCollection Search(WorkOrderLookupApplet lookup, string location)
+		{
+			Page page = Serve(lookup, new EditBox { ID = "ebLocation", PropertyName = "Location", Text = location });
+			foreach (string id in new[] { "ddbAssigned", "ddbInitiated", "ddbScheduled", "ddbStarted", "ddbDue", "ddbCompleted" })
+			{
+				page.Controls.Add(Status(id, "BOTH"));
+			}
+			WmDatabase.Ok(page.RunRule("PerformSearch"));
+			return (IWorkOrderCollection)lookup.CompList.GetByID("WorkOrderCol");
+		}
+
+		private static GridState Selected(IWorkOrderCollection found, params WorkOrder[] orders)
+		{
+			GridState gs = new GridState("gdSearch");
+			gs.Columns.Add(new GridColumn("gcWorkOrderKey", "Work Order #", "WorkOrder.WorkOrderNumber"));
+			gs.KeyColumn = "gcWorkOrderKey";
+			gs.MultiSelect = true;
+			gs.BindSource(found);
+			foreach (WorkOrder wo in orders) { WmDatabase.Ok(gs.SelectRowByKey(wo.WorkOrderNumber, true)); }
+			return gs;
+		}
+
+		[Fact]
+		public void SelectedOrdersCompletedInTheCompletionPopup()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("DONE");
+				WorkOrder first = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "North", InitiatedDateTime = new DateTime(2026, 12, 1) });
+				WorkOrder second = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "South", InitiatedDateTime = new DateTime(2026, 12, 2) });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderLookupApplet", null));
+					WorkOrderLookupApplet lookup = Launched<WorkOrderLookupApplet>(session, "Host.aspx");
+					IWorkOrderCollection found = Search(lookup, db.Prefix);
+					GridState gs = Selected(found, first, second);
+
+					// "Complete selected work orders": the popup opens with the user and today.
+					WmDatabase.Ok(Serve(lookup, new TestField { ID = "gdSearch", Value = gs }).RunRule("CompleteWorkOrders"));
+					WOCompletionPopupApplet popup = Launched<WOCompletionPopupApplet>(session, "WOCompletion.aspx");
+					Serve(popup);
+					WmDatabase.Ok(popup.RunInitialLoad());
+					IWorkOrder values = (IWorkOrder)popup.CompList.GetByID("WorkOrder");
+					Assert.Equal("WMADMIN", values.CompletedBy.EmployeeID);
+					Assert.Equal(DateTime.Today, values.CompletedDateTime.Date);
+
+					// Complete with a result and a condition: both orders closed, the lookup tells how many.
+					values.HistResult.Code = "FIXED";
+					values.Condition.Code = "GOOD";
+					WmDatabase.Ok(Serve(popup).RunRule("OnCompleteConfirm"));
+					Assert.Contains("Work orders updated: 2", string.Join(" ", lookup.TakeMessages()));
+					foreach (WorkOrder wo in new[] { first, second })
+					{
+						WorkOrder stored = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+						WmDatabase.Ok(stored.LoadByKey());
+						Assert.True(stored.IsCompleted);
+						Assert.Equal("FIXED", stored.HistResult.Code);
+						Assert.Equal("GOOD", stored.Condition.Code);
+						Assert.Equal("WMADMIN", stored.CompletedBy.EmployeeID);
+					}
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void ScheduleOfTheSelectedOrdersShowsTheirBlocks()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("SCHED");
+				WorkOrder first = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "North", ScheduledDateTime = new DateTime(2027, 1, 4, 8, 0, 0) });
+				WorkOrder second = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "South", ScheduledDateTime = new DateTime(2027, 1, 6, 8, 0, 0) });
+				TestSession session = new TestSession();
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderLookupApplet", null));
+				WorkOrderLookupApplet lookup = Launched<WorkOrderLookupApplet>(session, "Host.aspx");
+				IWorkOrderCollection found = Search(lookup, db.Prefix);
+				GridState gs = Selected(found, first, second);
+
+				WmDatabase.Ok(Serve(lookup, new TestField { ID = "gdSearch", Value = gs }).RunRule("LookupWOProjectViewer"));
+				Assert.Contains("WorkOrderProjectViewer.aspx", AppletStore.TakeNavigation(session));
+				WorkOrderScheduleViewer viewer = new WorkOrderScheduleViewer { ID = "SchedViewer" };
+				Serve(lookup, viewer);
+				WmDatabase.Ok(lookup.RunInitialLoad());
+				System.IO.StringWriter html = new System.IO.StringWriter();
+				viewer.RenderControl(new System.Web.UI.HtmlTextWriter(html));
+				Assert.Contains(act.ActivityCode + " # " + first.WorkOrderNumber, html.ToString());
+				Assert.Contains(act.ActivityCode + " # " + second.WorkOrderNumber, html.ToString());
+				Assert.Equal(new DateTime(2027, 1, 3), viewer.BeginTime.Date);
+			}
+		}
+
 		[Fact]
 		public void DeleteQuestionOffersYesAndNoWithNoAsDefault()
 		{

@@ -117,6 +117,11 @@ namespace Welririx.WorkManagement
 		#endregion
 
 		#region Methods
+		/// <summary>The activity code (what a schedule or calendar entry names the activity by).</summary>
+		public override string ToString()
+		{
+			return ActivityCode;
+		}
 
 		/// <summary>
 		/// Loads the activity with this code (ActivityCode): Success when one exists, NoDataFound
