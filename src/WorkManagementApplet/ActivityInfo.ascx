@@ -36,10 +36,10 @@
 	<welririx:editbox id="ebExpireDate" runat="server" deferinit="true" visible="true" propertyname="ExpireDate"
 		required="false" IsNewLine="true" width="225px" label="Label" labelcaption="Expiration Date" DataFieldType="Date"
 		CanClear="True" DatePicker="True" ObjectRule="expdt" displaydatetimeformat="dd/MM/yyyy"></welririx:editbox>
-	<welririx:editbox id="ebDueDays" runat="server" deferinit="true" visible="true" propertyname="DueDays"
+	<welririx:editbox id="ebDueDays" runat="server" deferinit="true" visible="true" propertyname="DueByDays"
 		required="false" labelwidth="100px" datafiletype="Unsigned" isnewline="true" labelcaption="Due Time"
 		width="95px" label="Label" columns="10" EditBoxMode="Numeric"></welririx:editbox>
-	<welririx:editbox id="ebDueHours" runat="server" deferinit="true" visible="true" propertyname="DueHours"
+	<welririx:editbox id="ebDueHours" runat="server" deferinit="true" visible="true" propertyname="DueByHours"
 		required="false" datafiletype="Unsigned" width="65px" label="Label" columns="10" EditBoxMode="Numeric"
 		MaximumValue="23"></welririx:editbox>
 	&nbsp;<FONT id="Font1" size="1">Day(s) Hour(s)</FONT>

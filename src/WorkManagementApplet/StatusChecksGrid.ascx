@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="StatusChecksGrid.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.StatusChecksGrid" %>
 <div class="content">
-<welririx:grid id="StatusChecksGrid1" runat="server" visible="true" datamember="StatusCheckCollection" caption="Status Checks"
+<welririx:grid id="StatusChecksGrid1" runat="server" visible="true" datamember="Milestone" propertyname="StatusCheckMilestone" caption="Status Checks"
 	keycolumn="gcStatusCheckKey" canadd="true" canedit="false" candelete="true" showselection="false"
 	onaddruleid="StatusCheckAdd" ondeleteruleid="StatusCheckDelete" pagesize="20" pagerposition="Bottom">
 	<welririx:gridcolumn id="gcCheckTitle" runat="server" datafield="CheckTitle" sortfield="CheckTitle" headertext="Check Title"

@@ -199,18 +199,20 @@ namespace Welririx.Core.Business
 			}
 			else if (slot.Key == null)
 			{
-				// a reference made empty whose identifying value (not its key) was set afterwards,
-				// as a page's binding writes ExtraItem.Code: loaded once for that value
+				// a reference made empty whose identifying value or key was set afterwards, as a
+				// page's binding writes ExtraItem.Code or an applet Milestone.ParentActivity's key:
+				// loaded once for that value
 				Component held = slot.Value as Component;
 				PropertyMap pm = Map.Find(property);
 				PropertyMap target = pm != null ? pm.RefTarget : null;
-				if (held != null && !held.IsLoaded && target != null && !target.IsKey)
+				if (held != null && !held.IsLoaded && target != null)
 				{
 					object value = target.Property.GetValue(held, null);
 					if (!NullDefault.IsNullDefault(value) && !Equals(value, slot.TriedFor))
 					{
 						slot.TriedFor = value;
-						ComponentEngine.LoadByProperties(held, new[] { target });
+						if (target.IsKey) held.LoadByKey();
+						else ComponentEngine.LoadByProperties(held, new[] { target });
 					}
 				}
 			}

@@ -20,6 +20,8 @@ namespace Welririx.UI.Web
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
 		private bool m_ShownInPage;
 		private string m_ReturnViewUrl;
+		/// <summary>The views of the containers (not tabs) of the view that m_ReturnViewUrl names.</summary>
+		private Dictionary<string, string[]> m_ReturnContainerViews;
 		/// <summary>The view that m_ReturnViewUrl names was itself a modal window.</summary>
 		private bool m_ReturnModal;
 		private bool m_ModalOverAnchor;
@@ -308,6 +310,15 @@ namespace Welririx.UI.Web
 				m_IsModal = m_ReturnModal;
 				m_ReturnModal = false;
 				Result result = ShowView(url, null);
+				// the popup stood over that view: its containers show what they showed before
+				if (m_ReturnContainerViews != null)
+				{
+					foreach (KeyValuePair<string, string[]> view in m_ReturnContainerViews)
+					{
+						m_ContainerViews[view.Key] = view.Value;
+					}
+					m_ReturnContainerViews = null;
+				}
 				if (values != null && values.Length > 0 && values[0] is string)
 				{
 					object[] args = new object[values.Length - 1];
@@ -497,6 +508,15 @@ namespace Welririx.UI.Web
 			if (!m_IsModal && m_Anchor == null && !String.IsNullOrEmpty(m_ViewUrl))
 			{
 				m_ReturnViewUrl = m_ViewUrl;
+				// its containers' views (a tab is filled again by its own rule when it shows)
+				m_ReturnContainerViews = new Dictionary<string, string[]>();
+				foreach (KeyValuePair<string, string[]> view in m_ContainerViews)
+				{
+					if (Page == null || !Page.IsLive || !(Page.FindAppletControl(view.Key) is Controls.TabPage))
+					{
+						m_ReturnContainerViews[view.Key] = view.Value;
+					}
+				}
 			}
 			// a second window over the applet's own modal page (a popup's editor): CloseModalView
 			// shows that modal page again
