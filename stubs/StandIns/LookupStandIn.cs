@@ -41,7 +41,10 @@ namespace Welririx.StandIns
 		/// <summary>The class name of the searched component.</summary>
 		protected abstract string Component { get; }
 
-		/// <summary>The CommonIDs shown and returned ("BudgetNumber.Code"), in the order the callers read the cells.</summary>
+		/// <summary>
+		/// The CommonIDs shown and returned ("BudgetNumber.Code"), in the order the callers read the
+		/// cells; "CommonID=Name" names the column (its id and data field) as a caller reads it.
+		/// </summary>
 		protected abstract string[] Columns { get; }
 
 		/// <summary>The position of the key column in Columns (the GridState's SelectedKey).</summary>
@@ -134,11 +137,12 @@ namespace Welririx.StandIns
 		/// </summary>
 		public Result FindRows(string startsWith, out DataTable rows)
 		{
-			string[] columns = Columns;
+			string[] columns = new string[Columns.Length];
 			rows = new DataTable(Component);
-			foreach (string column in columns)
+			for (int i = 0; i < columns.Length; i++)
 			{
-				rows.Columns.Add(column, typeof(object));
+				columns[i] = CommonIDOf(Columns[i]);
+				rows.Columns.Add(NameOf(Columns[i]), typeof(object));
 			}
 			SqlBuilder builder = new SqlBuilder(CurrentUser == null ? null : CurrentUser.UsersDefaultProvider);
 			builder.MaxRecords = MaxRows;
@@ -183,9 +187,29 @@ namespace Welririx.StandIns
 					object value = found[i];
 					row[i] = value is string ? ((string)value).Trim() : value;
 				}
-				rows.Rows.Add(row);
+				if (Shows(row))
+				{
+					rows.Rows.Add(row);
+				}
 			}
 			return Result.Success;
+		}
+
+		/// <summary>True when the row read is listed (a lookup whose rule is no where-op leaves some out).</summary>
+		protected virtual bool Shows(DataRow row)
+		{
+			return true;
+		}
+
+		private static string CommonIDOf(string column)
+		{
+			int eq = column.IndexOf('=');
+			return eq < 0 ? column : column.Substring(0, eq);
+		}
+
+		private static string NameOf(string column)
+		{
+			return column.Substring(column.IndexOf('=') + 1);
 		}
 
 		/// <summary>Fills the grid with the rows of the text: a column per CommonID, its last part as header.</summary>
@@ -205,9 +229,10 @@ namespace Welririx.StandIns
 			grid.Columns.Clear();
 			foreach (string column in Columns)
 			{
-				grid.Columns.Add(new GridColumn(column, column.Substring(column.LastIndexOf('.') + 1), column));
+				string name = NameOf(column);
+				grid.Columns.Add(new GridColumn(name, name.Substring(name.LastIndexOf('.') + 1), name));
 			}
-			grid.KeyColumn = Columns[KeyIndex];
+			grid.KeyColumn = NameOf(Columns[KeyIndex]);
 			grid.MultiSelect = MultiSelect;
 			grid.State.ClearSelections();
 			result = grid.AddData(rows);
