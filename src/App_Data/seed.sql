@@ -211,3 +211,24 @@ BEGIN
 END $$;
 CREATE TRIGGER start_user_rights AFTER INSERT OR DELETE ON core_accesscontrol.accessitem
 	FOR EACH ROW EXECUTE FUNCTION core_accesscontrol.start_user_rights();
+
+-- Code tables that the screens list and no screen of this program adds: the result and condition
+-- of a completed work order (BulkWOCompletionPopupApplet), safety message codes (activities and
+-- tasks), and the events whose formulas ConditionFormulaPopupApplet and the detail page setup list
+-- (formulas themselves are user data, written through the code editor).
+INSERT INTO workmanagement.woresult (woresultkey, code, description) VALUES (2, 'DONE', 'Work done');
+INSERT INTO workmanagement.woresult (woresultkey, code, description) VALUES (3, 'PARTIAL', 'Partly done');
+INSERT INTO workmanagement.woresult (woresultkey, code, description) VALUES (4, 'NOACTION', 'No action needed');
+INSERT INTO workmanagement.wocondition (woconditionkey, code, description) VALUES (2, 'GOOD', 'Good');
+INSERT INTO workmanagement.wocondition (woconditionkey, code, description) VALUES (3, 'FAIR', 'Fair');
+INSERT INTO workmanagement.wocondition (woconditionkey, code, description) VALUES (4, 'POOR', 'Poor');
+INSERT INTO workmanagement.safetymessage (safetymessagekey, code, description, expiredate) VALUES (2, 'PPE', 'Wear personal protective equipment', NULL);
+INSERT INTO workmanagement.safetymessage (safetymessagekey, code, description, expiredate) VALUES (3, 'TRAFFIC', 'Set up traffic control before work starts', NULL);
+INSERT INTO workmanagement.safetymessage (safetymessagekey, code, description, expiredate) VALUES (4, 'CONFINED', 'Confined space: test the air before entry', NULL);
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (2, 'Welririx.WorkManagement', 'Milestone', 'AdvanceMSFormula');
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (3, 'Welririx.WorkManagement', 'StatusCheck', 'CheckSCFormula');
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (4, 'Welririx.WorkManagement', 'ActivityDefinition', 'AssetValuationType');
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (5, 'Welririx.WorkManagement', 'ActivityDetailType', 'IncludeAssociatedDetail');
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (6, 'Welririx.AssetManagement', 'AssetInspectionIndex', 'WorkOrderIndexCalc');
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (7, 'Welririx.WorkManagement', 'WorkOrder', 'Display');
+INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (8, 'Welririx.WorkManagement', 'WorkOrderLog', 'Display');

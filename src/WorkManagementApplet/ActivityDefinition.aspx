@@ -12,7 +12,7 @@
 			<welririx:button id="button1" runat="server" buttontext="Search" rule="SearchForActivityCode" causesvalidation="false"></welririx:button>
 		</welririx:groupbox>
 		<welririx:groupbox id="gbTree" runat="server" caption="Activity Codes" visible="true">
-			<welririx:tree id="Tree1" runat="server" roottext="Activity Codes" onclickrule="OnClickNodeRule" onexpandrule="LoadChildrenRuleLocal"></welririx:tree>
+			<welririx:tree id="Tree1" runat="server" roottext="Activities" onclickrule="OnClickNodeRule" onexpandrule="LoadChildrenRuleLocal"></welririx:tree>
 			<p>
 				<welririx:menucommand id="mcAddCategory" runat="server" text="Create A Category" rule="OnAddCategory"></welririx:menucommand>
 				<welririx:menucommand id="mcAddActivityType" runat="server" text="Create Activity Code" rule="CreateActivityRule"></welririx:menucommand>

@@ -52,6 +52,41 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			return acts.Cast<ActivityDefinition>().SingleOrDefault();
 		}
 
+		/// <summary>
+		/// The tree on the seed as shipped: the root is category 1 ("Activities", no parent); expanding
+		/// it, and then a category under it, lists each category once under its real parent, and
+		/// category 1 never under itself.
+		/// </summary>
+		[Fact]
+		public void CategoryTreeOnTheSeedListsEachCategoryOnce()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				ActivityCategory root = new ActivityCategory { CategoryKey = 1 };
+				WmDatabase.Ok(root.LoadByKey());
+				Assert.Equal(0, root.ParentCategory.CategoryKey);
+				ActivityCategory top = db.Add(new ActivityCategory { CategoryName = db.Prefix + "Top", ParentCategory = root });
+				ActivityCategory sub = db.Add(new ActivityCategory { CategoryName = db.Prefix + "Sub", ParentCategory = top });
+
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityDefinitionApplet", null));
+				ActivityDefinitionApplet applet = Launched<ActivityDefinitionApplet>(session, "WorkManagementApplet/ActivityDefinition.aspx");
+				Tree tree = new Tree { ID = "Tree1" };
+				Page page = Serve(applet, tree);
+				foreach (string node in new[] { "Root", "Category." + top.CategoryKey })
+				{
+					tree.State.ActionNodeId = node;
+					tree.State.SelectedNodeId = node;
+					WmDatabase.Ok(page.RunRule("LoadChildrenRuleLocal"));
+					page.ApplyCommands();
+				}
+				TreeNodeWeb topNode = tree.State.Root.Nodes.Single(n => n.ID == "Category." + top.CategoryKey);
+				Assert.DoesNotContain(tree.State.Root.Nodes, n => n.ID == "Category.1");
+				Assert.Equal(new[] { "Category." + sub.CategoryKey }, topNode.Nodes.Where(n => n.ID.StartsWith("Category.")).Select(n => n.ID).ToArray());
+			}
+		}
+
 		[Fact]
 		public void CategoryActivityViewerTaskMilestoneAndDelete()
 		{

@@ -438,9 +438,16 @@ namespace Welririx.Core.Data
 				case ComparisonOperator.Equal:
 					if (IsNullValue(value, col) || isNullWord)
 						return isText ? "(" + c + " IS NULL OR " + c + " = '')" : c + " IS NULL";
-					// key 1 of a reference is "none" (see ComponentEngine.NextKeySql): a null key is none too
+					// key 1 of a reference is "none" (see ComponentEngine.NextKeySql): a null key is none too;
+					// in a reference to its own table, the row with key 1 (the root) is not its own child
 					if (IsNoneKey(value, col))
-						return "(" + c + " IS NULL OR " + c + " = " + AddTyped(value, vt) + ")";
+					{
+						string none = "(" + c + " IS NULL OR " + c + " = " + AddTyped(value, vt) + ")";
+						ComponentMap owner = col.Property.Owner;
+						if (owner.Key == null || col.Property.RefMap != owner)
+							return none;
+						return "(" + none + " AND " + SqlNames.Quote(col.Alias) + "." + owner.Key.QuotedColumn + " <> " + AddTyped(value, vt) + ")";
+					}
 					return c + " = " + AddTyped(value, vt);
 				case ComparisonOperator.NotEqual:
 					if (IsNullValue(value, col) || isNullWord)
