@@ -6,7 +6,7 @@
 	<form id="Form1" runat="server">
 		<p><a href="../Default.aspx">Start page</a></p>
 		<h1>Work Order</h1>
-		<welririx:groupbox id="gbWOInfo" runat="server" caption="Work Order" datamember="WorkOrder" visible="true">
+		<welririx:groupbox id="gbWOInfo" runat="server" caption="Work Order" datamember="WorkOrder" visible="true" height="120px">
 			<welririx:usercontrolcontainer id="uccViewer" runat="server"></welririx:usercontrolcontainer>
 		</welririx:groupbox>
 		<welririx:navigationbar id="nbWorkOrder" runat="server">

@@ -19,6 +19,14 @@ namespace Welririx.UI.Web
 		private readonly Dictionary<string, string[]> m_ContainerViews = new Dictionary<string, string[]>();
 		private readonly List<AddedView> m_AddedViews = new List<AddedView>();
 		private bool m_ShownInPage;
+		/// <summary>The containers whose InitialLoad(id) is running (a view loaded again into one of them does not run it again).</summary>
+		private readonly HashSet<string> m_FillingContainers = new HashSet<string>();
+		/// <summary>Views swapped in while the page was not live: their InitialLoad(id) runs when the page next loads.</summary>
+		private readonly Dictionary<string, CmdSwapView> m_PendingFills = new Dictionary<string, CmdSwapView>();
+		/// <summary>The containers whose view SwapView loaded (filled by InitialLoad(id)).</summary>
+		private readonly HashSet<string> m_SwappedContainers = new HashSet<string>();
+		/// <summary>A view was filled (InitialLoad(id)) since the page last opened its current tabs.</summary>
+		private bool m_ViewsFilled;
 		private string m_ReturnViewUrl;
 		/// <summary>The view that m_ReturnViewUrl names was itself a modal window.</summary>
 		private bool m_ReturnModal;
@@ -583,10 +591,109 @@ namespace Welririx.UI.Web
 
 		/// <summary>
 		/// Loads the user control into the container; on a live page at once, so that view.Content
-		/// and FindControl reach its controls in the same rule. An applet without a page of its own
-		/// (it shows in its parent's page) runs its InitialLoad when its first view is loaded.
+		/// and FindControl reach its controls in the same rule, and runs InitialLoad(containerID)
+		/// to fill the view. An applet without a page of its own (it shows in its parent's page)
+		/// runs its InitialLoad when its first view is loaded.
 		/// </summary>
 		protected Result SwapView(string containerID, string url, out CmdSwapView view)
+		{
+			Result result = PlaceView(containerID, url, out view);
+			m_SwappedContainers.Add(containerID);
+			if (result.IsSuccess && view.Content == null)
+			{
+				m_PendingFills[containerID] = view;
+			}
+			else if (result.IsSuccess)
+			{
+				result += FillView(containerID);
+			}
+			return result;
+		}
+
+		/// <summary>Runs InitialLoad(containerID) for the view just loaded into the container (once: not again from inside it).</summary>
+		private Result FillView(string containerID)
+		{
+			if (m_FillingContainers.Contains(containerID))
+			{
+				return Result.Success;
+			}
+			m_FillingContainers.Add(containerID);
+			m_ViewsFilled = true;
+			try
+			{
+				return InitialLoad(containerID);
+			}
+			finally
+			{
+				m_FillingContainers.Remove(containerID);
+			}
+		}
+
+		/// <summary>True (once) when a view was filled since the last call: the page then opens its current tabs.</summary>
+		internal bool TakeViewsFilled()
+		{
+			bool filled = m_ViewsFilled;
+			m_ViewsFilled = false;
+			return filled;
+		}
+
+		/// <summary>
+		/// Runs InitialLoad(id) for the views that SwapView loaded while the page was not live
+		/// (a callback run when a child closed), now that the page has placed them again; and,
+		/// when the page shows again (reshown: not a postback, its InitialLoad done before), for
+		/// every view SwapView had loaded, since the page placed it anew without what filled it.
+		/// </summary>
+		internal void FillPlacedViews(bool reshown)
+		{
+			if (Page == null || !Page.IsLive)
+			{
+				return;
+			}
+			if (reshown)
+			{
+				foreach (string containerID in new List<string>(m_SwappedContainers))
+				{
+					string[] placed;
+					if (!m_PendingFills.ContainsKey(containerID) && m_ContainerViews.TryGetValue(containerID, out placed)
+						&& placed[0] == AppletID && Page.FindAppletControl(containerID) != null)
+					{
+						Result filled = FillView(containerID);
+						if (!filled.IsSuccess)
+						{
+							OpenMessageBox(filled.Description);
+						}
+					}
+				}
+			}
+			foreach (KeyValuePair<string, CmdSwapView> pending in new List<KeyValuePair<string, CmdSwapView>>(m_PendingFills))
+			{
+				m_PendingFills.Remove(pending.Key);
+				if (Page.FindAppletControl(pending.Key) == null)
+				{
+					continue;
+				}
+				pending.Value.MarkDone();
+				Result result = FillView(pending.Key);
+				if (!result.IsSuccess)
+				{
+					OpenMessageBox(result.Description);
+				}
+			}
+		}
+
+		/// <summary>
+		/// Loads the user control into the container as SwapView does, but leaves filling it to
+		/// the caller (no InitialLoad(containerID)).
+		/// </summary>
+		protected Result LoadUserContol(string containerID, string url)
+		{
+			CmdSwapView view;
+			m_SwappedContainers.Remove(containerID);
+			return PlaceView(containerID, url, out view);
+		}
+
+		/// <summary>Loads the view into the container (queued when the page is not live yet).</summary>
+		private Result PlaceView(string containerID, string url, out CmdSwapView view)
 		{
 			m_ContainerViews[containerID] = new string[] { AppletID, url };
 			view = new CmdSwapView(containerID, url);
@@ -609,18 +716,13 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 
-		/// <summary>Same as SwapView.</summary>
-		protected Result LoadUserContol(string containerID, string url)
-		{
-			return SwapView(containerID, url);
-		}
-
 		/// <summary>
 		/// Loads the user control into the tab page of the tab pane; on a live page at once, so
 		/// that FindControl reaches its controls in the same rule.
 		/// </summary>
 		protected Result FillTab(string tabPaneID, string tabPageID, string url)
 		{
+			m_SwappedContainers.Remove(tabPageID);
 			m_ContainerViews[tabPageID] = new string[] { AppletID, url };
 			CmdFillTab fill = new CmdFillTab(tabPaneID, tabPageID, url, false, "");
 			if (Page != null && Page.IsLive)

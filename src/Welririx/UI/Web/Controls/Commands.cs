@@ -25,6 +25,12 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>True once the command was applied ahead of the page's render (it is not applied again).</summary>
 		public bool IsDone { get; protected set; }
 
+		/// <summary>Marks the command applied (what it does was done another way).</summary>
+		internal void MarkDone()
+		{
+			IsDone = true;
+		}
+
 		/// <summary>The live page the command was queued for, if any.</summary>
 		internal Page Target { get; set; }
 

@@ -55,6 +55,21 @@ namespace Welririx.UI.Web.Controls
 			get { return true; }
 		}
 
+		/// <summary>Writes the attributes; the box's Height is its least height (it grows with its children).</summary>
+		protected override void AddAttributesToRender(HtmlTextWriter writer)
+		{
+			System.Web.UI.WebControls.Unit height = Height;
+			if (height.IsEmpty)
+			{
+				base.AddAttributesToRender(writer);
+				return;
+			}
+			writer.AddStyleAttribute("min-height", height.ToString());
+			Height = System.Web.UI.WebControls.Unit.Empty;
+			base.AddAttributesToRender(writer);
+			Height = height;
+		}
+
 		/// <summary>Writes the legend and the children.</summary>
 		protected override void RenderContents(HtmlTextWriter writer)
 		{
@@ -106,6 +121,7 @@ namespace Welririx.UI.Web.Controls
 	public class GroupArea : WelririxControl
 	{
 		private PositionedControlCollection m_Positioned;
+		private bool m_Restoring;
 
 		/// <summary>Creates an area rendering as a div.</summary>
 		public GroupArea() : base(HtmlTextWriterTag.Div)
@@ -139,7 +155,58 @@ namespace Welririx.UI.Web.Controls
 			row.CssClass = "wx-row";
 			foreach (Control c in controls)
 				row.Controls.Add(c);
+			m_Restoring = true;
 			Controls.Add(row);
+			m_Restoring = false;
+		}
+
+		/// <summary>
+		/// A control that code adds to the area (a tile of links, say) is remembered with its
+		/// children and their simple values, and made again on the page's postback, so that its
+		/// links and boxes post back to it.
+		/// </summary>
+		protected override void AddedControl(Control control, int index)
+		{
+			base.AddedControl(control, index);
+			if (!m_Restoring && Page != null && IsTrackingViewState)
+			{
+				ArrayList added = (ArrayList)ViewState["wx.added"] ?? new ArrayList();
+				added.Add(DescribeControl(control));
+				ViewState["wx.added"] = added;
+			}
+		}
+
+		/// <summary>The control's type, id, simple values and children (for MakeControl).</summary>
+		private static object[] DescribeControl(Control control)
+		{
+			ArrayList children = new ArrayList();
+			foreach (Control child in control.Controls)
+				children.Add(DescribeControl(child));
+			WelririxControl welririx = control as WelririxControl;
+			LiteralControl literal = control as LiteralControl;
+			object values = welririx != null ? (object)welririx.CopyStateValues() : (literal != null ? literal.Text : null);
+			return new object[] { control.GetType().AssemblyQualifiedName, control.ID, values, children };
+		}
+
+		/// <summary>Makes a control again from what DescribeControl kept.</summary>
+		private static Control MakeControl(object[] spec)
+		{
+			Type type = Type.GetType((string)spec[0]);
+			if (type == null || type.GetConstructor(Type.EmptyTypes) == null)
+				return null;
+			Control control = (Control)Activator.CreateInstance(type);
+			control.ID = (string)spec[1];
+			if (control is WelririxControl && spec[2] is ArrayList)
+				((WelririxControl)control).SetStateValues((ArrayList)spec[2]);
+			else if (control is LiteralControl && spec[2] is string)
+				((LiteralControl)control).Text = (string)spec[2];
+			foreach (object[] child in (ArrayList)spec[3])
+			{
+				Control made = MakeControl(child);
+				if (made != null)
+					control.Controls.Add(made);
+			}
+			return control;
 		}
 
 		/// <summary>Keeps the row's spec (type*id of each control, '|' between) in the view state.</summary>
@@ -154,9 +221,7 @@ namespace Welririx.UI.Web.Controls
 		{
 			base.LoadViewState(savedState);
 			string rows = (string)ViewState["wx.rows"];
-			if (rows == null)
-				return;
-			foreach (string spec in rows.Split('\n'))
+			foreach (string spec in rows == null ? new string[0] : rows.Split('\n'))
 			{
 				List<Control> controls = new List<Control>();
 				foreach (string part in spec.Split('|'))
@@ -171,6 +236,17 @@ namespace Welririx.UI.Web.Controls
 				}
 				AddRow(controls.ToArray());
 			}
+			ArrayList added = (ArrayList)ViewState["wx.added"];
+			if (added == null)
+				return;
+			m_Restoring = true;
+			foreach (object[] spec in added)
+			{
+				Control made = MakeControl(spec);
+				if (made != null)
+					Controls.Add(made);
+			}
+			m_Restoring = false;
 		}
 
 		/// <summary>Positions set by code ("position:absolute"...) are dropped: the page flows.</summary>

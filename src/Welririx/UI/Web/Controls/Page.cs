@@ -263,7 +263,8 @@ namespace Welririx.UI.Web.Controls
 				RefreshControlValues();
 				bool firstShow = m_Applet.NeedsInitialLoad;
 				m_Applet.RunInitialLoad();
-				if (firstShow)
+				m_Applet.FillPlacedViews(!IsPostBack && !firstShow);
+				if (m_Applet.TakeViewsFilled() || firstShow)
 				{
 					OpenCurrentTabs();
 				}
@@ -293,6 +294,11 @@ namespace Welririx.UI.Web.Controls
 			{
 				// the page the browser goes to next applies the commands and shows the messages
 				return;
+			}
+			if (m_Applet != null && m_Applet.TakeViewsFilled())
+			{
+				// a rule loaded a view again (its tabs made anew): their current tab is opened
+				OpenCurrentTabs();
 			}
 			if (m_Applet != null)
 			{
@@ -404,8 +410,8 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>
-		/// When a view shows for the first time, the current tab of each tab pane that has no
-		/// content yet is opened as if the user chose it: its Method (with its id) and OnSelectRule run.
+		/// When a view shows for the first time (or a view was loaded and filled again), the current
+		/// tab of each tab pane that has no content yet is opened as if the user chose it: its Method (with its id) and OnSelectRule run.
 		/// </summary>
 		private void OpenCurrentTabs()
 		{
@@ -666,7 +672,7 @@ namespace Welririx.UI.Web.Controls
 
 		/// <summary>
 		/// Loads the user control into the container (or tab page) with the id, in place of its
-		/// content, and runs the applet's InitialLoad(id) for it.
+		/// content (the applet's SwapView then runs its InitialLoad(id) for it).
 		/// </summary>
 		public Result LoadViewInto(string containerID, string url, bool replace, out Control content)
 		{

@@ -236,6 +236,33 @@ namespace Welririx.UI.Web.Controls
 		#endregion
 
 		#region Page access
+		/// <summary>
+		/// The simple values (strings, numbers, flags) set in the view state so far, as pairs of key
+		/// and value: a container that makes the control again on the next request gives them back.
+		/// </summary>
+		internal ArrayList CopyStateValues()
+		{
+			ArrayList values = new ArrayList();
+			foreach (string key in ViewState.Keys)
+			{
+				object value = ViewState[key];
+				if (value is string || (value != null && value.GetType().IsPrimitive))
+				{
+					values.Add(new Pair(key, value));
+				}
+			}
+			return values;
+		}
+
+		/// <summary>Sets the values that CopyStateValues gave.</summary>
+		internal void SetStateValues(ArrayList values)
+		{
+			foreach (Pair pair in values)
+			{
+				ViewState[(string)pair.First] = pair.Second;
+			}
+		}
+
 
 		/// <summary>The session of the request (null outside a request or without session state).</summary>
 		protected static System.Web.SessionState.HttpSessionState Session
