@@ -23,7 +23,19 @@
 			<welririx:checkbox id="chkBoxFixedCost" runat="server" visible="true" propertyname="IsFixedCost" noautopostback="true"
 				isnewline="true" labelcaption="Fixed Cost" labelwidth="120px"></welririx:checkbox>
 		</welririx:groupbox>
-		<welririx:tabpane id="tpnTaskInfo" runat="server" datamember="TaskDefinition"></welririx:tabpane>
+		<welririx:tabpane id="tpnTaskInfo" runat="server" datamember="TaskDefinition">
+			<welririx:tabpage id="tpgComments" runat="server" title="Comments" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgLabors" runat="server" title="Labor" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgMaterial" runat="server" title="Materials" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgTools" runat="server" title="Tools" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgVehicles" runat="server" title="Vehicles" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgExtraItems" runat="server" title="Extra Items" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgContractors" runat="server" title="Contractors" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgPlantEquipments" runat="server" title="Plant Equipment" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgFleetEquipments" runat="server" title="Fleet Equipment" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgSafetyMessages" runat="server" title="Safety Messages" method="SwapTabPaneRule"></welririx:tabpage>
+		</welririx:tabpane>
+		<welririx:button id="button3" runat="server" buttontext="Copy From A Task" rule="TaskDefinitionPopupSearch" causesvalidation="false"></welririx:button>
 		<welririx:button id="button1" runat="server" buttontext="Save" rule="CreateTaskSaveRule"></welririx:button>
 		<welririx:button id="button2" runat="server" buttontext="Cancel" rule="OnTaskClose" causesvalidation="false"></welririx:button>
 	</form>

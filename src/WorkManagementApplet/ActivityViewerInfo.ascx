@@ -18,11 +18,14 @@
 </welririx:groupbox>
 <welririx:groupbox id="gbSafety" runat="server" caption="Safety Messages" visible="true">
 	<welririx:grid id="gdActSafetyMessage" runat="server" visible="true" datamember="ActivitySafetyMessages" caption="Activity"
-		keycolumn="gcSafetyKey" canadd="false" canedit="false" candelete="false" showselection="false" pagesize="10" pagerposition="Bottom">
-		<welririx:gridcolumn id="gcSafetyCode" runat="server" datafield="#Code.Code" headertext="Safety Code"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcSafetyDescription" runat="server" datafield="#Code.Description" headertext="Description"></welririx:gridcolumn>
+		keycolumn="gcSafetyKey" canadd="true" canedit="true" candelete="true" saveeditsbefore="UpdateRule" showselection="false" pagesize="10" pagerposition="Bottom">
+		<welririx:gridcolumn id="gcSafetyCode" runat="server" datafield="Code.Code" headertext="Safety Code"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSafetyDescription" runat="server" datafield="#Code.Description" headertext="Description" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcSafetyComments" runat="server" datafield="Comments" headertext="Comments"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcAExpireDate" runat="server" datafield="ExpireDate" headertext="Expiration Date" datatype="Date"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSafetyTask" runat="server" datafield="Task.TaskDefinitionKey" defaultvalue="1" columntype="Hidden"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcSafetyKey" runat="server" datafield="SafetyMessageKey" columntype="Hidden"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSafetyDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
 	</welririx:grid>
 	<welririx:grid id="gdSafetyMessage" runat="server" visible="true" datamember="TaskSafetyMessages" caption="Tasks"
 		keycolumn="gcTaskSafetyKey" canadd="false" canedit="false" candelete="false" showselection="false" pagesize="10" pagerposition="Bottom">

@@ -24,28 +24,35 @@ namespace Welririx.UI.Web
 			foreach (object value in new ArrayList(ControlValues.Values))
 			{
 				GridState gs = value as GridState;
-				if (gs == null)
+				if (gs != null)
 				{
-					continue;
+					result += SaveGridEdits(gs);
 				}
-				bool edited = gs.AddedRows.Count > 0 || gs.UpdatedRows.Count > 0 || gs.DeletedKeys.Count > 0;
-				if (gs.AddedRows.Count > 0)
-				{
-					result += AddGridRows(gs);
-				}
-				if (gs.UpdatedRows.Count > 0)
-				{
-					result += UpdateGridRows(gs);
-				}
-				if (gs.DeletedKeys.Count > 0)
-				{
-					result += DeleteGridRows(gs);
-				}
-				if (edited && result.IsSuccess)
-				{
-					// saved: the rows are the collection's now, not pending edits
-					result += gs.AcceptEdits();
-				}
+			}
+			return result;
+		}
+
+		/// <summary>Saves one grid's edits (as UpdateGridStates does for every grid of the page).</summary>
+		internal Result SaveGridEdits(GridState gs)
+		{
+			Result result = Result.Success;
+			bool edited = gs.AddedRows.Count > 0 || gs.UpdatedRows.Count > 0 || gs.DeletedKeys.Count > 0;
+			if (gs.AddedRows.Count > 0)
+			{
+				result += AddGridRows(gs);
+			}
+			if (gs.UpdatedRows.Count > 0)
+			{
+				result += UpdateGridRows(gs);
+			}
+			if (gs.DeletedKeys.Count > 0)
+			{
+				result += DeleteGridRows(gs);
+			}
+			if (edited && result.IsSuccess)
+			{
+				// saved: the rows are the collection's now, not pending edits
+				result += gs.AcceptEdits();
 			}
 			return result;
 		}

@@ -83,11 +83,33 @@ namespace Welririx.WorkManagement
 			return r.HasFailed ? r : base.Add();
 		}
 
-		/// <summary>Saves the task: its code must stay unique within the activity.</summary>
+		/// <summary>
+		/// Saves the task: its code must stay unique within the activity. The resource lines and
+		/// safety messages edited with it are saved too, and a resource line taken out of its list
+		/// is deleted.
+		/// </summary>
 		public override Result Update()
 		{
 			Result r = CheckCode();
-			return r.HasFailed ? r : base.Update();
+			if (r.HasFailed) return r;
+			r = base.Update();
+			if (r.HasFailed) return r;
+			if (!ProcessCollectionsRecursively) r += SaveChildren();
+			foreach (IComponentCollection kept in Resources())
+			{
+				// the task screen lists only the safety messages in force, so none is dropped here
+				if (r.HasFailed || kept is IActivitySafetyMessageCollection) continue;
+				IComponentCollection stored = (IComponentCollection)ServerApplication.NewComponent(kept.GetType(), UserInfo);
+				stored.GetType().GetProperty("Task").SetValue(stored, TaskDefinitionKey, null);
+				r += stored.Load();
+				foreach (object o in stored)
+				{
+					IComponent item;
+					if (!kept.FindByKey(((IComponent)o).PrimaryKey, out item).IsSuccess || item == null)
+						r += ((IComponent)o).Delete();
+				}
+			}
+			return r.IsNoDataFound ? Result.Success : r;
 		}
 
 		/// <summary>Deletes the task with its resource lines, safety messages and milestone attachments.</summary>

@@ -373,6 +373,10 @@ namespace Welririx.UI.Web.Controls
 				{
 					bound += m_Applet.BindGridEdits(grid.State);
 				}
+				else if (grid != null && grid.SavesEditsBefore(ruleName))
+				{
+					bound += m_Applet.SaveGridEdits(grid.State);
+				}
 			}
 			if (!bound.IsSuccess)
 			{
