@@ -25,6 +25,7 @@
 			<welririx:tabpage id="tpgSupportedAssets" runat="server" title="Supported Assets" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgAffectedIndexes" runat="server" title="Affected Indexes" method="SwapTabPaneRule"></welririx:tabpage>
 			<welririx:tabpage id="tpgSpotInspections" runat="server" title="Spot Inspections" method="SwapTabPaneRule"></welririx:tabpage>
+			<welririx:tabpage id="tpgSOP" runat="server" title="Standard Operating Procedures" method="SwapTabPaneRule"></welririx:tabpage>
 		</welririx:tabpane>
 	</form>
 </body>

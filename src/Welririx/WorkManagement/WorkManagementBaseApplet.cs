@@ -2023,6 +2023,13 @@ namespace Welririx.WorkManagement
                     Page.AddCommand(new CmdAddTreeNode(IDC_ACTIVITY_TREE, sNodeId, ndWeb1));
                     Page.AddCommand(new CmdNoMoreTreeNodes(IDC_ACTIVITY_TREE, sParntNodeID));
 
+                    foreach (string[] node in new string[][] { new string[] { "Detail_", "Detail Types" }, new string[] { "SOP_", "Standard Operating Procedures" } })
+                    {
+                        sParntNodeID = node[0] + Activity.ActivityCode + "." + oMilestone.Code;
+                        Page.AddCommand(new CmdAddTreeNode(IDC_ACTIVITY_TREE, sNodeId, new TreeNodeWeb(sParntNodeID, node[1])));
+                        Page.AddCommand(new CmdNoMoreTreeNodes(IDC_ACTIVITY_TREE, sParntNodeID));
+                    }
+
                 }
             }
         }

@@ -351,7 +351,10 @@ namespace Welririx.WorkManagement
 
 		#region Methods
 
-		/// <summary>Links the detail type to the milestone; both are needed and a link is made once.</summary>
+		/// <summary>
+		/// Links the detail type to the milestone; both are needed and a link is made once. Each
+		/// call adds a new row, so one component may link one detail type after another.
+		/// </summary>
 		public Result AddDetailLink()
 		{
 			if (DetailKey.ActivityDetailTypeKey <= 0 || MilestoneKey.MilestoneKey <= 0)
@@ -361,6 +364,7 @@ namespace Welririx.WorkManagement
 			Result r = same.Load<IMStoneDetailLink>(l => l.MilestoneKey.MilestoneKey == m && l.DetailKey.ActivityDetailTypeKey == d);
 			if (r.HasFailed) return r;
 			if (same.Count > 0) return Result.Success;
+			MStoneDetailLinkKey = 0;
 			return Add();
 		}
 		#endregion
