@@ -1,3 +1,3 @@
 <%@ Control language="c#" AutoEventWireup="false" %>
-<welririx:htmlcomments id="HTMLComments1" runat="server" datamember="WorkOrderLog" propertyname="Comments" isnewline="true"
+<welririx:htmlcomments id="HTMLComments1" runat="server" propertyname="Comments" isnewline="true"
 	labelcaption="Comments" labelwidth="120px"></welririx:htmlcomments>

@@ -2,7 +2,8 @@
 <welririx:grid id="EstTasksGrid" runat="server" datamember="WorkOrder" propertyname="EstimatedTasks" keycolumn="gcEstTaskKey"
 	canadd="true" onaddruleid="AddEstTaskToActivity" canedit="false" candelete="true" onafterrowdeleteruleid="DeleteEstTaskOfActivity" pagesize="15" caption="Planned Tasks" multiselect="true">
 	<welririx:gridcolumn id="gcEstTaskKey" runat="server" datafield="EstimatedTaskKey" columntype="Hidden"></welririx:gridcolumn>
-	<welririx:gridcolumn id="gcTaskCode" runat="server" datafield="TaskCode" headertext="Task"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcTaskCode" runat="server" datafield="TaskCode" headertext="Task"
+		zoomrule="UpdateEstTaskOfActivity" zoomcolumn="gcEstTaskKey"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcTaskDescription" runat="server" datafield="TaskDescription" headertext="Description"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcTaskOrder" runat="server" datafield="TaskOrder" headertext="Order"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcCompletedDate" runat="server" datafield="CompletedDate" headertext="Completed"></welririx:gridcolumn>

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Welririx.Core.Business;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.WorkManagement.Tests.UI.Applets;
@@ -84,6 +85,78 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Assert.Equal(new DateTime(2026, 12, 14, 8, 0, 0), stored.CompletedDate);
 					Assert.Equal("Edges cut", stored.CompletedComments);
 					Assert.Equal("WMADMIN", stored.CompletedBy.EmployeeID);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		/// <summary>A resource grid of the planned task's tabs as their markup sets it: edits saved before Save and a tab change.</summary>
+		private static Grid ResourceGrid(string id, string collection, params string[] columns)
+		{
+			Grid grid = new Grid { ID = id, DataMember = "EstimatedTask", PropertyName = collection, SaveEditsBefore = "CreateTaskSaveRule,SwapTabPaneRule" };
+			for (int i = 0; i < columns.Length; i += 2)
+			{
+				grid.Columns.Add(new GridColumn(columns[i], columns[i], columns[i + 1]));
+			}
+			grid.State.Bind = "EstimatedTask." + collection.Replace("#", "");
+			grid.KeyColumn = columns[0];
+			return grid;
+		}
+
+		[Fact]
+		public void PlannedTaskOpensFromTheGridAndKeepsItsLaborAndMaterial()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("POTHOLE");
+				TaskDefinition cut = db.Add(new TaskDefinition { TaskCode = db.Prefix + "CUT", Description = "Cut edges", ParentActivity = act });
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Main St" });
+				EstimatedTask planned = db.Add(new EstimatedTask { WorkOrder = wo, Task = cut, TaskCode = cut.TaskCode, TaskDescription = "Cut edges" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+
+					// The task code in the planned tasks grid opens the planned task.
+					WmDatabase.Ok(Serve(viewer).RunRule("UpdateEstTaskOfActivity", planned.EstimatedTaskKey));
+					EstimatedTaskApplet task = Launched<EstimatedTaskApplet>(session, "EstimatedTaskViewer.aspx");
+					Assert.Equal(cut.TaskCode, ((IEstimatedTask)task.CompList.GetByID("EstimatedTask")).TaskCode);
+
+					// A labor row (job class by its code) is saved when the user goes to the materials tab.
+					Grid labor = ResourceGrid("GridEstTaskLabor", "EstimatedLabors", "gcEstimatedLaborKey", "EstimatedLaborKey",
+						"gcJobClass", "JobClassification#.Code", "gcQuantityRequired", "QuantityRequired", "gcEstimatedHours", "EstimatedHours");
+					string row = labor.State.AddRow();
+					labor.State.SetCellData(row, "gcJobClass", "LABORER");
+					labor.State.SetCellData(row, "gcQuantityRequired", 2);
+					labor.State.SetCellData(row, "gcEstimatedHours", 3.5);
+					WmDatabase.Ok(Serve(task, labor).RunRule("SwapTabPaneRule", "tpgMaterial"));
+
+					// A material row (part by its number) is saved with the task by Save, which closes the window.
+					Grid material = ResourceGrid("GridTaskMaterial", "Task#.TaskMaterials", "gcTaskMaterialKey", "TaskMaterialKey",
+						"gridRequiredMaterial", "RequiredMaterial#.PartNumber", "gcRequiredQuantity", "RequiredQuantity");
+					row = material.State.AddRow();
+					material.State.SetCellData(row, "gridRequiredMaterial", "PIPE-6");
+					material.State.SetCellData(row, "gcRequiredQuantity", 4);
+					WmDatabase.Ok(Serve(task, material, new TestField { ID = "ebProbabilityOfUse", Value = "50" }).RunRule("CreateTaskSaveRule"));
+					Assert.True(task.IsClosed);
+
+					// Opened again, the planned task has both rows.
+					EstimatedTask stored = new EstimatedTask { EstimatedTaskKey = planned.EstimatedTaskKey };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(0.5, stored.ProbabilityOfUse);
+					EstimatedLabor savedLabor = stored.EstimatedLabors.Cast<EstimatedLabor>().Single();
+					Assert.Equal("LABORER", savedLabor.JobClassification.Code);
+					Assert.Equal(2, savedLabor.QuantityRequired);
+					ITaskMaterial savedMaterial = stored.Task.TaskMaterials.Cast<ITaskMaterial>().Single();
+					Assert.Equal("PIPE-6", savedMaterial.RequiredMaterial.PartNumber);
+					Assert.Equal(4, savedMaterial.RequiredQuantity);
+					db.Track((IComponent)savedMaterial);
+					db.Track((IComponent)savedLabor);
 				}
 				finally
 				{

@@ -67,6 +67,19 @@ namespace Welririx.Core.Business
 		/// While it has no value (the owner is not saved yet) a load finds no rows.
 		/// </summary>
 		internal string OwnerFilter { get; set; }
+
+		/// <summary>
+		/// Makes a new item belong to this child collection's owner: its OwnerFilter member gets
+		/// the owner's key that the collection is filtered by (nothing while the owner has none).
+		/// </summary>
+		internal void Adopt(IComponent item)
+		{
+			Component c = item as Component;
+			PropertyInfo p = OwnerFilter == null ? null : GetType().GetProperty(OwnerFilter, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+			object key = p == null ? null : p.GetValue(this, null);
+			if (c != null && !NullDefault.IsNullDefault(key))
+				c.SetMember(OwnerFilter, key);
+		}
 	}
 
 	/// <summary>The collection of items of interface <typeparamref name="T"/> (see <see cref="ComponentCollection"/>).</summary>

@@ -24,28 +24,38 @@ namespace Welririx.UI.Web
 			foreach (object value in new ArrayList(ControlValues.Values))
 			{
 				GridState gs = value as GridState;
-				if (gs == null)
+				if (gs != null)
 				{
-					continue;
+					result += SaveGridEdits(gs);
 				}
-				bool edited = gs.AddedRows.Count > 0 || gs.UpdatedRows.Count > 0 || gs.DeletedKeys.Count > 0;
-				if (gs.AddedRows.Count > 0)
-				{
-					result += AddGridRows(gs);
-				}
-				if (gs.UpdatedRows.Count > 0)
-				{
-					result += UpdateGridRows(gs);
-				}
-				if (gs.DeletedKeys.Count > 0)
-				{
-					result += DeleteGridRows(gs);
-				}
-				if (edited && result.IsSuccess)
-				{
-					// saved: the rows are the collection's now, not pending edits
-					result += gs.AcceptEdits();
-				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// Saves the edits of one grid (for UpdateGridStates, and before the rules a grid names in
+		/// Grid.SaveEditsBefore): its added, updated and deleted rows; saved edits are accepted.
+		/// </summary>
+		internal Result SaveGridEdits(GridState gs)
+		{
+			Result result = Result.Success;
+			bool edited = gs.AddedRows.Count > 0 || gs.UpdatedRows.Count > 0 || gs.DeletedKeys.Count > 0;
+			if (gs.AddedRows.Count > 0)
+			{
+				result += AddGridRows(gs);
+			}
+			if (gs.UpdatedRows.Count > 0)
+			{
+				result += UpdateGridRows(gs);
+			}
+			if (gs.DeletedKeys.Count > 0)
+			{
+				result += DeleteGridRows(gs);
+			}
+			if (edited && result.IsSuccess)
+			{
+				// saved: the rows are the collection's now, not pending edits
+				result += gs.AcceptEdits();
 			}
 			return result;
 		}
@@ -131,6 +141,12 @@ namespace Welririx.UI.Web
 						return Result.Failure("Cannot create " + comps.ItemType.FullName);
 					}
 					result += CopyCells(row, item);
+					ComponentCollection owned = comps as ComponentCollection;
+					if (owned != null)
+					{
+						// a new row of a child collection belongs to the collection's owner
+						owned.Adopt(item);
+					}
 					result += comps.Add(item);
 				}
 				else
@@ -270,14 +286,32 @@ namespace Welririx.UI.Web
 				if (property != null)
 				{
 					result += item.SetProperty(property, cell.Value);
+					result += FindNamedReference(item, property);
 				}
 			}
 			return result;
 		}
 
 		/// <summary>
+		/// A cell that names a referenced component by its ID ("JobClassification.Code") makes the
+		/// reference that component: it is loaded by that ID, so its key is stored.
+		/// </summary>
+		private static Result FindNamedReference(IComponent item, string property)
+		{
+			string[] parts = property.Split('.');
+			Component reference = parts.Length == 2 ? Member(item, parts[0]) as Component : null;
+			if (reference == null || !reference.Map.IDs.Exists(id => string.Equals(id.Name, parts[1], StringComparison.OrdinalIgnoreCase))
+				|| NullDefault.IsNullDefault(reference.GetProperty(parts[1])))
+			{
+				return Result.Success;
+			}
+			Result found = reference.LoadByID();
+			return found.IsNoDataFound ? Result.Success : found;
+		}
+
+		/// <summary>
 		/// The property path a cell writes on a component of the type, or null: the column's
-		/// DataField ('#' read as '.'; a first part naming the class is dropped), else the column id
+		/// DataField ('#' markers dropped, as DataPath reads them; a first part naming the class is dropped), else the column id
 		/// without the "gc" prefix; only a path whose first part is a property of the type.
 		/// </summary>
 		private static string PropertyOfCell(GridState.GridCell cell, Type type)
@@ -292,7 +326,7 @@ namespace Welririx.UI.Web
 				}
 				path = column.StartsWith("gc", StringComparison.Ordinal) && column.Length > 2 ? column.Substring(2) : column;
 			}
-			path = path.Replace('#', '.');
+			path = path.Replace("#", "");
 			string[] parts = path.Split('.');
 			if (type.GetProperty(parts[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) != null)
 			{

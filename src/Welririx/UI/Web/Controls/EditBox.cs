@@ -104,10 +104,22 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>The text of the box (IValueControl); setting it formats the value.</summary>
+		/// <summary>
+		/// The text of the box (IValueControl); a date box gives its date (NullDefault's date when
+		/// empty, the text when it is no date). Setting it formats the value.
+		/// </summary>
 		public object Value
 		{
-			get { return Text; }
+			get
+			{
+				string text = Text;
+				DateTime date;
+				if (!IsDate)
+					return text;
+				if (text.Trim().Length == 0)
+					return Welririx.Core.Business.NullDefault.DateTimeDefault;
+				return ValueFormatter.TryParseDate(text.Trim(), DisplayDateTimeFormat, out date) ? (object)date : text;
+			}
 			set { Text = value is string ? (string)value : ValueFormatter.Format(value, EffectiveFormat, DecimalPlaces, DisplayDateTimeFormat); }
 		}
 

@@ -354,7 +354,28 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>True when BindEditsBefore names the rule.</summary>
 		internal bool BindsEditsBefore(string ruleName)
 		{
-			foreach (string rule in BindEditsBefore.Split(','))
+			return NamesRule(BindEditsBefore, ruleName);
+		}
+
+		/// <summary>
+		/// The rules (comma separated) before which the grid's edits are saved: the added, updated
+		/// and deleted rows go through the applet's AddGridRows, UpdateGridRows and DeleteGridRows.
+		/// </summary>
+		public string SaveEditsBefore
+		{
+			get { return (string)ViewState["SaveEditsBefore"] ?? ""; }
+			set { ViewState["SaveEditsBefore"] = value; }
+		}
+
+		/// <summary>True when SaveEditsBefore names the rule.</summary>
+		internal bool SavesEditsBefore(string ruleName)
+		{
+			return NamesRule(SaveEditsBefore, ruleName);
+		}
+
+		private static bool NamesRule(string rules, string ruleName)
+		{
+			foreach (string rule in rules.Split(','))
 				if (rule.Trim().Length > 0 && string.Equals(rule.Trim(), ruleName, StringComparison.OrdinalIgnoreCase))
 					return true;
 			return false;

@@ -373,6 +373,10 @@ namespace Welririx.UI.Web.Controls
 				{
 					bound += m_Applet.BindGridEdits(grid.State);
 				}
+				if (grid != null && grid.SavesEditsBefore(ruleName))
+				{
+					bound += m_Applet.SaveGridEdits(grid.State);
+				}
 			}
 			if (!bound.IsSuccess)
 			{
@@ -653,7 +657,7 @@ namespace Welririx.UI.Web.Controls
 				if (valueControl != null && required != null && required.PropertyType == typeof(bool) && (bool)required.GetValue(control, null))
 				{
 					object value = valueControl.Value;
-					if (value == null || (value is string && ((string)value).Trim().Length == 0))
+					if (value == null || (value is string && ((string)value).Trim().Length == 0) || (value is DateTime && NullDefault.IsNullDefault(value)))
 					{
 						failed.Add(control.ClientID);
 						string caption = welririx != null && welririx.LabelCaption.Length > 0 ? welririx.LabelCaption : null;
