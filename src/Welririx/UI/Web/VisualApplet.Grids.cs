@@ -32,10 +32,7 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
-		/// <summary>
-		/// Saves the edits of one grid (for UpdateGridStates, and before the rules a grid names in
-		/// Grid.SaveEditsBefore): its added, updated and deleted rows; saved edits are accepted.
-		/// </summary>
+		/// <summary>Saves one grid's edits (as UpdateGridStates does for every grid of the page).</summary>
 		internal Result SaveGridEdits(GridState gs)
 		{
 			Result result = Result.Success;

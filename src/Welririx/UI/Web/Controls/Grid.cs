@@ -354,12 +354,12 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>True when BindEditsBefore names the rule.</summary>
 		internal bool BindsEditsBefore(string ruleName)
 		{
-			return NamesRule(BindEditsBefore, ruleName);
+			return Names(BindEditsBefore, ruleName);
 		}
 
 		/// <summary>
 		/// The rules (comma separated) before which the grid's edits are saved: the added, updated
-		/// and deleted rows go through the applet's AddGridRows, UpdateGridRows and DeleteGridRows.
+		/// and deleted rows go through the applet's AddGridRows / UpdateGridRows / DeleteGridRows.
 		/// </summary>
 		public string SaveEditsBefore
 		{
@@ -370,10 +370,10 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>True when SaveEditsBefore names the rule.</summary>
 		internal bool SavesEditsBefore(string ruleName)
 		{
-			return NamesRule(SaveEditsBefore, ruleName);
+			return Names(SaveEditsBefore, ruleName);
 		}
 
-		private static bool NamesRule(string rules, string ruleName)
+		private static bool Names(string rules, string ruleName)
 		{
 			foreach (string rule in rules.Split(','))
 				if (rule.Trim().Length > 0 && string.Equals(rule.Trim(), ruleName, StringComparison.OrdinalIgnoreCase))
