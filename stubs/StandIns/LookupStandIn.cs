@@ -59,6 +59,12 @@ namespace Welririx.StandIns
 			get { return KeyIndex; }
 		}
 
+		/// <summary>The view shown (the shared lookup view; the viewers' read-only view).</summary>
+		protected virtual string View
+		{
+			get { return LookupView; }
+		}
+
 		/// <summary>True when several rows may be picked.</summary>
 		protected virtual bool MultiSelect
 		{
@@ -87,7 +93,8 @@ namespace Welririx.StandIns
 		{
 			SaveStateValue("LookupFilter", (startsWith ?? "").Trim());
 			SaveStateValue("LookupWheres", fixedWheres ?? new DBOperativeCollection());
-			return OpenModalWindow(LookupView, "Find " + Component);
+			// shown inside its caller's page (at an anchor) or as a popup
+			return Anchor != null ? OpenWindow(View) : OpenModalWindow(View, Component);
 		}
 
 		/// <summary>The view shows the rows of the caller's text at once.</summary>
@@ -213,7 +220,7 @@ namespace Welririx.StandIns
 		}
 
 		/// <summary>Fills the grid with the rows of the text: a column per CommonID, its last part as header.</summary>
-		private Result ShowRows(string startsWith)
+		protected Result ShowRows(string startsWith)
 		{
 			DataTable rows;
 			Result result = FindRows(startsWith, out rows);

@@ -189,8 +189,15 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The moniker of the component the column's values belong to.</summary>
 		public string Moniker { get; set; }
 
-		/// <summary>The applet that supplies the column's values in another form (kept as set).</summary>
+		/// <summary>The class (an IGridColumnSource) that supplies the column's values from each row, in the SourceMode form.</summary>
 		public string SourceMoniker { get; set; }
+
+		/// <summary>The column source of the moniker, or null when it names no IGridColumnSource.</summary>
+		internal static IGridColumnSource SourceOf(string moniker)
+		{
+			Type type = String.IsNullOrEmpty(moniker) ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(moniker);
+			return type != null && typeof(IGridColumnSource).IsAssignableFrom(type) ? (IGridColumnSource)Activator.CreateInstance(type) : null;
+		}
 
 		/// <summary>The form of the values from SourceMoniker (kept as set).</summary>
 		public string SourceMode { get; set; }
@@ -286,6 +293,13 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		#endregion
+	}
+
+	/// <summary>Supplies the value of a grid column (SourceMoniker) from the row's item, in the column's SourceMode.</summary>
+	public interface IGridColumnSource
+	{
+		/// <summary>The value the column shows for the row's item (a data row or a component).</summary>
+		object ColumnValue(object item, GridColumn column);
 	}
 
 	/// <summary>The columns of a grid, by position or id.</summary>

@@ -574,6 +574,9 @@ namespace Welririx.UI.Web.Controls
 		{
 			if (item == null || column.IsButton)
 				return null;
+			IGridColumnSource source = GridColumn.SourceOf(column.SourceMoniker);
+			if (source != null)
+				return source.ColumnValue(item, column);
 			object row = item is DataRowView ? ((DataRowView)item).Row : item;
 			if (row is DataRow)
 			{
