@@ -214,6 +214,16 @@ namespace Welririx.Core.Business
 						if (target.IsKey) held.LoadByKey();
 						else ComponentEngine.LoadByProperties(held, new[] { target });
 					}
+					else if (NullDefault.IsNullDefault(value) && target.IsKey && held.Map.IDs.Count == 1)
+					{
+						// stored by key but named by its ID (a page's binding writes Code.Code): loaded by that ID
+						object id = held.Map.IDs[0].Property.GetValue(held, null);
+						if (!NullDefault.IsNullDefault(id) && !(id is string && ((string)id).Length == 0) && !Equals(id, slot.TriedFor))
+						{
+							slot.TriedFor = id;
+							held.LoadByID();
+						}
+					}
 				}
 			}
 			return slot.Value as T;

@@ -18,6 +18,7 @@ namespace Welririx.UI.Web.Controls
 		public void AddAtBeginning(Button button)
 		{
 			m_Bar.Controls.AddAt(0, button);
+			m_Bar.RememberAdded(button, 0);
 		}
 
 		/// <summary>Adds the button at the position among the bar's buttons.</summary>
@@ -31,12 +32,14 @@ namespace Welririx.UI.Web.Controls
 					if (seen == index)
 					{
 						m_Bar.Controls.AddAt(i, button);
+						m_Bar.RememberAdded(button, i);
 						return;
 					}
 					seen++;
 				}
 			}
 			m_Bar.Controls.Add(button);
+			m_Bar.RememberAdded(button, -1);
 		}
 
 		/// <summary>Removes the button at the position among the bar's buttons (nothing when there is none).</summary>
@@ -61,6 +64,7 @@ namespace Welririx.UI.Web.Controls
 		public void Add(Button button)
 		{
 			m_Bar.Controls.Add(button);
+			m_Bar.RememberAdded(button, -1);
 		}
 
 		/// <summary>Number of buttons.</summary>
@@ -113,6 +117,41 @@ namespace Welririx.UI.Web.Controls
 		{
 			get { return (string)ViewState["Title"] ?? ""; }
 			set { ViewState["Title"] = value; }
+		}
+
+		/// <summary>Keeps a button that code added (its id, position and values) so that it is made again on postbacks.</summary>
+		internal void RememberAdded(Button button, int index)
+		{
+			if (Page == null || !IsTrackingViewState)
+				return;
+			ArrayList added = (ArrayList)ViewState["wx.added"] ?? new ArrayList();
+			added.Add(new object[] { button.GetType().AssemblyQualifiedName, button.ID, button.CopyStateValues(), index });
+			ViewState["wx.added"] = added;
+		}
+
+		/// <summary>Makes again the buttons that code added on the request before.</summary>
+		protected override void LoadViewState(object savedState)
+		{
+			base.LoadViewState(savedState);
+			ArrayList added = (ArrayList)ViewState["wx.added"];
+			if (added == null)
+				return;
+			foreach (object[] spec in added)
+			{
+				if (spec[1] != null && FindControl((string)spec[1]) != null)
+					continue;
+				Type type = Type.GetType((string)spec[0]);
+				if (type == null)
+					continue;
+				Button button = (Button)Activator.CreateInstance(type);
+				button.ID = (string)spec[1];
+				button.SetStateValues((ArrayList)spec[2]);
+				int index = (int)spec[3];
+				if (index < 0 || index > Controls.Count)
+					Controls.Add(button);
+				else
+					Controls.AddAt(index, button);
+			}
 		}
 
 		/// <summary>Writes the title and the buttons.</summary>

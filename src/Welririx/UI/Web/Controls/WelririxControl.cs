@@ -237,7 +237,7 @@ namespace Welririx.UI.Web.Controls
 
 		#region Page access
 		/// <summary>
-		/// The simple values (strings, numbers, flags) set in the view state so far, as pairs of key
+		/// The simple values (strings, numbers, flags, enumerations) set in the view state so far, as pairs of key
 		/// and value: a container that makes the control again on the next request gives them back.
 		/// </summary>
 		internal ArrayList CopyStateValues()
@@ -246,7 +246,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (string key in ViewState.Keys)
 			{
 				object value = ViewState[key];
-				if (value is string || (value != null && value.GetType().IsPrimitive))
+				if (value is string || value is Enum || (value != null && value.GetType().IsPrimitive))
 				{
 					values.Add(new Pair(key, value));
 				}
