@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Welririx.Core;
+using Welririx.Core.Business;
 using Welririx.Core.Data;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -14,7 +15,8 @@ namespace Welririx.WorkManagement.Tests.Jobs
 	/// Jobs 1 and 2 (activity definitions, the activity viewer) through their applets as the start
 	/// page, the launcher and the pages join them: add and rename a category in the tree, create an
 	/// activity in it (a taken code is refused), open it in the viewer by code, edit and expire it,
-	/// add a task and a milestone, duplicate it, then delete the activities and the category.
+	/// add a task and a milestone, duplicate it, then delete the activities and the category; a
+	/// task's resources reaching a work order's planned task; the milestone rules of the tree.
 	/// </summary>
 	public class ActivityDefinitionJobTests
 	{
@@ -177,6 +179,188 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.taskdefn WHERE parentactivity IN (" + act + ")", p);
 					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.actdefn WHERE actcode IN (@c, @d)", p);
 					DataServices.ExecSQLNonSelect(provider, "DELETE FROM workmanagement.activitycategory WHERE categoryname LIKE @n", p);
+				}
+			}
+		}
+
+		/// <summary>A resource grid of the task screen's tabs as their markup sets it: edits bound before Save.</summary>
+		private static Grid TaskGrid(string id, IComponentCollection rows, string collection, params string[] columns)
+		{
+			Grid grid = new Grid { ID = id, DataMember = "TaskDefinition", PropertyName = collection, BindEditsBefore = "CreateTaskSaveRule" };
+			for (int i = 0; i < columns.Length; i += 2)
+			{
+				grid.Columns.Add(new GridColumn(columns[i], columns[i], columns[i + 1]));
+			}
+			grid.KeyColumn = columns[0];
+			grid.State.BindSource(rows);
+			grid.State.Bind = "TaskDefinition." + collection;
+			return grid;
+		}
+
+		[Fact]
+		public void TaskResourcesReachTheWorkOrdersPlannedTask()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("ROAD");
+				SafetyMessage hardHat = db.Add(new SafetyMessage { Code = db.Prefix.Substring(0, 9) + "H", Description = "Wear a hard hat" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// Viewer -> Add on the tasks grid opens the task screen.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityViewerApplet", act.ActivityCode));
+					ActivityViewerApplet viewer = Launched<ActivityViewerApplet>(session, "ActivityViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "TasksGrid1", Value = new GridState("TasksGrid1") }).RunRule("AddTasktoActivity"));
+					ActivityTaskApplet taskScreen = Launched<ActivityTaskApplet>(session, "ActivityTask.aspx");
+					ITaskDefinition task = (ITaskDefinition)taskScreen.CompList.GetByID("TaskDefinition");
+					task.TaskCode = "PATCH";
+					task.Description = "Patch the hole";
+
+					// Its tabs: a labor row, a part picked through the part lookup's callback, a safety message.
+					Grid labor = TaskGrid("GridTaskLabor", task.LaborTasks, "LaborTasks", "gcKeyColumn", "TaskLaborKey",
+						"gridJobClassification", "JobClassification.Code", "gcRequiredQuantity", "RequiredQuantity", "gcStandardCompletionHours", "StandardCompletionHours");
+					string row = labor.State.AddRow();
+					labor.State.SetCellData(row, "gridJobClassification", "LABORER");
+					labor.State.SetCellData(row, "gcRequiredQuantity", 2);
+					labor.State.SetCellData(row, "gcStandardCompletionHours", 3);
+					Grid material = TaskGrid("GridTaskMaterial", task.TaskMaterials, "TaskMaterials", "gcKeyColumn", "TaskMaterialKey",
+						"gridRequiredMaterial", "RequiredMaterial.PartKey", "gcRequiredQuantity", "RequiredQuantity");
+					material.State.EditorKey = material.State.AddRow();
+					material.State.SetCellData(material.State.EditorKey.ToString(), "gcRequiredQuantity", 4);
+					Grid safety = TaskGrid("gdSafetyMessage", task.SafetyMessagesTaskDef, "SafetyMessagesTaskDef", "gcSafetyMessageKey", "SafetyMessageKey",
+						"gcCode", "Code.Code", "gcExpireDate", "ExpireDate");
+					row = safety.State.AddRow();
+					safety.State.SetCellData(row, "gcCode", hardHat.Code);
+					Page page = Serve(taskScreen, labor, material, safety, new TestField { ID = "ebProbabilityOfUse", Value = "100" });
+					WmDatabase.Ok(page.RunRule("PartNumberPopupClosed", 2));
+					WmDatabase.Ok(page.RunRule("CreateTaskSaveRule"));
+					Assert.Contains("PostCreateTask.aspx", AppletStore.TakeNavigation(session));
+					WmDatabase.Ok(Serve(taskScreen).RunRule("DefaultFinishRule"));
+					TaskDefinition saved = new TaskDefinition { TaskDefinitionKey = task.TaskDefinitionKey };
+					WmDatabase.Ok(saved.LoadByKey());
+					db.Track(saved);
+					Assert.Equal("LABORER", saved.LaborTasks.Cast<ITaskLabor>().Single().JobClassification.Code);
+					Assert.Equal("PIPE-6", saved.TaskMaterials.Cast<ITaskMaterial>().Single().RequiredMaterial.PartNumber);
+					IActivitySafetyMessage message = saved.SafetyMessagesTaskDef.Cast<IActivitySafetyMessage>().Single();
+					Assert.Equal(act.ActivityDefinitionKey, message.ActivityKey.ActivityDefinitionKey);
+					Assert.Equal(hardHat.Code, message.Code.Code);
+
+					// A work order of the activity: the task picked on its planned tasks grid brings them along.
+					WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Main St" });
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet woViewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(woViewer).RunRule("AddEstTaskToActivity"));
+					TaskDefinitionPopupApplet popup = Launched<TaskDefinitionPopupApplet>(session, "TaskDefinitionPopupGrid.aspx");
+					WmDatabase.Ok(Serve(popup).RunRule("OnSearchTaskDefinition"));
+					GridState picked = new GridState("gTasks");
+					picked.Columns.Add(new GridColumn("gdTaskKey", "", "TaskDefinitionKey"));
+					picked.KeyColumn = "gdTaskKey";
+					picked.BindSource(popup.CompList.GetByID("TaskDefinitionCollection"));
+					picked.SelectedKey = saved.TaskDefinitionKey;
+					WmDatabase.Ok(Serve(popup, new TestField { ID = "gTasks", Value = picked }).RunRule("OnSelectTaskDefinition"));
+					EstimatedTaskCollection planned = new EstimatedTaskCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(planned.Load());
+					EstimatedTask plannedTask = (EstimatedTask)planned.Cast<IEstimatedTask>().Single();
+					db.Track(plannedTask);
+					EstimatedLabor plannedLabor = plannedTask.EstimatedLabors.Cast<EstimatedLabor>().Single();
+					db.Track(plannedLabor);
+					Assert.Equal("LABORER", plannedLabor.JobClassification.Code);
+					Assert.Equal(2, plannedLabor.QuantityRequired);
+					Assert.Equal(4, plannedTask.Task.TaskMaterials.Cast<ITaskMaterial>().Single().RequiredQuantity);
+					Assert.Equal(hardHat.Code, plannedTask.Task.SafetyMessagesTaskDef.Cast<IActivitySafetyMessage>().Single().Code.Code);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void MilestonesInARowStatusChecksDetailLinksAndProcedures()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("MS");
+				ActivityDetailType depth = db.Add(new ActivityDetailType { Activity = act, Description = "Depth", DisplayOrder = 1 });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityDefinitionApplet", null));
+					ActivityDefinitionApplet tree = Launched<ActivityDefinitionApplet>(session, "WorkManagementApplet/ActivityDefinition.aspx");
+					string milestones = "WorkFlowStatus." + act.ActivityCode;
+					WmDatabase.Ok(Serve(tree, Tree(milestones)).RunRule("OnClickNodeRule"));
+
+					// Two milestones added one after the other in the same screen.
+					foreach (string code in new[] { "M1", "M2" })
+					{
+						WmDatabase.Ok(Serve(tree, Tree(milestones)).RunRule("AddMilestonetoActivity"));
+						Assert.Contains("MilestoneForm.aspx", AppletStore.TakeNavigation(session));
+						((IMilestone)tree.CompList.GetByID("Milestone")).Description = code;
+						WmDatabase.Ok(Serve(tree, Tree(milestones), new TestField { ID = "ebMilestoneCode", Value = code }).RunRule("OnSaveMilestoneCode"));
+						Assert.Contains("ActivityDefinition.aspx", AppletStore.TakeNavigation(session));
+					}
+					MilestoneCollection added = new MilestoneCollection { ParentActivity = act.ActivityDefinitionKey };
+					WmDatabase.Ok(added.Load());
+					Assert.Equal(new[] { "M1", "M2" }, added.Cast<IMilestone>().Select(m => m.Code).OrderBy(c => c).ToArray());
+					foreach (IMilestone m in added) { db.Track(m); }
+
+					// A status check of M1: after Save the panel shows the status checks again, with it.
+					string checks = "Status_" + act.ActivityCode + ".M1";
+					Serve(tree, Tree(milestones));
+					WmDatabase.Ok(tree.RunInitialLoad());
+					WmDatabase.Ok(Serve(tree, Tree(checks)).RunRule("OnClickNodeRule"));
+					WmDatabase.Ok(Serve(tree, Tree(checks)).RunRule("StatusCheckAdd"));
+					Assert.Contains("MilestoneStatusCheck.aspx", AppletStore.TakeNavigation(session));
+					((IStatusCheck)tree.CompList.GetByID("StatusCheck")).CheckTitle = "Post plumb";
+					WmDatabase.Ok(Serve(tree, Tree(checks), new TestField { ID = "ebFormula", Value = "" }).RunRule("OnStatusCheckSave"));
+					Assert.Contains("ActivityDefinition.aspx", AppletStore.TakeNavigation(session));
+					Assert.EndsWith("StatusChecksGrid.ascx", tree.ContainerViews["UserControlContainer1"][1]);
+					IStatusCheck check = ((IMilestone)tree.CompList.GetByID("Milestone")).StatusCheckMilestone.Cast<IStatusCheck>().Single();
+					db.Track(check);
+					Assert.Equal("Post plumb", check.CheckTitle);
+
+					// Detail types of M1: Add opens the lookup of the activity's detail types; the one picked is linked.
+					string details = "Detail_" + act.ActivityCode + ".M1";
+					WmDatabase.Ok(Serve(tree, Tree("MilestoneCode_" + act.ActivityCode + ".M1")).RunRule("LoadChildrenRuleLocal"));
+					WmDatabase.Ok(Serve(tree, Tree(details)).RunRule("OnClickNodeRule"));
+					Grid links = new Grid { ID = "MilestoneDetailsGrid1", DataMember = "MilestoneDetailLinkCollection" };
+					links.State.Bind = "MilestoneDetailLinkCollection";
+					WmDatabase.Ok(Serve(tree, Tree(details), links).RunRule("OnAddMSDetailType"));
+					MilestoneDetailsLinkApplet lookup = Launched<MilestoneDetailsLinkApplet>(session, "Host.aspx");
+					lookup.EndRequest();
+					Grid found = new Grid { ID = "gridDetailTypes", DataMember = "ActivityDetailTypeCollection" };
+					found.Columns.Add(new GridColumn("gcDetailTypeKey", "", "ActivityDetailType.ActivityDetailTypeKey"));
+					found.KeyColumn = "gcDetailTypeKey";
+					found.State.Bind = "ActivityDetailTypeCollection";
+					WmDatabase.Ok(Serve(lookup, found).RunRule("PerformSearch"));
+					found.State.BindSource(lookup.CompList.GetByID("ActivityDetailTypeCollection"));
+					WmDatabase.Ok(found.State.SelectRowByKey(depth.ActivityDetailTypeKey, true));
+					WmDatabase.Ok(Serve(lookup, found).RunRule("SelectSearchResult"));
+					Assert.True(lookup.IsClosed);
+					MStoneDetailLinkCollection linked = new MStoneDetailLinkCollection { MilestoneKey = added.Cast<IMilestone>().Single(m => m.Code == "M1").MilestoneKey };
+					WmDatabase.Ok(linked.Load());
+					IMStoneDetailLink link = linked.Cast<IMStoneDetailLink>().Single();
+					db.Track(link);
+					Assert.Equal(depth.ActivityDetailTypeKey, link.DetailKey.ActivityDetailTypeKey);
+
+					// Standard operating procedures of M1: edited in their window and kept.
+					string sop = "SOP_" + act.ActivityCode + ".M1";
+					WmDatabase.Ok(Serve(tree, Tree(sop)).RunRule("OnClickNodeRule"));
+					WmDatabase.Ok(Serve(tree, Tree(sop)).RunRule("OnEditSOP"));
+					Assert.Contains("SOP.aspx", AppletStore.TakeNavigation(session));
+					((IMilestone)tree.CompList.GetByID("Milestone")).Comments = "Cone off the lane";
+					WmDatabase.Ok(Serve(tree, Tree(sop)).RunRule("OnSaveSOP"));
+					Assert.EndsWith("SOP.ascx", tree.ContainerViews["UserControlContainer1"][1]);
+					Milestone kept = new Milestone { MilestoneKey = link.MilestoneKey.MilestoneKey };
+					WmDatabase.Ok(kept.LoadByKey());
+					Assert.Equal("Cone off the lane", kept.Comments);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
 				}
 			}
 		}

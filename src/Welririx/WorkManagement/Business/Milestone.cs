@@ -134,6 +134,19 @@ namespace Welririx.WorkManagement
 			return base.Add();
 		}
 
+		/// <summary>
+		/// Loads the milestone that its code and activity name when both are given (the screens
+		/// reuse one milestone, so a key left from another milestone does not count), else as
+		/// every component loads.
+		/// </summary>
+		public override Result Load()
+		{
+			if (string.IsNullOrEmpty(Code) || ParentActivity.ActivityDefinitionKey <= 0)
+				return base.Load();
+			MilestoneKey = 0;
+			return LoadByID();
+		}
+
 		/// <summary>Saves the milestone: its code must stay unique within the activity.</summary>
 		public override Result Update()
 		{
