@@ -7,3 +7,5 @@
 	<welririx:gridcolumn id="gcPropertyValue" runat="server" datafield="PropertyValue" headertext="Value" defaultvalue=""></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcDetailDelete" runat="server" headertext="" columntype="DeleteButton"></welririx:gridcolumn>
 </welririx:grid>
+<welririx:button id="btnSelectProperty" runat="server" buttontext="Select Property" rule="OnSelectSingleProperty" causesvalidation="false"></welririx:button>
+<welririx:button id="btnSelectProperties" runat="server" buttontext="Select Properties" rule="OnSelectMultipleProperties" causesvalidation="false"></welririx:button>

@@ -7,4 +7,6 @@
 	<welririx:gridcolumn id="gcKey" runat="server" datafield="StandardWorkOrderDetailKey" columntype="Hidden"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcDetailDelete" runat="server" headertext="" columntype="DeleteButton"></welririx:gridcolumn>
 </welririx:grid>
+<welririx:button id="btnSelectProperty" runat="server" buttontext="Select Property" rule="OnSelectSingleProperty" causesvalidation="false"></welririx:button>
+<welririx:button id="btnSelectProperties" runat="server" buttontext="Select Properties" rule="OnSelectMultipleProperties" causesvalidation="false"></welririx:button>
 <welririx:button id="btnAddDetail" runat="server" buttontext="Save New Value" rule="OnGridRowAdd" causesvalidation="false"></welririx:button>
