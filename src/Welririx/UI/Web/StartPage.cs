@@ -144,6 +144,18 @@ namespace Welririx.UI.Web
 			"Welririx.WorkManagement.WOAssignedCalendarApplet",
 			"Welririx.WorkManagement.GroupProjectCalendarApplet"
 		};
+
+		/// <summary>
+		/// The actions that a to-do list's client offers on its selected rows (text, then the rule,
+		/// which takes the grid id): a command for each that the item has.
+		/// </summary>
+		public static readonly string[][] ToDoListActions = new string[][]
+		{
+			new string[] { "Change responsibility", "OpenChangeRespWindow" },
+			new string[] { "Link service request", "OpenLinkWindow" },
+			new string[] { "Unlink service request", "UnlinkServiceRequest" },
+			new string[] { "Schedule", "OpenSchdInspWindow" }
+		};
 		#endregion
 
 		#region Fields
@@ -349,6 +361,13 @@ namespace Welririx.UI.Web
 				catch (Exception ex)
 				{
 					result = Result.FromException(list, ex);
+				}
+				foreach (string[] action in ToDoListActions)
+				{
+					if (item.GetType().GetMethod(action[1], new Type[] { typeof(string) }) != null)
+					{
+						commands.Add(new MenuCommand(action[0], action[1]));
+					}
 				}
 				int index = 0;
 				foreach (MenuCommand command in commands)
