@@ -47,6 +47,10 @@
 				labelcaption="Causes Outage" labelwidth="140px"></welririx:checkbox>
 			<welririx:checkbox id="cbPotentialServiceRequest" runat="server" propertyname="PotentialServiceRequest" isnewline="true"
 				labelcaption="Potential Service Request" labelwidth="140px"></welririx:checkbox>
+			<welririx:editbox id="ebRequestNumber" runat="server" propertyname="ServiceRequest.ServiceRequestNumber" datafieldtype="Integer"
+				objectrule="OnRequestPopup" isnewline="true" labelcaption="Service Request #" labelwidth="140px" columns="12"></welririx:editbox>
+			<welririx:editbox id="ebGroupProject" runat="server" propertyname="GroupProject.GroupProjectKey" datafieldtype="Integer"
+				objectrule="OnPopupGroupProject" infoviewer="OnGroupProjectInfoViewer" isnewline="true" labelcaption="Group Project #" labelwidth="140px" columns="12"></welririx:editbox>
 			<welririx:editbox id="EditBox2" runat="server" propertyname="Comments" isnewline="true"
 				labelcaption="Comments" labelwidth="140px" columns="60"></welririx:editbox>
 		</welririx:groupbox>
@@ -54,6 +58,7 @@
 			<welririx:button id="btnPrev" runat="server" buttontext="Previous" rule="OnCreateWorkOrderPrevClick" causesvalidation="false"></welririx:button>
 			<welririx:button id="btnNext" runat="server" buttontext="Next" rule="OnCreateWorkOrderNextClick"></welririx:button>
 			<welririx:button id="btnSave" runat="server" buttontext="Save" rule="CreateWorkOrderSaveRule"></welririx:button>
+			<welririx:button id="btnInformation" runat="server" buttontext="Procedures" rule="OpenSOP" causesvalidation="false"></welririx:button>
 			<welririx:button id="btnCancel" runat="server" buttontext="Cancel" rule="CloseRule" causesvalidation="false"></welririx:button>
 		</welririx:navigationbar>
 	</form>

@@ -26,11 +26,20 @@
 			<welririx:checkbox id="cbMajorFailure" runat="server" propertyname="IsAssetFailure" isnewline="true"
 				labelcaption="Major Failure" labelwidth="140px"></welririx:checkbox>
 		</welririx:groupbox>
+		<welririx:grid id="gFailures" runat="server" datamember="WorkOrder" propertyname="Failures" keycolumn="gcFailureKey"
+			canadd="true" canedit="true" candelete="true" pagesize="15" caption="Failures">
+			<welririx:gridcolumn id="gcFailure" runat="server" datafield="Failure" headertext="Failure"></welririx:gridcolumn>
+			<welririx:gridcolumn id="gcDesc" runat="server" datafield="Description" headertext="Description"></welririx:gridcolumn>
+			<welririx:gridcolumn id="gcFailureDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
+			<welririx:gridcolumn id="gcFailureKey" runat="server" datafield="HistoryFailureKey" columntype="Hidden"></welririx:gridcolumn>
+		</welririx:grid>
+		<welririx:button id="btnFailureCode" runat="server" buttontext="Find Failure Code" rule="OnFailureCodePopup" causesvalidation="false"></welririx:button>
 		<welririx:groupbox id="gbComments" runat="server" caption="Comments" datamember="WorkOrder" visible="true">
 			<welririx:htmlcomments id="HTMLComments1" runat="server" propertyname="Comments"></welririx:htmlcomments>
 		</welririx:groupbox>
 		<welririx:navigationbar id="NavigationBar1" runat="server">
 			<welririx:button id="btnPrev" runat="server" buttontext="Previous" rule="OnCreateWorkOrderPreviousClick"></welririx:button>
+			<welririx:button id="btnNext" runat="server" buttontext="Next" rule="OnCreateWorkOrderPage2NextClick"></welririx:button>
 			<welririx:button id="btnSave" runat="server" buttontext="Save" rule="CreateWorkOrderSaveRule"></welririx:button>
 			<welririx:button id="btnCancel" runat="server" buttontext="Cancel" rule="CloseRule" causesvalidation="false"></welririx:button>
 		</welririx:navigationbar>
