@@ -15,6 +15,8 @@
 		isnewline="true" labelcaption="Allow Spot Inspections" labelwidth="100px"></welririx:checkbox>
 	<welririx:editbox id="ebComments" runat="server" visible="true" propertyname="Comments" required="false"
 		isnewline="true" labelcaption="Comments" labelwidth="100px" width="250px" columns="50"></welririx:editbox>
+	<welririx:editbox id="ebApprovalType" runat="server" visible="true" propertyname="#ApprovalType.Name" required="false"
+		isnewline="true" labelcaption="Approval Type" labelwidth="100px" width="250px" columns="50"></welririx:editbox>
 </welririx:groupbox>
 <welririx:groupbox id="gbSafety" runat="server" caption="Safety Messages" visible="true">
 	<welririx:grid id="gdActSafetyMessage" runat="server" visible="true" datamember="ActivitySafetyMessages" caption="Activity"

@@ -123,6 +123,57 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void ApprovalTypeGivenInTheActivityViewerMakesTheSavedWorkOrderPending()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				try
+				{
+					AccessUser user = AccessUser.Load("wmadmin");
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(user);
+					WOApprovalType type = db.ApprovalType("Works", 5000m);
+					ActivityDefinition act = db.Activity("APPRV");
+					WorkOrder wo = new WorkOrder { Activity = act, Comments = db.Prefix };
+					wo.AssignedTo.EmployeeID = user.Employee.EmployeeID;
+					db.Add(wo);
+					TestSession session = new TestSession();
+
+					// The activity viewer's information tab names the approval type; Save keeps it.
+					WmDatabase.Ok(LaunchPage.Launch(session, Ns + "ActivityViewerApplet", act.ActivityCode));
+					Assert.Contains("ActivityViewer.aspx", AppletStore.TakeNavigation(session));
+					ActivityViewerApplet viewer = AppletStore.All(session).OfType<ActivityViewerApplet>().Last();
+					((IActivityDefinition)viewer.CompList.GetByID("ActivityDefinition")).ApprovalType.Name = type.Name;
+					Page page = new Page();
+					page.AttachApplet(viewer);
+					page.BeginServing();
+					WmDatabase.Ok(page.RunRule("UpdateRule"));
+					ActivityDefinition stored = new ActivityDefinition { ActivityDefinitionKey = act.ActivityDefinitionKey };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(type.WOApprovalTypeKey, stored.ApprovalType.WOApprovalTypeKey);
+
+					// The work order saved in its viewer is then pending approval on the start page.
+					WmDatabase.Ok(LaunchPage.Launch(session, Ns + "WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet woViewer = AppletStore.All(session).OfType<WorkOrderViewerApplet>().Last();
+					page = new Page();
+					page.AttachApplet(woViewer);
+					page.BeginServing();
+					WmDatabase.Ok(page.RunRule("UpdateRule"));
+					wo.WOApprovalLogs.Load();
+					IWOApprovalLog log = (IWOApprovalLog)wo.WOApprovalLogs.GetItem(0);
+					db.Track(log);
+					Assert.Equal(WOApprovalStatus.Pending, log.Status);
+					StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
+					VisualApplet shown;
+					Assert.Contains(wo.WorkOrderNumber, WorkOrders(Shown(start, "WorkOrderPendingApprovalsApplet", user, out shown)));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
 		public void ReviewWindowNeedsAReviewerWithTheDateThenRejects()
 		{
 			using (WmDatabase db = new WmDatabase())
