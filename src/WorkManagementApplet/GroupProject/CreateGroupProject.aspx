@@ -12,17 +12,20 @@
 		</welririx:groupbox>
 		<welririx:groupbox id="GroupBox4" runat="server" caption="Work Orders" visible="true">
 			<welririx:grid id="gridActivitiesAndAssets" runat="server" visible="true" datamember="GroupWorkOrders"
-				keycolumn="gcRowKey" canadd="false" candelete="false" canedit="false" showselection="true" multiselect="true"
+				keycolumn="gcRowKey" canadd="false" candelete="true" ondeleteruleid="RemoveActivityAssetRule" canedit="false" showselection="true" multiselect="true"
 				pagesize="15" pagerposition="Bottom" caption="Work Orders">
 				<welririx:gridcolumn id="gcWorkOrderNumber" runat="server" datafield="WorkOrderNumber" headertext="Work Order #"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcActivity" runat="server" datafield="Activity#.ActivityCode" headertext="Activity"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcAsset" runat="server" datafield="Asset#.ID" headertext="Asset"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcLocation" runat="server" datafield="Location" headertext="Location"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcRowKey" runat="server" datafield="GroupProject#.GroupProjectKey" columntype="Hidden"></welririx:gridcolumn>
 			</welririx:grid>
+			<welririx:button id="btnAddActivities" runat="server" buttontext="Add Activities and Assets" rule="AddActivitiesAndAssetsRule" causesvalidation="false"></welririx:button>
 			<welririx:button id="btnAddExisting" runat="server" buttontext="Add Existing Work Orders" rule="AddExistingWORule" causesvalidation="false"></welririx:button>
 			<welririx:button id="btnRemove" runat="server" buttontext="Remove Selected" rule="DeleteSelectedWorkOrders" causesvalidation="false"></welririx:button>
 		</welririx:groupbox>
 		<welririx:navigationbar id="NavigationBar1" runat="server">
+			<welririx:button id="navNext" runat="server" buttontext="Next" rule="OnNextPage"></welririx:button>
 			<welririx:button id="navSave" runat="server" buttontext="Save" rule="OnSaveButton"></welririx:button>
 			<welririx:button id="navCancel" runat="server" buttontext="Cancel" rule="DefaultCancelRule" causesvalidation="false"></welririx:button>
 		</welririx:navigationbar>

@@ -4,6 +4,7 @@
 <welririx:navigationbar id="NavigationBar1" runat="server">
 	<welririx:button id="btnSearch" runat="server" buttontext="Search" rule="PerformSearch" causesvalidation="false"></welririx:button>
 	<welririx:button id="btnClear" runat="server" buttontext="Clear" rule="ClearForm" causesvalidation="false"></welririx:button>
+	<welririx:button id="btnEdit" runat="server" buttontext="Edit" rule="EditGPrule" causesvalidation="false"></welririx:button>
 	<welririx:button id="btnDelete" runat="server" buttontext="Delete Selected" rule="DeleteGroupProjectsRule" causesvalidation="false"></welririx:button>
 </welririx:navigationbar>
 <welririx:searchgridlayout id="SearchGridLayout1" runat="server" visible="true" datamember="GroupProjectColl">

@@ -60,6 +60,12 @@ namespace Welririx.Core.Business
 		/// <summary>Enumerates the items.</summary>
 		protected abstract IEnumerator Items();
 
+		/// <summary>
+		/// Takes out of the collection (not out of the database) the items that were read from the
+		/// database and whose row is no longer there; items not stored yet stay.
+		/// </summary>
+		public abstract Result DropDeletedItems();
+
 		IEnumerator IEnumerable.GetEnumerator() { return Items(); }
 
 		/// <summary>
@@ -375,6 +381,32 @@ namespace Welririx.Core.Business
 			catch (Exception ex)
 			{
 				return new Result(this, 2052, ResultSeverity.Error, "Load of " + GetType().Name + " failed: " + ex.Message, ex);
+			}
+		}
+
+		/// <summary>See <see cref="ComponentCollection.DropDeletedItems"/>; one query for all stored items.</summary>
+		public override Result DropDeletedItems()
+		{
+			List<T> stored = m_Items.FindAll(i => i.IsLoaded && !NullDefault.IsNullDefault(i.PrimaryKey));
+			if (stored.Count == 0) return Result.NoDataFound;
+			try
+			{
+				ComponentMap map = ItemMap;
+				Array keys = Array.CreateInstance(map.Key.Property.PropertyType, stored.Count);
+				for (int i = 0; i < stored.Count; i++)
+					keys.SetValue(stored[i].PrimaryKey, i);
+				DataTable dt = GetProvider().Select("SELECT " + map.Key.QuotedColumn + " FROM " + map.QuotedTable + " WHERE " + map.Key.QuotedColumn + " = ANY(@k)",
+					new[] { new Npgsql.NpgsqlParameter("k", keys) });
+				HashSet<object> present = new HashSet<object>(dt.Rows.Cast<DataRow>().Select(r => DbValues.FromDb(r[0], map.Key.Property.PropertyType)));
+				foreach (T item in stored)
+				{
+					if (!present.Contains(item.PrimaryKey)) m_Items.Remove(item);
+				}
+				return Result.Success;
+			}
+			catch (Exception ex)
+			{
+				return new Result(this, 2058, ResultSeverity.Error, "Check of the stored items of " + GetType().Name + " failed: " + ex.Message, ex);
 			}
 		}
 

@@ -32,6 +32,8 @@ namespace Welririx.WorkManagement
 		[NotMapped] public IGroupProjectVehicleCostCollection GroupProjectVehicleCosts { get { return GetCollection<IGroupProjectVehicleCostCollection>("GroupProjectVehicleCosts", "GroupProject"); } }
 		/// <summary>The description of the group project.</summary>
 		public string ProjectDescription { get; set; }
+		/// <summary>The comments of the group project.</summary>
+		public string Comments { get; set; }
 		/// <summary>The work orders of the group project.</summary>
 		[NotMapped] public IWorkOrderCollection WorkOrders { get { return GetCollection<IWorkOrderCollection>("WorkOrders", "GroupProject"); } }
 		#endregion

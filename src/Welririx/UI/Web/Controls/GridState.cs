@@ -374,10 +374,20 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>
 		/// Rebuilds the rows from the data when they are shown next; with dropEdits the pending
 		/// added rows, updates and deleted keys are dropped as well (the applet took them). Rows
-		/// that code added as data (AddDataRow) are the grid's data and stay.
+		/// that code added as data (AddDataRow) are the grid's data and stay. With dropEdits a bound
+		/// collection also lets go of the items whose rows were deleted from the database (through
+		/// another copy of the item), so the grid no longer shows them.
 		/// </summary>
 		public Result Refresh(bool dropEdits)
 		{
+			Result result = Result.Success;
+			Welririx.Core.Business.ComponentCollection collection = m_DataSource as Welririx.Core.Business.ComponentCollection;
+			if (dropEdits && collection != null)
+			{
+				result = collection.DropDeletedItems();
+				if (result.IsNoDataFound)
+					result = Result.Success;
+			}
 			if (dropEdits)
 			{
 				List<KeyValuePair<string, Dictionary<string, object>>> dataRows = m_Added.FindAll(delegate(KeyValuePair<string, Dictionary<string, object>> a) { return m_DataRows.Contains(a.Key); });
@@ -388,7 +398,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			NeedsRefresh = true;
 			Invalidate();
-			return Result.Success;
+			return result;
 		}
 
 		/// <summary>Rebuilds the rows from the data when they are shown next, keeping the pending edits.</summary>
