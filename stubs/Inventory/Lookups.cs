@@ -1,6 +1,7 @@
 // STAND-INS for the Inventory module's pickers that the first commit opens by moniker:
-// Welririx.Inventory.Setup.PartPopupApplet (parts of a task's materials, stock of a material cost)
-// and StockAreaPopupApplet (stock areas of a material cost). The real ones are the inventory
+// Welririx.Inventory.Setup.PartPopupApplet (parts of a task's materials, stock of a material cost),
+// StockAreaPopupApplet (stock areas of a material cost) and Transactions.ShowAreaPartLocationApplet
+// (the stock of an area, location and part). The real ones are the inventory
 // module's search screens; these show the shared lookup view (stubs/StandIns/LookupStandIn.cs)
 // over the parts, stock and stock areas in the database and return what their callers read.
 #region Using
@@ -21,6 +22,9 @@ namespace Welririx.Inventory.Setup
 	/// </summary>
 	public class PartPopupApplet : LookupStandIn
 	{
+		/// <summary>The columns of a stock row, named as the cost screens read them; the last is the key.</summary>
+		public static readonly string[] StockColumns = { "StockInformation.Part.PartNumber", "StockInformation.Part.Description", "StockInformation.StockArea.StockArea", "StockInformation.StockLocation.LocationName", "StockInformation.QuantityOnHand", "StockInformation.StockInformationKey" };
+
 		private bool ForStock
 		{
 			get { return GetStateValue<bool>("PartForStock"); }
@@ -33,13 +37,11 @@ namespace Welririx.Inventory.Setup
 		{
 			get
 			{
-				return ForStock
-					? new[] { "StockInformation.Part.PartNumber", "StockInformation.Part.Description", "StockInformation.StockArea.StockArea", "StockInformation.StockLocation.LocationName", "StockInformation.QuantityOnHand", "StockInformation.StockInformationKey" }
-					: new[] { "PartCatalog.PartNumber", "PartCatalog.Description" };
+				return ForStock ? StockColumns : new[] { "PartCatalog.PartNumber", "PartCatalog.Description" };
 			}
 		}
 
-		protected override int KeyIndex { get { return ForStock ? 5 : 0; } }
+		protected override int KeyIndex { get { return ForStock ? StockColumns.Length - 1 : 0; } }
 		protected override int FilterIndex { get { return 0; } }
 
 		/// <summary>Opens on the parts (or their stock) starting with the text.</summary>
@@ -78,6 +80,37 @@ namespace Welririx.Inventory.Setup
 		protected override Result Picked(GridState state)
 		{
 			return CloseModalView(Convert.ToString(state.SelectedKey));
+		}
+	}
+}
+
+namespace Welririx.Inventory.Transactions
+{
+	/// <summary>
+	/// The stock rows of the stock area, location and part the caller typed (each one that is
+	/// given); the GridState's cells are named as PartPopupApplet's stock rows.
+	/// </summary>
+	public class ShowAreaPartLocationApplet : LookupStandIn
+	{
+		protected override string Module { get { return "Inventory"; } }
+		protected override string Component { get { return "StockInformation"; } }
+		protected override string[] Columns { get { return Welririx.Inventory.Setup.PartPopupApplet.StockColumns; } }
+		protected override int KeyIndex { get { return Columns.Length - 1; } }
+
+		/// <summary>Opens on the stock of the area, location and part (the title is the real screen's).</summary>
+		public Result InitView(string stockArea, string location, string partNumber, string title)
+		{
+			DBOperativeCollection wheres = new DBOperativeCollection();
+			wheres.Add(new IDOperativeByCommonID(Module, "StockInformation.IsDeleted", ComparisonOperator.Equal, 0));
+			if ((stockArea ?? "").Trim().Length > 0)
+			{
+				wheres.Add(new IDOperativeByCommonID(Module, "StockInformation.StockArea.StockArea", ComparisonOperator.Equal, stockArea.Trim()));
+			}
+			if ((location ?? "").Trim().Length > 0)
+			{
+				wheres.Add(new IDOperativeByCommonID(Module, "StockInformation.StockLocation.LocationName", ComparisonOperator.Equal, location.Trim()));
+			}
+			return OpenLookup(partNumber, wheres);
 		}
 	}
 }

@@ -130,6 +130,12 @@ namespace Welririx.StandIns
 			return CloseView();
 		}
 
+		/// <summary>The value of the column at the position in the first picked row.</summary>
+		protected static object Cell(GridState state, int index)
+		{
+			return state.SelectedRows[0].Cells[index].Value;
+		}
+
 		/// <summary>What Select returns: the GridState of the grid (a lookup returns another value by overriding).</summary>
 		protected virtual Result Picked(GridState state)
 		{
