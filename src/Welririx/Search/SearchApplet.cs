@@ -261,6 +261,8 @@ namespace Welririx.Search
 			{
 				builder.WhereOperatives.AddRange(m_FixedWheres);
 			}
+			// the search form's fields narrow every part of the union
+			builder.WhereOperatives.AddRange(GetSearchWheres());
 			builder.MaxRecords = m_MaxRecords;
 			Welririx.Core.Data.Paging.DataSetPager pager;
 			Result result = builder.ExecuteSql(unions, out pager);

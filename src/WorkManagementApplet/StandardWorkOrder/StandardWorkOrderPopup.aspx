@@ -6,7 +6,7 @@
 	<form id="Form1" runat="server">
 		<h1>Select a Standard Work Order</h1>
 		<welririx:groupbox id="GroupBox1" runat="server" caption="Search" visible="true">
-			<welririx:editbox id="SearchEdit_EBName" runat="server" isnewline="true" labelcaption="Name"
+			<welririx:editbox id="SearchEdit_EBName" runat="server" propertyname="Name" isnewline="true" labelcaption="Name"
 				labelwidth="100px" columns="30"></welririx:editbox>
 			<welririx:button id="btnSearch" runat="server" buttontext="Search" rule="PerformSearch" causesvalidation="false"></welririx:button>
 		</welririx:groupbox>

@@ -173,5 +173,98 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void CompletionAndAgencyStepsSaveAndProceduresLeadBackToTheDetails()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("SWEEP");
+				act.StandardOperatingProcedures = "Cone off the lane first.";
+				WmDatabase.Ok(act.Update());
+				db.Add(new Milestone { ParentActivity = act, Code = db.Prefix + "OPEN", MilestoneOrder = 1 });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.CreateWorkOrderApplet", null));
+					CreateWorkOrderApplet create = Launched<CreateWorkOrderApplet>(session, "CreateWorkOrderStep1.aspx");
+					WmDatabase.Ok(Serve(create, new Tree { ID = "Tree1" }, new EditBox { ID = "ebActivityCode", Text = act.ActivityCode }).RunRule("OnNextFromActivityTree"));
+					Assert.Contains("CreateWorkOrder.aspx", AppletStore.TakeNavigation(session));
+
+					// Procedures: the activity's text shows; "Back to the work order" returns to the details.
+					WmDatabase.Ok(Serve(create).RunRule("OpenSOP"));
+					Assert.Contains("SOPWithOutSave.aspx", AppletStore.TakeNavigation(session));
+					HTMLComments sop = new HTMLComments { ID = "HTMLSOP" };
+					Serve(create, sop);
+					WmDatabase.Ok(create.RunInitialLoad());
+					Assert.Equal("Cone off the lane first.", sop.Text);
+					WmDatabase.Ok(Serve(create).RunRule("OnCreateWorkOrderPreviousClick"));
+					Assert.Contains("CreateWorkOrder.aspx", AppletStore.TakeNavigation(session));
+
+					// Next to the completion page, Next to the agency details, Save there.
+					IWorkOrder wo = (IWorkOrder)create.CompList.GetByID("WorkOrder");
+					wo.Location = db.Prefix + "Agency lane";
+					WmDatabase.Ok(Serve(create).RunRule("OnCreateWorkOrderNextClick"));
+					Assert.Contains("CreateWorkOrderPage2.aspx", AppletStore.TakeNavigation(session));
+					WmDatabase.Ok(Serve(create).RunRule("OnCreateWorkOrderPage2NextClick"));
+					Assert.Contains("WOPersonalization.aspx", AppletStore.TakeNavigation(session));
+					Result saved = Serve(create).RunRule("CreateWorkOrderSaveRule");
+					if (wo.WorkOrderNumber > 0) { db.Track(wo); }
+					WmDatabase.Ok(saved);
+					Assert.Contains("PostSubmitWO.aspx", AppletStore.TakeNavigation(session));
+					WorkOrder stored = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(db.Prefix + "Agency lane", stored.Location);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void FromAServiceRequestThroughItsActivityAndAssetSteps()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("REQ");
+				db.Add(new Milestone { ParentActivity = act, Code = db.Prefix + "OPEN", MilestoneOrder = 1 });
+				Welririx.CRM.RequestType type = db.Add(new Welririx.CRM.RequestType { RequestType = db.Prefix + "POT", Description = "Pothole", AllowWorkOrder = true });
+				Welririx.CRM.ServiceRequest sr = db.Add(new Welririx.CRM.ServiceRequest { RequestType = type, Description = "New pothole" });
+
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The service request's screen opens the wizard with the request.
+					CreateWorkOrderApplet create = (CreateWorkOrderApplet)AppletStore.Create(session, "Welririx.WorkManagement.CreateWorkOrderApplet");
+					WmDatabase.Ok(create.RunSetDefaultValues());
+					WmDatabase.Ok(create.InvokeInitView(new object[] { sr, false }));
+					Assert.Contains("CreateWorkOrderExtra.aspx", AppletStore.TakeNavigation(session));
+
+					// The activity typed: the asset step, then the details of a work order for the request.
+					WmDatabase.Ok(Serve(create, new EditBox { ID = "ebActivityCode", Text = act.ActivityCode }).RunRule("OnValidateActivityCode"));
+					Assert.Contains("CreateWorkOrderExtra2.aspx", AppletStore.TakeNavigation(session));
+					Serve(create, new Grid { ID = "gdAsset" });
+					WmDatabase.Ok(create.RunInitialLoad());
+					WmDatabase.Ok(Serve(create, new Grid { ID = "gdAsset" }).RunRule("OnSelectAsset"));
+					Assert.Contains("CreateWorkOrder.aspx", AppletStore.TakeNavigation(session));
+					IWorkOrder wo = (IWorkOrder)create.CompList.GetByID("WorkOrder");
+					Result saved = Serve(create).RunRule("CreateWorkOrderSaveRule");
+					if (wo.WorkOrderNumber > 0) { db.Track(wo); }
+					WmDatabase.Ok(saved);
+					WorkOrder stored = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(act.ActivityDefinitionKey, stored.Activity.ActivityDefinitionKey);
+					Assert.Equal(sr.ServiceRequestNumber, stored.ServiceRequest.ServiceRequestNumber);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
