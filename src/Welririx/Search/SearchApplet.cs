@@ -315,7 +315,8 @@ namespace Welririx.Search
 			{
 				IValueControl valueControl = control as IValueControl;
 				WelririxControl field = control as WelririxControl;
-				if (valueControl == null || field == null || valueControl is Grid)
+				// a field holding an entry that failed its check (its message shows) is no criterion
+				if (valueControl == null || field == null || valueControl is Grid || !field.IsValid)
 				{
 					continue;
 				}
@@ -402,18 +403,24 @@ namespace Welririx.Search
 
 		/// <summary>
 		/// The value of a search range's box (0 from, 1 to): null when empty, a date when the range
-		/// is of dates (the "to" date up to the end of its day), else the text.
+		/// is of dates (the "to" date up to the end of its day; null when the box holds no date,
+		/// whose message shows), else the text.
 		/// </summary>
 		private static object RangeEnd(SearchRange range, int index)
 		{
-			string text = range.Items[index].Text.Trim();
+			EditBox box = range.Items[index];
+			string text = box.Text.Trim();
 			if (text.Length == 0)
 			{
 				return null;
 			}
-			DateTime date;
-			if (range.DataFieldType.StartsWith("Date", StringComparison.OrdinalIgnoreCase) && DateTime.TryParse(text, out date))
+			if (range.DataFieldType.StartsWith("Date", StringComparison.OrdinalIgnoreCase))
 			{
+				DateTime date = box.DateValue;
+				if (date == NullDefault.DateTimeDefault)
+				{
+					return null;
+				}
 				return index == 1 && date.TimeOfDay == TimeSpan.Zero ? date.AddDays(1).AddTicks(-1) : date;
 			}
 			return text;

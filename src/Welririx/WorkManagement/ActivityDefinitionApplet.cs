@@ -2586,7 +2586,7 @@ namespace Welririx.WorkManagement
                                             // owner at NewAct, so the copy belongs to the new
                                             // activity rather than the source.
                                             destActType.CopyFrom(sActAType, false);
-                                            destActType.Activity.CopyFrom(NewAct, true);
+                                            destActType.Activity.CopyFrom(NewAct);
 
                                             result += destActType.Add();
                                         }
@@ -2611,7 +2611,7 @@ namespace Welririx.WorkManagement
                                         {
                                             ITaskDefinition destTask = (ITaskDefinition)this.NewComponent("Welririx.WorkManagement.TaskDefinition");
                                             destTask.CopyFrom(sTask, false);
-                                            destTask.ParentActivity.CopyFrom(NewAct, true);
+                                            destTask.ParentActivity.CopyFrom(NewAct);
 
                                             result += destTask.Add();
                                             // The task is reloaded after Add so its new key is
@@ -2717,7 +2717,7 @@ namespace Welririx.WorkManagement
                                                 destSafetyMessThroughTask.CopyFrom(sSafetyMessThroughTask, false);
 
                                                 destSafetyMessThroughTask.Task.TaskDefinitionKey = (int)taskHashTable[sSafetyMessThroughTask.Task.TaskDefinitionKey];
-                                                destSafetyMessThroughTask.ActivityKey.CopyFrom(NewAct, true);
+                                                destSafetyMessThroughTask.ActivityKey.CopyFrom(NewAct);
                                                 result += destSafetyMessThroughTask.Add();
                                             }
                                             #endregion
@@ -2749,7 +2749,7 @@ namespace Welririx.WorkManagement
                                         {
                                             IActivityDetailType destActDetType = (IActivityDetailType)this.NewComponent("Welririx.WorkManagement.ActivityDetailType");
                                             destActDetType.CopyFrom(sActADetTyp, false);
-                                            destActDetType.Activity.CopyFrom(NewAct, true);
+                                            destActDetType.Activity.CopyFrom(NewAct);
 
                                             result += destActDetType.Add();
 
@@ -2778,7 +2778,7 @@ namespace Welririx.WorkManagement
                                         {
                                             IActivityConstraint destActConstr = (IActivityConstraint)this.NewComponent("Welririx.WorkManagement.ActivityConstraint");
                                             destActConstr.CopyFrom(sActConstr, false);
-                                            destActConstr.Activity.CopyFrom(NewAct, true);
+                                            destActConstr.Activity.CopyFrom(NewAct);
 
                                             result += destActConstr.Add();
                                         }
@@ -2801,7 +2801,7 @@ namespace Welririx.WorkManagement
                                         {
                                             IMilestone destMs = (IMilestone)this.NewComponent("Welririx.WorkManagement.Milestone");
                                             destMs.CopyFrom(sMs, false);
-                                            destMs.ParentActivity.CopyFrom(NewAct, true);
+                                            destMs.ParentActivity.CopyFrom(NewAct);
 
                                             result += destMs.Add();
                                             // The source milestone is reloaded next to the copy,

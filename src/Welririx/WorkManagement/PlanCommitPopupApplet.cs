@@ -76,7 +76,7 @@ namespace Welririx.WorkManagement
 			Result result = Result.Success;
 			// The control value is cast straight to DateTime; an empty box is expected to come
 			// back as NullDefault.DateTimeDefault, which the next line rejects.
-			DateTime dtCommittedDate = GetControlValueContaining<DateTime>("ebCommittedDate");
+			DateTime dtCommittedDate = (DateTime) GetControlValueContaining("ebCommittedDate");
 			if (dtCommittedDate != NullDefault.DateTimeDefault)
 			{
 				// The chosen date goes back to the caller as the only element of the result array.

@@ -597,7 +597,7 @@ namespace Welririx.WorkManagement
 			}
 			}
 
-			res += CloseView(true, new object[0]);		
+			res += base.DefaultCloseRule();		
 			return res;
 		}
 		#endregion

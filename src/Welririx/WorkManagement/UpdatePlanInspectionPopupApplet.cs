@@ -652,7 +652,7 @@ namespace Welririx.WorkManagement
 					result += SetResourceNeed(oPIT, oPRClt);
 				}
 			}
-			result += CloseView(true, new object[0]);
+			result += base.DefaultCloseRule();
 			
 			return result;
 		}		

@@ -52,6 +52,40 @@ namespace Welririx.WorkManagement.Tests.Core
 		}
 
 		[Fact]
+		public void CopyKeepsTheKeySoACopiedReferencePointsAtTheSourceAndAnAddedCopyIsANewRow()
+		{
+			AccessGroup first = m_Db.Group("First", 0, true);
+			AccessGroup second = m_Db.Group("Second", 0, true);
+			AccessItem item = new AccessItem();
+			item.AccessName = m_Db.Prefix + "Copied";
+			item.AccessGroup.AccessGroupKey = first.AccessGroupKey;
+			Assert.True(item.Add().IsSuccess);
+
+			// copied without its key, then its reference copied from another group: it belongs there
+			AccessItem moved = new AccessItem();
+			Assert.True(moved.CopyFrom(item, false).IsSuccess);
+			Assert.Equal(0, moved.AccessId);
+			Assert.True(moved.AccessGroup.CopyFrom(second).IsSuccess);
+			Assert.True(moved.Add().IsSuccess);
+			AccessItem read = new AccessItem();
+			read.AccessId = moved.AccessId;
+			Assert.True(read.LoadByKey().IsSuccess);
+			Assert.Equal(second.AccessGroupKey, read.AccessGroup.AccessGroupKey);
+
+			// copied with its key it names the source's row; added, it is a new row beside it
+			AccessItem twin = new AccessItem();
+			Assert.True(twin.CopyFrom(item).IsSuccess);
+			Assert.Equal(item.AccessId, twin.AccessId);
+			twin.AccessName = m_Db.Prefix + "Twin";
+			Assert.True(twin.Add().IsSuccess);
+			Assert.NotEqual(item.AccessId, twin.AccessId);
+			read.AccessId = item.AccessId;
+			Assert.True(read.LoadByKey().IsSuccess);
+			Assert.Equal(m_Db.Prefix + "Copied", read.AccessName);
+			Assert.Equal(first.AccessGroupKey, read.AccessGroup.AccessGroupKey);
+		}
+
+		[Fact]
 		public void NamedTransactionRollsBack()
 		{
 			CDBProvider provider = new CDBProvider();

@@ -100,7 +100,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(viewerPage.RunRule("PopupCommitPlan"));
 					PlanCommitPopupApplet commit = Launched<PlanCommitPopupApplet>(session, "ResourcePlanner/CommitPlan.aspx");
 					commit.EndRequest();
-					Page commitPage = Serve(commit, new TestField { ID = "ebCommittedDate", Value = "2027-01-15" });
+					Page commitPage = Serve(commit, new EditBox { ID = "ebCommittedDate", DataFieldType = "Date", Text = "2027-01-15" });
 					WmDatabase.Ok(commit.RunInitialLoad());
 					WmDatabase.Ok(commitPage.RunRule("SaveDate"));
 					Plan saved = new Plan { PlanKey = planKey };

@@ -43,6 +43,7 @@ namespace Welririx.Core.Business
 		private bool m_AutoLoad = true;
 		private bool m_ProcessCollectionsRecursively;
 		private bool m_IsLoaded;
+		private bool m_KeyCopied;
 		private readonly Dictionary<string, ReferenceSlot> m_Refs = new Dictionary<string, ReferenceSlot>(StringComparer.OrdinalIgnoreCase);
 		private readonly Dictionary<string, ChildSlot> m_Children = new Dictionary<string, ChildSlot>(StringComparer.OrdinalIgnoreCase);
 
@@ -149,6 +150,7 @@ namespace Welririx.Core.Business
 		protected internal void SetLoaded(bool loaded)
 		{
 			m_IsLoaded = loaded;
+			if (loaded) m_KeyCopied = false;
 		}
 		#endregion
 
@@ -578,15 +580,25 @@ namespace Welririx.Core.Business
 			return pm == null ? null : pm.Property;
 		}
 
-		/// <summary>Copies the mapped properties (values and references) that the source has too, except the key.</summary>
+		/// <summary>
+		/// Copies the mapped properties (values and references) that the source has too, the key
+		/// among them: the copy names the source's row (a reference copied so points at it). Add of
+		/// a copy whose key came so inserts a new row with the next number.
+		/// </summary>
 		public virtual Result CopyFrom(object source)
+		{
+			return CopyFrom(source, true);
+		}
+
+		/// <summary>Copies as <see cref="CopyFrom(object)"/>; the key only when <paramref name="copyKey"/>.</summary>
+		public virtual Result CopyFrom(object source, bool copyKey)
 		{
 			if (source == null)
 				return new Result(this, 2003, ResultSeverity.Error, "Nothing to copy from");
 			Component sc = source as Component;
 			foreach (PropertyMap pm in Map.Columns)
 			{
-				if (pm.IsKey) continue;
+				if (pm.IsKey && !copyKey) continue;
 				if (pm.IsReference)
 				{
 					if (sc != null && sc.Map.Find(pm.Name) != null && sc.Map.Find(pm.Name).IsReference)
@@ -600,11 +612,20 @@ namespace Welririx.Core.Business
 				if (p == null || !p.CanRead || p.GetIndexParameters().Length > 0) continue;
 				try
 				{
-					pm.Property.SetValue(this, DbValues.ChangeType(p.GetValue(source, null), pm.Property.PropertyType), null);
+					object value = DbValues.ChangeType(p.GetValue(source, null), pm.Property.PropertyType);
+					pm.Property.SetValue(this, value, null);
+					if (pm.IsKey && !ReferenceEquals(source, this))
+						m_KeyCopied = !NullDefault.IsNullDefault(value);
 				}
 				catch (Exception) { /* a property of another type with the same name is not copied */ }
 			}
 			return Result.Success;
+		}
+
+		/// <summary>True when the key was copied from another component (CopyFrom) and no load or add has made it this one's since.</summary>
+		internal bool KeyCopied
+		{
+			get { return m_KeyCopied; }
 		}
 		#endregion
 	}

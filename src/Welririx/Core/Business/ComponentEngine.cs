@@ -167,7 +167,7 @@ namespace Welririx.Core.Business
 		#endregion
 
 		#region Add, Update, Delete
-		/// <summary>Inserts the component's row. An int/long key that is 0 gets MAX+1.</summary>
+		/// <summary>Inserts the component's row. An int/long key that is 0, or that was copied from another component, gets the next number.</summary>
 		public static Result Insert(Component comp)
 		{
 			ComponentMap map = comp.Map;
@@ -182,7 +182,7 @@ namespace Welririx.Core.Business
 				if (map.Key != null)
 				{
 					Type kt = map.Key.Property.PropertyType;
-					generateKey = (kt == typeof(int) || kt == typeof(long) || kt == typeof(short)) && NullDefault.IsNullDefault(map.Key.Property.GetValue(comp, null));
+					generateKey = (kt == typeof(int) || kt == typeof(long) || kt == typeof(short)) && (NullDefault.IsNullDefault(map.Key.Property.GetValue(comp, null)) || comp.KeyCopied);
 				}
 				foreach (PropertyMap pm in map.Columns)
 				{

@@ -251,8 +251,9 @@ namespace Welririx.UI.Web
 
 		#region Control values
 		/// <summary>
-		/// The value of the control (posted, or read from the live control), or of the grid cell
-		/// "gridId!columnId" of the grid's editor row; null when unknown.
+		/// The value of the control (posted, or read from the live control; a date box gives its
+		/// date, NullDefault.DateTimeDefault when empty), or of the grid cell "gridId!columnId" of
+		/// the grid's editor row; null when unknown.
 		/// </summary>
 		protected object GetControlValue(string name)
 		{
@@ -267,6 +268,11 @@ namespace Welririx.UI.Web
 				return cellGrid == null ? null : EditorCellValue(cellGrid.State, cellColumn);
 			}
 			Control control = FindControl(name);
+			EditBox dateBox = control as EditBox;
+			if (dateBox != null && dateBox.IsDate)
+			{
+				return dateBox.DateValue;
+			}
 			IValueControl valueControl = control as IValueControl;
 			if (valueControl != null)
 			{

@@ -46,10 +46,14 @@ namespace Welririx.UI.Web
 		#endregion
 
 		#region Default rules
-		/// <summary>Closes the screen; its parent's page shows again.</summary>
+		/// <summary>
+		/// Closes the screen: its parent's page shows again and the parent's callback runs (with no
+		/// values), so that the parent shows what the screen changed. A window the applet opened over
+		/// its own view goes back to that view.
+		/// </summary>
 		public virtual Result DefaultCloseRule()
 		{
-			return CloseView(false);
+			return CloseModalView();
 		}
 
 		/// <summary>Leaves the screen without saving; its parent's page shows again.</summary>

@@ -15,19 +15,6 @@ namespace Welririx.WorkManagement
 	[Serializable]
 	public abstract class WorkManagementComponent : Component
 	{
-		/// <summary>Copies the mapped values and references of <paramref name="source"/>; the key too when <paramref name="copyKey"/>.</summary>
-		public virtual Result CopyFrom(object source, bool copyKey)
-		{
-			Result r = CopyFrom(source);
-			if (r.IsSuccess && copyKey && source != null && Map.Key != null)
-			{
-				PropertyInfo kp = source.GetType().GetProperty(Map.Key.Name, BindingFlags.Public | BindingFlags.Instance);
-				if (kp != null && kp.CanRead)
-					Map.Key.Property.SetValue(this, DbValues.ChangeType(kp.GetValue(source, null), Map.Key.Property.PropertyType), null);
-			}
-			return r;
-		}
-
 		/// <summary>
 		/// As <see cref="CopyFrom(object, bool)"/>; with <paramref name="copyCollections"/> the items
 		/// of the source's child collections are copied too, as new items (no keys) of this one's.
@@ -46,9 +33,9 @@ namespace Welririx.WorkManagement
 				if (from == null || to == null || ReferenceEquals(from, to)) continue;
 				foreach (object item in from)
 				{
-					IComponent copy = ServerApplication.NewComponent(item.GetType(), UserInfo) as IComponent;
+					Component copy = ServerApplication.NewComponent(item.GetType(), UserInfo) as Component;
 					if (copy == null) continue;
-					r += copy.CopyFrom(item);
+					r += copy.CopyFrom(item, false);
 					if (r.HasFailed) return r;
 					r += to.Add(copy);
 				}

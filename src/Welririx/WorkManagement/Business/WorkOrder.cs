@@ -561,9 +561,7 @@ namespace Welririx.WorkManagement
 		public Result DuplicateFrom(IWorkOrder source)
 		{
 			if (source == null) return new Result(this, 6106, ResultSeverity.Error, "No work order to copy");
-			int number = WorkOrderNumber;
-			Result r = CopyFrom(source);
-			WorkOrderNumber = number;
+			Result r = CopyFrom(source, false);
 			CompletedDateTime = NullDefault.DateTimeDefault;
 			CompletedBy = null;
 			IsCompleted = false;

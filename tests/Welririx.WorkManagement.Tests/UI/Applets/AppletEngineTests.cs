@@ -79,6 +79,30 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			CompList.Add(record, "Record");
 			return InitViewEx(key, id);
 		}
+
+		public string Marked;
+
+		public Result Mark(string gridId) { Marked = gridId; return Result.Success; }
+	}
+
+	/// <summary>A page applet that hands every rule but its own to its contained costs, with their grid (as the start page does).</summary>
+	public class RoutingTestApplet : ChildVisualApplet
+	{
+		public override Result InitView() { return OpenWindow("~/Test/Routing.aspx"); }
+
+		public Result ShowCosts(object record) { return AddChildAppletEx(null, typeof(CostsTestApplet).FullName, "uccCosts", null, new object[] { record }); }
+
+		public override Result Execute(string ruleName, params object[] args)
+		{
+			if (ruleName == "ShowCosts") { return base.Execute(ruleName, args); }
+			return GetApplet(ChildDelegates.Single()).Execute(ruleName, "gCosts");
+		}
+	}
+
+	/// <summary>A page run through its Load, as a request runs it.</summary>
+	public class LoadedTestPage : Page
+	{
+		public void RunLoad() { OnLoad(EventArgs.Empty); }
 	}
 
 	public class ViewerTestApplet : InfoViewerApplet
@@ -361,6 +385,61 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.Null(AppletStore.TakeNavigation(session));
 		}
 	
+		[Fact]
+		public void AnAppletThatRoutesRulesItselfGetsTheRulesOfItsContainedChild()
+		{
+			TestSession session = new TestSession();
+			RoutingTestApplet parent = Open<RoutingTestApplet>(session);
+			Assert.True(parent.Execute("ShowCosts", new TestItem()).IsSuccess);
+			CostsTestApplet costs = (CostsTestApplet)AppletStore.Get(session, parent.ChildDelegates.Single().AppletID);
+
+			Assert.True(Serve(parent).RunRule("Mark").IsSuccess);
+			Assert.Equal("gCosts", costs.Marked);
+		}
+
+		/// <summary>The applet's page, run through its Load, with an unbound category drop-down (Labor, Vehicle) chosen as given.</summary>
+		private static DropDownBox LoadedWithCategory(VisualApplet applet, string chosen)
+		{
+			LoadedTestPage page = new LoadedTestPage();
+			page.AttachApplet(applet);
+			page.BeginServing();
+			DropDownBox category = new DropDownBox { ID = "ddbCategory" };
+			category.AddItem("Labor", "L");
+			category.AddItem("Vehicle", "V");
+			if (chosen != null) { category.SelectedValue = chosen; }
+			page.Controls.Add(category);
+			page.RunLoad();
+			return category;
+		}
+
+		[Fact]
+		public void AfterAPopupTheUnboundDropDownShowsItsChoiceAgain()
+		{
+			ParentTestApplet parent = Open<ParentTestApplet>(new TestSession());
+			LoadedWithCategory(parent, "V");
+			Assert.Equal("V", LoadedWithCategory(parent, null).SelectedValue);
+		}
+
+		[Fact]
+		public void AnEntryThatFailedItsCheckStaysOutOfTheSearch()
+		{
+			LookupTestApplet lookup = Open<LookupTestApplet>(new TestSession());
+			Page page = Serve(lookup);
+			EditBox key = new EditBox { ID = "ebKey", PropertyName = "Key", DataFieldType = "Integer" };
+			page.Controls.Add(key);
+			key.LoadPostData(key.UniqueID, new System.Collections.Specialized.NameValueCollection { { key.UniqueID, "abc" } });
+			Assert.False(key.IsValid);
+			SearchRange range = new SearchRange { ID = "srName", PropertyName = "Name" };
+			page.Controls.Add(range);
+			range.Items[0].Text = "99/99/2026";
+			range.Items[1].Text = "2/3/2026";
+
+			Assert.True(page.RunRule("PerformSearch").IsSuccess);
+			IDOperativeByCommonID to = (IDOperativeByCommonID)((TestItemCollection)lookup.CompList.GetByID("Items")).LoadedWith.Cast<object>().Single();
+			Assert.Equal(ComparisonOperator.LessOrEqual, to.Operator);
+			Assert.Equal(new DateTime(2026, 2, 3).AddDays(1).AddTicks(-1), to.Value);
+		}
+
 		[Fact]
 		public void AfterARuleUntouchedFieldsShowTheComponentAndChangedOnesStay()
 		{

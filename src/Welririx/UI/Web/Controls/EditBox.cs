@@ -207,6 +207,16 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>The date a date box holds: Welririx.Core.Business.NullDefault.DateTimeDefault when it is empty or holds no date.</summary>
+		public DateTime DateValue
+		{
+			get
+			{
+				object parsed;
+				return Validate(Text, out parsed) == null && parsed is DateTime ? (DateTime)parsed : Welririx.Core.Business.NullDefault.DateTimeDefault;
+			}
+		}
+
 		/// <summary>True for a number box.</summary>
 		public bool IsNumeric
 		{

@@ -382,15 +382,18 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>
-		/// The applet that has the rule: the page's, else a child shown inside the page (the grid of
-		/// a contained applet's view names the child's rule).
+		/// The applet that has the rule: the page's (or the page's applet that routes rules itself),
+		/// else a child shown inside the page (the grid of a contained applet's view names the child's rule).
 		/// </summary>
 		private VisualApplet RuleOwner(string ruleName, object[] args)
 		{
 			System.Reflection.MethodInfo method;
 			object[] callArgs;
 			object[] given = args ?? new object[0];
-			if (!VisualApplet.FindMethod(m_Applet.GetType(), ruleName, given, out method, out callArgs))
+			// an applet that routes rules itself (the start page hands each to its dashboard item,
+			// with the item's grid) takes them all
+			bool routes = m_Applet.GetType().GetMethod("Execute", new Type[] { typeof(string), typeof(object[]) }).DeclaringType != typeof(VisualApplet);
+			if (!routes && !VisualApplet.FindMethod(m_Applet.GetType(), ruleName, given, out method, out callArgs))
 			{
 				foreach (VisualApplet child in ChildrenOnPage())
 				{
@@ -569,8 +572,8 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>
-		/// When the applet's view shows again (a popup it opened has closed), its unbound edit and
-		/// check boxes show what they held when the page was left (the applet's context keeps it).
+		/// When the applet's view shows again (a popup it opened has closed), its unbound edit, check
+		/// and drop-down boxes show what they held when the page was left (the applet's context keeps it).
 		/// </summary>
 		private void RestoreUnboundValues()
 		{
@@ -582,7 +585,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (Control control in new List<Control>(AllControls()))
 			{
 				WelririxControl field = control as WelririxControl;
-				if ((field is EditBox || field is CheckBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
+				if ((field is EditBox || field is CheckBox || field is DropDownBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
 				{
 					((IValueControl)control).Value = values[control.ClientID];
 				}
