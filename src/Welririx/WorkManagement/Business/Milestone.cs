@@ -134,6 +134,19 @@ namespace Welririx.WorkManagement
 			return base.Add();
 		}
 
+		/// <summary>
+		/// Loads the milestone that its code and activity name when both are given (the screens
+		/// reuse one milestone, so a key left from another milestone does not count), else as
+		/// every component loads.
+		/// </summary>
+		public override Result Load()
+		{
+			if (string.IsNullOrEmpty(Code) || ParentActivity.ActivityDefinitionKey <= 0)
+				return base.Load();
+			MilestoneKey = 0;
+			return LoadByID();
+		}
+
 		/// <summary>Saves the milestone: its code must stay unique within the activity.</summary>
 		public override Result Update()
 		{
@@ -351,7 +364,10 @@ namespace Welririx.WorkManagement
 
 		#region Methods
 
-		/// <summary>Links the detail type to the milestone; both are needed and a link is made once.</summary>
+		/// <summary>
+		/// Links the detail type to the milestone; both are needed and a link is made once. Each
+		/// call adds a new row, so one component may link one detail type after another.
+		/// </summary>
 		public Result AddDetailLink()
 		{
 			if (DetailKey.ActivityDetailTypeKey <= 0 || MilestoneKey.MilestoneKey <= 0)
@@ -361,6 +377,7 @@ namespace Welririx.WorkManagement
 			Result r = same.Load<IMStoneDetailLink>(l => l.MilestoneKey.MilestoneKey == m && l.DetailKey.ActivityDetailTypeKey == d);
 			if (r.HasFailed) return r;
 			if (same.Count > 0) return Result.Success;
+			MStoneDetailLinkKey = 0;
 			return Add();
 		}
 		#endregion
