@@ -149,6 +149,70 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		/// <summary>The work orders the viewer's linked work orders tab lists for the work order (a viewer of its own session).</summary>
+		private static int[] LinkedIn(WorkOrder wo)
+		{
+			TestSession session = new TestSession();
+			WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+			WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+			WmDatabase.Ok(Serve(viewer).RunRule("ReloadLinkedWorkOrderCollection"));
+			return ((IWorkOrderCollection)viewer.CompList.GetByID("WorkOrderCollection")).Cast<IWorkOrder>().Select(w => w.WorkOrderNumber).ToArray();
+		}
+
+		[Fact]
+		public void LinkedWorkOrdersListEachOtherAndCloseTogether()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("MAIN");
+				WorkOrder a = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Valve" });
+				WorkOrder b = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Hydrant" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// Add on the linked work orders tab of A; B is selected and linked.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", a.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddLinkedWorkOrder"));
+					LinkWorkOrderApplet link = Launched<LinkWorkOrderApplet>(session, "LinkWorkOrdersAdd.aspx");
+					GridState offered = new GridState("gdLinkWorkOrders");
+					offered.Columns.Add(new GridColumn("WorkOrderNumber", "", "WorkOrderNumber"));
+					offered.KeyColumn = "WorkOrderNumber";
+					offered.BindSource(new WorkOrderCollection { b });
+					WmDatabase.Ok(offered.SelectRowByKey(b.WorkOrderNumber, true));
+					WmDatabase.Ok(Serve(link, new TestField { ID = "gdLinkWorkOrders", Value = offered }).RunRule("AddSelectedWorkOrdersToGroup"));
+					Assert.True(link.IsClosed);
+
+					// Each lists the other.
+					Assert.Equal(new[] { b.WorkOrderNumber }, LinkedIn(a));
+					Assert.Equal(new[] { a.WorkOrderNumber }, LinkedIn(b));
+
+					// A completed and saved in its viewer offers to complete B too (UpdateLinkedWO.aspx).
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", a.WorkOrderNumber.ToString()));
+					viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					IWorkOrder shown = (IWorkOrder)viewer.CompList.GetByID("WorkOrder");
+					shown.CompletedDateTime = new DateTime(2026, 12, 14, 10, 0, 0);
+					shown.CompletedBy.EmployeeID = "WMADMIN";
+					WmDatabase.Ok(Serve(viewer).RunRule("UpdateRule"));
+					UpdateLinkedWOPopupApplet popup = Launched<UpdateLinkedWOPopupApplet>(session, "UpdateLinkedWO.aspx");
+					Assert.Equal(new[] { b.WorkOrderNumber }, ((IWorkOrderCollection)popup.CompList.GetByID("WorkOrders")).Cast<IWorkOrder>().Select(w => w.WorkOrderNumber).ToArray());
+					// (the request that opened it ends by keeping its settings, as the pages do)
+					popup.EndRequest();
+					WmDatabase.Ok(Serve(popup).RunRule("OnUpdateWorkOrders_All"));
+					Assert.True(popup.IsClosed);
+					WorkOrder stored = new WorkOrder { WorkOrderNumber = b.WorkOrderNumber };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(new DateTime(2026, 12, 14, 10, 0, 0), stored.CompletedDateTime);
+					Assert.Equal("WMADMIN", stored.CompletedBy.EmployeeID);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
 		[Fact]
 		public void ChangeActivityCodeSavesTheNewActivity()
 		{
