@@ -186,6 +186,15 @@ INSERT INTO inventory.stockarea (stockareakey, stockarea, description, isdeleted
 INSERT INTO inventory.stocklocation (stocklocationkey, stockareakey, locationname, isdeleted) VALUES (2, 2, 'A1', 0);
 INSERT INTO inventory.partcatalog (partkey, partnumber, description, isdeleted, isserialized, istrackedbylotnumber, billcost, stockuom) VALUES (2, 'PIPE-6', 'Pipe, 6 in', 0, 'N', 'N', 14.00, 'EA');
 INSERT INTO inventory.stockinformation (stockinformationkey, partkey, stockareakey, stocklocationkey, isdeleted, quantityonhand, averagecost, issueuom) VALUES (2, 2, 2, 2, 0, 100, 12.50, 'EA');
+-- Job 6, work order costs (helper costs): one service contract with a line item that ACME is paid
+-- for, and one usage group (a laborer and a pickup), for the contracted services and usage groups
+-- of the resource usage screen.
+INSERT INTO contract.servicecontract (contractkey, contractid, description) VALUES (2, 'C-100', 'Street repairs');
+INSERT INTO contract.servicecontractlineitem (contractlineitemkey, contractkey, section, subsection, reference, isvariablerate, minimumrate, maximumrate) VALUES (2, 2, 'A', '1', 'PATCH', 'N', 0, 0);
+INSERT INTO contract.servicecontractrate (ratekey, contractkey, contractlineitemkey, identitykey, rate, effectivedate, expiredate, approvedminimumquantity, approvedmaximumquantity, approvedminimumcost, approvedmaximumcost) VALUES (2, 2, 2, 2, 80.00, NULL, NULL, 0, 1000, 0, 100000);
+INSERT INTO resourcesmanager_scheduling.usagegrouptype (usagegroupkey, code, description, effectivedate, expiredate) VALUES (2, 'PATCHCREW', 'Patching crew', NULL, NULL);
+INSERT INTO resourcesmanager_scheduling.usagegroupitem (usagegroupitemkey, usagegroupkey, resourcekind, id, description, unittype, jobclass, defaultusage) VALUES (2, 2, 'E', 'WMADMIN', 'Work Management Administrator', '', 'LABORER', 8);
+INSERT INTO resourcesmanager_scheduling.usagegroupitem (usagegroupitemkey, usagegroupkey, resourcekind, id, description, unittype, jobclass, defaultusage) VALUES (3, 2, 'V', '', 'Pickup truck', 'PICKUP', '', 8);
 
 INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELECT ROW_NUMBER() OVER (ORDER BY accessid), 1, accessid FROM core_accesscontrol.accessitem;
 

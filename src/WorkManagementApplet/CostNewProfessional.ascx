@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="CostNewProfessional.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CostNewProfessional" %>
 <welririx:groupbox id="GroupBoxProfessional1" runat="server" caption="Professional Services" datamember="ContractorCost">
-	<welririx:editbox id="ebContractor" runat="server" isnewline="true" labelwidth="120px" labelcaption="Contractor" columns="20"></welririx:editbox>
+	<welririx:editbox id="ebContractor" runat="server" objectrule="OnContractorPopup" isnewline="true" labelwidth="120px" labelcaption="Contractor" columns="20"></welririx:editbox>
 	<welririx:editbox id="editboxUsage" runat="server" datamember="ContractorCost" propertyname="Usage" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Hours" columns="10"></welririx:editbox>
 	<welririx:editbox id="editboxComments" runat="server" datamember="ContractorCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>
 </welririx:groupbox>

@@ -24,3 +24,15 @@
 	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" datafieldtype="Time" formattype="Time"
 		labelcaption="To" labelwidth="40px" columns="8"></welririx:editbox>
 </welririx:groupbox>
+<welririx:groupbox id="GroupBox1" runat="server" caption="Resource Usage on the Work Order">
+	<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" candelete="true" onafterrowdeleteruleid="EventDeleteCost" showselection="false" pagesize="20" pagerposition="Bottom">
+		<welririx:gridcolumn id="gcSummaryOrdinal" runat="server" datafield="gcSummaryOrdinal" columntype="Hidden"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gridColumn18" runat="server" datafield="gcType" headertext="Type"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSummaryItem" runat="server" datafield="gcItem" headertext="Item"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcChargeFrom" runat="server" datafield="gcChargeFrom" headertext="Charge From"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcQuantity" runat="server" datafield="gcQuantity" headertext="Quantity"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcRate" runat="server" datafield="gcRate" headertext="Rate"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcTotalCost" runat="server" datafield="gcTotalCost" headertext="Total Cost"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcSummaryComments" runat="server" datafield="gcComments" headertext="Comments"></welririx:gridcolumn>
+	</welririx:grid>
+</welririx:groupbox>

@@ -8,7 +8,7 @@
 		<welririx:groupbox id="GroupBox1" runat="server" caption="Work Order" datamember="WorkOrder">
 			<welririx:editbox id="ebWorkOrderNumber" runat="server" datamember="WorkOrder" propertyname="WorkOrderNumber" readonly="true"
 				isnewline="true" labelcaption="Work Order" labelwidth="120px" columns="10"></welririx:editbox>
-			<welririx:editbox id="ebActivity" runat="server" objectrule="OnActivityPopup"
+			<welririx:editbox id="ebActivity" runat="server" datamember="WorkOrder" datafield="Activity.ActivityCode" enableviewstate="false" objectrule="OnActivityPopup"
 				isnewline="true" labelcaption="Activity" labelwidth="120px" columns="20"></welririx:editbox>
 			<welririx:editbox id="ebActDesc" runat="server" readonly="true" columns="40"></welririx:editbox>
 			<welririx:dropdownbox id="ddbTasks" runat="server" noautopostback="false" objectrule="OnSelectTask"
@@ -23,18 +23,6 @@
 			<welririx:button id="button1" runat="server" buttontext="Clear" rule="OnClear"></welririx:button>
 			<welririx:button id="button2" runat="server" buttontext="Close" rule="DefaultCloseRule"></welririx:button>
 		</p>
-		<welririx:groupbox id="GroupBox2" runat="server" caption="Resource Usage on the Work Order">
-			<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" showselection="false" pagesize="20" pagerposition="Bottom">
-				<welririx:gridcolumn id="gcSummaryOrdinal" runat="server" datafield="gcSummaryOrdinal" columntype="Hidden"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcType" runat="server" datafield="gcType" headertext="Type"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcChargeFrom" runat="server" datafield="gcChargeFrom" headertext="Charge From"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcQuantity" runat="server" datafield="gcQuantity" headertext="Quantity"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcRate" runat="server" datafield="gcRate" headertext="Rate"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcTotalCost" runat="server" datafield="gcTotalCost" headertext="Total Cost"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcComments" runat="server" datafield="gcComments" headertext="Comments"></welririx:gridcolumn>
-			</welririx:grid>
-		</welririx:groupbox>
 	</form>
 </body>
 </html>

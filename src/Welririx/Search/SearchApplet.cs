@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using Welririx.Core;
@@ -71,8 +72,8 @@ namespace Welririx.Search
 		}
 		/// <summary>
 		/// The collection the view's result grid names by its DataMember (the name of a component
-		/// collection class of the lookup's namespace), put into CompList under that id the first
-		/// time; null when the live view names none.
+		/// collection class of the lookup's namespace, else of another module's), put into CompList
+		/// under that id the first time; null when the live view names none.
 		/// </summary>
 		private string SearchCollectionOfView()
 		{
@@ -85,8 +86,9 @@ namespace Welririx.Search
 				Grid grid = control as Grid;
 				string member = grid == null ? null : grid.DataMember;
 				string typeName = String.IsNullOrEmpty(member) ? null : GetType().Namespace + "." + member;
-				Type type = typeName == null ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(typeName);
-				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type) && CompList.Add(typeName, member) != null)
+				Type type = typeName == null ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(typeName)
+					?? Welririx.Core.Data.Mapping.MapRegistry.AllComponentTypes().FirstOrDefault(t => t.Name == member && typeof(IComponentCollection).IsAssignableFrom(t));
+				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type) && CompList.Add(type.FullName, member) != null)
 				{
 					return member;
 				}

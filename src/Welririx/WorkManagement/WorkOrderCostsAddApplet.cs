@@ -242,7 +242,7 @@ namespace Welririx.WorkManagement
 						// Each pair is wrapped in its own nested collection so its null test and
 						// date test are combined together as one unit before the two groups are
 						// joined.
-						filters.Add(new IDOpNestCollection(filterCollection, Concatinator.And, Concatinator.Or));
+						filters.Add(new IDOpNestCollection(filterCollection, Concatinator.Or, Concatinator.And));
 
 						//Not-Null - expired
 						DBOperativeCollection filterCollection2 = new DBOperativeCollection();
@@ -251,7 +251,7 @@ namespace Welririx.WorkManagement
 						// is still loaded.
 						filterCollection2.Add<IUsageGroupType>(x => x.ExpireDate == null);
 						filterCollection2.Add<IUsageGroupType>(x => x.ExpireDate > ServerApplication.GetDateToday());
-						filters.Add(new IDOpNestCollection(filterCollection2, Concatinator.And, Concatinator.Or));
+						filters.Add(new IDOpNestCollection(filterCollection2, Concatinator.Or, Concatinator.And));
 
 						usageGroupTypeColl.Load(filters);
 						CompList.Add(usageGroupTypeColl, "UsageGroups");

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Welririx.Core;
 using Xunit;
 
@@ -45,6 +46,62 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			WmDatabase.Ok(wo.SummarizeWorkManagementCosts(out ds, "No Checks"));
 			Assert.Equal(3, ds.Tables[0].Rows.Count);
 			Assert.Contains(ds.Tables[0].Select(), r => (string)r["gcSummaryOrdinal"] == "L" + labor.CostKey);
+		}
+
+		[Fact]
+		public void CostLinesAreNamedByTheirUnitElseTheirTypeAndTotalled()
+		{
+			WorkOrder wo = NewWorkOrder(m_Db.Activity("ITEMS"));
+			string p = m_Db.Prefix;
+			Welririx.Resources.JobClass laborer = m_Db.Add(new Welririx.Resources.JobClass { Code = p + "JC", HourlyRate = 20m });
+			Welririx.Resources.Employee crew = m_Db.Add(new Welririx.Resources.Employee { EmployeeID = p + "EMP", Name = "Crew", HourlyRate = 30m });
+			Welririx.Resources.PayType overtime = m_Db.Add(new Welririx.Resources.PayType { Code = p + "OT", RateMultiplier = 1.5 });
+			Welririx.Resources.ContactIdentity contractor = m_Db.Add(new Welririx.Resources.ContactIdentity { ContractorId = p + "CON", Name = "Contractor" });
+
+			// Labor without a rate: the employee's rate with the pay type's multiplier (2 h x 30 x 1.5),
+			// and the job class's rate for a line of a job class alone (3 h x 20).
+			LaborCost byEmployee = new LaborCost { WorkOrder = wo, HoursWorked = 2 };
+			byEmployee.Employee.EmployeeID = crew.EmployeeID;
+			byEmployee.PayType.Code = overtime.Code;
+			m_Db.Add(byEmployee);
+			Assert.Equal(90m, byEmployee.TotalCost);
+			LaborCost byClass = new LaborCost { WorkOrder = wo, HoursWorked = 3 };
+			byClass.JobClassification.Code = laborer.Code;
+			m_Db.Add(byClass);
+			Assert.Equal(60m, byClass.TotalCost);
+
+			VehicleCost vehicle = new VehicleCost { WorkOrder = wo, QuantityUsed = 10, Rate = 15m };
+			vehicle.VehicleType.Code = p + "VT";
+			m_Db.Add(vehicle);
+			FleetEquipmentCost fleet = new FleetEquipmentCost { WorkOrder = wo, QuantityUsed = 2, Rate = 10m };
+			fleet.EquipmentType.Code = p + "FT";
+			m_Db.Add(fleet);
+			PlantEquipmentCost plant = new PlantEquipmentCost { WorkOrder = wo, QuantityUsed = 2, Rate = 12m };
+			plant.EquipmentType.Code = p + "PT";
+			m_Db.Add(plant);
+			m_Db.Add(new ContractorCost { WorkOrder = wo, ContractorContact = contractor, Usage = 3, Rate = 65m, TotalCost = 195m });
+
+			// The costs tab names each line by its unit, else by its type or class, and its
+			// totals add up to the work order's actual costs.
+			DataSet ds;
+			WmDatabase.Ok(wo.SummarizeWorkManagementCosts(out ds, "No Checks"));
+			System.Collections.Generic.Dictionary<string, decimal> byItem = new System.Collections.Generic.Dictionary<string, decimal>();
+			foreach (DataRow r in ds.Tables[0].Rows) { byItem[(string)r["gcItem"]] = (decimal)r["gcTotalCost"]; }
+			Assert.Equal(90m, byItem[crew.EmployeeID]);
+			Assert.Equal(60m, byItem[laborer.Code]);
+			Assert.Equal(150m, byItem[p + "VT"]);
+			Assert.Equal(20m, byItem[p + "FT"]);
+			Assert.Equal(24m, byItem[p + "PT"]);
+			Assert.Equal(195m, byItem[contractor.ContractorId]);
+			double labor, vehicles, fleets, plants, contractors;
+			WmDatabase.Ok(wo.GetActualLaborCosts(out labor));
+			WmDatabase.Ok(wo.GetActualVehicleCosts(out vehicles));
+			WmDatabase.Ok(wo.GetActualFleetEquipmentCosts(out fleets));
+			WmDatabase.Ok(wo.GetActualPlantEquipmentCosts(out plants));
+			WmDatabase.Ok(wo.GetActualContractorCosts(out contractors));
+			double actual = labor + vehicles + fleets + plants + contractors;
+			Assert.Equal(539.0, actual, 3);
+			Assert.Equal(539m, ds.Tables[0].Select().Sum(r => (decimal)r["gcTotalCost"]));
 		}
 
 		[Fact]

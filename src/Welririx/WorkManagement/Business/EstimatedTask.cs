@@ -242,7 +242,10 @@ namespace Welririx.WorkManagement
 		/// <summary>
 		/// Appends the task's standard resource usage to <paramref name="data"/> (made when null)
 		/// with the columns gcOrdinal, gcTaskKey, gcUsageType, gcType, gcItem, gcDescription,
-		/// gcUsage, gcUnits, gcComments.
+		/// gcUsage, gcUnits, gcComments, as the resource usage screen adds a line: gcOrdinal is the
+		/// kind's letter (L, M, V, F, P, T, X, C) and the line's number; a tool or extra item is
+		/// the item; a job class, part, vehicle or equipment type and contractor type is the type,
+		/// the employee, stock area, unit or contractor to charge being the item (none yet).
 		/// </summary>
 		public Result SummarizeEstCost(ref DataSet data)
 		{
@@ -266,11 +269,12 @@ namespace Welririx.WorkManagement
 			foreach (TaskCostLine line in TaskCostLine.Of(Task))
 			{
 				DataRow row = t.NewRow();
-				row["gcOrdinal"] = (++n).ToString();
+				bool itemIsCode = line.Kind == TaskResourceKind.Tool || line.Kind == TaskResourceKind.ExtraItem;
+				row["gcOrdinal"] = KindLetter(line.Kind) + (++n).ToString();
 				row["gcTaskKey"] = EstimatedTaskKey;
 				row["gcUsageType"] = line.Kind.ToString();
-				row["gcType"] = line.Type;
-				row["gcItem"] = line.Item;
+				row["gcType"] = itemIsCode ? line.Type : line.Item;
+				row["gcItem"] = itemIsCode ? line.Item : "";
 				row["gcDescription"] = line.Description;
 				row["gcUsage"] = line.Usage * scale;
 				row["gcUnits"] = line.Units;
@@ -278,6 +282,22 @@ namespace Welririx.WorkManagement
 				t.Rows.Add(row);
 			}
 			return t.Rows.Count == 0 ? Result.NoDataFound : Result.Success;
+		}
+
+		/// <summary>The letter of a kind of resource in a usage line's ordinal.</summary>
+		private static string KindLetter(TaskResourceKind kind)
+		{
+			switch (kind)
+			{
+				case TaskResourceKind.Labor: return "L";
+				case TaskResourceKind.Material: return "M";
+				case TaskResourceKind.Vehicle: return "V";
+				case TaskResourceKind.FleetEquipment: return "F";
+				case TaskResourceKind.PlantEquipment: return "P";
+				case TaskResourceKind.Tool: return "T";
+				case TaskResourceKind.ExtraItem: return "X";
+				default: return "C";
+			}
 		}
 		#endregion
 	}

@@ -827,21 +827,23 @@ namespace Welririx.WorkManagement
 		{
 			return Summarize(out summary, new object[][]
 			{
-				new object[] { "L", "Labor", LaborCosts, "Employee.EmployeeID", "HoursWorked" },
+				new object[] { "L", "Labor", LaborCosts, "Employee.EmployeeID|JobClassification.Code", "HoursWorked" },
 				new object[] { "M", "Material", MaterialCosts, "Part.PartNumber", "QuantityUsed" },
-				new object[] { "F", "Fleet Equipment", FleetEquipmentCosts, "EquipmentUnit.ID", "QuantityUsed" },
-				new object[] { "P", "Plant Equipment", PlantEquipmentCosts, "EquipmentUnit.ID", "QuantityUsed" },
-				new object[] { "V", "Vehicle", VehicleCosts, "Vehicle.ID", "QuantityUsed" },
+				new object[] { "F", "Fleet Equipment", FleetEquipmentCosts, "EquipmentUnit.ID|EquipmentType.Code", "QuantityUsed" },
+				new object[] { "P", "Plant Equipment", PlantEquipmentCosts, "EquipmentUnit.ID|EquipmentType.Code", "QuantityUsed" },
+				new object[] { "V", "Vehicle", VehicleCosts, "Vehicle.ID|VehicleType.Code", "QuantityUsed" },
 				new object[] { "T", "Tool", ToolCosts, "Tool.Code", "QuantityUsed" },
 				new object[] { "X", "Extra Item", ExtraItemCosts, "ExtraItem.Code", "QuantityUsed" },
-				new object[] { "C", "Contractor", ContractorCosts, "Contract.Description", "Usage" }
+				new object[] { "C", "Contractor", ContractorCosts, "ContractorContact.ContractorId|Contract.ContractID", "Usage" }
 			});
 		}
 
 		/// <summary>
-		/// The cost lines of the given kinds (letter, type name, collection, item path, quantity
+		/// The cost lines of the given kinds (letter, type name, collection, item paths, quantity
 		/// property) in one table: gcSummaryOrdinal (letter + cost key), gcType, gcItem,
-		/// gcChargeFrom, gcChargeTo, gcQuantity, gcRate, gcTotalCost, gcComments.
+		/// gcChargeFrom, gcChargeTo, gcQuantity, gcRate, gcTotalCost, gcComments. The item is the
+		/// first of the '|'-separated paths that has a value: the unit charged, else its type or
+		/// class (a labor line charged by job class, a vehicle or equipment line by type).
 		/// </summary>
 		internal static Result Summarize(out DataSet summary, object[][] kinds)
 		{
@@ -869,7 +871,7 @@ namespace Welririx.WorkManagement
 					DataRow row = t.NewRow();
 					row["gcSummaryOrdinal"] = (string)k[0] + Converter.CastToInt(item.GetProperty("CostKey"));
 					row["gcType"] = k[1];
-					row["gcItem"] = Converter.CastToString(item.GetProperty((string)k[3]));
+					row["gcItem"] = ItemOf(item, (string)k[3]);
 					DateTime from = ToDate(item.GetProperty("ChargeDateTime"));
 					DateTime to = ToDate(item.GetProperty("ChargeDateTimeEnd"));
 					row["gcChargeFrom"] = from == NullDefault.DateTimeDefault ? (object)DBNull.Value : from;
@@ -882,6 +884,20 @@ namespace Welririx.WorkManagement
 				}
 			}
 			return Result.Success;
+		}
+
+		/// <summary>The value of the first of the '|'-separated paths that is not empty ("" when none is).</summary>
+		private static string ItemOf(IReadOnlyComponent item, string paths)
+		{
+			foreach (string path in paths.Split('|'))
+			{
+				string value = Converter.CastToString(item.GetProperty(path));
+				if (!String.IsNullOrEmpty(value))
+				{
+					return value;
+				}
+			}
+			return "";
 		}
 		#endregion
 	}

@@ -108,9 +108,23 @@ namespace Welririx.WorkManagement
 			return Result.Success;
 		}
 
-		/// <summary>Adds the cost; a total left at 0 becomes hours x (rate x multiplier + additive + adjustment).</summary>
+		/// <summary>
+		/// Adds the cost. A cost whose caller left the total at 0 gets its payroll information
+		/// first (a rate left at 0 becomes the employee's hourly rate, else the job class's; the
+		/// multiplier, additive and adjustment, when all are 0, the pay type's), then the total
+		/// hours x (rate x multiplier + additive + adjustment).
+		/// </summary>
 		public override Result Add()
 		{
+			if (TotalCost == 0 && Rate == 0)
+				Rate = Employee.EmployeeID.Length > 0 && Employee.HourlyRate != 0 ? Employee.HourlyRate : JobClassification.HourlyRate;
+			if (TotalCost == 0 && RateMultiplier == 0 && RateAdditive == 0 && HourlyAdjustment == 0 && PayType.Code.Length > 0)
+			{
+				RateMultiplier = PayType.RateMultiplier;
+				RateAdditive = PayType.RateAdditive;
+				HourlyAdjustment = PayType.HourlyAdjustment;
+				BenefitMultiplier = PayType.BenefitMultiplier;
+			}
 			if (TotalCost == 0)
 				TotalCost = Convert.ToDecimal(HoursWorked * ((double)Rate * (RateMultiplier > 0 ? RateMultiplier : 1) + RateAdditive + HourlyAdjustment));
 			return base.Add();

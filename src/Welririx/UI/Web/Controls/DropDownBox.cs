@@ -197,6 +197,30 @@ namespace Welririx.UI.Web.Controls
 			set { ViewState["NoAutoPostBack"] = value; }
 		}
 
+		/// <summary>
+		/// The id of a collection of the page's data whose items the box lists (after the items of
+		/// the markup), each shown by ListTextField with the value ListValueField.
+		/// </summary>
+		public string ListMember
+		{
+			get { return (string)ViewState["ListMember"] ?? ""; }
+			set { ViewState["ListMember"] = value; }
+		}
+
+		/// <summary>The path of an item of ListMember that is shown.</summary>
+		public string ListTextField
+		{
+			get { return (string)ViewState["ListTextField"] ?? ""; }
+			set { ViewState["ListTextField"] = value; }
+		}
+
+		/// <summary>The path of an item of ListMember that is its value.</summary>
+		public string ListValueField
+		{
+			get { return (string)ViewState["ListValueField"] ?? ""; }
+			set { ViewState["ListValueField"] = value; }
+		}
+
 		/// <summary>The value of the selected item ("" when none); setting it selects the item with that value.</summary>
 		public string SelectedValue
 		{
@@ -358,8 +382,22 @@ namespace Welririx.UI.Web.Controls
 		protected override void OnPreRender(EventArgs e)
 		{
 			base.OnPreRender(e);
+			AddListItems();
 			ViewState["Posted"] = SelectedValue;
 			ViewState["Items"] = m_Items.Save();
+		}
+
+		/// <summary>Adds the items of ListMember once, when the box first shows.</summary>
+		private void AddListItems()
+		{
+			if (ListMember.Length == 0 || ViewState["ListAdded"] != null || WelririxPage == null)
+				return;
+			IEnumerable list = WelririxPage.GetDataSource(ListMember) as IEnumerable;
+			if (list == null)
+				return;
+			foreach (object item in list)
+				m_Items.Add(new DropDownItem(Convert.ToString(DataPath.GetValue(item, ListTextField)), Convert.ToString(DataPath.GetValue(item, ListValueField)), ""));
+			ViewState["ListAdded"] = true;
 		}
 
 		#endregion
