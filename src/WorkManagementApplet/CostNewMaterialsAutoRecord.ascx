@@ -23,9 +23,9 @@
 </welririx:groupbox>
 <welririx:groupbox id="groupCostMaterials2" runat="server" caption="Charge" datamember="persist">
 	<welririx:label id="lblSourceBudgetNum" runat="server" text="Source Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="SourceBudgetKey"></welririx:usercontrolcontainer>
 	<welririx:label id="lblDestBudgetNum" runat="server" text="Destination Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="DestinationBudgetKey"></welririx:usercontrolcontainer>
 </welririx:groupbox>
 <welririx:grid id="gridMaterialsUsage" runat="server" keycolumn="gcCostKey" candelete="true" onafterrowdeleteruleid="DeleteMaterialUsageAutoRecord" showselection="false" pagesize="10" pagerposition="Bottom">
 	<welririx:gridcolumn id="gcCostKey" runat="server" datafield="gcCostKey" columntype="Hidden"></welririx:gridcolumn>

@@ -203,6 +203,20 @@ namespace Welririx.UI.Web
 			return result;
 		}
 
+		/// <summary>
+		/// Shows the applet of the moniker in the container of this applet's page that names it
+		/// (UserControlContainer Moniker), opened with the container's bound value; an applet shown
+		/// there before is dropped.
+		/// </summary>
+		internal Result HostInContainer(string moniker, string anchorID, object value)
+		{
+			foreach (VisualDelegate shown in m_ChildDelegates.FindAll(d => d.UniqueName == anchorID))
+			{
+				AppletStore.Remove(Session, shown.AppletID);
+			}
+			return AddChildAppletEx(null, moniker, anchorID, null, value);
+		}
+
 		/// <summary>Places the applet at the anchor (container id) of its parent's page.</summary>
 		internal void SetAnchor(string anchorID)
 		{

@@ -14,6 +14,7 @@ namespace Welririx.UI.Web
 	{
 		#region Fields
 		private readonly Hashtable m_PendingValues = new Hashtable();
+		private readonly Dictionary<string, ArrayList> m_ShownListItems = new Dictionary<string, ArrayList>();
 		private readonly List<Command> m_Commands = new List<Command>();
 		private readonly List<string> m_Messages = new List<string>();
 		private bool m_ValidationFailed;
@@ -187,6 +188,15 @@ namespace Welririx.UI.Web
 			return Result.Success;
 		}
 		#endregion
+
+		/// <summary>
+		/// The items of the page's drop-down boxes as the page last showed them (by ClientID): a
+		/// view shown again after a popup closed lists them again.
+		/// </summary>
+		internal IDictionary<string, ArrayList> ShownListItems
+		{
+			get { return m_ShownListItems; }
+		}
 
 		#region Control lookup
 		/// <summary>

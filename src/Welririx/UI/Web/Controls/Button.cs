@@ -158,6 +158,8 @@ namespace Welririx.UI.Web.Controls
 				return;
 			if (CausesValidation && ControlSearch.FirstInvalid(Page) != null)
 				return;
+			if (WelririxPage != null && WelririxPage.Applet != null && WelririxPage.Applet.VContext != null)
+				WelririxPage.Applet.VContext.SourceID = ClientID;
 			FireRule(ClickRuleId);
 		}
 

@@ -321,6 +321,12 @@ namespace Welririx.UI.Web.Controls
 				return null;
 			}
 		}
+
+		/// <summary>The value the applet the container names (Moniker) is opened with: the bound property's.</summary>
+		internal object BoundValue
+		{
+			get { return ReadBoundValue(); }
+		}
 	}
 
 	/// <summary>A container whose DataMember (BindOverride) the controls inside it bind to.</summary>

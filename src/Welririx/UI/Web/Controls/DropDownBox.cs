@@ -387,6 +387,21 @@ namespace Welririx.UI.Web.Controls
 			ViewState["Items"] = m_Items.Save();
 		}
 
+		/// <summary>The items as the view state keeps them.</summary>
+		internal ArrayList SaveItems()
+		{
+			return m_Items.Save();
+		}
+
+		/// <summary>Lists the items kept by SaveItems in place of the markup's (those of ListMember among them).</summary>
+		internal void RestoreItems(ArrayList saved)
+		{
+			m_Items.Load(saved);
+			ItemsChanged();
+			if (ListMember.Length > 0)
+				ViewState["ListAdded"] = true;
+		}
+
 		/// <summary>Adds the items of ListMember once, when the box first shows.</summary>
 		private void AddListItems()
 		{

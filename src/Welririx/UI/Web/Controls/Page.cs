@@ -255,6 +255,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			if (m_Applet != null && !IsPostBack && !m_Applet.NeedsInitialLoad)
 			{
+				RestoreListItems();
 				RestoreUnboundValues();
 			}
 			ApplyPendingValues();
@@ -295,6 +296,7 @@ namespace Welririx.UI.Web.Controls
 				// the page the browser goes to next applies the commands and shows the messages
 				return;
 			}
+			HostContainerApplets();
 			if (m_Applet != null && m_Applet.TakeViewsFilled())
 			{
 				// a rule loaded a view again (its tabs made anew): their current tab is opened
@@ -309,10 +311,33 @@ namespace Welririx.UI.Web.Controls
 				}
 			}
 			ApplyCommands();
+			KeepListItems();
 			ShowMessages();
 			if (!String.IsNullOrEmpty(m_HeaderTitle) && Header != null)
 			{
 				Title = m_HeaderTitle;
+			}
+		}
+
+		/// <summary>Opens in each empty container that names an applet (Moniker) that applet.</summary>
+		private void HostContainerApplets()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				UserControlContainer container = control as UserControlContainer;
+				if (container == null || container.Moniker.Length == 0 || container.Content != null)
+				{
+					continue;
+				}
+				Result hosted = m_Applet.HostInContainer(container.Moniker, container.ClientID, container.BoundValue);
+				if (!hosted.IsSuccess)
+				{
+					AddMessage(hosted.Description);
+				}
 			}
 		}
 
@@ -388,7 +413,13 @@ namespace Welririx.UI.Web.Controls
 			{
 				return bound;
 			}
-			return RuleOwner(ruleName, args).Execute(ruleName, args);
+			VisualApplet owner = RuleOwner(ruleName, args);
+			if (owner != m_Applet && owner.VContext != null && m_Applet.VContext != null)
+			{
+				// a child shown inside the page learns which control fired its rule
+				owner.VContext.SourceID = m_Applet.VContext.SourceID;
+			}
+			return owner.Execute(ruleName, args);
 		}
 
 		/// <summary>
@@ -578,9 +609,43 @@ namespace Welririx.UI.Web.Controls
 			return byId ?? bySuffix;
 		}
 
+		/// <summary>Keeps the items the page's drop-down boxes list in the applet, for the view's next showing.</summary>
+		private void KeepListItems()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (Control control in AllControls())
+			{
+				DropDownBox box = control as DropDownBox;
+				if (box != null && box.ID != null)
+				{
+					m_Applet.ShownListItems[box.ClientID] = box.SaveItems();
+				}
+			}
+		}
+
 		/// <summary>
-		/// When the applet's view shows again (a popup it opened has closed), its unbound edit and
-		/// check boxes show what they held when the page was left (the applet's context keeps it).
+		/// When the applet's view shows again (a popup it opened has closed), its drop-down boxes
+		/// list the items they listed when the page was left (those the applet added by code too).
+		/// </summary>
+		private void RestoreListItems()
+		{
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				DropDownBox box = control as DropDownBox;
+				ArrayList saved;
+				if (box != null && box.ID != null && m_Applet.ShownListItems.TryGetValue(box.ClientID, out saved))
+				{
+					box.RestoreItems(saved);
+				}
+			}
+		}
+
+		/// <summary>
+		/// When the applet's view shows again (a popup it opened has closed), its unbound edit, check
+		/// and drop-down boxes show what they held when the page was left (the applet's context keeps it).
 		/// </summary>
 		private void RestoreUnboundValues()
 		{
@@ -592,7 +657,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (Control control in new List<Control>(AllControls()))
 			{
 				WelririxControl field = control as WelririxControl;
-				if ((field is EditBox || field is CheckBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
+				if ((field is EditBox || field is CheckBox || field is DropDownBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
 				{
 					((IValueControl)control).Value = values[control.ClientID];
 				}
@@ -698,7 +763,10 @@ namespace Welririx.UI.Web.Controls
 			{
 				container.Controls.Clear();
 			}
-			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(url);
+			// a container that names its applet (several of one view may show the same view) names the
+			// view, so that the view's controls are named after the container
+			UserControlContainer host = container as UserControlContainer;
+			content.ID = host != null && host.Moniker.Length > 0 ? host.ID + "_view" : "view_" + System.IO.Path.GetFileNameWithoutExtension(url);
 			container.Controls.Add(content);
 			return Result.Success;
 		}
