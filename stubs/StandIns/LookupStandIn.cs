@@ -148,7 +148,7 @@ namespace Welririx.StandIns
 		/// Reads the rows whose filter column starts with the text (all when it is empty), with the
 		/// fixed where-ops, ordered by the filter column: one column per CommonID, named by it.
 		/// </summary>
-		public Result FindRows(string startsWith, out DataTable rows)
+		public virtual Result FindRows(string startsWith, out DataTable rows)
 		{
 			string[] columns = new string[Columns.Length];
 			rows = new DataTable(Component);
