@@ -260,7 +260,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					labor.State.SetCellData(row, "gcRequiredQuantity", 2);
 					labor.State.SetCellData(row, "gcStandardCompletionHours", 3);
 					Grid material = TaskGrid("GridTaskMaterial", task.TaskMaterials, "TaskMaterials", "gcKeyColumn", "TaskMaterialKey",
-						"gridRequiredMaterial", "RequiredMaterial.PartKey", "gcRequiredQuantity", "RequiredQuantity");
+						"gridRequiredMaterial", "RequiredMaterial#.PartNumber", "gcRequiredQuantity", "RequiredQuantity");
 					material.State.EditorKey = material.State.AddRow();
 					material.State.SetCellData(material.State.EditorKey.ToString(), "gcRequiredQuantity", 4);
 					Grid safety = TaskGrid("gdSafetyMessage", task.SafetyMessagesTaskDef, "SafetyMessagesTaskDef", "gcSafetyMessageKey", "SafetyMessageKey",
@@ -268,7 +268,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					row = safety.State.AddRow();
 					safety.State.SetCellData(row, "gcCode", hardHat.Code);
 					Page page = Serve(taskScreen, labor, material, safety, new TestField { ID = "ebProbabilityOfUse", Value = "100" });
-					WmDatabase.Ok(page.RunRule("PartNumberPopupClosed", 2));
+					WmDatabase.Ok(page.RunRule("PartNumberPopupClosed", "PIPE-6"));
 					WmDatabase.Ok(page.RunRule("CreateTaskSaveRule"));
 					Assert.Contains("PostCreateTask.aspx", AppletStore.TakeNavigation(session));
 					WmDatabase.Ok(Serve(taskScreen).RunRule("DefaultFinishRule"));

@@ -241,12 +241,17 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>The current page (the first visible one when none was chosen).</summary>
+		/// <summary>
+		/// The current page (the first visible one when none was chosen). It is kept for the
+		/// applet's page, so that the page shown again after a popup closed opens on it.
+		/// </summary>
 		public TabPage Current
 		{
 			get
 			{
 				string id = (string)ViewState["Current"];
+				if (id == null && Session != null)
+					id = Session[SessionKey] as string;
 				if (id != null)
 				{
 					TabPage page = Pages[id];
@@ -258,7 +263,22 @@ namespace Welririx.UI.Web.Controls
 						return p;
 				return null;
 			}
-			set { ViewState["Current"] = value == null ? null : value.ID; }
+			set
+			{
+				ViewState["Current"] = value == null ? null : value.ID;
+				if (Session != null)
+					Session[SessionKey] = value == null ? null : value.ID;
+			}
+		}
+
+		private string SessionKey
+		{
+			get
+			{
+				Welririx.UI.Web.Controls.Page page = WelririxPage;
+				string applet = page != null && page.Applet != null ? page.Applet.AppletID : "";
+				return "wx.tab|" + applet + "|" + (Page == null ? "" : Page.AppRelativeVirtualPath) + "|" + ClientID;
+			}
 		}
 
 		/// <summary>Children bind to the pane's DataMember.</summary>
