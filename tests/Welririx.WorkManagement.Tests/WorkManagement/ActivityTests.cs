@@ -155,5 +155,31 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			m_Db.Add(locked);
 			Assert.False(locked.CanUpdateTask());
 		}
+
+		[Fact]
+		public void TaskUpdateDropsTheLinesTakenOutOfItsListsButKeepsExpiredMessages()
+		{
+			ActivityDefinition act = m_Db.Activity("RES");
+			TaskDefinition task = m_Db.Add(new TaskDefinition { TaskCode = "T1", ParentActivity = act });
+			SafetyMessage code = m_Db.Add(new SafetyMessage { Code = m_Db.Prefix.Substring(0, 9) + "S", Description = "Gloves" });
+			TaskLabor labor = new TaskLabor { Task = task, RequiredQuantity = 1 };
+			labor.JobClassification.Code = "LABORER";
+			m_Db.Add(labor);
+			ActivitySafetyMessage current = new ActivitySafetyMessage { Task = task, ActivityKey = act, Code = code };
+			ActivitySafetyMessage expired = new ActivitySafetyMessage { Task = task, ActivityKey = act, Code = code, ExpireDate = DateTime.Today.AddDays(-3) };
+			m_Db.Add(current);
+			m_Db.Add(expired);
+
+			// The screen shows the labor line and the message in force; both are taken out of the lists.
+			TaskDefinition edited = new TaskDefinition { TaskDefinitionKey = task.TaskDefinitionKey };
+			WmDatabase.Ok(edited.LoadByKey());
+			WmDatabase.Ok(edited.LaborTasks.Clear());
+			WmDatabase.Ok(edited.SafetyMessagesTaskDef.Clear());
+			WmDatabase.Ok(edited.Update());
+
+			Assert.True(new TaskLabor { TaskLaborKey = labor.TaskLaborKey }.LoadByKey().IsNoDataFound);
+			Assert.True(new ActivitySafetyMessage { SafetyMessageKey = current.SafetyMessageKey }.LoadByKey().IsNoDataFound);
+			WmDatabase.Ok(new ActivitySafetyMessage { SafetyMessageKey = expired.SafetyMessageKey }.LoadByKey());
+		}
 	}
 }

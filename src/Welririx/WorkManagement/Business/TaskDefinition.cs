@@ -85,8 +85,8 @@ namespace Welririx.WorkManagement
 
 		/// <summary>
 		/// Saves the task: its code must stay unique within the activity. The resource lines and
-		/// safety messages edited with it are saved too, and a resource line taken out of its list
-		/// is deleted.
+		/// safety messages edited with it are saved too, and a line or message in force taken out of
+		/// its list is deleted.
 		/// </summary>
 		public override Result Update()
 		{
@@ -97,19 +97,26 @@ namespace Welririx.WorkManagement
 			if (!ProcessCollectionsRecursively) r += SaveChildren();
 			foreach (IComponentCollection kept in Resources())
 			{
-				// the task screen lists only the safety messages in force, so none is dropped here
-				if (r.HasFailed || kept is IActivitySafetyMessageCollection) continue;
+				if (r.HasFailed) break;
 				IComponentCollection stored = (IComponentCollection)ServerApplication.NewComponent(kept.GetType(), UserInfo);
 				stored.GetType().GetProperty("Task").SetValue(stored, TaskDefinitionKey, null);
 				r += stored.Load();
 				foreach (object o in stored)
 				{
+					// the task screen lists only the safety messages in force: an expired one stays
+					ActivitySafetyMessage message = o as ActivitySafetyMessage;
+					if (message != null && !(InForce(message.ExpireDate) && InForce(message.Code.ExpireDate))) continue;
 					IComponent item;
 					if (!kept.FindByKey(((IComponent)o).PrimaryKey, out item).IsSuccess || item == null)
 						r += ((IComponent)o).Delete();
 				}
 			}
 			return r.IsNoDataFound ? Result.Success : r;
+		}
+
+		private static bool InForce(DateTime expireDate)
+		{
+			return expireDate == NullDefault.DateTimeDefault || expireDate > ServerApplication.GetDateToday();
 		}
 
 		/// <summary>Deletes the task with its resource lines, safety messages and milestone attachments.</summary>
