@@ -1,0 +1,25 @@
+<%@ Control language="c#" Codebehind="GroupProjectCostNewProfessional.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.GroupProject.GroupProjectCostNewProfessional" %>
+<welririx:groupbox id="GroupBoxProfessional1" runat="server" caption="Professional Services" datamember="GroupProjectContractorCost">
+	<welririx:editbox id="ebContractor" runat="server" isnewline="true" labelwidth="120px" labelcaption="Contractor" columns="20"></welririx:editbox>
+	<welririx:editbox id="editboxUsage" runat="server" datamember="GroupProjectContractorCost" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Hours" columns="10"></welririx:editbox>
+	<welririx:editbox id="editboxComments" runat="server" datamember="GroupProjectContractorCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>
+</welririx:groupbox>
+<welririx:groupbox id="GroupBoxProfessional2" runat="server" caption="Charge" datamember="persist">
+	<welririx:editbox id="ebRate" runat="server" datamember="persist" propertyname="Rate" datafieldtype="Currency" isnewline="true" labelwidth="120px" labelcaption="Rate" columns="10"></welririx:editbox>
+	<welririx:editbox id="editboxChargeFrom" runat="server" datamember="persist" propertyname="ChargeDateTime" datafieldtype="Date" isnewline="true" labelwidth="120px" labelcaption="Charge From" columns="12"></welririx:editbox>
+	<welririx:editbox id="editboxChargeTo" runat="server" datamember="persist" propertyname="ChargeDateTimeEnd" datafieldtype="Date" labelwidth="40px" labelcaption="To" columns="12"></welririx:editbox>
+	<welririx:editbox id="editboxWorkFrom" runat="server" datamember="persist2" propertyname="ChargeDateTime" datafieldtype="Time" formattype="Time" isnewline="true" labelwidth="120px" labelcaption="Work From" columns="8"></welririx:editbox>
+	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" datafieldtype="Time" formattype="Time" labelwidth="40px" labelcaption="To" columns="8"></welririx:editbox>
+	<welririx:label id="lblSourceBudgetNum" runat="server" text="Source Budget" isnewline="true"></welririx:label>
+	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:label id="lblDestBudgetNum" runat="server" text="Destination Budget" isnewline="true"></welririx:label>
+	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server"></welririx:usercontrolcontainer>
+</welririx:groupbox>
+<welririx:grid id="gridProfessionalUsage" runat="server" datamember="GroupProject" propertyname="GroupProjectContractorCosts" keycolumn="gcCostKey" showselection="false" pagesize="10" pagerposition="Bottom">
+	<welririx:gridcolumn id="gcCostKey" runat="server" datafield="CostKey" columntype="Hidden"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcContractor" runat="server" datafield="ContractorContact.ContractorId" headertext="Contractor"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcUsage" runat="server" datafield="HoursWorked" headertext="Hours"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcChargeFrom" runat="server" datafield="ChargeDateTime" headertext="Charge From"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcRate" runat="server" datafield="Rate" headertext="Rate"></welririx:gridcolumn>
+	<welririx:gridcolumn id="gcTotalCost" runat="server" datafield="TotalCost" headertext="Total Cost"></welririx:gridcolumn>
+</welririx:grid>
