@@ -3,7 +3,7 @@
 	<welririx:editbox id="AssetControl_PEQ_SearchEdit_ebID" runat="server" isnewline="true" labelwidth="120px" labelcaption="Plant Equipment" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxOperator" runat="server" datamember="GroupProjectPlantEquipmentCost" propertyname="Operator.EmployeeID" isnewline="true" labelwidth="120px" labelcaption="Operator" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxQuantityUsed" runat="server" datamember="GroupProjectPlantEquipmentCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
-	<welririx:editbox id="editBoxTotalUsage" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>
+	<welririx:editbox id="editBoxTotalCost" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxComments" runat="server" datamember="GroupProjectPlantEquipmentCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>
 </welririx:groupbox>
 <welririx:groupbox id="groupCostPlantEq2" runat="server" caption="Charge" datamember="persist">

@@ -3,7 +3,7 @@
 	<welririx:editbox id="AssetControl_VEH_SearchEdit_ebID" runat="server" isnewline="true" labelwidth="120px" labelcaption="Vehicle" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxOperator" runat="server" datamember="GroupProjectVehicleCost" propertyname="Operator.EmployeeID" isnewline="true" labelwidth="120px" labelcaption="Operator" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxQuantityUsed" runat="server" datamember="GroupProjectVehicleCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
-	<welririx:editbox id="editBoxTotalUsage" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>
+	<welririx:editbox id="editBoxTotalCost" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxComments" runat="server" datamember="GroupProjectVehicleCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>
 </welririx:groupbox>
 <welririx:groupbox id="groupCostType2" runat="server" caption="Charge" datamember="persist">
