@@ -98,6 +98,68 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		private static Page Serve(VisualApplet applet, params System.Web.UI.Control[] controls)
+		{
+			Page page = new Page();
+			page.AttachApplet(applet);
+			page.BeginServing();
+			foreach (System.Web.UI.Control c in controls) { page.Controls.Add(c); }
+			return page;
+		}
+
+		[Fact]
+		public void ChangeOfResponsibilityAndScheduleSaveOnTheSelectedRow()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				AccessUser user = AccessUser.Load("wmadmin");
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(user);
+				try
+				{
+					WorkOrder wo = NewWorkOrder(db, db.Activity("RESP"), "WMADMIN", DateTime.Today.AddDays(2));
+					// the item's actions change the service request that bears the selected row's number
+					Welririx.CRM.ServiceRequest sr = new Welririx.CRM.ServiceRequest { ServiceRequestNumber = wo.WorkOrderNumber };
+					WmDatabase.Ok(sr.Update());
+					db.Track(sr);
+					Welririx.CRM.Responsibility roads = db.Add(new Welririx.CRM.Responsibility { Code = db.Prefix + "RD", Description = "Roads" });
+
+					TestSession session = new TestSession();
+					StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
+					string item = Ns + "MyWelririxOpenWorkOrdersApplet";
+					MyWelririxOpenWorkOrdersApplet open = (MyWelririxOpenWorkOrdersApplet)start.GetDashboardItem(item);
+					Grid grid = new Grid { ID = StartPage.GridIdOf(item) };
+					WmDatabase.Ok(open.InitializeToDoListGrid(grid, user, new StringDictionary()));
+					WmDatabase.Ok(grid.State.SelectRowByKey(wo.WorkOrderNumber, true));
+					Func<string, Result> command = rule =>
+					{
+						Page page = Serve(start, new TestField { ID = grid.ID, Value = grid.State });
+						start.VContext.SourceID = StartPage.AnchorOf(item) + "_cmd0";
+						return page.RunRule(rule);
+					};
+
+					// Change responsibility: the popup's OK saves the code on the request.
+					WmDatabase.Ok(command("OpenChangeRespWindow"));
+					Assert.Contains("ChangeRespPopup.aspx", AppletStore.TakeNavigation(session));
+					WmDatabase.Ok(Serve(open, new EditBox { ID = "ebNewResp", Text = roads.Code }).RunRule("OnChangeResp"));
+					Welririx.CRM.ServiceRequest stored = new Welririx.CRM.ServiceRequest { ServiceRequestNumber = sr.ServiceRequestNumber };
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(roads.Code, stored.Responsibility.Code);
+
+					// Schedule: the popup's date becomes the request's scheduled start.
+					WmDatabase.Ok(command("OpenSchdInspWindow"));
+					Assert.Contains("SchedulePopup.aspx", AppletStore.TakeNavigation(session));
+					DateTime on = DateTime.Today.AddDays(3).AddHours(9);
+					WmDatabase.Ok(Serve(open, new EditBox { ID = "ebScheduleOn", Text = on.ToString() }).RunRule("OnSchedule"));
+					WmDatabase.Ok(stored.LoadByKey());
+					Assert.Equal(on, stored.ScheduledStartDateTime);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
 		private static WorkOrder NewWorkOrder(WmDatabase db, IActivityDefinition act, string employee, DateTime scheduled)
 		{
 			WorkOrder wo = new WorkOrder { Activity = act, Comments = db.Prefix, ScheduledDateTime = scheduled };

@@ -543,9 +543,31 @@ namespace Welririx.UI.Web
 			{
 				m_ModalOverAnchor = true;
 				m_AnchorViewUrl = m_ViewUrl;
+				KeepPageValues();
 			}
 			m_IsModal = true;
 			return ShowView(url, options);
+		}
+
+		/// <summary>
+		/// Keeps the values of the page's controls (a dashboard item's grid and its selection) in the
+		/// applet's context, where the rule run when the popup closes reads them.
+		/// </summary>
+		private void KeepPageValues()
+		{
+			Welririx.UI.Web.Controls.Page page = Page;
+			if (page == null)
+			{
+				return;
+			}
+			foreach (System.Web.UI.Control control in page.AllControls())
+			{
+				Welririx.UI.Web.Controls.IValueControl valueControl = control as Welririx.UI.Web.Controls.IValueControl;
+				if (valueControl != null && control.ID != null)
+				{
+					ControlValues[control.ClientID] = valueControl.Value;
+				}
+			}
 		}
 
 		/// <summary>Moves the applet to another page (a wizard's next step).</summary>
