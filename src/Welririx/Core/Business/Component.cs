@@ -199,9 +199,9 @@ namespace Welririx.Core.Business
 					}
 				}
 			}
-			else if (slot.Key == null)
+			else if (NullDefault.IsNullDefault(slot.Key))
 			{
-				// a reference made empty whose identifying value or key was set afterwards, as a
+				// a reference made (or copied) empty whose identifying value or key was set afterwards, as a
 				// page's binding writes ExtraItem.Code or an applet Milestone.ParentActivity's key:
 				// loaded once for that value
 				Component held = slot.Value as Component;

@@ -457,8 +457,10 @@ namespace Welririx.UI.Web
 				return part;
 			}
 			// a control named exactly so (its decorated name ends with the text after a separator)
-			// before one whose name merely holds it (ebContractor before ebContractorTotalCost)
+			// before one whose name merely holds it (ebContractor before ebContractorTotalCost); one
+			// on the live page before one of a view shown earlier (two views with an ebContractor)
 			string contained = null;
+			string earlier = null;
 			foreach (object key in values.Keys)
 			{
 				string name = key.ToString();
@@ -469,14 +471,22 @@ namespace Welririx.UI.Web
 				}
 				if (at + part.Length == name.Length && (at == 0 || !Char.IsLetterOrDigit(name[at - 1])))
 				{
-					return name;
+					if (Page == null || !Page.IsLive || FindControl(name) != null)
+					{
+						return name;
+					}
+					if (earlier == null)
+					{
+						earlier = name;
+					}
+					continue;
 				}
 				if (contained == null)
 				{
 					contained = name;
 				}
 			}
-			return contained;
+			return earlier ?? contained;
 		}
 
 		private static T ConvertValue<T>(object value)
