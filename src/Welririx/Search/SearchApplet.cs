@@ -372,7 +372,8 @@ namespace Welririx.Search
 
 		private static void AddWhere(DBOperativeCollection wheres, string module, string commonId, object value)
 		{
-			if (value == null || (value is string && ((string)value).Trim().Length == 0))
+			// an empty box is no criterion (an empty date box gives the null default date)
+			if (value == null || (value is string && ((string)value).Trim().Length == 0) || (value is DateTime && NullDefault.IsNullDefault(value)))
 			{
 				return;
 			}

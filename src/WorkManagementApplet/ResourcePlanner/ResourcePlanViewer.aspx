@@ -9,7 +9,7 @@
 		<welririx:groupbox id="GroupBox1" runat="server" caption="Resource Plan" datamember="ResourcePlan" visible="true">
 			<welririx:editbox id="ebPlanCode" runat="server" bind="" isnewline="true" labelcaption="Plan Code" labelwidth="120px" maxlength="20"></welririx:editbox>
 			<welririx:editbox id="ebDescription" runat="server" propertyname="Description" isnewline="true" labelcaption="Description" labelwidth="120px" width="250px"></welririx:editbox>
-			<welririx:searchrange id="srPlanDate" runat="server" isnewline="true" labelcaption="Plan Dates" labelwidth="120px" readonly="true"></welririx:searchrange>
+			<welririx:searchrange id="srPlanDate" runat="server" fromname="srFromDate" toname="srToDate" isnewline="true" labelcaption="Plan Dates" labelwidth="120px" readonly="true"></welririx:searchrange>
 			<welririx:editbox id="ebCommittedDate" runat="server" propertyname="CommittedDate" datafieldtype="Date" readonly="true" isnewline="true" labelcaption="Committed" labelwidth="120px"></welririx:editbox>
 			<welririx:editbox id="ebPlannedCost" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Planned Cost" labelwidth="120px"></welririx:editbox>
 			<welririx:editbox id="ebActualCost" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Actual Cost" labelwidth="120px"></welririx:editbox>

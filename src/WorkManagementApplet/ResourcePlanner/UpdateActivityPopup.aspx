@@ -5,7 +5,7 @@
 <body>
 	<form id="Form1" runat="server">
 		<h1>Planned Activity by Month</h1>
-		<welririx:editbox id="ebActivity" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Activity" labelwidth="120px"></welririx:editbox>
+		<welririx:editbox id="ebActivity" runat="server" datamember="ActPlanType" propertyname="Activity#.ActivityCode" readonly="true" isnewline="true" labelcaption="Activity" labelwidth="120px"></welririx:editbox>
 		<welririx:editbox id="ebPlannedUnits" runat="server" bind="" isnewline="true" labelcaption="Planned Units" labelwidth="120px"></welririx:editbox>
 		<welririx:button id="button3" runat="server" buttontext="Spread Total" rule="UpdateTotalPlannedUnits" causesvalidation="false"></welririx:button>
 		<welririx:editbox id="ebActualUnits" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Actual Units" labelwidth="120px"></welririx:editbox>

@@ -5,9 +5,9 @@
 <body>
 	<form id="Form1" runat="server">
 		<h1>Planned Resource by Month</h1>
-		<welririx:editbox id="ebCategory" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Category" labelwidth="120px"></welririx:editbox>
-		<welririx:editbox id="ebType" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Type" labelwidth="120px"></welririx:editbox>
-		<welririx:editbox id="ebAvailable" runat="server" bind="" isnewline="true" labelcaption="Available" labelwidth="120px"></welririx:editbox>
+		<welririx:editbox id="ebCategory" runat="server" datamember="ResourcePlanType" propertyname="Category" readonly="true" isnewline="true" labelcaption="Category" labelwidth="120px"></welririx:editbox>
+		<welririx:editbox id="ebType" runat="server" datamember="ResourcePlanType" propertyname="ResourceType" readonly="true" isnewline="true" labelcaption="Type" labelwidth="120px"></welririx:editbox>
+		<welririx:editbox id="ebAvailable" runat="server" datamember="ResourcePlanType" propertyname="Available" isnewline="true" labelcaption="Available" labelwidth="120px"></welririx:editbox>
 		<welririx:button id="button3" runat="server" buttontext="Spread Total" rule="UpdateTotalAvailable" causesvalidation="false"></welririx:button>
 		<welririx:editbox id="ebNeed" runat="server" bind="" readonly="true" isnewline="true" labelcaption="Need" labelwidth="120px"></welririx:editbox>
 		<welririx:grid id="gdPlanResources" runat="server" keycolumn="gcPlanResourceKey" canadd="false" candelete="false" canedit="true" showselection="false" pagesize="24" caption="Months">

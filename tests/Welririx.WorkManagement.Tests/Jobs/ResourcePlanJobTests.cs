@@ -133,5 +133,50 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				Assert.True(gone.LoadByKey().IsNoDataFound);
 			}
 		}
+
+		[Fact]
+		public void ChangedDatesShowOnTheViewerAtOnce()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				Plan plan = db.Add(new Plan { Code = db.Prefix + "D", Description = "Dates", FromDate = new DateTime(2027, 2, 1), ToDate = new DateTime(2027, 4, 30) });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The viewer (as the lookup opens it) -> Change Dates -> the popup saves a new range.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ResourcePlanViewerApplet", plan.PlanKey.ToString()));
+					ResourcePlanViewerApplet viewer = Launched<ResourcePlanViewerApplet>(session, "ResourcePlanner/ResourcePlanViewer.aspx");
+					viewer.EndRequest();
+					Page first = Serve(viewer);
+					WmDatabase.Ok(viewer.RunInitialLoad());
+					first.EndServing();
+					WmDatabase.Ok(Serve(viewer).RunRule("PopupUpdatePlannedDates"));
+					UpdatePlanDatePopupApplet popup = Launched<UpdatePlanDatePopupApplet>(session, "ResourcePlanner/UpdatePlanDates.aspx");
+					popup.EndRequest();
+					WmDatabase.Ok(Serve(popup, Range("srPlanDates", "2027-02-01", "2027-05-31")).RunRule("SaveDates"));
+					Assert.Contains("ResourcePlanner/ResourcePlanViewer.aspx", AppletStore.TakeNavigation(session));
+
+					// The viewer's page shows again: its range (which the code names srFromDate and
+					// srToDate) shows the new dates, not those it held when the popup opened.
+					LoadedTestPage again = new LoadedTestPage();
+					again.AttachApplet(viewer);
+					again.BeginServing();
+					SearchRange shown = Range("srPlanDate", "02/01/2027", "04/30/2027");
+					shown.FromName = "srFromDate";
+					shown.ToName = "srToDate";
+					again.Controls.Add(shown);
+					again.RunLoad();
+					Assert.Equal(new DateTime(2027, 5, 31).ToShortDateString(), shown.Items[1].Text);
+					Plan read = new Plan { PlanKey = plan.PlanKey };
+					WmDatabase.Ok(read.LoadByKey());
+					Assert.Equal(new DateTime(2027, 5, 31), read.ToDate);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }

@@ -252,8 +252,8 @@ namespace Welririx.UI.Web
 		#region Control values
 		/// <summary>
 		/// The value of the control (posted, or read from the live control; a date box gives its
-		/// date, NullDefault.DateTimeDefault when empty), or of the grid cell "gridId!columnId" of
-		/// the grid's editor row; null when unknown.
+		/// date, NullDefault.DateTimeDefault when it is empty or holds no date), or of the grid
+		/// cell "gridId!columnId" of the grid's editor row; null when unknown.
 		/// </summary>
 		protected object GetControlValue(string name)
 		{

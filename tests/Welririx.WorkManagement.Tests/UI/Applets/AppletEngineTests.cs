@@ -421,7 +421,7 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		}
 
 		[Fact]
-		public void AnEntryThatFailedItsCheckStaysOutOfTheSearch()
+		public void AnEntryThatFailedItsCheckOrAnEmptyDateStaysOutOfTheSearch()
 		{
 			LookupTestApplet lookup = Open<LookupTestApplet>(new TestSession());
 			Page page = Serve(lookup);
@@ -429,6 +429,7 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			page.Controls.Add(key);
 			key.LoadPostData(key.UniqueID, new System.Collections.Specialized.NameValueCollection { { key.UniqueID, "abc" } });
 			Assert.False(key.IsValid);
+			page.Controls.Add(new EditBox { ID = "ebWhen", PropertyName = "Name", DataFieldType = "Date" });
 			SearchRange range = new SearchRange { ID = "srName", PropertyName = "Name" };
 			page.Controls.Add(range);
 			range.Items[0].Text = "99/99/2026";

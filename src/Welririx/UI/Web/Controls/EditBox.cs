@@ -224,8 +224,8 @@ namespace Welririx.UI.Web.Controls
 		{
 			get
 			{
-				object parsed;
-				return Validate(Text, out parsed) == null && parsed is DateTime ? (DateTime)parsed : Welririx.Core.Business.NullDefault.DateTimeDefault;
+				object value = Value;
+				return value is DateTime ? (DateTime)value : Welririx.Core.Business.NullDefault.DateTimeDefault;
 			}
 		}
 

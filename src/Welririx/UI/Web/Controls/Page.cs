@@ -554,6 +554,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			Control byId = null;
 			Control bySuffix = null;
+			Control byRangeName = null;
 			foreach (Control control in AllControls())
 			{
 				string clientId;
@@ -577,8 +578,13 @@ namespace Welririx.UI.Web.Controls
 				{
 					bySuffix = control;
 				}
+				SearchRange range = control as SearchRange;
+				if (byRangeName == null && range != null)
+				{
+					byRangeName = name == range.FromName ? range.Items[0] : name == range.ToName ? range.Items[1] : null;
+				}
 			}
-			return byId ?? bySuffix;
+			return byId ?? bySuffix ?? byRangeName;
 		}
 
 		/// <summary>

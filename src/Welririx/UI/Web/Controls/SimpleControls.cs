@@ -422,6 +422,20 @@ namespace Welririx.UI.Web.Controls
 			set { ViewState["DataFieldType"] = value; }
 		}
 
+		/// <summary>Another name by which the applet's code addresses the "from" box (SetControlValue); none by default.</summary>
+		public string FromName
+		{
+			get { return (string)ViewState["FromName"] ?? ""; }
+			set { ViewState["FromName"] = value; }
+		}
+
+		/// <summary>Another name by which the applet's code addresses the "to" box (SetControlValue); none by default.</summary>
+		public string ToName
+		{
+			get { return (string)ViewState["ToName"] ?? ""; }
+			set { ViewState["ToName"] = value; }
+		}
+
 		/// <summary>The two boxes: from and to.</summary>
 		public EditBox[] Items
 		{
