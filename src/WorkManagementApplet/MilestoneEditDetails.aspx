@@ -12,6 +12,7 @@
 				isnewline="true" labelcaption="Display Order" labelwidth="120px" width="60px" editboxmode="Numeric"></welririx:editbox>
 			<welririx:editbox id="ClassName" runat="server" visible="true" propertyname="ClassName" required="false"
 				isnewline="true" labelcaption="Detail Page" labelwidth="120px" width="250px"></welririx:editbox>
+			<welririx:button id="bSelectPage" runat="server" buttontext="Detail Page..." rule="OnPage" causesvalidation="false"></welririx:button>
 			<welririx:editbox id="ebEffectiveDate" runat="server" visible="true" propertyname="EffectiveDate" required="false"
 				isnewline="true" labelcaption="Effective Date" labelwidth="120px" datafieldtype="Date"></welririx:editbox>
 			<welririx:editbox id="ebExpireDate" runat="server" visible="true" propertyname="ExpireDate" required="false"
