@@ -786,6 +786,12 @@ namespace Welririx.UI.Web.Controls
 				{
 					continue;
 				}
+				if (!final && view.AsTab)
+				{
+					// its tab page comes back with its pane's view state, in its place among the
+					// pages code added; the view is placed into it after that
+					continue;
+				}
 				Result result = PlaceAddedView(view);
 				if (result.IsSuccess && !result.IsNoDataFound)
 				{
