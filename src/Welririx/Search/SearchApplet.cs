@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Reflection;
 using System.Web.UI;
 using Welririx.Core;
@@ -71,8 +72,8 @@ namespace Welririx.Search
 		}
 		/// <summary>
 		/// The collection the view's result grid names by its DataMember (the name of a component
-		/// collection class of the lookup's namespace), put into CompList under that id the first
-		/// time; null when the live view names none.
+		/// collection class of the lookup's namespace, else of another module's), put into CompList
+		/// under that id the first time; null when the live view names none.
 		/// </summary>
 		private string SearchCollectionOfView()
 		{
@@ -85,8 +86,9 @@ namespace Welririx.Search
 				Grid grid = control as Grid;
 				string member = grid == null ? null : grid.DataMember;
 				string typeName = String.IsNullOrEmpty(member) ? null : GetType().Namespace + "." + member;
-				Type type = typeName == null ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(typeName);
-				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type) && CompList.Add(typeName, member) != null)
+				Type type = typeName == null ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(typeName)
+					?? Welririx.Core.Data.Mapping.MapRegistry.AllComponentTypes().FirstOrDefault(t => t.Name == member && typeof(IComponentCollection).IsAssignableFrom(t));
+				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type) && CompList.Add(type.FullName, member) != null)
 				{
 					return member;
 				}
@@ -261,6 +263,8 @@ namespace Welririx.Search
 			{
 				builder.WhereOperatives.AddRange(m_FixedWheres);
 			}
+			// the search form's fields narrow every part of the union
+			builder.WhereOperatives.AddRange(GetSearchWheres());
 			builder.MaxRecords = m_MaxRecords;
 			Welririx.Core.Data.Paging.DataSetPager pager;
 			Result result = builder.ExecuteSql(unions, out pager);
@@ -315,7 +319,8 @@ namespace Welririx.Search
 			{
 				IValueControl valueControl = control as IValueControl;
 				WelririxControl field = control as WelririxControl;
-				if (valueControl == null || field == null || valueControl is Grid)
+				// a field holding an entry that failed its check (its message shows) is no criterion
+				if (valueControl == null || field == null || valueControl is Grid || !field.IsValid)
 				{
 					continue;
 				}
@@ -402,18 +407,24 @@ namespace Welririx.Search
 
 		/// <summary>
 		/// The value of a search range's box (0 from, 1 to): null when empty, a date when the range
-		/// is of dates (the "to" date up to the end of its day), else the text.
+		/// is of dates (the "to" date up to the end of its day; null when the box holds no date,
+		/// whose message shows), else the text.
 		/// </summary>
 		private static object RangeEnd(SearchRange range, int index)
 		{
-			string text = range.Items[index].Text.Trim();
+			EditBox box = range.Items[index];
+			string text = box.Text.Trim();
 			if (text.Length == 0)
 			{
 				return null;
 			}
-			DateTime date;
-			if (range.DataFieldType.StartsWith("Date", StringComparison.OrdinalIgnoreCase) && DateTime.TryParse(text, out date))
+			if (range.DataFieldType.StartsWith("Date", StringComparison.OrdinalIgnoreCase))
 			{
+				DateTime date = box.DateValue;
+				if (date == NullDefault.DateTimeDefault)
+				{
+					return null;
+				}
 				return index == 1 && date.TimeOfDay == TimeSpan.Zero ? date.AddDays(1).AddTicks(-1) : date;
 			}
 			return text;

@@ -14,6 +14,7 @@ namespace Welririx.UI.Web
 	{
 		#region Fields
 		private readonly Hashtable m_PendingValues = new Hashtable();
+		private readonly Dictionary<string, ArrayList> m_ShownListItems = new Dictionary<string, ArrayList>();
 		private readonly List<Command> m_Commands = new List<Command>();
 		private readonly List<string> m_Messages = new List<string>();
 		private bool m_ValidationFailed;
@@ -188,6 +189,15 @@ namespace Welririx.UI.Web
 		}
 		#endregion
 
+		/// <summary>
+		/// The items of the page's drop-down boxes as the page last showed them (by ClientID): a
+		/// view shown again after a popup closed lists them again.
+		/// </summary>
+		internal IDictionary<string, ArrayList> ShownListItems
+		{
+			get { return m_ShownListItems; }
+		}
+
 		#region Control lookup
 		/// <summary>
 		/// The control of the applet's page with that name: its ID, its ClientID, or a ClientID
@@ -251,8 +261,9 @@ namespace Welririx.UI.Web
 
 		#region Control values
 		/// <summary>
-		/// The value of the control (posted, or read from the live control), or of the grid cell
-		/// "gridId!columnId" of the grid's editor row; null when unknown.
+		/// The value of the control (posted, or read from the live control; a date box gives its
+		/// date, NullDefault.DateTimeDefault when empty), or of the grid cell "gridId!columnId" of
+		/// the grid's editor row; null when unknown.
 		/// </summary>
 		protected object GetControlValue(string name)
 		{
@@ -267,6 +278,11 @@ namespace Welririx.UI.Web
 				return cellGrid == null ? null : EditorCellValue(cellGrid.State, cellColumn);
 			}
 			Control control = FindControl(name);
+			EditBox dateBox = control as EditBox;
+			if (dateBox != null && dateBox.IsDate)
+			{
+				return dateBox.DateValue;
+			}
 			IValueControl valueControl = control as IValueControl;
 			if (valueControl != null)
 			{

@@ -255,6 +255,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			if (m_Applet != null && !IsPostBack && !m_Applet.NeedsInitialLoad)
 			{
+				RestoreListItems();
 				RestoreUnboundValues();
 			}
 			ApplyPendingValues();
@@ -295,6 +296,7 @@ namespace Welririx.UI.Web.Controls
 				// the page the browser goes to next applies the commands and shows the messages
 				return;
 			}
+			HostContainerApplets();
 			if (m_Applet != null && m_Applet.TakeViewsFilled())
 			{
 				// a rule loaded a view again (its tabs made anew): their current tab is opened
@@ -309,10 +311,33 @@ namespace Welririx.UI.Web.Controls
 				}
 			}
 			ApplyCommands();
+			KeepListItems();
 			ShowMessages();
 			if (!String.IsNullOrEmpty(m_HeaderTitle) && Header != null)
 			{
 				Title = m_HeaderTitle;
+			}
+		}
+
+		/// <summary>Opens in each empty container that names an applet (Moniker) that applet.</summary>
+		private void HostContainerApplets()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				UserControlContainer container = control as UserControlContainer;
+				if (container == null || container.Moniker.Length == 0 || container.Content != null)
+				{
+					continue;
+				}
+				Result hosted = m_Applet.HostInContainer(container.Moniker, container.ClientID, container.BoundValue);
+				if (!hosted.IsSuccess)
+				{
+					AddMessage(hosted.Description);
+				}
 			}
 		}
 
@@ -388,19 +413,28 @@ namespace Welririx.UI.Web.Controls
 			{
 				return bound;
 			}
-			return RuleOwner(ruleName, args).Execute(ruleName, args);
+			VisualApplet owner = RuleOwner(ruleName, args);
+			if (owner != m_Applet && owner.VContext != null && m_Applet.VContext != null)
+			{
+				// a child shown inside the page learns which control fired its rule
+				owner.VContext.SourceID = m_Applet.VContext.SourceID;
+			}
+			return owner.Execute(ruleName, args);
 		}
 
 		/// <summary>
-		/// The applet that has the rule: the page's, else a child shown inside the page (the grid of
-		/// a contained applet's view names the child's rule).
+		/// The applet that has the rule: the page's (or the page's applet that routes rules itself),
+		/// else a child shown inside the page (the grid of a contained applet's view names the child's rule).
 		/// </summary>
 		private VisualApplet RuleOwner(string ruleName, object[] args)
 		{
 			System.Reflection.MethodInfo method;
 			object[] callArgs;
 			object[] given = args ?? new object[0];
-			if (!VisualApplet.FindMethod(m_Applet.GetType(), ruleName, given, out method, out callArgs))
+			// an applet that routes rules itself (the start page hands each to its dashboard item,
+			// with the item's grid) takes them all
+			bool routes = m_Applet.GetType().GetMethod("Execute", new Type[] { typeof(string), typeof(object[]) }).DeclaringType != typeof(VisualApplet);
+			if (!routes && !VisualApplet.FindMethod(m_Applet.GetType(), ruleName, given, out method, out callArgs))
 			{
 				foreach (VisualApplet child in ChildrenOnPage())
 				{
@@ -578,9 +612,43 @@ namespace Welririx.UI.Web.Controls
 			return byId ?? bySuffix;
 		}
 
+		/// <summary>Keeps the items the page's drop-down boxes list in the applet, for the view's next showing.</summary>
+		private void KeepListItems()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (Control control in AllControls())
+			{
+				DropDownBox box = control as DropDownBox;
+				if (box != null && box.ID != null)
+				{
+					m_Applet.ShownListItems[box.ClientID] = box.SaveItems();
+				}
+			}
+		}
+
 		/// <summary>
-		/// When the applet's view shows again (a popup it opened has closed), its unbound edit and
-		/// check boxes show what they held when the page was left (the applet's context keeps it).
+		/// When the applet's view shows again (a popup it opened has closed), its drop-down boxes
+		/// list the items they listed when the page was left (those the applet added by code too).
+		/// </summary>
+		private void RestoreListItems()
+		{
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				DropDownBox box = control as DropDownBox;
+				ArrayList saved;
+				if (box != null && box.ID != null && m_Applet.ShownListItems.TryGetValue(box.ClientID, out saved))
+				{
+					box.RestoreItems(saved);
+				}
+			}
+		}
+
+		/// <summary>
+		/// When the applet's view shows again (a popup it opened has closed), its unbound edit, check
+		/// and drop-down boxes show what they held when the page was left (the applet's context keeps it).
 		/// </summary>
 		private void RestoreUnboundValues()
 		{
@@ -592,7 +660,7 @@ namespace Welririx.UI.Web.Controls
 			foreach (Control control in new List<Control>(AllControls()))
 			{
 				WelririxControl field = control as WelririxControl;
-				if ((field is EditBox || field is CheckBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
+				if ((field is EditBox || field is CheckBox || field is DropDownBox) && !field.IsBound && control.ID != null && values.ContainsKey(control.ClientID))
 				{
 					((IValueControl)control).Value = values[control.ClientID];
 				}
@@ -698,7 +766,10 @@ namespace Welririx.UI.Web.Controls
 			{
 				container.Controls.Clear();
 			}
-			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(url);
+			// a container that names its applet (several of one view may show the same view) names the
+			// view, so that the view's controls are named after the container
+			UserControlContainer host = container as UserControlContainer;
+			content.ID = host != null && host.Moniker.Length > 0 ? host.ID + "_view" : "view_" + System.IO.Path.GetFileNameWithoutExtension(url);
 			container.Controls.Add(content);
 			return Result.Success;
 		}
