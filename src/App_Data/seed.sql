@@ -241,3 +241,5 @@ INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname,
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (6, 'Welririx.AssetManagement', 'AssetInspectionIndex', 'WorkOrderIndexCalc');
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (7, 'Welririx.WorkManagement', 'WorkOrder', 'Display');
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (8, 'Welririx.WorkManagement', 'WorkOrderLog', 'Display');
+-- the start user's layout of the work order viewer: the classic layout (every tab of the work order)
+INSERT INTO core_prefs.preference (preferencekey, owner, prefpath, prefvalue) VALUES (1301, 'wmadmin', 'WorkManagement/WorkOrderSummary/UseClassicLayout', 'true');

@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="WorkOrderViewerSchedules.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.WorkOrderViewerSchedules" %>
 <welririx:grid id="gEmpSchedule" runat="server" datamember="EmployeeSchedules" keycolumn="gcKey"
-	canadd="false" canedit="false" candelete="true" onafterrowdeleteruleid="OnDeleteSchedules" pagesize="10" caption="Employees">
+	canadd="true" canedit="false" candelete="true" onaddruleid="OnAddSchedules" onafterrowdeleteruleid="OnDeleteSchedules" pagesize="10" caption="Employees">
 	<welririx:gridcolumn id="gridColumn1" runat="server" datafield="Employee#.EmployeeID" headertext="Employee"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcComments" runat="server" datafield="WorkDescription" headertext="Work"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gridColumn2" runat="server" datafield="ScheduledStartDateTime" headertext="Start"></welririx:gridcolumn>

@@ -198,7 +198,7 @@ namespace Welririx.UI.Web.Controls
 	/// </summary>
 	[ParseChildren(false)]
 	[PersistChildren(true)]
-	public class TabPane : WelririxControl, IPostBackEventHandler
+	public class TabPane : WelririxControl, IPostBackEventHandler, IValueControl
 	{
 		private TabPageCollection m_Pages;
 		private ArrayList m_Added;
@@ -239,6 +239,13 @@ namespace Welririx.UI.Web.Controls
 				TabPage page = Pages[value];
 				ViewState["Current"] = page != null ? page.ID : value;
 			}
+		}
+
+		/// <summary>The id of the current page (as CurrentTab), the pane's value for the applet.</summary>
+		public object Value
+		{
+			get { return CurrentTab; }
+			set { CurrentTab = value == null ? null : value.ToString(); }
 		}
 
 		/// <summary>The current page (the first visible one when none was chosen).</summary>
