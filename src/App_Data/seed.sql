@@ -241,3 +241,8 @@ INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname,
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (6, 'Welririx.AssetManagement', 'AssetInspectionIndex', 'WorkOrderIndexCalc');
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (7, 'Welririx.WorkManagement', 'WorkOrder', 'Display');
 INSERT INTO core.welririxevent (eventkey, productfamilyname, businessobjectname, name) VALUES (8, 'Welririx.WorkManagement', 'WorkOrderLog', 'Display');
+
+-- Work order statuses (saved filters of the lookup's status ribbon, WorkOrderStatusApplet) that the
+-- lookup offers before a user adds his own: open and closed work orders (YesNoBoth: 0 both, 1 yes, 2 no).
+INSERT INTO workmanagement.workorderstatus (workorderstatuskey, name, assigned, initiated, scheduled, started, overdue, closed) VALUES (2, 'Open', 0, 0, 0, 0, 0, 2);
+INSERT INTO workmanagement.workorderstatus (workorderstatuskey, name, assigned, initiated, scheduled, started, overdue, closed) VALUES (3, 'Closed', 0, 0, 0, 0, 0, 1);
