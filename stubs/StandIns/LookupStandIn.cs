@@ -130,6 +130,12 @@ namespace Welririx.StandIns
 			return CloseView();
 		}
 
+		/// <summary>The value of the column at the position in the first picked row.</summary>
+		protected static object Cell(GridState state, int index)
+		{
+			return state.SelectedRows[0].Cells[index].Value;
+		}
+
 		/// <summary>What Select returns: the GridState of the grid (a lookup returns another value by overriding).</summary>
 		protected virtual Result Picked(GridState state)
 		{
@@ -142,7 +148,7 @@ namespace Welririx.StandIns
 		/// Reads the rows whose filter column starts with the text (all when it is empty), with the
 		/// fixed where-ops, ordered by the filter column: one column per CommonID, named by it.
 		/// </summary>
-		public Result FindRows(string startsWith, out DataTable rows)
+		public virtual Result FindRows(string startsWith, out DataTable rows)
 		{
 			string[] columns = new string[Columns.Length];
 			rows = new DataTable(Component);

@@ -198,7 +198,7 @@ namespace Welririx.UI.Web.Controls
 	/// </summary>
 	[ParseChildren(false)]
 	[PersistChildren(true)]
-	public class TabPane : WelririxControl, IPostBackEventHandler
+	public class TabPane : WelririxControl, IPostBackEventHandler, IValueControl
 	{
 		private TabPageCollection m_Pages;
 		private ArrayList m_Added;
@@ -241,12 +241,24 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
-		/// <summary>The current page (the first visible one when none was chosen).</summary>
+		/// <summary>The id of the current page (as CurrentTab), the pane's value for the applet.</summary>
+		public object Value
+		{
+			get { return CurrentTab; }
+			set { CurrentTab = value == null ? null : value.ToString(); }
+		}
+
+		/// <summary>
+		/// The current page (the first visible one when none was chosen). It is kept for the
+		/// applet's page, so that the page shown again after a popup closed opens on it.
+		/// </summary>
 		public TabPage Current
 		{
 			get
 			{
 				string id = (string)ViewState["Current"];
+				if (id == null && Session != null)
+					id = Session[SessionKey] as string;
 				if (id != null)
 				{
 					TabPage page = Pages[id];
@@ -258,7 +270,22 @@ namespace Welririx.UI.Web.Controls
 						return p;
 				return null;
 			}
-			set { ViewState["Current"] = value == null ? null : value.ID; }
+			set
+			{
+				ViewState["Current"] = value == null ? null : value.ID;
+				if (Session != null)
+					Session[SessionKey] = value == null ? null : value.ID;
+			}
+		}
+
+		private string SessionKey
+		{
+			get
+			{
+				Welririx.UI.Web.Controls.Page page = WelririxPage;
+				string applet = page != null && page.Applet != null ? page.Applet.AppletID : "";
+				return "wx.tab|" + applet + "|" + (Page == null ? "" : Page.AppRelativeVirtualPath) + "|" + ClientID;
+			}
 		}
 
 		/// <summary>Children bind to the pane's DataMember.</summary>
