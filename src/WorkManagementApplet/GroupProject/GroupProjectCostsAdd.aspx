@@ -17,7 +17,7 @@
 			<welririx:button id="AddButton" runat="server" buttontext="Add" rule="RuleAddResource"></welririx:button>
 			<welririx:button id="AddAllButton" runat="server" buttontext="Add All" rule="RuleAddAll"></welririx:button>
 			<welririx:button id="ClearButton" runat="server" buttontext="Clear" rule="OnClear" causesvalidation="false"></welririx:button>
-			<welririx:button id="CloseButton" runat="server" buttontext="Close" rule="DefaultCloseRule" causesvalidation="false"></welririx:button>
+			<welririx:button id="CloseButton" runat="server" buttontext="Close" rule="DefaultFinishRule" causesvalidation="false"></welririx:button>
 		</welririx:navigationbar>
 	</form>
 </body>

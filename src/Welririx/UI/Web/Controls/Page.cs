@@ -754,6 +754,11 @@ namespace Welririx.UI.Web.Controls
 			{
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No container " + containerID + " on the page");
 			}
+			if (HttpContext.Current == null)
+			{
+				// a page served outside a web request (a test's) has no files to load views from
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
+			}
 			try
 			{
 				content = LoadControl(url);
