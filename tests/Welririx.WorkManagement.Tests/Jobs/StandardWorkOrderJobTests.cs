@@ -116,5 +116,54 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void PropertyPickerAddsTwoPropertiesThatTheWorkOrderCarries()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.CreateStandardWorkOrderApplet", null));
+				CreateStandardWorkOrderApplet create = Launched<CreateStandardWorkOrderApplet>(session, "StandardWorkOrder/CreateStandardWorkOrder.aspx");
+				IStandardWorkOrder swo = (IStandardWorkOrder)create.CompList.GetByID("StandardWorkOrder");
+				Grid details = EditGrid("gDetails", "StandardWorkOrderDetails", "gcPropertyName", "PropertyName", "gcPropertyValue", "PropertyValue");
+				details.State.BindSource(swo.StandardWorkOrderDetails);
+
+				// "Select Properties": the component is chosen first (none chosen is refused), then its property editor opens.
+				WmDatabase.Ok(Serve(create, details).RunRule("OnSelectMultipleProperties"));
+				ComponentSelectionApplet selection = Launched<ComponentSelectionApplet>(session, "ComponentSelection.aspx");
+				DropDownBox component = new DropDownBox { ID = "ddbComponent" };
+				component.Items.Add(new DropDownItem("", ""));
+				component.Items.Add(new DropDownItem("Work Order", "Welririx.WorkManagement.WorkOrder"));
+				WmDatabase.Ok(Serve(selection, component).RunRule("OnSelect"));
+				Assert.False(selection.IsClosed);
+				component.Value = "Welririx.WorkManagement.WorkOrder";
+				WmDatabase.Ok(Serve(selection, component).RunRule("OnSelect"));
+				Assert.True(selection.IsClosed);
+				Assert.NotNull(AppletStore.TakeNavigation(session));
+				Assert.NotEmpty(AppletStore.All(session).OfType<Welririx.Content.Editor.BindEditorApplet>());
+
+				// The editor hands back two properties with their value types; their values are typed and saved.
+				TreeSelectionState picked = new TreeSelectionState();
+				picked.CheckedNodeIds.Add("P-_-WorkOrder-_-Welririx.WorkManagement.WorkOrder-_-Location-_--_--_-string-_-Location");
+				picked.CheckedNodeIds.Add("P-_-WorkOrder-_-Welririx.WorkManagement.WorkOrder-_-BuildingRoom-_--_--_-string-_-BuildingRoom");
+				WmDatabase.Ok(Serve(create, new TestField { ID = "gDetails", Value = details.State }).RunRule("OnAddMultipleProperties", picked));
+				IStandardWorkOrderDetail[] rows = swo.StandardWorkOrderDetails.Cast<IStandardWorkOrderDetail>().ToArray();
+				Assert.Equal(new[] { "Location", "BuildingRoom" }, rows.Select(d => d.PropertyName));
+				Assert.All(rows, d => Assert.Equal("string", d.SQLType));
+				Assert.All(rows, d => Assert.Equal("Welririx.WorkManagement.WorkOrder", d.TableMoniker));
+				rows[0].PropertyValue = "Kerb side";
+				rows[1].PropertyValue = "Room 7";
+				swo.Name = db.Prefix + "Picked";
+				WmDatabase.Ok(Serve(create).RunRule("OnSaveClick"));
+				db.Track(swo);
+
+				// A work order made from it carries both values.
+				WorkOrder wo = new WorkOrder();
+				WmDatabase.Ok(wo.FillFromStandardWorkOrder(swo.StandardWorkOrderKey));
+				Assert.Equal("Kerb side", wo.Location);
+				Assert.Equal("Room 7", wo.BuildingRoom);
+			}
+		}
 	}
 }
