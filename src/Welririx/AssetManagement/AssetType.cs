@@ -14,7 +14,7 @@ namespace Welririx.AssetManagement
 	public abstract class AssetTypeBase : Component
 	{
 		/// <summary>Key of the asset type (the number the other tables keep as COMPTYPE).</summary>
-		[Key]
+		[Key, Column("COMPTYPE")]
 		public int AssetType { get; set; }
 	}
 	#endregion
@@ -26,7 +26,8 @@ namespace Welririx.AssetManagement
 	public class AssetType : AssetTypeBase, IAssetType
 	{
 		#region Properties
-		/// <summary>Description.</summary>
+		/// <summary>Description (COMPDESC, as the work order searches of CreateWorkOrderApplet read it).</summary>
+		[Column("COMPDESC")]
 		public string Description { get; set; } = string.Empty;
 		/// <summary>Short code of the type.</summary>
 		public string ComponentTypeCode { get; set; } = string.Empty;

@@ -232,6 +232,11 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				ActivityDefinition act = db.Activity("REQ");
 				db.Add(new Milestone { ParentActivity = act, Code = db.Prefix + "OPEN", MilestoneOrder = 1 });
 				Welririx.CRM.RequestType type = db.Add(new Welririx.CRM.RequestType { RequestType = db.Prefix + "POT", Description = "Pothole", AllowWorkOrder = true });
+				Welririx.CRM.ServiceRequest earlier = db.Add(new Welririx.CRM.ServiceRequest { RequestType = type, Description = "Earlier pothole" });
+				Welririx.AssetManagement.AssetType pits = db.Add(new Welririx.AssetManagement.AssetType { Description = db.Prefix + "Pits" });
+				WorkOrder done = new WorkOrder { Activity = act, Location = db.Prefix + "Earlier", AssetType = pits };
+				done.ServiceRequest.ServiceRequestNumber = earlier.ServiceRequestNumber;
+				db.Add(done);
 				Welririx.CRM.ServiceRequest sr = db.Add(new Welririx.CRM.ServiceRequest { RequestType = type, Description = "New pothole" });
 
 				TestSession session = new TestSession();
@@ -243,6 +248,14 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(create.RunSetDefaultValues());
 					WmDatabase.Ok(create.InvokeInitView(new object[] { sr, false }));
 					Assert.Contains("CreateWorkOrderExtra.aspx", AppletStore.TakeNavigation(session));
+
+					// Its first step lists the activity of the earlier request of the same type.
+					Grid similar = new Grid { ID = "gdWorkOrderSearchGrid" };
+					similar.Columns.Add(new GridColumn("gcActCode", "Activity", "ACTCODE"));
+					similar.KeyColumn = "gcActCode";
+					Serve(create, similar, new EditBox { ID = "ebServiceRequest" }, new EditBox { ID = "ebStandardWorkOrder" });
+					WmDatabase.Ok(create.RunInitialLoad());
+					Assert.Contains(act.ActivityCode, similar.State.Rows.Cast<GridState.GridRow>().Select(r => Convert.ToString(r.Cells["gcActCode"].Value)));
 
 					// The activity typed: the asset step, then the details of a work order for the request.
 					WmDatabase.Ok(Serve(create, new EditBox { ID = "ebActivityCode", Text = act.ActivityCode }).RunRule("OnValidateActivityCode"));

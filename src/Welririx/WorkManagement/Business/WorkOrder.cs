@@ -53,7 +53,8 @@ namespace Welririx.WorkManagement
 			set { SetReference("Asset", value); }
 		}
 
-		/// <summary>The asset type.</summary>
+		/// <summary>The asset type (COMPTYPE, as the work order searches of CreateWorkOrderApplet read it).</summary>
+		[Column("COMPTYPE")]
 		public Welririx.AssetManagement.IAssetType AssetType
 		{
 			get { return GetReference<Welririx.AssetManagement.IAssetType>("AssetType"); }
