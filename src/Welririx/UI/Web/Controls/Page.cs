@@ -742,6 +742,12 @@ namespace Welririx.UI.Web.Controls
 			return failed;
 		}
 
+		/// <summary>Makes the user control (.ascx) of a view that the page places in a container or tab.</summary>
+		protected virtual Control LoadView(string url)
+		{
+			return LoadControl(url);
+		}
+
 		/// <summary>
 		/// Loads the user control into the container (or tab page) with the id, in place of its
 		/// content (the applet's SwapView then runs its InitialLoad(id) for it).
@@ -756,7 +762,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			try
 			{
-				content = LoadControl(url);
+				content = LoadView(url);
 			}
 			catch (HttpException ex)
 			{
@@ -927,7 +933,7 @@ namespace Welririx.UI.Web.Controls
 			Control content;
 			try
 			{
-				content = LoadControl(view.Url);
+				content = LoadView(view.Url);
 			}
 			catch (HttpException ex)
 			{

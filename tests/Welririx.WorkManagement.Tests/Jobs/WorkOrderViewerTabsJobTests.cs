@@ -1,0 +1,130 @@
+using System;
+using System.Linq;
+using System.Web.UI;
+using Welririx.UI.Web;
+using Welririx.UI.Web.Controls;
+using Welririx.WorkManagement.Tests.UI.Applets;
+using Welririx.WorkManagement.Tests.WorkManagement;
+using Xunit;
+using Page = Welririx.UI.Web.Controls.Page;
+
+namespace Welririx.WorkManagement.Tests.Jobs
+{
+	/// <summary>
+	/// Jobs 5, 6 and 14 as the viewer builds its tabs: opened from the lookup, the viewer's page
+	/// loads WorkOrderViewerPage.ascx into uccViewer and its InitialLoad("uccViewer") adds the tabs
+	/// (the start user's classic layout: costs, approvals, cost summary...); the cost summary shows
+	/// the work order's labor and material costs; saving asks for the activity's approval, whose
+	/// entry opens UpdateApprovalLogApplet from the approvals tab.
+	/// </summary>
+	public class WorkOrderViewerTabsJobTests
+	{
+		/// <summary>The viewer's page with the controls of the views it places (the markup's ids).</summary>
+		private class ViewerPage : Page
+		{
+			public TabPane Tabs;
+			public EditBox LaborTotal, MaterialTotal;
+
+			protected override Control LoadView(string url)
+			{
+				UserControl view = new UserControl();
+				if (url.EndsWith("/WorkOrderViewerPage.ascx"))
+				{
+					GroupBox box = new GroupBox { ID = "gbWorkOrderTabs" };
+					Tabs = new TabPane { ID = "tpnWorkOrderInfo" };
+					box.Controls.Add(Tabs);
+					view.Controls.Add(box);
+				}
+				else if (url.EndsWith("/EstimatedCosts.ascx"))
+				{
+					LaborTotal = new EditBox { ID = "ebActLabor" };
+					MaterialTotal = new EditBox { ID = "ebActMaterial" };
+					view.Controls.Add(LaborTotal);
+					view.Controls.Add(MaterialTotal);
+				}
+				return view;
+			}
+		}
+
+		private static T Launched<T>(TestSession session, string expectedView) where T : VisualApplet
+		{
+			Assert.Contains(expectedView, AppletStore.TakeNavigation(session));
+			return AppletStore.All(session).OfType<T>().Last();
+		}
+
+		private static ViewerPage Serve(VisualApplet applet)
+		{
+			ViewerPage page = new ViewerPage();
+			page.AttachApplet(applet);
+			page.BeginServing();
+			GroupBox info = new GroupBox { ID = "gbWOInfo" };
+			info.Controls.Add(new UserControlContainer { ID = "uccViewer" });
+			page.Controls.Add(info);
+			return page;
+		}
+
+		[Fact]
+		public void TabsCostsAndApprovals()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				WOApprovalType type = db.ApprovalType("REVIEW", 1000m);
+				ActivityDefinition act = db.Activity("POTHOLE");
+				act.ApprovalType = type;
+				WmDatabase.Ok(act.Update());
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
+				db.Add(new LaborCost { WorkOrder = wo, HoursWorked = 2, Rate = 30m, TotalCost = 60m, ChargeDateTime = new DateTime(2026, 12, 14) });
+				db.Add(new MaterialCost { WorkOrder = wo, QuantityUsed = 2, Rate = 14m, TotalCost = 28m, ChargeDateTime = new DateTime(2026, 12, 14) });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The lookup's result link opens the viewer; its page fills the viewer view and its tabs.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderLookupApplet", null));
+					WorkOrderLookupApplet lookup = Launched<WorkOrderLookupApplet>(session, "Host.aspx");
+					Grid grid = new Grid { ID = "gdSearch", DataMember = "WorkOrderCol" };
+					grid.Columns.Add(new GridColumn("gcWorkOrderKey", "Work Order #", "WorkOrder.WorkOrderNumber") { Zoom = "Welririx.WorkManagement.WorkOrderViewerApplet" });
+					Page lookupPage = new Page();
+					lookupPage.AttachApplet(lookup);
+					lookupPage.BeginServing();
+					lookupPage.Controls.Add(grid);
+					grid.State.LastZoomColumn = "gcWorkOrderKey";
+					lookup.VContext.SourceID = "gdSearch";
+					WmDatabase.Ok(lookupPage.RunRule("OpenZoomApplet", wo.WorkOrderNumber));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					viewer.EndRequest(); // as the request that opened it ends
+					ViewerPage page = Serve(viewer);
+					WmDatabase.Ok(viewer.RunInitialLoad());
+					Assert.NotNull(page.Tabs);
+					string[] tabs = page.Tabs.Pages.Cast<TabPage>().Select(p => p.ID).ToArray();
+					Assert.Contains("tpgInformation", tabs);
+					Assert.Contains("tpCosts", tabs);
+					Assert.Contains("tpgApprovals", tabs);
+					Assert.Contains("tpEstimatedCosts", tabs);
+
+					// The cost summary tab shows the actual labor and material costs.
+					viewer.VContext.SourceID = page.Tabs.ClientID;
+					WmDatabase.Ok(page.RunRule("Swap_EstimatedCosts", "tpEstimatedCosts"));
+					WmDatabase.Ok(page.RunRule("LoadCosts"));
+					Assert.Equal("60", page.LaborTotal.Text);
+					Assert.Equal("28", page.MaterialTotal.Text);
+
+					// Save asks for the activity's approval: the approvals tab lists it and opens its review.
+					page = Serve(viewer);
+					WmDatabase.Ok(page.RunRule("UpdateRule"));
+					WOApprovalLogCollection logs = new WOApprovalLogCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(logs.Load());
+					foreach (IWOApprovalLog l in logs) { db.Track(l); }
+					IWOApprovalLog log = logs.Cast<IWOApprovalLog>().Single();
+					Assert.Equal(type.WOApprovalTypeKey, log.ApprovalType.WOApprovalTypeKey);
+					WmDatabase.Ok(page.RunRule("OnUpdateApprovalLog", log.WOApprovalLogKey));
+					Launched<UpdateApprovalLogApplet>(session, "UpdateApprovalLog.aspx");
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+	}
+}
