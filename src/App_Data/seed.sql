@@ -224,7 +224,7 @@ CREATE TRIGGER start_user_rights AFTER INSERT OR DELETE ON core_accesscontrol.ac
 -- Code tables that the screens list and no screen of this program adds: the result and condition
 -- of a completed work order (BulkWOCompletionPopupApplet), safety message codes (activities and
 -- tasks), and the events whose formulas ConditionFormulaPopupApplet and the detail page setup list
--- (formulas themselves are user data, written through the code editor).
+-- (users write more formulas through the code editor).
 INSERT INTO workmanagement.woresult (woresultkey, code, description) VALUES (2, 'DONE', 'Work done');
 INSERT INTO workmanagement.woresult (woresultkey, code, description) VALUES (3, 'PARTIAL', 'Partly done');
 INSERT INTO workmanagement.woresult (woresultkey, code, description) VALUES (4, 'NOACTION', 'No action needed');
@@ -248,3 +248,10 @@ INSERT INTO workmanagement.workorderstatus (workorderstatuskey, name, assigned, 
 INSERT INTO workmanagement.workorderstatus (workorderstatuskey, name, assigned, initiated, scheduled, started, overdue, closed) VALUES (3, 'Closed', 0, 0, 0, 0, 0, 1);
 -- the start user's layout of the work order viewer: the classic layout (every tab of the work order)
 INSERT INTO core_prefs.preference (preferencekey, owner, prefpath, prefvalue) VALUES (1301, 'wmadmin', 'WorkManagement/WorkOrderSummary/UseClassicLayout', 'true');
+
+-- A formula for the events whose formulas a work order runs (status checks, milestones, the work
+-- order's detail pages); their code classes stand in for the event maintenance module's
+-- (stubs/EventMaintenance/Formulas.cs).
+INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname, eventkey) VALUES (2, 'Work order is assigned', 'Welririx.WorkManagement.StatusCheck', 'Welririx.EventMaintenance.Formulas.WorkOrderIsAssigned', 3);
+INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname, eventkey) VALUES (3, 'Work order is assigned', 'Welririx.WorkManagement.Milestone', 'Welririx.EventMaintenance.Formulas.WorkOrderIsAssigned', 2);
+INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname, eventkey) VALUES (4, 'Work order is open', 'Welririx.WorkManagement.WorkOrder', 'Welririx.EventMaintenance.Formulas.WorkOrderIsOpen', 7);
