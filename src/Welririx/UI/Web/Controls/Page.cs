@@ -585,6 +585,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			Control byId = null;
 			Control bySuffix = null;
+			Control byRangeName = null;
 			foreach (Control control in AllControls())
 			{
 				string clientId;
@@ -608,8 +609,13 @@ namespace Welririx.UI.Web.Controls
 				{
 					bySuffix = control;
 				}
+				SearchRange range = control as SearchRange;
+				if (byRangeName == null && range != null)
+				{
+					byRangeName = name == range.FromName ? range.Items[0] : name == range.ToName ? range.Items[1] : null;
+				}
 			}
-			return byId ?? bySuffix;
+			return byId ?? bySuffix ?? byRangeName;
 		}
 
 		/// <summary>Keeps the items the page's drop-down boxes list in the applet, for the view's next showing.</summary>
@@ -759,6 +765,11 @@ namespace Welririx.UI.Web.Controls
 			if (container == null)
 			{
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No container " + containerID + " on the page");
+			}
+			if (HttpContext.Current == null)
+			{
+				// a page served outside a web request (a test's) has no files to load views from
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			try
 			{
