@@ -748,10 +748,13 @@ namespace Welririx.UI.Web.Controls
 			return failed;
 		}
 
-		/// <summary>Makes the user control (.ascx) of a view that the page places in a container or tab.</summary>
+		/// <summary>
+		/// Makes the user control (.ascx) of a view that the page places in a container or tab; null
+		/// outside a web request (a test's page), which has no files to load views from.
+		/// </summary>
 		protected virtual Control LoadView(string url)
 		{
-			return LoadControl(url);
+			return HttpContext.Current == null ? null : LoadControl(url);
 		}
 
 		/// <summary>
@@ -766,11 +769,6 @@ namespace Welririx.UI.Web.Controls
 			{
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No container " + containerID + " on the page");
 			}
-			if (HttpContext.Current == null)
-			{
-				// a page served outside a web request (a test's) has no files to load views from
-				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
-			}
 			try
 			{
 				content = LoadView(url);
@@ -778,6 +776,10 @@ namespace Welririx.UI.Web.Controls
 			catch (HttpException ex)
 			{
 				return Result.Failure("The view " + url + " cannot be shown: " + ex.Message);
+			}
+			if (content == null)
+			{
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			if (replace)
 			{
@@ -949,6 +951,10 @@ namespace Welririx.UI.Web.Controls
 			catch (HttpException ex)
 			{
 				return Result.Failure("The view " + view.Url + " cannot be shown: " + ex.Message);
+			}
+			if (content == null)
+			{
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			holder.Controls.Clear();
 			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
