@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="CostNewFleetEquipment.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.CostNewFleetEquipment" %>
 <welririx:groupbox id="groupCostFleetEq1" runat="server" caption="Fleet Equipment" datamember="FleetEquipmentCost">
-	<welririx:editbox id="AssetControl_FEQ_SearchEdit_ebID" runat="server" isnewline="true" labelwidth="120px" labelcaption="Fleet Equipment" columns="20"></welririx:editbox>
+	<welririx:editbox id="AssetControl_FEQ_SearchEdit_ebID" runat="server" datamember="FleetEquipmentCost" datafield="EquipmentUnit.ID" objectrule="EventAssetPopupFleetEQ" isnewline="true" labelwidth="120px" labelcaption="Fleet Equipment" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxOperator" runat="server" datamember="FleetEquipmentCost" propertyname="Operator.EmployeeID" isnewline="true" labelwidth="120px" labelcaption="Operator" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxQuantityUsed" runat="server" datamember="FleetEquipmentCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxTotalUsage" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>

@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="CostNewPlantEquipment.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.CostNewPlantEquipment" %>
 <welririx:groupbox id="groupCostPlantEq1" runat="server" caption="Plant Equipment" datamember="PlantEquipmentCost">
-	<welririx:editbox id="AssetControl_PEQ_SearchEdit_ebID" runat="server" isnewline="true" labelwidth="120px" labelcaption="Plant Equipment" columns="20"></welririx:editbox>
+	<welririx:editbox id="AssetControl_PEQ_SearchEdit_ebID" runat="server" datamember="PlantEquipmentCost" datafield="EquipmentUnit.ID" objectrule="EventAssetPopupPlantEQ" isnewline="true" labelwidth="120px" labelcaption="Plant Equipment" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxOperator" runat="server" datamember="PlantEquipmentCost" propertyname="Operator.EmployeeID" isnewline="true" labelwidth="120px" labelcaption="Operator" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxQuantityUsed" runat="server" datamember="PlantEquipmentCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxTotalUsage" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>

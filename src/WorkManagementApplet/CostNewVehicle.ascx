@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="CostNewVehicle.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.CostNewVehicle" %>
 <welririx:groupbox id="groupCostType1" runat="server" caption="Vehicle" datamember="VehicleCost">
-	<welririx:editbox id="AssetControl_VEH_SearchEdit_ebID" runat="server" isnewline="true" labelwidth="120px" labelcaption="Vehicle" columns="20"></welririx:editbox>
+	<welririx:editbox id="AssetControl_VEH_SearchEdit_ebID" runat="server" datamember="VehicleCost" datafield="Vehicle.ID" objectrule="EventAssetPopupVeh" isnewline="true" labelwidth="120px" labelcaption="Vehicle" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxOperator" runat="server" datamember="VehicleCost" propertyname="Operator.EmployeeID" isnewline="true" labelwidth="120px" labelcaption="Operator" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxQuantityUsed" runat="server" datamember="VehicleCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxTotalUsage" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>
