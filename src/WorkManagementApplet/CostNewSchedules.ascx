@@ -21,7 +21,7 @@
 		isnewline="true" labelcaption="Pay Type" labelwidth="120px" columns="20"></welririx:editbox>
 </welririx:groupbox>
 <welririx:groupbox id="GroupBox2" runat="server" caption="Resource Usage on the Work Order">
-	<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" candelete="true" onafterrowdeleteruleid="EventDeleteCost" showselection="false" pagesize="20" pagerposition="Bottom">
+	<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" onloadruleid="LoadCurrentUsagesGrid" candelete="true" onafterrowdeleteruleid="EventDeleteCost" showselection="false" pagesize="20" pagerposition="Bottom">
 		<welririx:gridcolumn id="gcSummaryOrdinal" runat="server" datafield="gcSummaryOrdinal" columntype="Hidden"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gridColumn18" runat="server" datafield="gcType" headertext="Type"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item"></welririx:gridcolumn>

@@ -25,7 +25,7 @@
 		labelcaption="To" labelwidth="40px" columns="8"></welririx:editbox>
 </welririx:groupbox>
 <welririx:groupbox id="GroupBox1" runat="server" caption="Resource Usage on the Work Order">
-	<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" candelete="true" onafterrowdeleteruleid="EventDeleteCost" showselection="false" pagesize="20" pagerposition="Bottom">
+	<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" onloadruleid="LoadCurrentUsagesGrid" candelete="true" onafterrowdeleteruleid="EventDeleteCost" showselection="false" pagesize="20" pagerposition="Bottom">
 		<welririx:gridcolumn id="gcSummaryOrdinal" runat="server" datafield="gcSummaryOrdinal" columntype="Hidden"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gridColumn18" runat="server" datafield="gcType" headertext="Type"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcSummaryItem" runat="server" datafield="gcItem" headertext="Item"></welririx:gridcolumn>

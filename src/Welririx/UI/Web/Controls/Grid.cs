@@ -388,6 +388,13 @@ namespace Welririx.UI.Web.Controls
 			set { ViewState["OnCellChangeRuleId"] = value; }
 		}
 
+		/// <summary>The rule that fills the grid when its view shows (once, before the grid renders).</summary>
+		public string OnLoadRuleId
+		{
+			get { return (string)ViewState["OnLoadRuleId"] ?? ""; }
+			set { ViewState["OnLoadRuleId"] = value; }
+		}
+
 		#endregion
 
 		#region State pass-through
@@ -716,6 +723,11 @@ namespace Welririx.UI.Web.Controls
 			base.OnPreRender(e);
 			if (Page != null)
 				Page.RegisterRequiresPostBack(this);
+			if (OnLoadRuleId.Length > 0 && ViewState["Loaded"] == null)
+			{
+				ViewState["Loaded"] = true;
+				FireRule(OnLoadRuleId);
+			}
 			RebindSource();
 		}
 
