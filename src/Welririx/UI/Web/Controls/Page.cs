@@ -749,6 +749,15 @@ namespace Welririx.UI.Web.Controls
 		}
 
 		/// <summary>
+		/// Makes the user control (.ascx) of a view that the page places in a container or tab; null
+		/// outside a web request (a test's page), which has no files to load views from.
+		/// </summary>
+		protected virtual Control LoadView(string url)
+		{
+			return HttpContext.Current == null ? null : LoadControl(url);
+		}
+
+		/// <summary>
 		/// Loads the user control into the container (or tab page) with the id, in place of its
 		/// content (the applet's SwapView then runs its InitialLoad(id) for it).
 		/// </summary>
@@ -760,18 +769,17 @@ namespace Welririx.UI.Web.Controls
 			{
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No container " + containerID + " on the page");
 			}
-			if (HttpContext.Current == null)
-			{
-				// a page served outside a web request (a test's) has no files to load views from
-				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
-			}
 			try
 			{
-				content = LoadControl(url);
+				content = LoadView(url);
 			}
 			catch (HttpException ex)
 			{
 				return Result.Failure("The view " + url + " cannot be shown: " + ex.Message);
+			}
+			if (content == null)
+			{
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			if (replace)
 			{
@@ -938,11 +946,15 @@ namespace Welririx.UI.Web.Controls
 			Control content;
 			try
 			{
-				content = LoadControl(view.Url);
+				content = LoadView(view.Url);
 			}
 			catch (HttpException ex)
 			{
 				return Result.Failure("The view " + view.Url + " cannot be shown: " + ex.Message);
+			}
+			if (content == null)
+			{
+				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			holder.Controls.Clear();
 			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
