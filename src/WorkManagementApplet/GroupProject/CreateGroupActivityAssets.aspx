@@ -18,6 +18,7 @@
 			<welririx:grid id="gridGroupAssets" runat="server" visible="true" datamember="SelectedAssets"
 				keycolumn="gcKey" canadd="false" candelete="true" canedit="false" showselection="false" ondeleteruleid="DeleteSelectedAsset"
 				pagesize="15" pagerposition="Bottom" caption="Assets">
+				<welririx:gridcolumn id="gcDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcKey" runat="server" datafield="GroupItemKey" columntype="Hidden"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gridColumn1" runat="server" datafield="Asset#.ID" headertext="Asset"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gridColumn2" runat="server" datafield="Asset#.AssetType#.Description" headertext="Asset Type"></welririx:gridcolumn>

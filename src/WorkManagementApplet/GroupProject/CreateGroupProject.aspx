@@ -18,6 +18,7 @@
 				<welririx:gridcolumn id="gcActivity" runat="server" datafield="Activity#.ActivityCode" headertext="Activity"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcAsset" runat="server" datafield="Asset#.ID" headertext="Asset"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcLocation" runat="server" datafield="Location" headertext="Location"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcRowKey" runat="server" datafield="GroupProject#.GroupProjectKey" columntype="Hidden"></welririx:gridcolumn>
 			</welririx:grid>
 			<welririx:button id="btnAddActivities" runat="server" buttontext="Add Activities and Assets" rule="AddActivitiesAndAssetsRule" causesvalidation="false"></welririx:button>

@@ -19,6 +19,7 @@
 	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server"></welririx:usercontrolcontainer>
 </welririx:groupbox>
 <welririx:grid id="gridMaterialsUsage" runat="server" keycolumn="gcCostKey" candelete="true" ondeleteruleid="DeleteMaterialUsageCheckIssues" showselection="false" pagesize="10" pagerposition="Bottom">
+	<welririx:gridcolumn id="gcDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcCostKey" runat="server" datafield="gcCostKey" columntype="Hidden"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcTransactionNum" runat="server" datafield="gcTransactionNum" headertext="Transaction"></welririx:gridcolumn>
 	<welririx:gridcolumn id="gcStockArea" runat="server" datafield="gcStockArea" headertext="Stock Area"></welririx:gridcolumn>
