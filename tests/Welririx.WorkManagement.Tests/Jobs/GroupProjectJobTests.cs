@@ -1,5 +1,7 @@
 using System;
+using System.Data;
 using System.Linq;
+using Welririx.AssetManagement;
 using Welririx.Core;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
@@ -13,7 +15,10 @@ namespace Welririx.WorkManagement.Tests.Jobs
 	/// Job 9 (group projects) through its applets as the start page, the launcher and the pages
 	/// join them: the wizard (required description, an existing work order added through the
 	/// work order lookup, save), the lookup finding the project, its viewer attaching a second
-	/// work order and detaching the first.
+	/// work order and detaching the first; the wizard from an activity (one work order for each
+	/// asset picked in the asset lookup); two costs spread over the project's work orders by the
+	/// length of their assets through the distribution summary; a work order deleted in the
+	/// viewer leaving its grid at once.
 	/// </summary>
 	public class GroupProjectJobTests
 	{
@@ -134,6 +139,194 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
 				}
 			}
+		}
+
+		/// <summary>An agency-defined asset of the type with its length, saved.</summary>
+		private static Asset Culvert(WmDatabase db, AssetType type, string id, double length)
+		{
+			Asset asset = db.Add(new Asset { ID = db.Prefix + id, AssetType = type });
+			db.Add(new AgencyDefinedAsset { AssetKey = asset.AssetKey, ID = asset.ID, AssetType = type, Length = length, LengthUOM = "FT" });
+			return asset;
+		}
+
+		private static AssetType CulvertType(WmDatabase db)
+		{
+			return db.Add(new AssetType { AssetType = 50000 + new Random().Next(40000), Description = db.Prefix + "Culvert", IsSystem = false });
+		}
+
+		[Fact]
+		public void WizardFromAnActivityMakesAWorkOrderForEachAssetPicked()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("CULV");
+				AssetType type = CulvertType(db);
+				Asset[] assets = { Culvert(db, type, "C1", 30), Culvert(db, type, "C2", 10) };
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectCreatorApplet", null));
+					GroupProjectCreatorApplet create = Launched<GroupProjectCreatorApplet>(session, "GroupProject/CreateGroupProject.aspx");
+					IGroupProject gp = (IGroupProject)create.CompList.GetByID("GroupProject");
+					gp.ProjectDescription = db.Prefix + "Culverts";
+
+					// "Add Activities and Assets": the activity typed, its assets picked in the asset lookup.
+					WmDatabase.Ok(Serve(create).RunRule("AddActivitiesAndAssetsRule"));
+					Assert.Contains("GroupProject/CreateGroupActivityAssets.aspx", AppletStore.TakeNavigation(session));
+					((IWorkOrder)create.CompList.GetByID("WorkOrder")).Activity.ActivityCode = act.ActivityCode;
+					WmDatabase.Ok(Serve(create).RunRule("SelectAssetsPopup"));
+					AssetLookupApplet lookup = Launched<AssetLookupApplet>(session, "Host.aspx");
+					Grid found = new Grid { ID = "gdResults" };
+					Page lookupPage = Serve(lookup, new EditBox { ID = "ebFilter", Text = db.Prefix }, found);
+					WmDatabase.Ok(lookupPage.RunRule("Search"));
+					foreach (Asset a in assets) { WmDatabase.Ok(found.State.SelectRowByKey(a.AssetKey, true)); }
+					WmDatabase.Ok(lookupPage.RunRule("Select"));
+					Assert.Contains("GroupProject/CreateGroupActivityAssets.aspx", AppletStore.TakeNavigation(session));
+					IAssetGroupItemCollection picked = (IAssetGroupItemCollection)create.CompList.GetByID("SelectedAssets");
+					Assert.Equal(2, picked.Count);
+
+					// "Create Work Orders" makes one per asset and shows the wizard's list again.
+					GridState assetGrid = new GridState("gridGroupAssets");
+					assetGrid.BindSource(picked);
+					EditBox activity = new EditBox { ID = "ebActivityCode", Required = true, LabelCaption = "Activity", Text = act.ActivityCode };
+					WmDatabase.Ok(Serve(create, activity, new TestField { ID = "gridGroupAssets", Value = assetGrid }).RunRule("OnSelectActivityAndAssets"));
+					Assert.Contains("GroupProject/CreateGroupProject.aspx", AppletStore.TakeNavigation(session));
+					Assert.Equal(2, ((IWorkOrderCollection)create.CompList.GetByID("GroupWorkOrders")).Count);
+
+					// Save: the project and its two new work orders are stored.
+					GridState list = new GridState("gridActivitiesAndAssets");
+					WmDatabase.Ok(Serve(create, new TestField { ID = "gridActivitiesAndAssets", Value = list }).RunRule("OnSaveButton"));
+					Assert.Contains("GroupProject/CreateGroupProjectSaved.aspx", AppletStore.TakeNavigation(session));
+					WorkOrderCollection made = new WorkOrderCollection { GroupProject = gp.GroupProjectKey };
+					WmDatabase.Ok(made.Load());
+					foreach (IWorkOrder wo in made) { db.Track(wo); }
+					db.Track(gp);
+					Assert.True(gp.GroupProjectKey > 1);
+					Assert.Equal(assets.Select(a => a.AssetKey).OrderBy(k => k), made.Cast<IWorkOrder>().Select(w => w.Asset.AssetKey).OrderBy(k => k));
+					Assert.All(made.Cast<IWorkOrder>(), w => Assert.Equal(act.ActivityDefinitionKey, w.Activity.ActivityDefinitionKey));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void TwoCostsAreSpreadOverTheWorkOrdersByTheLengthOfTheirAssets()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("CULV");
+				AssetType type = CulvertType(db);
+				GroupProject gp = db.Add(new GroupProject { ProjectDescription = db.Prefix + "Culverts" });
+				WorkOrder[] orders = new[] { Culvert(db, type, "C1", 30), Culvert(db, type, "C2", 10) }
+					.Select(a => db.Add(new WorkOrder { Activity = act, Asset = a, AssetType = type, GroupProject = gp })).ToArray();
+				Welririx.Resources.ExtraItem cone = db.Add(new Welririx.Resources.ExtraItem { Code = db.Prefix + "CONE" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The viewer's costs tab and its Add open the resource usage screen of the project.
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectViewerApplet", gp.GroupProjectKey.ToString()));
+					GroupProjectViewerApplet viewer = Launched<GroupProjectViewerApplet>(session, "GroupProject/GroupProjectViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new UserControlContainer { ID = "uccCostsGrid" }).RunRule("Swap_Usage", "tpgUsage"));
+					GroupProjectCostsApplet costsTab = AppletStore.All(session).OfType<GroupProjectCostsApplet>().Last();
+					WmDatabase.Ok(Serve(costsTab).RunRule("EventAddCost"));
+					GroupProjectCostsAddApplet add = Launched<GroupProjectCostsAddApplet>(session, "GroupProject/GroupProjectCostsAdd.aspx");
+					add.EndRequest();
+
+					// Labor: 4 h at 25; an extra item: 10 at the rate of the charge, 25.
+					IGroupProjectLaborCost charge = (IGroupProjectLaborCost)add.CompList.GetByID("persist");
+					IGroupProjectLaborCost times = (IGroupProjectLaborCost)add.CompList.GetByID("persist2");
+					charge.ChargeDateTime = new DateTime(2026, 12, 14);
+					times.ChargeDateTime = new DateTime(2026, 12, 14, 8, 0, 0);
+					times.ChargeDateTimeEnd = new DateTime(2026, 12, 14, 12, 0, 0);
+					charge.Rate = 25m;
+					IGroupProjectLaborCost labor = (IGroupProjectLaborCost)add.CompList.GetByID("GroupProjectLaborCost");
+					labor.Employee.EmployeeID = "WMADMIN";
+					labor.HoursWorked = 4;
+					DropDownBox costType = new DropDownBox { ID = "DropDownBoxCostType" };
+					costType.AddItem("Labor", "Labor");
+					costType.AddItem("Extra Items", "ExtraItem");
+					costType.SelectedValue = "Labor";
+					WmDatabase.Ok(Serve(add, costType).RunRule("RuleAddResource"));
+					IGroupProjectExtraItemCost extra = (IGroupProjectExtraItemCost)add.CompList.GetByID("GroupProjectExtraItemCost");
+					extra.ExtraItem.Code = cone.Code;
+					extra.HoursUsed = 10;
+					costType.SelectedValue = "ExtraItem";
+					WmDatabase.Ok(Serve(add, costType).RunRule("RuleAddResource"));
+					DataSet summary;
+					WmDatabase.Ok(gp.SummarizeCosts(out summary, "No Checks"));
+					Assert.Equal(new[] { 250m, 100m }, summary.Tables[0].Rows.Cast<DataRow>().Select(r => Convert.ToDecimal(r["gcTotalCost"])).OrderByDescending(c => c));
+					WmDatabase.Ok(Serve(add).RunRule("DefaultFinishRule"));
+					Assert.Contains("GroupProject/GroupProjectViewer.aspx", AppletStore.TakeNavigation(session));
+
+					// Both work orders selected, "Distribute costs by length": the summary shows 30 and 10 ft.
+					GridState grid = WorkOrderGrid("gdSearch", "WorkOrderNumber");
+					grid.BindSource(viewer.CompList.GetByID("WorkOrders"));
+					foreach (WorkOrder wo in orders) { WmDatabase.Ok(grid.SelectRowByKey(wo.WorkOrderNumber, true)); }
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "gdSearch", Value = grid }).RunRule("DistributeCostWOByLengthRule"));
+					DistributionSummaryApplet distribution = Launched<DistributionSummaryApplet>(session, "GroupProject/DistributionSummary.aspx");
+					WmDatabase.Ok(Serve(distribution).RunRule("OnClickSaveRule"));
+
+					// OK moves the costs onto the work orders, 3 to 1, and off the project.
+					decimal[] labors = orders.Select(wo => Tracked<LaborCostCollection, ILaborCost>(db, new LaborCostCollection { WorkOrder = wo.WorkOrderNumber }).Sum(c => c.TotalCost)).ToArray();
+					decimal[] extras = orders.Select(wo => Tracked<ExtraItemCostCollection, IExtraItemCost>(db, new ExtraItemCostCollection { WorkOrder = wo.WorkOrderNumber }).Sum(c => c.TotalCost)).ToArray();
+					Assert.Equal(new[] { 75m, 25m }, labors);
+					Assert.Equal(new[] { 187.5m, 62.5m }, extras);
+					Assert.False(gp.HasResourceUsage());
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void AWorkOrderDeletedInTheViewerLeavesItsGridAtOnce()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("CULV");
+				GroupProject gp = db.Add(new GroupProject { ProjectDescription = db.Prefix + "Culverts" });
+				WorkOrder kept = db.Add(new WorkOrder { Activity = act, GroupProject = gp });
+				WorkOrder gone = new WorkOrder { Activity = act, GroupProject = gp };
+				WmDatabase.Ok(gone.Add());
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectViewerApplet", gp.GroupProjectKey.ToString()));
+					GroupProjectViewerApplet viewer = Launched<GroupProjectViewerApplet>(session, "GroupProject/GroupProjectViewer.aspx");
+					IWorkOrderCollection listed = (IWorkOrderCollection)viewer.CompList.GetByID("WorkOrders");
+					GridState grid = WorkOrderGrid("gdSearch", "WorkOrderNumber");
+					grid.BindSource(listed);
+					WmDatabase.Ok(grid.SelectRowByKey(gone.WorkOrderNumber, true));
+
+					// Delete selected, OK in the confirmation: the order is deleted and the grid's rows no longer list it.
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "gdSearch", Value = grid }).RunRule("DeleteWORule"));
+					GroupProjectWorkOrderDeleteConfirmApplet confirm = Launched<GroupProjectWorkOrderDeleteConfirmApplet>(session, "GroupProject/DeleteWorkOrderConfirm.aspx");
+					WmDatabase.Ok(Serve(confirm).RunRule("ConfirmDeleteWorkOrders"));
+					Assert.True(new WorkOrder { WorkOrderNumber = gone.WorkOrderNumber }.LoadByKey().IsNoDataFound);
+					Assert.Equal(new object[] { kept.WorkOrderNumber }, grid.Rows.Cast<GridState.GridRow>().Select(r => r.Cells["gcWorkOrderKey"].Value).ToArray());
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		/// <summary>The costs the collection loads, remembered for deletion.</summary>
+		private static TItem[] Tracked<TColl, TItem>(WmDatabase db, TColl costs) where TColl : Welririx.Core.Business.IComponentCollection
+		{
+			WmDatabase.Ok(costs.Load());
+			TItem[] items = costs.Cast<TItem>().ToArray();
+			foreach (object c in items) { db.Track((Welririx.Core.Business.IComponent)c); }
+			return items;
 		}
 	}
 }
