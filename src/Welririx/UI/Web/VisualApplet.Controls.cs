@@ -349,7 +349,14 @@ namespace Welririx.UI.Web
 			string cellColumn;
 			if (IsGridCell(name, out cellGrid, out cellColumn))
 			{
-				return cellGrid == null ? Result.Failure("No grid " + name.Substring(0, name.IndexOf('!')) + " on the page") : cellGrid.SetCellData(GridState.EditorRecordKey, cellColumn, value);
+				if (cellGrid != null)
+				{
+					return cellGrid.SetCellData(GridState.EditorRecordKey, cellColumn, value);
+				}
+				// the grid of the applet's page that shows again later (set from a child's close
+				// callback): its kept state takes the cell
+				GridState kept = GetControlValueContaining(name.Substring(0, name.IndexOf('!'))) as GridState;
+				return kept == null ? Result.Failure("No grid " + name.Substring(0, name.IndexOf('!')) + " on the page") : kept.SetCellData(GridState.EditorRecordKey, cellColumn, value);
 			}
 			Control control = FindControl(name);
 			IValueControl valueControl = control as IValueControl;

@@ -476,6 +476,22 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		}
 	
 		[Fact]
+		public void GridCellSetFromAnotherPageReachesTheKeptGridState()
+		{
+			// a child's close callback runs on the child's page: the parent's grid is not on it
+			ParentTestApplet parent = Open<ParentTestApplet>(new TestSession());
+			Page page = Serve(parent);
+			Grid grid = new Grid { ID = "gItems" };
+			grid.Columns.Add(new GridColumn("gcName", "Name", "Name"));
+			page.Controls.Add(grid);
+			string key = grid.State.AddRow();
+			Assert.True(page.RunRule("Check").IsSuccess);
+
+			Assert.True(Serve(parent).RunRule("SetCell", "Crew 8").IsSuccess);
+			Assert.Equal("Crew 8", grid.State.FindRow(key).Cells["gcName"].Value);
+		}
+
+		[Fact]
 		public void ViewerButtonsMoveOverTheRecordsShownAndStopAtTheEnds()
 		{
 			TestSession session = new TestSession();

@@ -209,6 +209,10 @@ namespace Welririx.UI.Web.Controls
 				m_AssetId.Text = bound.ID;
 				AssetTypeValue = bound.AssetType.AssetType;
 			}
+			// the type code box always holds a number: the chosen type, 0 when none
+			int code;
+			if (!int.TryParse(m_TypeCode.Text, NumberStyles.Integer, CultureInfo.InvariantCulture, out code))
+				m_TypeCode.Text = AssetTypeValue.ToString(CultureInfo.InvariantCulture);
 			m_Types.Visible = m_Types.Items.Count > 0;
 			m_TypeCode.Visible = !m_Types.Visible;
 		}
