@@ -40,6 +40,8 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 
 		public Result PickForField(string moniker, string commonId) { return SystemPopupSearch(moniker, commonId); }
 
+		public Result PickWithChild() { return CallChildApplet(typeof(ChildTestApplet).FullName, new EventDelegate(SystemPopupClosed), "start"); }
+
 		public Result SetCell(string value) { return SetControlValueContaining("gItems!gcName", value); }
 
 		public object Cell() { return GetControlValue("gItems!gcName"); }
@@ -324,6 +326,31 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.Equal("Crew 7", field.Text);
 		}
 	
+		[Fact]
+		public void AChildCalledBackBySystemPopupClosedFillsTheFieldThatOpenedIt()
+		{
+			TestSession session = new TestSession();
+			ParentTestApplet parent = Open<ParentTestApplet>(session);
+			TestItem item = new TestItem();
+			parent.CompList.Add(item, "Item");
+			Page page = Serve(parent);
+			EditBox field = new EditBox { ID = "ebName", DataMember = "Item", PropertyName = "Name" };
+			page.Controls.Add(field);
+			parent.VContext.SourceID = "ebName";
+
+			Assert.True(page.RunRule("PickWithChild").IsSuccess);
+			GridState gs = new GridState("gdResults");
+			gs.Columns.Add(new GridColumn("gcValue", "Value", "VALUE"));
+			System.Data.DataTable rows = new System.Data.DataTable();
+			rows.Columns.Add("VALUE");
+			rows.Rows.Add("WMADMIN");
+			gs.DataSource = rows;
+			gs.SelectedKey = "WMADMIN";
+			Assert.True(parent.SystemPopupClosed(gs).IsSuccess);
+			Assert.Equal("WMADMIN", item.Name);
+			Assert.Equal("WMADMIN", field.Text);
+		}
+
 		[Fact]
 		public void DetailPagesShowWhenInEffectAndTheirFormulaAgrees()
 		{

@@ -31,6 +31,15 @@ namespace Welririx.WorkManagement.Tests.UI.Controls
 		}
 	}
 
+	/// <summary>A grid column source: the row's hours as text in the column's SourceMode.</summary>
+	public class HoursColumnSource : IGridColumnSource
+	{
+		public object ColumnValue(object item, GridColumn column)
+		{
+			return ((DataRow)item)["Hours"] + " " + column.SourceMode;
+		}
+	}
+
 	public class ControlRulesTests
 	{
 		public ControlRulesTests()
@@ -146,6 +155,19 @@ namespace Welririx.WorkManagement.Tests.UI.Controls
 			grid.PageIndex = 0;
 			grid.Invalidate();
 			Assert.Equal(250, grid.PageRows[0].Cells["gcHours"].Value);
+		}
+
+		[Fact]
+		public void AColumnWithASourceMonikerTakesItsValuesFromTheSource()
+		{
+			GridState grid = TableGrid(2);
+			GridColumn sourced = new GridColumn("gcSourced", "Sourced", "Code.Sourced");
+			sourced.SourceMoniker = typeof(HoursColumnSource).FullName;
+			sourced.SourceMode = "h";
+			grid.Columns.Add(sourced);
+			grid.Invalidate();
+			Assert.Equal("20 h", grid.PageRows[1].Cells["gcSourced"].Value);
+			Assert.Equal(2, grid.PageRows[1].Cells["gcCode"].Value);
 		}
 
 		[Fact]
