@@ -124,6 +124,12 @@ namespace Welririx.UI.Web
 			}
 			child.m_ParentDelegate = new VisualDelegate(AppletID, new VisualMoniker(MonikerName), callback, null);
 			m_ChildDelegates.Add(new VisualDelegate(child.AppletID, new VisualMoniker(moniker), callback, null));
+			// an applet shown in its parent's page keeps its controls' values (a costs tab's grid)
+			// for the callback that runs when the child closes
+			if (m_Anchor != null && callback != null)
+			{
+				KeepPageValues();
+			}
 			Result result = child.RunSetDefaultValues();
 			if (result.IsSuccess)
 			{
