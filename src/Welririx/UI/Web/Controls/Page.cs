@@ -183,10 +183,15 @@ namespace Welririx.UI.Web.Controls
 		#endregion
 
 		#region Page lifecycle
-		/// <summary>Finds the applet of the request and loads the views kept in its containers.</summary>
+		/// <summary>Finds the applet of the request and loads the views kept in its containers (the response says its charset, UTF-8).</summary>
 		protected override void OnInit(EventArgs e)
 		{
 			base.OnInit(e);
+			if (HttpContext.Current != null)
+			{
+				// the page is written in UTF-8: said so, so that the browser reads it so
+				Response.Charset = "utf-8";
+			}
 			string id = RequestedAppletID;
 			VisualApplet applet = AppletStore.Get(AppletSession, id);
 			if (applet == null && !String.IsNullOrEmpty(id))
