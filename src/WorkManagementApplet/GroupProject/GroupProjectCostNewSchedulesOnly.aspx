@@ -5,44 +5,49 @@
 <body>
 	<form id="Form1" runat="server">
 		<h1>Group Project Scheduled Resources</h1>
-		<welririx:groupbox id="GroupBox2" runat="server" caption="Group Project" datamember="GroupProject">
+		<welririx:groupbox id="gbGroupProject" runat="server" caption="Group Project" datamember="GroupProject">
 			<welririx:editbox id="ebProjectDescription" runat="server" propertyname="ProjectDescription" readonly="true"
 				isnewline="true" labelcaption="Group Project" labelwidth="120px" columns="40"></welririx:editbox>
 		</welririx:groupbox>
-<welririx:groupbox id="GroupBox1" runat="server" caption="Scheduled Resources of the Group Project">
-	<welririx:grid id="gridSchedules" runat="server" keycolumn="gcOrdinal" canadd="false" canedit="true" multiselect="true" showselection="true"
-		oncellchangeruleid="RuleChangeSchedule" ondetailruleid="PopupJobClassFromSched" pagesize="10" pagerposition="Bottom">
-		<welririx:gridcolumn id="gcOrdinal" runat="server" datafield="gcOrdinal" columntype="Hidden"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcType" runat="server" datafield="gcUsageType" headertext="Type" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcID" runat="server" datafield="gcID" headertext="Resource" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcUnitType" runat="server" datafield="gcUnitType" headertext="Unit Type" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcJobClassPick" runat="server" columntype="DetailButton"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcTotalUsage" runat="server" datafield="gcTotalUsage" headertext="Usage"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gridColumn18" runat="server" datafield="gcFromTime" headertext="From" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcToTime" runat="server" datafield="gcToTime" headertext="To" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcTaskKey" runat="server" datafield="gcTaskKey" columntype="Hidden"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcScheduleKey" runat="server" datafield="gcScheduleKey" columntype="Hidden"></welririx:gridcolumn>
-	</welririx:grid>
-</welririx:groupbox>
-<welririx:groupbox id="GroupBox3" runat="server" caption="Charge" datamember="persist">
-	<welririx:editbox id="ebUsage" runat="server" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Usage" columns="10"></welririx:editbox>
-	<welririx:editbox id="editboxPayType" runat="server" datamember="persist" propertyname="PayType.Code" isnewline="true" labelwidth="120px" labelcaption="Pay Type" columns="20"></welririx:editbox>
-</welririx:groupbox>
+		<welririx:groupbox id="GroupBox1" runat="server" caption="Schedules of the Group Project">
+			<welririx:editbox id="ebUsage" runat="server" datafieldtype="Numeric" isnewline="true" labelcaption="Equipment Usage" labelwidth="120px" columns="10"></welririx:editbox>
+			<welririx:grid id="gridSchedules" runat="server" keycolumn="gcOrdinal" multiselect="true" showselection="true" canadd="false" canedit="true"
+				oncellchangeruleid="RuleChangeSchedule" ondetailruleid="PopupJobClassFromSched" pagesize="20" pagerposition="Bottom">
+				<welririx:gridcolumn id="gcOrdinal" runat="server" datafield="gcOrdinal" columntype="Hidden"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcScheduleKey" runat="server" datafield="gcScheduleKey" columntype="Hidden"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcType" runat="server" datafield="gcUsageType" headertext="Type" readonly="true"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcID" runat="server" datafield="gcID" headertext="ID" readonly="true"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcUnitType" runat="server" datafield="gcUnitType" headertext="Unit Type" readonly="true"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcJobClassPick" runat="server" columntype="DetailButton"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcFromTime" runat="server" datafield="gcFromTime" headertext="From" readonly="true"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcToTime" runat="server" datafield="gcToTime" headertext="To" readonly="true"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcTotalUsage" runat="server" datafield="gcTotalUsage" headertext="Usage"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcIsCosted" runat="server" datafield="gcIsCosted" headertext="Costed" readonly="true"></welririx:gridcolumn>
+			</welririx:grid>
+		</welririx:groupbox>
+		<welririx:groupbox id="GroupBox3" runat="server" caption="Charge" datamember="persist">
+			<welririx:editbox id="editboxPayType" runat="server" datamember="persist" propertyname="PayType.Code"
+				isnewline="true" labelcaption="Pay Type" labelwidth="120px" columns="20"></welririx:editbox>
+		</welririx:groupbox>
+		<welririx:groupbox id="GroupBox2" runat="server" caption="Resource Usage on the Group Project">
+			<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" onloadruleid="LoadCurrentUsagesGrid" candelete="true" onafterrowdeleteruleid="EventDeleteCost" showselection="false" pagesize="20" pagerposition="Bottom">
+				<welririx:gridcolumn id="gcSummaryOrdinal" runat="server" datafield="gcSummaryOrdinal" columntype="Hidden"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gridColumn18" runat="server" datafield="gcType" headertext="Type"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcChargeFrom" runat="server" datafield="gcChargeFrom" headertext="Charge From"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcQuantity" runat="server" datafield="gcQuantity" headertext="Quantity"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcRate" runat="server" datafield="gcRate" headertext="Rate"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcTotalCost" runat="server" datafield="gcTotalCost" headertext="Total Cost"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcComments" runat="server" datafield="gcComments" headertext="Comments"></welririx:gridcolumn>
+			</welririx:grid>
+		</welririx:groupbox>
 		<welririx:navigationbar id="NavigationBar1" runat="server">
 			<welririx:button id="btnAddSelected" runat="server" buttontext="Add Selected" rule="RuleAddSelectedSchedules"></welririx:button>
 			<welririx:button id="btnAddAll" runat="server" buttontext="Add All" rule="RuleAddAllSchedules"></welririx:button>
 			<welririx:button id="btnClose" runat="server" buttontext="Close" rule="DefaultCloseRule" causesvalidation="false"></welririx:button>
 		</welririx:navigationbar>
-		<welririx:grid id="gridResourceUsage" runat="server" keycolumn="gcSummaryOrdinal" showselection="false" pagesize="20" pagerposition="Bottom" caption="Resource Usage on the Group Project">
-			<welririx:gridcolumn id="gcSummaryOrdinal" runat="server" datafield="gcSummaryOrdinal" columntype="Hidden"></welririx:gridcolumn>
-			<welririx:gridcolumn id="gcSumType" runat="server" datafield="gcType" headertext="Type"></welririx:gridcolumn>
-			<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item"></welririx:gridcolumn>
-			<welririx:gridcolumn id="gcChargeFrom" runat="server" datafield="gcChargeFrom" headertext="Charge From"></welririx:gridcolumn>
-			<welririx:gridcolumn id="gcQuantity" runat="server" datafield="gcQuantity" headertext="Quantity"></welririx:gridcolumn>
-			<welririx:gridcolumn id="gcTotalCost" runat="server" datafield="gcTotalCost" headertext="Total Cost"></welririx:gridcolumn>
-		</welririx:grid>
 	</form>
 </body>
 </html>
