@@ -15,7 +15,8 @@ namespace Welririx.WorkManagement.Tests.Jobs
 	/// loads WorkOrderViewerPage.ascx into uccViewer and its InitialLoad("uccViewer") adds the tabs
 	/// (the start user's classic layout: costs, approvals, cost summary...); the cost summary shows
 	/// the work order's labor and material costs; saving asks for the activity's approval, whose
-	/// entry opens UpdateApprovalLogApplet from the approvals tab.
+	/// entry opens UpdateApprovalLogApplet from the approvals tab; a spot inspection added from the
+	/// viewer is recorded for the type whose code was typed.
 	/// </summary>
 	public class WorkOrderViewerTabsJobTests
 	{
@@ -119,6 +120,52 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Assert.Equal(type.WOApprovalTypeKey, log.ApprovalType.WOApprovalTypeKey);
 					WmDatabase.Ok(page.RunRule("OnUpdateApprovalLog", log.WOApprovalLogKey));
 					Launched<UpdateApprovalLogApplet>(session, "UpdateApprovalLog.aspx");
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void SpotInspectionRecordedFromTheViewer()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("INSPECT");
+				act.AllowSpotInspections = true;
+				WmDatabase.Ok(act.Update());
+				SpotInspectionType depth = db.Add(new SpotInspectionType { Code = db.Prefix + "DEPTH", Description = "Depth", FormatType = SpotInspectionFormatType.Integer, Length = 4 });
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					viewer.EndRequest();
+
+					// The spot inspections tab's Add opens the edit window; the code typed names the type.
+					WmDatabase.Ok(Serve(viewer).RunRule("AddSpotInspectiontoWorkOrder"));
+					HistoricalSpotInspectionEditApplet edit = Launched<HistoricalSpotInspectionEditApplet>(session, "HistoricalSpotInspectionEdit.aspx");
+					edit.EndRequest();
+					IHistoricalSpotInspectionDetail entry = (IHistoricalSpotInspectionDetail)edit.CompList.GetByID("HistSpotInspection");
+					entry.Code.Code = depth.Code;
+					entry.Value = "12";
+					Page page = new Page();
+					page.AttachApplet(edit);
+					page.BeginServing();
+					page.Controls.Add(new TestField { ID = "ebCode", Value = depth.Code });
+					WmDatabase.Ok(page.RunRule("OnSaveClose"));
+					Assert.True(edit.IsClosed);
+
+					HistoricalSpotInspectionDetailCollection stored = new HistoricalSpotInspectionDetailCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.Load());
+					foreach (IHistoricalSpotInspectionDetail d in stored) { db.Track(d); }
+					IHistoricalSpotInspectionDetail saved = stored.Cast<IHistoricalSpotInspectionDetail>().Single();
+					Assert.Equal(depth.SpotInspectionTypeKey, ((SpotInspectionType)saved.Code).SpotInspectionTypeKey);
+					Assert.Equal("12", saved.Value);
 				}
 				finally
 				{
