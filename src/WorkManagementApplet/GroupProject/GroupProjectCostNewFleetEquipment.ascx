@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="GroupProjectCostNewFleetEquipment.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.GroupProject.GroupProjectCostNewFleetEquipment" %>
 <welririx:groupbox id="groupCostFleetEq1" runat="server" caption="Fleet Equipment" datamember="GroupProjectFleetEquipmentCost">
-	<welririx:editbox id="AssetControl_FEQ_SearchEdit_ebID" runat="server" isnewline="true" labelwidth="120px" labelcaption="Fleet Equipment" columns="20"></welririx:editbox>
+	<welririx:editbox id="AssetControl_FEQ_SearchEdit_ebID" runat="server" datamember="GroupProjectFleetEquipmentCost" datafield="EquipmentUnit.ID" objectrule="EventAssetPopupFleetEQ" isnewline="true" labelwidth="120px" labelcaption="Fleet Equipment" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxOperator" runat="server" datamember="GroupProjectFleetEquipmentCost" propertyname="Operator.EmployeeID" isnewline="true" labelwidth="120px" labelcaption="Operator" columns="20"></welririx:editbox>
 	<welririx:editbox id="editBoxQuantityUsed" runat="server" datamember="GroupProjectFleetEquipmentCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxTotalUsage" runat="server" datamember="persist" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Total Usage" columns="10"></welririx:editbox>
@@ -13,9 +13,9 @@
 	<welririx:editbox id="editboxWorkFrom" runat="server" datamember="persist2" propertyname="ChargeDateTime" datafieldtype="Time" formattype="Time" isnewline="true" labelwidth="120px" labelcaption="Work From" columns="8"></welririx:editbox>
 	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" datafieldtype="Time" formattype="Time" labelwidth="40px" labelcaption="To" columns="8"></welririx:editbox>
 	<welririx:label id="lblSourceBudgetNum" runat="server" text="Source Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="SourceBudgetKey"></welririx:usercontrolcontainer>
 	<welririx:label id="lblDestBudgetNum" runat="server" text="Destination Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="DestinationBudgetKey"></welririx:usercontrolcontainer>
 </welririx:groupbox>
 <welririx:grid id="gridFleetEqUsage" runat="server" datamember="GroupProject" propertyname="GroupProjectFleetEquipmentCosts" keycolumn="gcCostKey" showselection="false" pagesize="10" pagerposition="Bottom">
 	<welririx:gridcolumn id="gcCostKey" runat="server" datafield="CostKey" columntype="Hidden"></welririx:gridcolumn>

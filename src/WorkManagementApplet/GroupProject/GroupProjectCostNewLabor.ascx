@@ -21,9 +21,9 @@
 	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" datafieldtype="Time" formattype="Time"
 		labelcaption="To" labelwidth="40px" columns="8"></welririx:editbox>
 	<welririx:label id="lblSourceBudgetNum" runat="server" text="Source Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="SourceBudgetKey"></welririx:usercontrolcontainer>
 	<welririx:label id="lblDestBudgetNum" runat="server" text="Destination Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="DestinationBudgetKey"></welririx:usercontrolcontainer>
 	<welririx:editbox id="editboxComments" runat="server" datamember="GroupProjectLaborCost" propertyname="Comments"
 		isnewline="true" labelcaption="Comments" labelwidth="120px" columns="50"></welririx:editbox>
 </welririx:groupbox>

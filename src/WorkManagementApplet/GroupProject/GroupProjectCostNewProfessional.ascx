@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="GroupProjectCostNewProfessional.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.GroupProject.GroupProjectCostNewProfessional" %>
 <welririx:groupbox id="GroupBoxProfessional1" runat="server" caption="Professional Services" datamember="GroupProjectContractorCost">
-	<welririx:editbox id="ebContractor" runat="server" isnewline="true" labelwidth="120px" labelcaption="Contractor" columns="20"></welririx:editbox>
+	<welririx:editbox id="ebContractor" runat="server" objectrule="OnContractorPopup" isnewline="true" labelwidth="120px" labelcaption="Contractor" columns="20"></welririx:editbox>
 	<welririx:editbox id="editboxUsage" runat="server" datamember="GroupProjectContractorCost" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Hours" columns="10"></welririx:editbox>
 	<welririx:editbox id="editboxComments" runat="server" datamember="GroupProjectContractorCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>
 </welririx:groupbox>
@@ -11,9 +11,9 @@
 	<welririx:editbox id="editboxWorkFrom" runat="server" datamember="persist2" propertyname="ChargeDateTime" datafieldtype="Time" formattype="Time" isnewline="true" labelwidth="120px" labelcaption="Work From" columns="8"></welririx:editbox>
 	<welririx:editbox id="editboxWorkTo" runat="server" datamember="persist2" propertyname="ChargeDateTimeEnd" datafieldtype="Time" formattype="Time" labelwidth="40px" labelcaption="To" columns="8"></welririx:editbox>
 	<welririx:label id="lblSourceBudgetNum" runat="server" text="Source Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccSourceBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="SourceBudgetKey"></welririx:usercontrolcontainer>
 	<welririx:label id="lblDestBudgetNum" runat="server" text="Destination Budget" isnewline="true"></welririx:label>
-	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server"></welririx:usercontrolcontainer>
+	<welririx:usercontrolcontainer id="uccDestBudgetNum" runat="server" moniker="Welririx.Resources.BudgetNumberControlApplet" datamember="persist" propertyname="DestinationBudgetKey"></welririx:usercontrolcontainer>
 </welririx:groupbox>
 <welririx:grid id="gridProfessionalUsage" runat="server" datamember="GroupProject" propertyname="GroupProjectContractorCosts" keycolumn="gcCostKey" showselection="false" pagesize="10" pagerposition="Bottom">
 	<welririx:gridcolumn id="gcCostKey" runat="server" datafield="CostKey" columntype="Hidden"></welririx:gridcolumn>
