@@ -198,6 +198,35 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void DeleteOfAnOrderWithUsageReadingsAsksAndDeletesThemToo()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				WorkOrder wo = db.Add(new WorkOrder { Activity = db.Activity("USAGE"), Location = db.Prefix + "Pump" });
+				Welririx.AssetManagement.UsageReading reading = new Welririx.AssetManagement.UsageReading { Reading = 12 };
+				reading.WorkOrder.WorkOrderNumber = wo.WorkOrderNumber;
+				db.Add(reading);
+				TestSession session = new TestSession();
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderLookupApplet", null));
+				WorkOrderLookupApplet lookup = Launched<WorkOrderLookupApplet>(session, "Host.aspx");
+				GridState gs = Selected(Search(lookup, db.Prefix), wo);
+				Func<Page> form = () => Serve(lookup, new TestField { ID = "gdSearch", Value = gs });
+
+				// Delete, confirmed: the order's usage reading asks first, and the order stays.
+				WmDatabase.Ok(form().RunRule("DeleteWorkOrders"));
+				Assert.Contains("BulkWODeleteConfirm.aspx", AppletStore.TakeNavigation(session));
+				WmDatabase.Ok(form().RunRule("OnDeleteConfirmOK"));
+				Assert.Contains("UsageDeleteConfirm.aspx", AppletStore.TakeNavigation(session));
+				Assert.False(new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber }.LoadByKey().IsNoDataFound);
+
+				// Yes: the reading and the order go.
+				WmDatabase.Ok(form().RunRule("OnUsgDeleteYes"));
+				Assert.True(new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber }.LoadByKey().IsNoDataFound);
+				Assert.True(new Welririx.AssetManagement.UsageReading { UsageReadingKey = reading.UsageReadingKey }.LoadByKey().IsNoDataFound);
+			}
+		}
+
+		[Fact]
 		public void DeleteQuestionOffersYesAndNoWithNoAsDefault()
 		{
 			// the lookup's delete question names No as its default button; both answers are offered

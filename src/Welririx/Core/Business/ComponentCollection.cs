@@ -566,8 +566,11 @@ namespace Welririx.Core.Business
 		/// <summary>Enumerates the items.</summary>
 		public IEnumerator<T> GetEnumerator() { return m_Items.GetEnumerator(); }
 
-		/// <summary>Enumerates the items.</summary>
-		protected override IEnumerator Items() { return m_Items.GetEnumerator(); }
+		/// <summary>
+		/// Enumerates the items as they are when the loop starts: a loop that reloads the collection
+		/// (a lookup's search after each delete) goes on over the items it began with.
+		/// </summary>
+		protected override IEnumerator Items() { return new List<T>(m_Items).GetEnumerator(); }
 		#endregion
 
 		#region Properties by name
