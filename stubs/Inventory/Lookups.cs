@@ -1,5 +1,5 @@
 // STAND-INS for the Inventory module's pickers that the first commit opens by moniker:
-// Welririx.Inventory.Setup.PartPopupApplet (parts of a task's materials, stock of a material cost),
+// Welririx.Inventory.Setup.PartPopupApplet (parts of a task's materials and of a material cost),
 // StockAreaPopupApplet (stock areas of a material cost) and Transactions.ShowAreaPartLocationApplet
 // (the stock of an area, location and part). The real ones are the inventory
 // module's search screens; these show the shared lookup view (stubs/StandIns/LookupStandIn.cs)
@@ -16,48 +16,28 @@ using Welririx.UI.Web.Controls;
 namespace Welririx.Inventory.Setup
 {
 	/// <summary>
-	/// Parts starting with the caller's text. A caller that issues stock (an IssueTransaction of
-	/// the cost screens) gets the stock rows of the parts (part, description, stock area, location
-	/// cells by name); a task's material gets the part number.
+	/// Parts starting with the caller's text; Select returns the part number (string), which the
+	/// task materials and the cost screens' part boxes take (the stock rows of an issue come from
+	/// Transactions.ShowAreaPartLocationApplet).
 	/// </summary>
 	public class PartPopupApplet : LookupStandIn
 	{
-		/// <summary>The columns of a stock row, named as the cost screens read them; the last is the key.</summary>
-		public static readonly string[] StockColumns = { "StockInformation.Part.PartNumber", "StockInformation.Part.Description", "StockInformation.StockArea.StockArea", "StockInformation.StockLocation.LocationName", "StockInformation.QuantityOnHand", "StockInformation.StockInformationKey" };
-
-		private bool ForStock
-		{
-			get { return GetStateValue<bool>("PartForStock"); }
-		}
-
 		protected override string Module { get { return "Inventory"; } }
-		protected override string Component { get { return ForStock ? "StockInformation" : "PartCatalog"; } }
+		protected override string Component { get { return "PartCatalog"; } }
+		protected override string[] Columns { get { return new[] { "PartCatalog.PartNumber", "PartCatalog.Description" }; } }
 
-		protected override string[] Columns
-		{
-			get
-			{
-				return ForStock ? StockColumns : new[] { "PartCatalog.PartNumber", "PartCatalog.Description" };
-			}
-		}
-
-		protected override int KeyIndex { get { return ForStock ? StockColumns.Length - 1 : 0; } }
-		protected override int FilterIndex { get { return 0; } }
-
-		/// <summary>Opens on the parts (or their stock) starting with the text.</summary>
+		/// <summary>Opens on the parts starting with the text.</summary>
 		public override Result InitView(object partNumber)
 		{
-			VisualApplet caller = GetApplet(ParentDelegate);
-			SaveStateValue("PartForStock", caller != null && caller.CompList.GetByID("IssueTransaction") != null);
 			DBOperativeCollection wheres = new DBOperativeCollection();
-			wheres.Add(new IDOperativeByCommonID(Module, Component + ".IsDeleted", ComparisonOperator.Equal, 0));
+			wheres.Add(new IDOperativeByCommonID(Module, "PartCatalog.IsDeleted", ComparisonOperator.Equal, 0));
 			return OpenLookup(partNumber as string, wheres);
 		}
 
-		/// <summary>The stock row's GridState, or the part number for a task's material.</summary>
+		/// <summary>The callers take the part number as a string.</summary>
 		protected override Result Picked(GridState state)
 		{
-			return ForStock ? CloseModalView(state) : CloseModalView(Convert.ToString(state.SelectedKey));
+			return CloseModalView(Convert.ToString(state.SelectedKey));
 		}
 	}
 
@@ -88,13 +68,16 @@ namespace Welririx.Inventory.Transactions
 {
 	/// <summary>
 	/// The stock rows of the stock area, location and part the caller typed (each one that is
-	/// given); the GridState's cells are named as PartPopupApplet's stock rows.
+	/// given); the GridState's cells are named by their CommonIDs, as the cost screens read them.
 	/// </summary>
 	public class ShowAreaPartLocationApplet : LookupStandIn
 	{
+		/// <summary>The columns of a stock row; the last is the key.</summary>
+		private static readonly string[] StockColumns = { "StockInformation.Part.PartNumber", "StockInformation.Part.Description", "StockInformation.StockArea.StockArea", "StockInformation.StockLocation.LocationName", "StockInformation.QuantityOnHand", "StockInformation.StockInformationKey" };
+
 		protected override string Module { get { return "Inventory"; } }
 		protected override string Component { get { return "StockInformation"; } }
-		protected override string[] Columns { get { return Welririx.Inventory.Setup.PartPopupApplet.StockColumns; } }
+		protected override string[] Columns { get { return StockColumns; } }
 		protected override int KeyIndex { get { return Columns.Length - 1; } }
 
 		/// <summary>Opens on the stock of the area, location and part (the title is the real screen's).</summary>
