@@ -24,11 +24,21 @@ namespace Welririx.Inventory
 			get { return GetReference<IPartCatalog>("Part"); }
 			set { SetReference("Part", value); }
 		}
-		/// <summary>The stock the parts come from.</summary>
+		/// <summary>
+		/// The stock the parts come from. Until a stored stock row is read, its part is the
+		/// transaction's part (one component), so the part entered for the transaction names the
+		/// stock row to load.
+		/// </summary>
 		[Column("STOCKINFORMATIONKEY")]
 		public IStockInformation StockInformation
 		{
-			get { return GetReference<IStockInformation>("StockInformation"); }
+			get
+			{
+				IStockInformation stock = GetReference<IStockInformation>("StockInformation");
+				if (stock.StockInformationKey <= 0 && !ReferenceEquals(stock.Part, Part))
+					stock.Part = Part;
+				return stock;
+			}
 			set { SetReference("StockInformation", value); }
 		}
 		/// <summary>The stock area.</summary>

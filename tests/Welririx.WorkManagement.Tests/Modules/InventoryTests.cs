@@ -84,6 +84,18 @@ namespace Welririx.WorkManagement.Tests.Modules
 		}
 
 		[Fact]
+		public void PartEnteredForANewIssueNamesItsStockRow()
+		{
+			IStockInformation stock = Stock(7, false);
+			IssueTransaction issue = new IssueTransaction();
+			issue.Part.PartNumber = stock.Part.PartNumber;
+			Assert.True(issue.StockInformation.Part.LoadByID().IsSuccess);
+			Result r = issue.StockInformation.LoadByID();
+			Assert.True(r.IsSuccess && !r.IsNoDataFound, r.Description);
+			Assert.Equal(stock.StockInformationKey, issue.StockInformation.StockInformationKey);
+		}
+
+		[Fact]
 		public void DirectShipmentLeavesStockAlone()
 		{
 			PartCatalog part = m_Db.Add(new PartCatalog { PartNumber = m_Db.Prefix + "DS" });
