@@ -1,4 +1,5 @@
 <%@ Control language="c#" Codebehind="AddressInfo.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.AddressInfo" %>
+<%@ Register TagPrefix="property" Namespace="Welririx.Property" Assembly="Welririx.WorkManagement" %>
 <welririx:uccbindoverride id="uccBindOverride1" runat="server" bindoverride="WorkOrder">
 	<welririx:groupbox id="GroupBox1" runat="server" caption="Address" datamember="WorkOrder" visible="true">
 		<property:addresscontrol id="uccWorkOrderAddressControl" runat="server" propertyname="Address"></property:addresscontrol>
