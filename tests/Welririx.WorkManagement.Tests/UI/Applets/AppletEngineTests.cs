@@ -40,6 +40,8 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 
 		public Result PickForField(string moniker, string commonId) { return SystemPopupSearch(moniker, commonId); }
 
+		public Result PickWithChild() { return CallChildApplet(typeof(ChildTestApplet).FullName, new EventDelegate(SystemPopupClosed), "start"); }
+
 		public Result SetCell(string value) { return SetControlValueContaining("gItems!gcName", value); }
 
 		public object Cell() { return GetControlValue("gItems!gcName"); }
@@ -325,6 +327,31 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 		}
 	
 		[Fact]
+		public void AChildCalledBackBySystemPopupClosedFillsTheFieldThatOpenedIt()
+		{
+			TestSession session = new TestSession();
+			ParentTestApplet parent = Open<ParentTestApplet>(session);
+			TestItem item = new TestItem();
+			parent.CompList.Add(item, "Item");
+			Page page = Serve(parent);
+			EditBox field = new EditBox { ID = "ebName", DataMember = "Item", PropertyName = "Name" };
+			page.Controls.Add(field);
+			parent.VContext.SourceID = "ebName";
+
+			Assert.True(page.RunRule("PickWithChild").IsSuccess);
+			GridState gs = new GridState("gdResults");
+			gs.Columns.Add(new GridColumn("gcValue", "Value", "VALUE"));
+			System.Data.DataTable rows = new System.Data.DataTable();
+			rows.Columns.Add("VALUE");
+			rows.Rows.Add("WMADMIN");
+			gs.DataSource = rows;
+			gs.SelectedKey = "WMADMIN";
+			Assert.True(parent.SystemPopupClosed(gs).IsSuccess);
+			Assert.Equal("WMADMIN", item.Name);
+			Assert.Equal("WMADMIN", field.Text);
+		}
+
+		[Fact]
 		public void DetailPagesShowWhenInEffectAndTheirFormulaAgrees()
 		{
 			DateTime now = DateTime.Now;
@@ -475,6 +502,22 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.Equal("Crew 7", parent.Cell());
 		}
 	
+		[Fact]
+		public void GridCellSetFromAnotherPageReachesTheKeptGridState()
+		{
+			// a child's close callback runs on the child's page: the parent's grid is not on it
+			ParentTestApplet parent = Open<ParentTestApplet>(new TestSession());
+			Page page = Serve(parent);
+			Grid grid = new Grid { ID = "gItems" };
+			grid.Columns.Add(new GridColumn("gcName", "Name", "Name"));
+			page.Controls.Add(grid);
+			string key = grid.State.AddRow();
+			Assert.True(page.RunRule("Check").IsSuccess);
+
+			Assert.True(Serve(parent).RunRule("SetCell", "Crew 8").IsSuccess);
+			Assert.Equal("Crew 8", grid.State.FindRow(key).Cells["gcName"].Value);
+		}
+
 		[Fact]
 		public void ViewerButtonsMoveOverTheRecordsShownAndStopAtTheEnds()
 		{
