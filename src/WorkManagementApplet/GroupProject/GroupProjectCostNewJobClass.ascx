@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="GroupProjectCostNewJobClass.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.GroupProject.GroupProjectCostNewJobClass" %>
 <welririx:groupbox id="GroupBoxJobClass1" runat="server" caption="Job Class" datamember="GroupProjectLaborCost">
-	<welririx:editbox id="editboxJobClassification" runat="server" datamember="GroupProjectLaborCost" propertyname="JobClassification.Code" isnewline="true" labelwidth="120px" labelcaption="Job Class" columns="20"></welririx:editbox>
+	<welririx:editbox id="editboxJobClassification" runat="server" datamember="GroupProjectLaborCost" propertyname="JobClassification.Code" objectrule="SystemPopupSearch" isnewline="true" labelwidth="120px" labelcaption="Job Class" columns="20"></welririx:editbox>
 	<welririx:editbox id="editboxPayType" runat="server" datamember="persist" propertyname="PayType.Code" isnewline="true" labelwidth="120px" labelcaption="Pay Type" columns="20"></welririx:editbox>
 	<welririx:editbox id="editboxHoursWorked" runat="server" datamember="GroupProjectLaborCost" propertyname="HoursWorked" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Hours Worked" columns="10"></welririx:editbox>
 	<welririx:editbox id="editboxComments" runat="server" datamember="GroupProjectLaborCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>

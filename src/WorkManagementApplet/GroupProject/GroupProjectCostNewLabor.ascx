@@ -1,8 +1,8 @@
 <%@ Control language="c#" Codebehind="GroupProjectCostNewLabor.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.GroupProject.GroupProjectCostNewLabor" %>
 <welririx:groupbox id="GroupBoxLabor1" runat="server" caption="Labor" datamember="GroupProjectLaborCost">
-	<welririx:editbox id="editboxEmployee" runat="server" datamember="GroupProjectLaborCost" propertyname="Employee.EmployeeID"
+	<welririx:editbox id="editboxEmployee" runat="server" datamember="GroupProjectLaborCost" propertyname="Employee.EmployeeID" objectrule="RulePopupEmployeeWithJobClass"
 		isnewline="true" labelcaption="Employee" labelwidth="120px" columns="20"></welririx:editbox>
-	<welririx:editbox id="editboxJobClassification" runat="server" datamember="GroupProjectLaborCost" propertyname="JobClassification.Code"
+	<welririx:editbox id="editboxJobClassification" runat="server" datamember="GroupProjectLaborCost" propertyname="JobClassification.Code" objectrule="OpenJobClassPopup"
 		isnewline="true" labelcaption="Job Class" labelwidth="120px" columns="20"></welririx:editbox>
 	<welririx:editbox id="editboxPayType" runat="server" datamember="persist" propertyname="PayType.Code"
 		isnewline="true" labelcaption="Pay Type" labelwidth="120px" columns="20"></welririx:editbox>

@@ -1,6 +1,6 @@
 <%@ Control language="c#" Codebehind="GroupProjectCostNewPart.ascx.cs" AutoEventWireup="false" Inherits="WorkManagementApplet.GroupProject.GroupProjectCostNewPart" %>
 <welririx:groupbox id="groupCostMaterials1" runat="server" caption="Materials" datamember="MaterialsCost">
-	<welririx:editbox id="ebPartNumber" runat="server" datamember="MaterialsCost" propertyname="Part.PartNumber" isnewline="true" labelwidth="120px" labelcaption="Part" columns="20"></welririx:editbox>
+	<welririx:editbox id="ebPartNumber" runat="server" datamember="MaterialsCost" propertyname="Part.PartNumber" objectrule="OpenPartPopup" isnewline="true" labelwidth="120px" labelcaption="Part" columns="20"></welririx:editbox>
 	<welririx:editbox id="EBQuantityUsed" runat="server" datamember="MaterialsCost" propertyname="QuantityUsed" datafieldtype="Numeric" isnewline="true" labelwidth="120px" labelcaption="Quantity" columns="10"></welririx:editbox>
 	<welririx:editbox id="editBoxComments" runat="server" datamember="MaterialsCost" propertyname="Comments" isnewline="true" labelwidth="120px" labelcaption="Comments" columns="50"></welririx:editbox>
 </welririx:groupbox>
