@@ -19,7 +19,12 @@ as_postgres() { if [ "$(id -u)" = 0 ]; then runuser -u postgres -- "$@"; else "$
 
 stop_pid() {
 	local f=$RUN/$1.pid
-	if [ -f "$f" ]; then kill "$(cat "$f")" 2>/dev/null || true; rm -f "$f"; fi
+	if [ -f "$f" ]; then
+		local pid; pid=$(cat "$f")
+		kill "$pid" 2>/dev/null || true
+		for _ in $(seq 1 50); do kill -0 "$pid" 2>/dev/null || break; sleep 0.2; done
+		rm -f "$f"
+	fi
 }
 
 start_db() {
