@@ -27,7 +27,7 @@
 				labelcaption="Major Failure" labelwidth="140px"></welririx:checkbox>
 		</welririx:groupbox>
 		<welririx:grid id="gFailures" runat="server" datamember="WorkOrder" propertyname="Failures" keycolumn="gcFailureKey"
-			canadd="true" canedit="true" candelete="true" pagesize="15" caption="Failures">
+			canadd="true" canedit="true" candelete="true" bindeditsbefore="CreateWorkOrderSaveRule" pagesize="15" caption="Failures">
 			<welririx:gridcolumn id="gcFailure" runat="server" datafield="Failure" headertext="Failure"></welririx:gridcolumn>
 			<welririx:gridcolumn id="gcDesc" runat="server" datafield="Description" headertext="Description"></welririx:gridcolumn>
 			<welririx:gridcolumn id="gcFailureDelete" runat="server" columntype="DeleteButton"></welririx:gridcolumn>
