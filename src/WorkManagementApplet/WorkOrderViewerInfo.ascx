@@ -21,6 +21,8 @@
 		labelcaption="Causes Outage" labelwidth="140px"></welririx:checkbox>
 	<welririx:checkbox id="cbPotentialServiceRequest" runat="server" propertyname="PotentialServiceRequest" isnewline="true"
 		labelcaption="Potential Service Request" labelwidth="140px"></welririx:checkbox>
+	<welririx:editbox id="ebRequestNumber" runat="server" propertyname="ServiceRequest.ServiceRequestNumber" datafieldtype="Integer"
+		objectrule="OnRequestPopup" isnewline="true" labelcaption="Service Request #" labelwidth="140px" columns="12"></welririx:editbox>
 </welririx:groupbox>
 <welririx:groupbox id="GroupBox2" runat="server" caption="Completion" datamember="WorkOrder" visible="true">
 	<welririx:editbox id="ebStartedDateTime" runat="server" propertyname="StartDateTime" datafieldtype="DateTime"

@@ -344,8 +344,8 @@ namespace Welririx.UI.Web
 			m_SetThisRequest.Clear();
 		}
 
-		/// <summary>Notes a control set by SetControlValue in this request (ToWindowObjects leaves it).</summary>
-		private void NoteSetControl(Control control)
+		/// <summary>Notes a control set by SetControlValue (or a value kept for its page) in this request: ToWindowObjects leaves it.</summary>
+		internal void NoteSetControl(Control control)
 		{
 			if (control != null)
 			{

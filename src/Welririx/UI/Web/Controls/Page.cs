@@ -263,7 +263,7 @@ namespace Welririx.UI.Web.Controls
 				RestoreListItems();
 				RestoreUnboundValues();
 			}
-			ApplyPendingValues();
+			Hashtable pending = ApplyPendingValues(null);
 			if (m_Applet != null)
 			{
 				RefreshControlValues();
@@ -274,6 +274,8 @@ namespace Welririx.UI.Web.Controls
 				{
 					OpenCurrentTabs();
 				}
+				// a view filled again from the components keeps what a child's callback set in it
+				ApplyPendingValues(pending);
 			}
 			RefreshControlValues();
 		}
@@ -1011,13 +1013,17 @@ namespace Welririx.UI.Web.Controls
 			return null;
 		}
 
-		private void ApplyPendingValues()
+		/// <summary>
+		/// Shows in their controls the values set while the page was not live (the applet's pending
+		/// values, taken when none are given); returns them.
+		/// </summary>
+		private Hashtable ApplyPendingValues(Hashtable pending)
 		{
 			if (m_Applet == null)
 			{
-				return;
+				return null;
 			}
-			Hashtable pending = m_Applet.TakePendingValues();
+			pending = pending ?? m_Applet.TakePendingValues();
 			foreach (DictionaryEntry entry in pending)
 			{
 				Control control = FindAppletControl((string)entry.Key);
@@ -1025,8 +1031,10 @@ namespace Welririx.UI.Web.Controls
 				if (valueControl != null)
 				{
 					valueControl.Value = entry.Value;
+					m_Applet.NoteSetControl(control);
 				}
 			}
+			return pending;
 		}
 		#endregion
 
