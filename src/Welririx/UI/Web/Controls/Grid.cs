@@ -706,6 +706,23 @@ namespace Welririx.UI.Web.Controls
 						FireRule(column.ZoomRule, row.Cells[zoomColumn].Value);
 					}
 					break;
+				case "popup":
+					{
+						int colon2 = rest.IndexOf(':');
+						int columnIndex;
+						if (colon2 < 0 || !int.TryParse(rest.Substring(0, colon2), NumberStyles.Integer, CultureInfo.InvariantCulture, out columnIndex)
+							|| columnIndex < 0 || columnIndex >= state.Columns.Count)
+							break;
+						GridState.GridRow row = state.FindRow(rest.Substring(colon2 + 1));
+						if (row == null)
+							break;
+						// the rule's source is the cell ("grid!column"): a popup's callback sets it
+						state.EditorKey = row.Key;
+						if (WelririxPage != null && WelririxPage.Applet != null && WelririxPage.Applet.VContext != null)
+							WelririxPage.Applet.VContext.SourceID = ClientID + "!" + state.Columns[columnIndex].Key;
+						FireRule(state.Columns[columnIndex].PopupRule);
+					}
+					break;
 				case "add":
 					if (!AddAllowed)
 						break;
@@ -902,7 +919,11 @@ namespace Welririx.UI.Web.Controls
 					default:
 						GridState.GridCell cell = row.Cells[c.Key];
 						if (IsEditable(c) && IsEnabled)
+						{
 							RenderEditor(writer, row, c, cell, columnIndex);
+							if (!string.IsNullOrEmpty(c.PopupRule))
+								RenderLink(writer, "popup:" + columnIndex.ToString(CultureInfo.InvariantCulture) + ":" + keyText, "...");
+						}
 						else if (c.ColumnType == GridColumnType.CheckBox)
 						{
 							writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");

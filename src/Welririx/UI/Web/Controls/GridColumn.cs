@@ -211,6 +211,12 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>The applet rule a click on the value fires, with the value of ZoomColumn.</summary>
 		public string ZoomRule { get; set; }
 
+		/// <summary>
+		/// The applet rule a "..." link next to the column's editor cell fires (a popup that fills
+		/// the cell); the row becomes the grid's EditorKey and the rule's source is "gridId!columnId".
+		/// </summary>
+		public string PopupRule { get; set; }
+
 		/// <summary>The column is shown (HideAlways and Hidden columns never are).</summary>
 		public bool IsShown
 		{
