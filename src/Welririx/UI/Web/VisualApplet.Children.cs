@@ -24,7 +24,7 @@ namespace Welririx.UI.Web
 		/// <summary>Views swapped in while the page was not live: their InitialLoad(id) runs when the page next loads.</summary>
 		private readonly Dictionary<string, CmdSwapView> m_PendingFills = new Dictionary<string, CmdSwapView>();
 		/// <summary>The containers whose view SwapView loaded (filled by InitialLoad(id)).</summary>
-		private readonly HashSet<string> m_SwappedContainers = new HashSet<string>();
+		private readonly Dictionary<string, string[]> m_SwappedContainers = new Dictionary<string, string[]>();
 		/// <summary>A view was filled (InitialLoad(id)) since the page last opened its current tabs.</summary>
 		private bool m_ViewsFilled;
 		private string m_ReturnViewUrl;
@@ -664,7 +664,7 @@ namespace Welririx.UI.Web
 		protected Result SwapView(string containerID, string url, out CmdSwapView view)
 		{
 			Result result = PlaceView(containerID, url, out view);
-			m_SwappedContainers.Add(containerID);
+			m_SwappedContainers[containerID] = new string[] { m_ViewUrl, url };
 			if (result.IsSuccess && view.Content == null)
 			{
 				m_PendingFills[containerID] = view;
@@ -695,6 +695,30 @@ namespace Welririx.UI.Web
 			}
 		}
 
+		/// <summary>
+		/// When the applet's page shows again (its own window closed, or InitView opened it anew),
+		/// the views SwapView had loaded into the containers of that page that its InitialLoad did
+		/// not load again are loaded (and filled) again, so that the page shows as it was left.
+		/// </summary>
+		internal void PlaceSwappedViews()
+		{
+			if (Page == null || !Page.IsLive)
+			{
+				return;
+			}
+			foreach (KeyValuePair<string, string[]> swapped in new List<KeyValuePair<string, string[]>>(m_SwappedContainers))
+			{
+				if (swapped.Value[0] == m_ViewUrl && !m_ContainerViews.ContainsKey(swapped.Key) && Page.FindAppletControl(swapped.Key) != null)
+				{
+					Result placed = SwapView(swapped.Key, swapped.Value[1]);
+					if (!placed.IsSuccess)
+					{
+						OpenMessageBox(placed.Description);
+					}
+				}
+			}
+		}
+
 		/// <summary>True (once) when a view was filled since the last call: the page then opens its current tabs.</summary>
 		internal bool TakeViewsFilled()
 		{
@@ -717,7 +741,7 @@ namespace Welririx.UI.Web
 			}
 			if (reshown)
 			{
-				foreach (string containerID in new List<string>(m_SwappedContainers))
+				foreach (string containerID in new List<string>(m_SwappedContainers.Keys))
 				{
 					string[] placed;
 					if (!m_PendingFills.ContainsKey(containerID) && m_ContainerViews.TryGetValue(containerID, out placed)

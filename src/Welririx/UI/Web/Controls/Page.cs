@@ -269,6 +269,10 @@ namespace Welririx.UI.Web.Controls
 				RefreshControlValues();
 				bool firstShow = m_Applet.NeedsInitialLoad;
 				m_Applet.RunInitialLoad();
+				if (firstShow)
+				{
+					m_Applet.PlaceSwappedViews();
+				}
 				m_Applet.FillPlacedViews(!IsPostBack && !firstShow);
 				if (m_Applet.TakeViewsFilled() || firstShow)
 				{
