@@ -966,7 +966,9 @@ namespace Welririx.UI.Web.Controls
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			holder.Controls.Clear();
-			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
+			// named after the added view, not its file: the same file may show on the page as a
+			// tab's view too (a detail page made of WorkOrderComments.ascx)
+			content.ID = "view_" + view.ID;
 			holder.Controls.Add(content);
 			return Result.Success;
 		}
