@@ -269,6 +269,10 @@ namespace Welririx.UI.Web.Controls
 				RefreshControlValues();
 				bool firstShow = m_Applet.NeedsInitialLoad;
 				m_Applet.RunInitialLoad();
+				if (firstShow)
+				{
+					m_Applet.PlaceSwappedViews();
+				}
 				m_Applet.FillPlacedViews(!IsPostBack && !firstShow);
 				if (m_Applet.TakeViewsFilled() || firstShow)
 				{
@@ -964,7 +968,9 @@ namespace Welririx.UI.Web.Controls
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			holder.Controls.Clear();
-			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
+			// named after the added view, not its file: the same file may show on the page as a
+			// tab's view too (a detail page made of WorkOrderComments.ascx)
+			content.ID = "view_" + view.ID;
 			holder.Controls.Add(content);
 			return Result.Success;
 		}
