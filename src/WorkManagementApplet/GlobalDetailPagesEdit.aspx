@@ -16,9 +16,9 @@
 				labelcaption="Description" labelwidth="120px" width="300px"></welririx:editbox>
 			<welririx:editbox id="ebLogTypeCode" runat="server" propertyname="LogType.Code" isnewline="true"
 				labelcaption="Log type" labelwidth="120px" width="120px"></welririx:editbox>
-			<welririx:editbox id="ClassName" runat="server" propertyname="ClassName" required="true" isnewline="true"
+			<welririx:editbox id="ClassName" runat="server" propertyname="ClassName" required="true" objectrule="OnDetailPageSetupPopup" isnewline="true"
 				labelcaption="Page (user control)" labelwidth="120px" width="400px"></welririx:editbox>
-			<welririx:editbox id="ebDisplayFormula" runat="server" isnewline="true" readonly="true"
+			<welririx:editbox id="ebDisplayFormula" runat="server" isnewline="true" readonly="true" objectrule="OnFormulaPopup"
 				labelcaption="Display formula" labelwidth="120px" width="300px"></welririx:editbox>
 			<welririx:editbox id="ebDisplayFormulaKey" runat="server" visible="false"></welririx:editbox>
 			<welririx:editbox id="ebEffectiveDate" runat="server" propertyname="EffectiveDate" isnewline="true"

@@ -15,6 +15,7 @@ namespace Welririx.UI.Web
 		#region Fields
 		private readonly Hashtable m_PendingValues = new Hashtable();
 		private readonly Dictionary<string, ArrayList> m_ShownListItems = new Dictionary<string, ArrayList>();
+		private readonly Dictionary<string, string> m_ShownBindings = new Dictionary<string, string>();
 		private readonly List<Command> m_Commands = new List<Command>();
 		private readonly List<string> m_Messages = new List<string>();
 		private bool m_ValidationFailed;
@@ -196,6 +197,15 @@ namespace Welririx.UI.Web
 		internal IDictionary<string, ArrayList> ShownListItems
 		{
 			get { return m_ShownListItems; }
+		}
+
+		/// <summary>
+		/// The bindings that the applet gave the page's controls by code (Bind), by ClientID: a view
+		/// shown again after a popup closed binds them again.
+		/// </summary>
+		internal IDictionary<string, string> ShownBindings
+		{
+			get { return m_ShownBindings; }
 		}
 
 		#region Control lookup

@@ -261,6 +261,7 @@ namespace Welririx.UI.Web.Controls
 			if (m_Applet != null && !IsPostBack && !m_Applet.NeedsInitialLoad)
 			{
 				RestoreListItems();
+				RestoreBindings();
 				RestoreUnboundValues();
 			}
 			Hashtable pending = ApplyPendingValues(null);
@@ -323,6 +324,7 @@ namespace Welririx.UI.Web.Controls
 			}
 			ApplyCommands();
 			KeepListItems();
+			KeepBindings();
 			ShowMessages();
 			if (!String.IsNullOrEmpty(m_HeaderTitle) && Header != null)
 			{
@@ -642,6 +644,40 @@ namespace Welririx.UI.Web.Controls
 				if (box != null && box.ID != null)
 				{
 					m_Applet.ShownListItems[box.ClientID] = box.SaveItems();
+				}
+			}
+		}
+
+		/// <summary>Keeps the bindings the applet gave the page's controls by code, for the view shown again.</summary>
+		private void KeepBindings()
+		{
+			if (m_Applet == null)
+			{
+				return;
+			}
+			foreach (Control control in AllControls())
+			{
+				WelririxControl field = control as WelririxControl;
+				if (field != null && field.ID != null && field.CodeBind != null)
+				{
+					m_Applet.ShownBindings[field.ClientID] = field.CodeBind;
+				}
+			}
+		}
+
+		/// <summary>
+		/// When the applet's view shows again (a popup it opened has closed), its controls bound by
+		/// code are bound so again (their values then come from the components).
+		/// </summary>
+		private void RestoreBindings()
+		{
+			foreach (Control control in new List<Control>(AllControls()))
+			{
+				WelririxControl field = control as WelririxControl;
+				string bind;
+				if (field != null && field.ID != null && field.CodeBind == null && m_Applet.ShownBindings.TryGetValue(field.ClientID, out bind))
+				{
+					field.Bind = bind;
 				}
 			}
 		}

@@ -75,6 +75,12 @@ namespace Welririx.UI.Web.Controls
 			}
 		}
 
+		/// <summary>The binding set by code (Bind), or null when the markup's stands.</summary>
+		internal string CodeBind
+		{
+			get { return (string)ViewState["Bind"]; }
+		}
+
 		/// <summary>Kept from the markup; controls always bind when they render.</summary>
 		public bool DeferInit
 		{
