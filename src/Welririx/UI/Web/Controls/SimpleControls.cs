@@ -67,6 +67,12 @@ namespace Welririx.UI.Web.Controls
 			string posted = postCollection[UniqueID];
 			if (posted == null || ReadOnly || !IsEnabled)
 				return false;
+			string shown = (string)ViewState["Shown"];
+			if (shown != null && posted.Replace("\r\n", "\n") == shown.Replace("\r\n", "\n"))
+			{
+				// not edited: the text shown stays (another box bound to the same property may have changed it)
+				return false;
+			}
 			ClearValidation();
 			if (Required && posted.Trim().Length == 0)
 			{
@@ -87,6 +93,13 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Nothing to raise.</summary>
 		public void RaisePostDataChangedEvent()
 		{
+		}
+
+		/// <summary>Keeps the text the box shows, so that a postback that did not change it writes nothing.</summary>
+		protected override void OnPreRender(EventArgs e)
+		{
+			base.OnPreRender(e);
+			ViewState["Shown"] = Text;
 		}
 
 		/// <summary>Writes the caption and the text area (the text only when read-only).</summary>
