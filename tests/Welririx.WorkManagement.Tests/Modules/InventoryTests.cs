@@ -96,6 +96,19 @@ namespace Welririx.WorkManagement.Tests.Modules
 		}
 
 		[Fact]
+		public void MaterialCostFromAStockRowIsForThatRowsPart()
+		{
+			IStockInformation stock = Stock(6, false);
+			MaterialCost cost = new MaterialCost();
+			cost.StockInformation.StockInformationKey = stock.StockInformationKey;
+			cost.QuantityUsed = 1;
+			Result r = cost.Add();
+			Assert.True(r.IsSuccess, r.Description);
+			m_Db.Track(cost);
+			Assert.Equal(stock.Part.PartKey, cost.Part.PartKey);
+		}
+
+		[Fact]
 		public void DirectShipmentLeavesStockAlone()
 		{
 			PartCatalog part = m_Db.Add(new PartCatalog { PartNumber = m_Db.Prefix + "DS" });

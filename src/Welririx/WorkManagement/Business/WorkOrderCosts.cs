@@ -249,10 +249,16 @@ namespace Welririx.WorkManagement
 			return Result.Success;
 		}
 
-		/// <summary>Adds the cost; a total left at 0 becomes the rate times the QuantityUsed.</summary>
+		/// <summary>
+		/// Adds the cost; a total left at 0 becomes the rate times the QuantityUsed. The part is
+		/// the one named by its number; a cost taken from a stock row with no part named is for
+		/// that row's part.
+		/// </summary>
 		public override Result Add()
 		{
 			if (TotalCost == 0) TotalCost = Rate * Convert.ToDecimal(QuantityUsed);
+			if (Part.PartKey <= 0 && StockInformation.StockInformationKey > 0)
+				Part = StockInformation.Part;
 			return base.Add();
 		}
 		#endregion
