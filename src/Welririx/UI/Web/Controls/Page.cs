@@ -263,17 +263,23 @@ namespace Welririx.UI.Web.Controls
 				RestoreListItems();
 				RestoreUnboundValues();
 			}
-			ApplyPendingValues();
+			Hashtable pending = ApplyPendingValues(null);
 			if (m_Applet != null)
 			{
 				RefreshControlValues();
 				bool firstShow = m_Applet.NeedsInitialLoad;
 				m_Applet.RunInitialLoad();
+				if (firstShow)
+				{
+					m_Applet.PlaceSwappedViews();
+				}
 				m_Applet.FillPlacedViews(!IsPostBack && !firstShow);
 				if (m_Applet.TakeViewsFilled() || firstShow)
 				{
 					OpenCurrentTabs();
 				}
+				// a view filled again from the components keeps what a child's callback set in it
+				ApplyPendingValues(pending);
 			}
 			RefreshControlValues();
 		}
@@ -962,7 +968,9 @@ namespace Welririx.UI.Web.Controls
 				return new Result(this, Result.NoDataFoundCode, ResultSeverity.Information, "No view is loaded outside a web request");
 			}
 			holder.Controls.Clear();
-			content.ID = "view_" + System.IO.Path.GetFileNameWithoutExtension(view.Url);
+			// named after the added view, not its file: the same file may show on the page as a
+			// tab's view too (a detail page made of WorkOrderComments.ascx)
+			content.ID = "view_" + view.ID;
 			holder.Controls.Add(content);
 			return Result.Success;
 		}
@@ -1011,13 +1019,17 @@ namespace Welririx.UI.Web.Controls
 			return null;
 		}
 
-		private void ApplyPendingValues()
+		/// <summary>
+		/// Shows in their controls the values set while the page was not live (the applet's pending
+		/// values, taken when none are given); returns them.
+		/// </summary>
+		private Hashtable ApplyPendingValues(Hashtable pending)
 		{
 			if (m_Applet == null)
 			{
-				return;
+				return null;
 			}
-			Hashtable pending = m_Applet.TakePendingValues();
+			pending = pending ?? m_Applet.TakePendingValues();
 			foreach (DictionaryEntry entry in pending)
 			{
 				Control control = FindAppletControl((string)entry.Key);
@@ -1025,8 +1037,10 @@ namespace Welririx.UI.Web.Controls
 				if (valueControl != null)
 				{
 					valueControl.Value = entry.Value;
+					m_Applet.NoteSetControl(control);
 				}
 			}
+			return pending;
 		}
 		#endregion
 
