@@ -23,6 +23,9 @@
 		labelcaption="Potential Service Request" labelwidth="140px"></welririx:checkbox>
 	<welririx:editbox id="ebRequestNumber" runat="server" propertyname="ServiceRequest.ServiceRequestNumber" datafieldtype="Integer"
 		objectrule="OnRequestPopup" isnewline="true" labelcaption="Service Request #" labelwidth="140px" columns="12"></welririx:editbox>
+	<welririx:editbox id="ebIncident" runat="server" propertyname="Incident.IncidentKey" datafieldtype="Integer"
+		objectrule="OnPopupIncident" isnewline="true" labelcaption="Incident #" labelwidth="140px" columns="12"></welririx:editbox>
+	<welririx:button id="btnIncident" runat="server" buttontext="Show incident" rule="OnIncidentInfoViewer" causesvalidation="false"></welririx:button>
 </welririx:groupbox>
 <welririx:groupbox id="GroupBox2" runat="server" caption="Completion" datamember="WorkOrder" visible="true">
 	<welririx:editbox id="ebStartedDateTime" runat="server" propertyname="StartDateTime" datafieldtype="DateTime"
