@@ -5,7 +5,7 @@
 		<welririx:gridcolumn id="gcTaskKey" runat="server" datafield="gcTaskKey" columntype="Hidden"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcUsageType" runat="server" datafield="gcUsageType" columntype="Hidden"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcType" runat="server" datafield="gcType" headertext="Type" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item" readonly="true"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcItem" runat="server" datafield="gcItem" headertext="Item" readonly="true" popuprule="RulePopupStandardsGrid"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcUsage" runat="server" datafield="gcUsage" headertext="Usage"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcUnits" runat="server" datafield="gcUnits" headertext="Units" readonly="true"></welririx:gridcolumn>

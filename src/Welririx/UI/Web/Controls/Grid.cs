@@ -919,11 +919,7 @@ namespace Welririx.UI.Web.Controls
 					default:
 						GridState.GridCell cell = row.Cells[c.Key];
 						if (IsEditable(c) && IsEnabled)
-						{
 							RenderEditor(writer, row, c, cell, columnIndex);
-							if (!string.IsNullOrEmpty(c.PopupRule))
-								RenderLink(writer, "popup:" + columnIndex.ToString(CultureInfo.InvariantCulture) + ":" + keyText, "...");
-						}
 						else if (c.ColumnType == GridColumnType.CheckBox)
 						{
 							writer.AddAttribute(HtmlTextWriterAttribute.Type, "checkbox");
@@ -947,6 +943,8 @@ namespace Welririx.UI.Web.Controls
 							else
 								writer.WriteEncodedText(text);
 						}
+						if (!string.IsNullOrEmpty(c.PopupRule) && IsEnabled)
+							RenderLink(writer, "popup:" + columnIndex.ToString(CultureInfo.InvariantCulture) + ":" + keyText, "...");
 						break;
 				}
 				writer.RenderEndTag();

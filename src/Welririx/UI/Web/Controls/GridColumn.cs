@@ -212,8 +212,8 @@ namespace Welririx.UI.Web.Controls
 		public string ZoomRule { get; set; }
 
 		/// <summary>
-		/// The applet rule a "..." link next to the column's editor cell fires (a popup that fills
-		/// the cell); the row becomes the grid's EditorKey and the rule's source is "gridId!columnId".
+		/// The applet rule a "..." link next to the column's cells fires (a popup that fills the
+		/// cell); the row becomes the grid's EditorKey and the rule's source is "gridId!columnId".
 		/// </summary>
 		public string PopupRule { get; set; }
 

@@ -936,9 +936,26 @@ namespace Welririx.UI.Web.Controls
 			return key;
 		}
 
-		/// <summary>Sets a cell to the value edited on the page; a data row added by code then counts as updated.</summary>
+		/// <summary>
+		/// Sets a cell to the value edited on the page (as a number, date or flag when the cell held
+		/// one and the text is one); a data row added by code then counts as updated.
+		/// </summary>
 		public Result SetPostedCellValue(object rowKey, GridColumn column, object value)
 		{
+			GridRow row = column == null ? null : FindRow(rowKey);
+			object current = row == null ? null : row.Cells[column.Key].Value;
+			string posted = value as string;
+			if (posted != null && posted.Trim().Length > 0 && (current is double || current is decimal || current is int || current is DateTime || current is bool))
+			{
+				try
+				{
+					value = Convert.ChangeType(posted.Trim(), current.GetType(), CultureInfo.CurrentCulture);
+				}
+				catch (FormatException)
+				{
+					// kept as typed: the page's checks name the mistake
+				}
+			}
 			Result result = SetCellValue(rowKey, column, value);
 			string text = KeyText(ResolveKey(rowKey));
 			if (result.IsSuccess && m_DataRows.Contains(text) && !m_UpdateOrder.Contains(text))
