@@ -20,11 +20,33 @@ namespace Welririx.UI.Web.Controls
 		{
 		}
 
-		/// <summary>The caption in the legend.</summary>
+		/// <summary>
+		/// The caption in the legend. A caption that code sets is kept for the applet's page, so that
+		/// the page shown again after a popup closed shows it.
+		/// </summary>
 		public string Caption
 		{
-			get { return (string)ViewState["Caption"] ?? ""; }
-			set { ViewState["Caption"] = value; }
+			get
+			{
+				string kept = Session == null ? null : Session[SessionKey] as string;
+				return kept ?? (string)ViewState["Caption"] ?? "";
+			}
+			set
+			{
+				ViewState["Caption"] = value;
+				if (IsTrackingViewState && Session != null)
+					Session[SessionKey] = value;
+			}
+		}
+
+		private string SessionKey
+		{
+			get
+			{
+				Welririx.UI.Web.Controls.Page page = WelririxPage;
+				string applet = page != null && page.Applet != null ? page.Applet.AppletID : "";
+				return "wx.caption|" + applet + "|" + (Page == null ? "" : Page.AppRelativeVirtualPath) + "|" + ClientID;
+			}
 		}
 
 		/// <summary>Same as Caption.</summary>
