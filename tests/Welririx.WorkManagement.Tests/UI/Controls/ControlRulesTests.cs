@@ -193,5 +193,15 @@ namespace Welririx.WorkManagement.Tests.UI.Controls
 			Assert.Equal(0, grid.AddedRows.Count + grid.UpdatedRows.Count + grid.DeletedKeys.Count);
 			Assert.Equal(3, grid.Count);
 		}
+
+		[Fact]
+		public void ANumberTypedInANumberCellStaysANumberAndBadTextStaysAsTyped()
+		{
+			GridState grid = TableGrid(2);
+			Assert.True(grid.SetPostedCellValue(1, grid.Columns["gcHours"], " 12 ").IsSuccess);
+			Assert.True(grid.SetPostedCellValue(2, grid.Columns["gcHours"], "twelve").IsSuccess);
+			Assert.Equal(12, grid.FindRow(1).Cells["gcHours"].Value);
+			Assert.Equal("twelve", grid.FindRow(2).Cells["gcHours"].Value);
+		}
 	}
 }
