@@ -40,28 +40,6 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 		}
 
 		[Fact]
-		public void NewTaskWithoutProbabilityOfUseIsAlwaysUsed()
-		{
-			ActivityDefinition act = m_Db.Activity("PROB");
-			TaskDefinition always = m_Db.Add(new TaskDefinition { TaskCode = "ALWAYS", ParentActivity = act });
-			TaskDefinition half = new TaskDefinition { TaskCode = "HALF", ParentActivity = act, ProbabilityOfUse = 0.5 };
-			WmDatabase.Ok(half.Update());
-			m_Db.Track(half);
-			Func<TaskDefinition, double> stored = t =>
-			{
-				TaskDefinition r = new TaskDefinition { TaskDefinitionKey = t.TaskDefinitionKey };
-				WmDatabase.Ok(r.LoadByKey());
-				return r.ProbabilityOfUse;
-			};
-			Assert.Equal(1, stored(always));
-			Assert.Equal(0.5, stored(half));
-			// a saved task keeps the 0 it is given
-			always.ProbabilityOfUse = 0;
-			WmDatabase.Ok(always.Update());
-			Assert.Equal(0, stored(always));
-		}
-
-		[Fact]
 		public void MilestoneDeleteIsRefusedWhileInUseOrChecked()
 		{
 			ActivityDefinition act = m_Db.Activity("MS");

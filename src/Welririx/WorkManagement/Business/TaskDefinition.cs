@@ -76,17 +76,9 @@ namespace Welririx.WorkManagement
 			return new IComponentCollection[] { LaborTasks, TaskMaterials, TaskVehicles, TaskFleetEquUnits, TaskPlantEquUnits, TaskTools, TaskExtraItems, TaskContractors, SafetyMessagesTaskDef };
 		}
 
-		/// <summary>A new task whose probability of use was not given (0) is always used (1).</summary>
-		private void DefaultProbabilityOfUse()
-		{
-			if (TaskDefinitionKey <= 0 && ProbabilityOfUse == 0)
-				ProbabilityOfUse = 1;
-		}
-
 		/// <summary>Adds the task: it needs a code that no other task of the activity has.</summary>
 		public override Result Add()
 		{
-			DefaultProbabilityOfUse();
 			Result r = CheckCode();
 			return r.HasFailed ? r : base.Add();
 		}
@@ -98,7 +90,6 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		public override Result Update()
 		{
-			DefaultProbabilityOfUse();
 			Result r = CheckCode();
 			if (r.HasFailed) return r;
 			r = base.Update();
