@@ -60,7 +60,7 @@
 		<welririx:menucommand id="mcCompleteWorkOrders" runat="server" text="Complete selected work orders" rule="CompleteWorkOrders"></welririx:menucommand>
 		<welririx:menucommand id="mcProjectViewer" runat="server" text="Schedule of the results" rule="LookupWOProjectViewer"></welririx:menucommand>
 	</p>
-	<welririx:grid id="gdSearch" runat="server" visible="true" datamember="WorkOrderCol"
+	<welririx:grid id="gdSearch" runat="server" visible="true" datamember="WorkOrderCollection"
 		keycolumn="gcWorkOrderKey" canadd="false" candelete="false" canedit="false" showselection="true" multiselect="true"
 		pagesize="15" pagerposition="Bottom" caption="Work Orders">
 		<welririx:gridcolumn id="gcWorkOrderKey" runat="server" datafield="WorkOrder.WorkOrderNumber" sortfield="WorkOrderNumber" headertext="Work Order #"

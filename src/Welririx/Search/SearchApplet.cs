@@ -45,7 +45,9 @@ namespace Welririx.Search
 
 		/// <summary>
 		/// The CompList id of the searched collection: state "SearchCollectionID" when set, else
-		/// the first component collection in CompList.
+		/// the collection class that the live view's result grid names (kept in state, so that a
+		/// search from a popup of the lookup finds it too), else the first component collection in
+		/// CompList.
 		/// </summary>
 		protected virtual string SearchCollectionID
 		{
@@ -54,6 +56,12 @@ namespace Welririx.Search
 				string id = GetStateValue("SearchCollectionID") as string;
 				if (id != null)
 				{
+					return id;
+				}
+				id = SearchCollectionOfView();
+				if (id != null)
+				{
+					SaveStateValue("SearchCollectionID", id);
 					return id;
 				}
 				foreach (string key in CompList.IDs)
@@ -88,7 +96,8 @@ namespace Welririx.Search
 				string typeName = String.IsNullOrEmpty(member) ? null : GetType().Namespace + "." + member;
 				Type type = typeName == null ? null : Welririx.Core.Data.Mapping.MapRegistry.FindType(typeName)
 					?? Welririx.Core.Data.Mapping.MapRegistry.AllComponentTypes().FirstOrDefault(t => t.Name == member && typeof(IComponentCollection).IsAssignableFrom(t));
-				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type) && CompList.Add(type.FullName, member) != null)
+				if (type != null && typeof(IComponentCollection).IsAssignableFrom(type)
+					&& (CompList.GetByID(member) is IComponentCollection || CompList.Add(type.FullName, member) != null))
 				{
 					return member;
 				}

@@ -102,13 +102,15 @@ namespace Welririx.WorkManagement.Tests.Jobs
 
 		private static IWorkOrderCollection Search(WorkOrderLookupApplet lookup, string location)
 		{
-			Page page = Serve(lookup, new EditBox { ID = "ebLocation", PropertyName = "Location", Text = location });
+			// the lookup's form and its result grid, bound as WorkOrderLookup.ascx binds it
+			Page page = Serve(lookup, new EditBox { ID = "ebLocation", PropertyName = "Location", Text = location },
+				new Grid { ID = "gdSearch", DataMember = "WorkOrderCollection" });
 			foreach (string id in new[] { "ddbAssigned", "ddbInitiated", "ddbScheduled", "ddbStarted", "ddbDue", "ddbCompleted" })
 			{
 				page.Controls.Add(Status(id, "BOTH"));
 			}
 			WmDatabase.Ok(page.RunRule("PerformSearch"));
-			return (IWorkOrderCollection)lookup.CompList.GetByID("WorkOrderCol");
+			return (IWorkOrderCollection)lookup.CompList.GetByID("WorkOrderCollection");
 		}
 
 		private static GridState Selected(IWorkOrderCollection found, params WorkOrder[] orders)
@@ -203,6 +205,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			using (WmDatabase db = new WmDatabase())
 			{
 				WorkOrder wo = db.Add(new WorkOrder { Activity = db.Activity("USAGE"), Location = db.Prefix + "Pump" });
+				WorkOrder other = db.Add(new WorkOrder { Activity = wo.Activity, Location = db.Prefix + "Pump 2" });
 				Welririx.AssetManagement.UsageReading reading = new Welririx.AssetManagement.UsageReading { Reading = 12 };
 				reading.WorkOrder.WorkOrderNumber = wo.WorkOrderNumber;
 				db.Add(reading);
@@ -223,6 +226,8 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				WmDatabase.Ok(form().RunRule("OnUsgDeleteYes"));
 				Assert.True(new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber }.LoadByKey().IsNoDataFound);
 				Assert.True(new Welririx.AssetManagement.UsageReading { UsageReadingKey = reading.UsageReadingKey }.LoadByKey().IsNoDataFound);
+				// only the selected order: the search that runs from the confirmation leaves the others
+				Assert.False(new WorkOrder { WorkOrderNumber = other.WorkOrderNumber }.LoadByKey().IsNoDataFound);
 			}
 		}
 
