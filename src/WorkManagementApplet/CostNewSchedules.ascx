@@ -9,7 +9,7 @@
 		<welririx:gridcolumn id="gcID" runat="server" datafield="gcID" headertext="ID" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcUnitType" runat="server" datafield="gcUnitType" headertext="Unit Type" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class" popuprule="PopupJobClassFromSched"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcFromTime" runat="server" datafield="gcFromTime" headertext="From" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcToTime" runat="server" datafield="gcToTime" headertext="To" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcTotalUsage" runat="server" datafield="gcTotalUsage" headertext="Usage"></welririx:gridcolumn>

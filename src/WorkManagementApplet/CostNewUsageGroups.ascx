@@ -12,7 +12,7 @@
 		<welririx:gridcolumn id="gcID" runat="server" datafield="gcID" headertext="ID" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcUnitType" runat="server" datafield="gcUnitType" headertext="Unit Type" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class" popuprule="PopupJobClassFromUsg"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcTotalUsage" runat="server" datafield="gcTotalUsage" headertext="Usage"></welririx:gridcolumn>
 	</welririx:grid>
 </welririx:groupbox>

@@ -12,15 +12,14 @@
 		<welririx:groupbox id="GroupBox1" runat="server" caption="Schedules of the Group Project">
 			<welririx:editbox id="ebUsage" runat="server" datafieldtype="Numeric" isnewline="true" labelcaption="Equipment Usage" labelwidth="120px" columns="10"></welririx:editbox>
 			<welririx:grid id="gridSchedules" runat="server" keycolumn="gcOrdinal" multiselect="true" showselection="true" canadd="false" canedit="true"
-				oncellchangeruleid="RuleChangeSchedule" ondetailruleid="PopupJobClassFromSched" pagesize="20" pagerposition="Bottom">
+				oncellchangeruleid="RuleChangeSchedule" pagesize="20" pagerposition="Bottom">
 				<welririx:gridcolumn id="gcOrdinal" runat="server" datafield="gcOrdinal" columntype="Hidden"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcScheduleKey" runat="server" datafield="gcScheduleKey" columntype="Hidden"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcType" runat="server" datafield="gcUsageType" headertext="Type" readonly="true"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcID" runat="server" datafield="gcID" headertext="ID" readonly="true"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcUnitType" runat="server" datafield="gcUnitType" headertext="Unit Type" readonly="true"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class"></welririx:gridcolumn>
-				<welririx:gridcolumn id="gcJobClassPick" runat="server" columntype="DetailButton"></welririx:gridcolumn>
+				<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class" popuprule="PopupJobClassFromSched"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcFromTime" runat="server" datafield="gcFromTime" headertext="From" readonly="true"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcToTime" runat="server" datafield="gcToTime" headertext="To" readonly="true"></welririx:gridcolumn>
 				<welririx:gridcolumn id="gcTotalUsage" runat="server" datafield="gcTotalUsage" headertext="Usage"></welririx:gridcolumn>

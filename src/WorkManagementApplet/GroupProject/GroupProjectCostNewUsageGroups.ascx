@@ -6,14 +6,13 @@
 	</welririx:dropdownbox>
 	<welririx:editbox id="ebUsage" runat="server" datafieldtype="Numeric" isnewline="true" labelcaption="Equipment Usage" labelwidth="120px" columns="10"></welririx:editbox>
 	<welririx:grid id="gridUsageGroups" runat="server" keycolumn="gcOrdinal" multiselect="true" showselection="true" canadd="false" canedit="true"
-		oncellchangeruleid="RuleChangeUsage" ondetailruleid="PopupJobClassFromUsg" pagesize="20" pagerposition="Bottom">
+		oncellchangeruleid="RuleChangeUsage" pagesize="20" pagerposition="Bottom">
 		<welririx:gridcolumn id="gcOrdinal" runat="server" datafield="gcOrdinal" columntype="Hidden"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcType" runat="server" datafield="gcUsageType" headertext="Type" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcID" runat="server" datafield="gcID" headertext="ID" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcDescription" runat="server" datafield="gcDescription" headertext="Description" readonly="true"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcUnitType" runat="server" datafield="gcUnitType" headertext="Unit Type" readonly="true"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class"></welririx:gridcolumn>
-		<welririx:gridcolumn id="gcJobClassPick" runat="server" columntype="DetailButton"></welririx:gridcolumn>
+		<welririx:gridcolumn id="gcJobClass" runat="server" datafield="gcJobClass" headertext="Job Class" popuprule="PopupJobClassFromUsg"></welririx:gridcolumn>
 		<welririx:gridcolumn id="gcTotalUsage" runat="server" datafield="gcTotalUsage" headertext="Usage"></welririx:gridcolumn>
 	</welririx:grid>
 </welririx:groupbox>

@@ -34,7 +34,7 @@ namespace Welririx.WorkManagement.Tests.Modules
 			Assert.True(schedules.GetCostingData(ref data).IsSuccess);
 
 			DataRow row = data.Tables[0].Rows[1];
-			Assert.Equal("E2", row["gcOrdinal"]);
+			Assert.Equal("E" + emp.EmployeeID, row["gcOrdinal"]);
 			Assert.Equal(emp.EmployeeID, row["gcID"]);
 			Assert.Equal("OPER", row["gcJobClass"]);
 			Assert.Equal(2.5, (double)row["gcTotalUsage"]);

@@ -36,14 +36,25 @@ namespace Welririx.ResourcesManager.Scheduling
 		#region Rows
 		/// <summary>
 		/// Appends one row. The ordinal is the kind followed by the row's position in the table
-		/// (E1, V2, ...); the usage is the hours between from and to when both are set, else
-		/// <paramref name="usage"/>.
+		/// (V2, ...); an employee's row is named by the employee (E + employee ID: the costs
+		/// screens ask for the job classes of the employee their row key names), by its position
+		/// when the employee has a row already. The usage is the hours between from and to when
+		/// both are set, else <paramref name="usage"/>.
 		/// </summary>
 		public static void AddRow(DataTable t, char kind, int taskKey, string usageType, string id, string description,
 			string unitType, string jobClass, double usage, DateTime from, DateTime to, bool isCosted, int scheduleKey)
 		{
 			DataRow row = t.NewRow();
-			row["gcOrdinal"] = kind.ToString() + (t.Rows.Count + 1).ToString();
+			string ordinal = kind.ToString() + (kind == 'E' && !string.IsNullOrEmpty(id) ? id : (t.Rows.Count + 1).ToString());
+			foreach (DataRow other in t.Rows)
+			{
+				if (ordinal.Equals(other["gcOrdinal"]))
+				{
+					ordinal = kind.ToString() + (t.Rows.Count + 1).ToString();
+					break;
+				}
+			}
+			row["gcOrdinal"] = ordinal;
 			row["gcTaskKey"] = taskKey > 0 ? taskKey.ToString() : string.Empty;
 			row["gcUsageType"] = usageType ?? string.Empty;
 			row["gcID"] = id ?? string.Empty;
