@@ -143,6 +143,8 @@ INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname,
 -- Work Management constants the applets name: category key 1 is the root of the activity tree
 -- (new top-level categories get parent 1; ActCategoryPopupApplet loads key 1 as the root).
 INSERT INTO workmanagement.activitycategory (catkey, categoryname, parent) VALUES (1, 'Activities', NULL);
+-- and a first category under it for the activities users file (keys of the tree's categories have two digits, see below).
+INSERT INTO workmanagement.activitycategory (catkey, categoryname, parent) VALUES (10, 'General', 1);
 -- Other modules (helper other-components): the rights the asset type and stock area checks ask for
 -- when no item exists for the one type or area (Welririx.AssetManagement.AssetType.HasWorkOrderAccess
 -- and HasAccess, Welririx.Inventory.StockArea.HasStockAreaAccess).
@@ -200,8 +202,8 @@ INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELEC
 
 -- Job 1, activity definitions (helper job-activity): the tree's rules take a category key from a
 -- "Category.<key>" node only when the key has two digits or more (ActivityDefinitionApplet
--- CreateActivityRule, OnAddCategory), so new category keys start at 10.
-SELECT setval('workmanagement.activitycategory_key_seq', 9);
+-- CreateActivityRule, OnAddCategory), so category keys start at 10 (the seeded one) and new ones follow.
+SELECT setval('workmanagement.activitycategory_key_seq', 10);
 
 -- Jobs 14 and 17, work order approvals and the dashboard (helper job-dashboard): the start user, who
 -- holds every access item above, also holds those the setup screens add later (the level items of a new
