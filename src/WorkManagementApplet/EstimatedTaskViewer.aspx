@@ -4,7 +4,7 @@
 <head runat="server"><title>Estimated Task</title></head>
 <body>
 	<form id="Form1" runat="server">
-		<h1>Planned Task</h1>
+		<h1>Planned Task <welririx:label id="lblTaskCode" runat="server" datamember="EstimatedTask" propertyname="TaskCode"></welririx:label></h1>
 		<welririx:groupbox id="gbCreateTaskDefinition" runat="server" caption="Task" datamember="EstimatedTask" visible="true">
 			<welririx:editbox id="ebTaskCode" runat="server" propertyname="TaskCode" required="true" isnewline="true"
 				labelcaption="Task Code" labelwidth="120px" objectrule="TaskDefinitionPopupSearch"></welririx:editbox>
