@@ -61,6 +61,8 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Assert.Equal(175.5m, Convert.ToDecimal(row.Cells["gcSubTotal"].Value));
 					Assert.Equal(25.5m, Convert.ToDecimal(row.Cells["gcContractorCost"].Value));
 					Assert.Equal(150m, Convert.ToDecimal(row.Cells["gcLaborCost"].Value));
+					// The table keeps the costs as text; the currency column shows them with two decimals.
+					Assert.Equal(175.5m.ToString("C2"), grid.Columns["gcSubTotal"].FormatValue(row.Cells["gcSubTotal"].Value, null));
 					Assert.Contains("175.50", grid.Title);
 				}
 				finally

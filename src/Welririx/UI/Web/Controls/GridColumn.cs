@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -286,6 +287,11 @@ namespace Welririx.UI.Web.Controls
 						break;
 				}
 			}
+			decimal number;
+			if (value is string && (DecimalPlaces >= 0 || format == EditBox.TextFormats.Decimal || format == EditBox.TextFormats.Currency
+				|| format == EditBox.TextFormats.Money || format == EditBox.TextFormats.MoneyFormat)
+				&& decimal.TryParse((string)value, NumberStyles.Number, CultureInfo.CurrentCulture, out number))
+				value = number;
 			return ValueFormatter.Format(value, format, DecimalPlaces, null);
 		}
 

@@ -252,10 +252,10 @@ namespace Welririx.UI.Web.Controls
 			set { ViewState["Color"] = value; }
 		}
 
-		/// <summary>The color (IValueControl).</summary>
+		/// <summary>The color (IValueControl); null when none was chosen.</summary>
 		public object Value
 		{
-			get { return Color; }
+			get { return Color.Length == 0 ? null : Color; }
 			set { Color = value == null ? "" : Convert.ToString(value); }
 		}
 
@@ -283,9 +283,14 @@ namespace Welririx.UI.Web.Controls
 			RenderCaption(writer, inputId);
 			writer.AddAttribute(HtmlTextWriterAttribute.Type, "color");
 			writer.AddAttribute(HtmlTextWriterAttribute.Id, inputId);
-			writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
+			// A browser posts black for a colour input with no value: it gets its name once a colour is chosen.
 			if (Color.Length > 0)
+			{
+				writer.AddAttribute(HtmlTextWriterAttribute.Name, UniqueID);
 				writer.AddAttribute(HtmlTextWriterAttribute.Value, Color);
+			}
+			else
+				writer.AddAttribute(HtmlTextWriterAttribute.Onchange, "this.name='" + UniqueID + "'");
 			writer.RenderBeginTag(HtmlTextWriterTag.Input);
 			writer.RenderEndTag();
 		}
