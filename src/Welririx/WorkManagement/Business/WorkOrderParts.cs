@@ -77,8 +77,21 @@ namespace Welririx.WorkManagement
 			set { SetReference("WorkOrder", value); }
 		}
 
-		/// <summary>The failure code.</summary>
-		public string Failure { get; set; }
+		/// <summary>The failure code's definition (the column FAILURE holds its code).</summary>
+		[Column("FAILURE", RefProperty = "Failure")]
+		public Welririx.AssetManagement.IFailure FailureDefinition
+		{
+			get { return GetReference<Welririx.AssetManagement.IFailure>("FailureDefinition"); }
+			set { SetReference("FailureDefinition", value); }
+		}
+
+		/// <summary>The failure code (that of FailureDefinition).</summary>
+		[NotMapped]
+		public string Failure
+		{
+			get { return FailureDefinition.Failure; }
+			set { FailureDefinition.Failure = value; }
+		}
 
 		/// <summary>The failure's description.</summary>
 		public string Description { get; set; }

@@ -173,12 +173,12 @@ namespace Welririx.UI.Web.Controls
 			if (id.Length == 0)
 			{
 				if (bound != null && bound.AssetKey > 1)
-					WriteAsset(ServerApplication.NewComponent<Welririx.AssetManagement.IAsset>());
+					WriteAsset(ServerApplication.NewComponent<Welririx.AssetManagement.IAsset>(RecordUser));
 				return;
 			}
 			if (bound != null && bound.AssetKey > 1 && string.Equals(bound.ID, id, StringComparison.OrdinalIgnoreCase))
 				return;
-			Welririx.AssetManagement.IAsset asset = ServerApplication.NewComponent<Welririx.AssetManagement.IAsset>();
+			Welririx.AssetManagement.IAsset asset = ServerApplication.NewComponent<Welririx.AssetManagement.IAsset>(RecordUser);
 			asset.ID = id;
 			Result found = asset.LoadByID();
 			int type = AssetTypeValue;
@@ -188,6 +188,16 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			WriteAsset(asset);
+		}
+
+		/// <summary>The user of the bound record (null when it has none): an asset made here works for him.</summary>
+		private Welririx.Core.AccessControl.IAccessUser RecordUser
+		{
+			get
+			{
+				Welririx.Core.Business.IReadOnlyComponent record = GetBoundObject() as Welririx.Core.Business.IReadOnlyComponent;
+				return record == null ? null : record.UserInfo;
+			}
 		}
 
 		private void WriteAsset(Welririx.AssetManagement.IAsset asset)

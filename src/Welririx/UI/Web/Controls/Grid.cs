@@ -333,11 +333,40 @@ namespace Welririx.UI.Web.Controls
 			set { OnDoubleClickRuleId = value; }
 		}
 
-		/// <summary>The rule fired by the Add link, with the GridState (without it the link adds an empty row).</summary>
+		/// <summary>
+		/// The rule fired by the Add link, with the GridState (without it the link adds an empty row).
+		/// A grid whose cells are edited adds the row on the page instead, and the rule takes the row
+		/// typed there (see AcceptTypedRows).
+		/// </summary>
 		public string OnAddRuleId
 		{
 			get { return (string)ViewState["OnAddRuleId"] ?? ""; }
 			set { ViewState["OnAddRuleId"] = value; }
+		}
+
+		/// <summary>The rule that takes a row of the data whose cells were edited on the page, with the GridState (see AcceptTypedRows).</summary>
+		public string OnUpdateRuleId
+		{
+			get { return (string)ViewState["OnUpdateRuleId"] ?? ""; }
+			set { ViewState["OnUpdateRuleId"] = value; }
+		}
+
+		/// <summary>
+		/// The row's accept of a grid whose cells are edited and that names an add or update rule:
+		/// the rows added on the page go to OnAddRuleId, the edited rows of the data to
+		/// OnUpdateRuleId (a row the rule refuses stays pending). Runs when the Add link is clicked
+		/// and before the rules named in BindEditsBefore, instead of binding the edits; false (and
+		/// nothing run) for any other grid.
+		/// </summary>
+		internal bool AcceptTypedRows()
+		{
+			if (!EditAllowed || (OnAddRuleId.Length == 0 && OnUpdateRuleId.Length == 0))
+				return false;
+			if (OnAddRuleId.Length > 0 && State.AddedRows.Count > 0)
+				FireRule(OnAddRuleId, State);
+			if (OnUpdateRuleId.Length > 0 && State.UpdatedRows.Count > 0)
+				FireRule(OnUpdateRuleId, State);
+			return true;
 		}
 
 		/// <summary>
@@ -726,9 +755,9 @@ namespace Welririx.UI.Web.Controls
 				case "add":
 					if (!AddAllowed)
 						break;
-					if (OnAddRuleId.Length > 0)
+					if (OnAddRuleId.Length > 0 && !AcceptTypedRows())
 						FireRule(OnAddRuleId, state);
-					else
+					else if (state.AddedRows.Count == 0 || OnAddRuleId.Length == 0)
 						state.EditorKey = state.AddRow();
 					break;
 			}

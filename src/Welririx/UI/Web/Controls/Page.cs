@@ -415,7 +415,10 @@ namespace Welririx.UI.Web.Controls
 				Grid grid = control as Grid;
 				if (grid != null && grid.BindsEditsBefore(ruleName))
 				{
-					bound += m_Applet.BindGridEdits(grid.State);
+					if (!grid.AcceptTypedRows())
+					{
+						bound += m_Applet.BindGridEdits(grid.State);
+					}
 				}
 				else if (grid != null && grid.SavesEditsBefore(ruleName))
 				{
