@@ -1,5 +1,11 @@
 using System;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.WorkManagement.Tests.UI.Applets;
@@ -205,6 +211,81 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(stored.LoadByKey());
 					Assert.Equal(new DateTime(2026, 12, 14, 10, 0, 0), stored.CompletedDateTime);
 					Assert.Equal("WMADMIN", stored.CompletedBy.EmployeeID);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		/// <summary>The failures tab's grid as its markup (src/WorkManagementApplet/WorkOrderViewerFailures.ascx) declares it.</summary>
+		private static Grid FailuresGrid([CallerFilePath] string here = "")
+		{
+			string markup = File.ReadAllText(Path.Combine(Path.GetDirectoryName(here), "..", "..", "..", "src", "WorkManagementApplet", "WorkOrderViewerFailures.ascx"));
+			Grid grid = new Grid();
+			SetAttributes(grid, Regex.Match(markup, "<welririx:grid ([^>]*)>").Groups[1].Value);
+			foreach (Match tag in Regex.Matches(markup, "<welririx:gridcolumn ([^>]*)>"))
+			{
+				GridColumn column = new GridColumn();
+				SetAttributes(column, tag.Groups[1].Value);
+				grid.Columns.Add(column);
+			}
+			return grid;
+		}
+
+		private static void SetAttributes(object control, string attributes)
+		{
+			foreach (Match a in Regex.Matches(attributes, "(\\w+)=\"([^\"]*)\""))
+			{
+				PropertyInfo p = control.GetType().GetProperty(a.Groups[1].Value, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
+				if (p != null && p.CanWrite)
+					p.SetValue(control, TypeDescriptor.GetConverter(p.PropertyType).ConvertFromInvariantString(a.Groups[2].Value), null);
+			}
+		}
+
+		/// <summary>The page posted back with the code typed in the failure cell of the grid's new row.</summary>
+		private static void TypeFailure(Grid grid, string code)
+		{
+			string cell = grid.UniqueID + "$cell$" + GridState.KeyText(grid.State.AddedRows[0].Key) + "$" + grid.Columns.IndexOf(grid.Columns["gcFailure"]);
+			grid.LoadPostData(grid.UniqueID, new NameValueCollection { { grid.UniqueID + "$shown", "1" }, { cell, code } });
+		}
+
+		[Fact]
+		public void FailureTypedInTheGridIsCheckedAndMarksTheAssetFailure()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				WorkOrder wo = db.Add(new WorkOrder { Activity = db.Activity("PUMP"), Location = db.Prefix + "Station" });
+				Welririx.AssetManagement.Failure known = db.Add(new Welririx.AssetManagement.Failure { Failure = db.Prefix + "SEIZED", Description = "Pump seized" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					Grid grid = FailuresGrid();
+					Page page = Serve(viewer, grid);
+
+					// Failures tab: Add, an unknown code typed in the new row, Save: refused, nothing stored.
+					grid.RaisePostBackEvent("add");
+					TypeFailure(grid, db.Prefix + "NOSUCH");
+					WmDatabase.Ok(page.RunRule("UpdateRule"));
+					WorkOrderFailureCollection stored = new WorkOrderFailureCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.Load());
+					Assert.Equal(0, stored.Count);
+
+					// Add, a known code, Save: the failure is stored and the work order is an asset failure.
+					grid.RaisePostBackEvent("add");
+					TypeFailure(grid, known.Failure);
+					WmDatabase.Ok(page.RunRule("UpdateRule"));
+					stored = new WorkOrderFailureCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.Load());
+					foreach (IWorkOrderFailure f in stored) { db.Track(f); }
+					Assert.Equal(new[] { known.Failure }, stored.Cast<IWorkOrderFailure>().Select(f => f.Failure).ToArray());
+					WorkOrder reread = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+					WmDatabase.Ok(reread.LoadByKey());
+					Assert.True(reread.IsAssetFailure);
 				}
 				finally
 				{

@@ -755,6 +755,7 @@ namespace Welririx.UI.Web.Controls
 				case "add":
 					if (!AddAllowed)
 						break;
+					// an edited grid's add rule takes the row typed so far; the next row comes once none is left pending
 					if (OnAddRuleId.Length > 0 && !AcceptTypedRows())
 						FireRule(OnAddRuleId, state);
 					else if (state.AddedRows.Count == 0 || OnAddRuleId.Length == 0)
