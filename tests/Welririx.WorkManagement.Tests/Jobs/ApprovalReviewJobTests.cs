@@ -21,12 +21,12 @@ namespace Welririx.WorkManagement.Tests.Jobs
 	{
 		private const string Ns = "Welririx.WorkManagement.";
 
-		private static Page Serve(VisualApplet applet, Grid grid)
+		private static Page Serve(VisualApplet applet, params System.Web.UI.Control[] controls)
 		{
 			Page page = new Page();
 			page.AttachApplet(applet);
 			page.BeginServing();
-			page.Controls.Add(grid);
+			foreach (System.Web.UI.Control c in controls) { page.Controls.Add(c); }
 			return page;
 		}
 
@@ -123,7 +123,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
-		public void ApprovalTypeGivenInTheActivityViewerMakesTheSavedWorkOrderPending()
+		public void ApprovalTypeGivenInTheActivityViewerMakesTheCreatedWorkOrdersPending()
 		{
 			using (WmDatabase db = new WmDatabase())
 			{
@@ -131,11 +131,10 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				{
 					AccessUser user = AccessUser.Load("wmadmin");
 					Welririx.Stubs.SignIn.SignInStandIn.SignIn(user);
-					WOApprovalType type = db.ApprovalType("Works", 5000m);
+					WOApprovalType type = db.ApprovalType("Works", 50m, 5000m);
 					ActivityDefinition act = db.Activity("APPRV");
-					WorkOrder wo = new WorkOrder { Activity = act, Comments = db.Prefix };
-					wo.AssignedTo.EmployeeID = user.Employee.EmployeeID;
-					db.Add(wo);
+					TaskDefinition task = db.Add(new TaskDefinition { ParentActivity = act, TaskCode = "FILL", Description = "FILL", TaskOrder = 1, ProbabilityOfUse = 0.5 });
+					db.Add(new TaskContractor { Task = task, StandardUsageHours = 2, Rate = 100m });
 					TestSession session = new TestSession();
 
 					// The activity viewer's information tab names the approval type; Save keeps it.
@@ -143,34 +142,66 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Assert.Contains("ActivityViewer.aspx", AppletStore.TakeNavigation(session));
 					ActivityViewerApplet viewer = AppletStore.All(session).OfType<ActivityViewerApplet>().Last();
 					((IActivityDefinition)viewer.CompList.GetByID("ActivityDefinition")).ApprovalType.Name = type.Name;
-					Page page = new Page();
-					page.AttachApplet(viewer);
-					page.BeginServing();
-					WmDatabase.Ok(page.RunRule("UpdateRule"));
+					WmDatabase.Ok(Serve(viewer).RunRule("UpdateRule"));
 					ActivityDefinition stored = new ActivityDefinition { ActivityDefinitionKey = act.ActivityDefinitionKey };
 					WmDatabase.Ok(stored.LoadByKey());
 					Assert.Equal(type.WOApprovalTypeKey, stored.ApprovalType.WOApprovalTypeKey);
 
-					// The work order saved in its viewer is then pending approval on the start page.
-					WmDatabase.Ok(LaunchPage.Launch(session, Ns + "WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
-					WorkOrderViewerApplet woViewer = AppletStore.All(session).OfType<WorkOrderViewerApplet>().Last();
-					page = new Page();
-					page.AttachApplet(woViewer);
-					page.BeginServing();
-					WmDatabase.Ok(page.RunRule("UpdateRule"));
-					wo.WOApprovalLogs.Load();
-					IWOApprovalLog log = (IWOApprovalLog)wo.WOApprovalLogs.GetItem(0);
-					db.Track(log);
-					Assert.Equal(WOApprovalStatus.Pending, log.Status);
+					// Work orders created for the activity are pending at the level their estimated cost reaches:
+					// the ticked task (2 h x 100, used half the time) passes the first level, no task stays within it.
+					WmDatabase.Ok(LaunchPage.Launch(session, Ns + "CreateWorkOrderApplet", null));
+					CreateWorkOrderApplet create = AppletStore.All(session).OfType<CreateWorkOrderApplet>().Last();
+					WmDatabase.Ok(Serve(create, new Tree { ID = "Tree1" }, new EditBox { ID = "ebActivityCode", Text = act.ActivityCode }).RunRule("OnNextFromActivityTree"));
+					WorkOrder wo = Created(db, session, create, task, true, user.Employee.EmployeeID);
+					Assert.Equal(100m, wo.EstimatedCost);
+					IWOApprovalLog log = PendingEntry(db, wo, "L2");
+					WmDatabase.Ok(Serve(create).RunRule("RestartProcesswithActivity"));
+					WorkOrder none = Created(db, session, create, task, false, user.Employee.EmployeeID);
+					PendingEntry(db, none, "L1");
 					StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
 					VisualApplet shown;
-					Assert.Contains(wo.WorkOrderNumber, WorkOrders(Shown(start, "WorkOrderPendingApprovalsApplet", user, out shown)));
+					int[] pending = WorkOrders(Shown(start, "WorkOrderPendingApprovalsApplet", user, out shown));
+					Assert.Contains(wo.WorkOrderNumber, pending);
+					Assert.Contains(none.WorkOrderNumber, pending);
+
+					// Saved again in its viewer, a work order keeps its one entry.
+					WmDatabase.Ok(LaunchPage.Launch(session, Ns + "WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WmDatabase.Ok(Serve(AppletStore.All(session).OfType<WorkOrderViewerApplet>().Last()).RunRule("UpdateRule"));
+					wo.WOApprovalLogs.Load();
+					Assert.Equal(log.WOApprovalLogKey, wo.WOApprovalLogs.Cast<IWOApprovalLog>().Single().WOApprovalLogKey);
 				}
 				finally
 				{
 					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
 				}
 			}
+		}
+
+		/// <summary>From the create screen's task check-list (the task ticked or not), saves the work order assigned to the employee and reads it back.</summary>
+		private static WorkOrder Created(WmDatabase db, TestSession session, CreateWorkOrderApplet create, TaskDefinition task, bool ticked, string employee)
+		{
+			Assert.Contains("CreateWorkOrderActTask.aspx", AppletStore.TakeNavigation(session));
+			WmDatabase.Ok(Serve(create, new Welririx.UI.Web.Controls.CheckBox { ID = "cb" + task.TaskDefinitionKey, Checked = ticked }).RunRule("OnCreateWorkOrderActTaskNextClick"));
+			IWorkOrder created = (IWorkOrder)create.CompList.GetByID("WorkOrder");
+			created.AssignedTo.EmployeeID = employee;
+			Result saved = Serve(create).RunRule("CreateWorkOrderSaveRule");
+			WorkOrder wo = new WorkOrder { WorkOrderNumber = created.WorkOrderNumber };
+			if (wo.WorkOrderNumber > 0) { db.Track(wo); }
+			WmDatabase.Ok(saved);
+			Assert.Contains("PostSubmitWO.aspx", AppletStore.TakeNavigation(session));
+			WmDatabase.Ok(wo.LoadByKey());
+			return wo;
+		}
+
+		/// <summary>The work order's one approval entry, pending at the named level.</summary>
+		private static IWOApprovalLog PendingEntry(WmDatabase db, WorkOrder wo, string level)
+		{
+			wo.WOApprovalLogs.Load();
+			IWOApprovalLog log = wo.WOApprovalLogs.Cast<IWOApprovalLog>().Single();
+			db.Track(log);
+			Assert.Equal(WOApprovalStatus.Pending, log.Status);
+			Assert.Equal(level, log.ApprovalLevel.Name);
+			return log;
 		}
 
 		[Fact]

@@ -71,9 +71,10 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			{
 				WOApprovalType type = db.ApprovalType("REVIEW", 1000m);
 				ActivityDefinition act = db.Activity("POTHOLE");
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
+				// the activity needs approval from after the work order was added
 				act.ApprovalType = type;
 				WmDatabase.Ok(act.Update());
-				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
 				db.Add(new LaborCost { WorkOrder = wo, HoursWorked = 2, Rate = 30m, TotalCost = 60m, ChargeDateTime = new DateTime(2026, 12, 14) });
 				db.Add(new MaterialCost { WorkOrder = wo, QuantityUsed = 2, Rate = 14m, TotalCost = 28m, ChargeDateTime = new DateTime(2026, 12, 14) });
 				TestSession session = new TestSession();

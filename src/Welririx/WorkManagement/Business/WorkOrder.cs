@@ -369,11 +369,12 @@ namespace Welririx.WorkManagement
 			LastModifiedDateTime = now;
 		}
 
-		/// <summary>Adds the work order (numbered by the engine) with its derived values in step.</summary>
+		/// <summary>Adds the work order (numbered by the engine) with its derived values in step, then asks for approval when needed.</summary>
 		public override Result Add()
 		{
 			KeepInStep();
-			return base.Add();
+			Result r = base.Add();
+			return r.HasFailed ? r : r + RequestApproval();
 		}
 
 		/// <summary>Saves the work order with its derived values in step.</summary>
@@ -419,7 +420,7 @@ namespace Welririx.WorkManagement
 			return ValidateAndAdd();
 		}
 
-		/// <summary>Validates, numbers and adds the work order with the estimated tasks put in it, then asks for approval when needed.</summary>
+		/// <summary>Validates, numbers and adds the work order (asking for approval when needed) with the estimated tasks put in it.</summary>
 		public Result ValidateAndAdd()
 		{
 			Result r = Validate();
@@ -434,7 +435,7 @@ namespace Welririx.WorkManagement
 				r += t.Update();
 				if (r.HasFailed) return r;
 			}
-			return r + RequestApproval();
+			return r;
 		}
 
 		/// <summary>Validates and saves the work order, then asks for approval when needed.</summary>
@@ -479,6 +480,7 @@ namespace Welririx.WorkManagement
 		/// <summary>
 		/// Adds a pending approval log entry when the work order needs approval and has no entry of
 		/// that type yet: at the lowest level whose amount covers the estimated cost (else the highest level).
+		/// An entry of that type still pending moves to that level.
 		/// </summary>
 		private Result RequestApproval()
 		{
@@ -488,9 +490,9 @@ namespace Welririx.WorkManagement
 			logs.WorkOrder = WorkOrderNumber;
 			Result r = logs.Load();
 			if (r.HasFailed) return r;
+			IWOApprovalLog entry = null;
 			foreach (IWOApprovalLog l in logs)
-				if (l.ApprovalType.WOApprovalTypeKey == type.WOApprovalTypeKey)
-					return Result.Success;
+				if (l.ApprovalType.WOApprovalTypeKey == type.WOApprovalTypeKey) { entry = l; break; }
 			WOApprovalLevelCollection levels = NewCollection<WOApprovalLevelCollection>();
 			levels.ApprovalType = type.WOApprovalTypeKey;
 			levels.SetOrderBy("Amount", OrderByDirection.Ascending);
@@ -501,6 +503,12 @@ namespace Welririx.WorkManagement
 			foreach (IWOApprovalLevel lv in levels)
 				if (lv.Amount >= EstimatedCost) { chosen = lv; break; }
 			if (chosen == null) chosen = levels[levels.Count - 1];
+			if (entry != null)
+			{
+				if (entry.Status != WOApprovalStatus.Pending || entry.ApprovalLevel.WOApprovalLevelKey == chosen.WOApprovalLevelKey) return Result.Success;
+				entry.ApprovalLevel = chosen;
+				return entry.UpdateWOApprovalLog();
+			}
 			WOApprovalLog log = new WOApprovalLog();
 			log.UserInfo = UserInfo;
 			log.WorkOrder = this;
@@ -811,14 +819,16 @@ namespace Welririx.WorkManagement
 			return Estimated(TaskResourceKind.All, out total);
 		}
 
-		/// <summary>Sets EstimatedCost to the planned tasks' total; saves when asked.</summary>
+		/// <summary>Sets EstimatedCost to the planned tasks' total; saves when asked, then asks for approval at the level the cost reaches when needed.</summary>
 		public Result UpdateEstimatedCost(bool save)
 		{
 			double total;
 			Result r = GetTotalEstimatedCost(out total);
 			if (r.HasFailed) return r;
 			EstimatedCost = Convert.ToDecimal(Math.Round(total, 2));
-			return save ? r + Update() : r;
+			if (!save) return r;
+			r += Update();
+			return r.HasFailed ? r : r + RequestApproval();
 		}
 
 		/// <summary>Every actual cost row in one table (see the interface for the columns).</summary>
