@@ -32,15 +32,6 @@ namespace Welririx.Core
 			}
 		}
 
-		/// <summary>Runs a SELECT into a DataTable.</summary>
-		public static Result ExecSQL(CDBProvider provider, string sql, DBParameterCollection parameters, out DataTable data)
-		{
-			DataSet ds;
-			Result r = ExecSQL(provider, sql, parameters, out ds);
-			data = ds.Tables[0];
-			return r;
-		}
-
 		/// <summary>Runs an INSERT, UPDATE, DELETE or DDL statement.</summary>
 		public static Result ExecSQLNonSelect(CDBProvider provider, string sql, DBParameterCollection parameters)
 		{

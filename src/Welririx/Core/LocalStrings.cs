@@ -62,12 +62,6 @@ namespace Welririx.Core
 			return TryGet(id, context, out text) ? text : id;
 		}
 
-		/// <summary>Looks an id up without a context.</summary>
-		public Result LoadLocalString(ref string text, string id)
-		{
-			return LoadLocalString(ref text, null, id);
-		}
-
 		/// <summary>The text for an id (and context), or false when the table has none.</summary>
 		public bool TryGet(string id, object context, out string text)
 		{

@@ -17,11 +17,9 @@ namespace Welririx.Core.Cache { }
 namespace Welririx.Core.ClientUtilities { }
 namespace Welririx.Core.Collections { }
 namespace Welririx.Core.CommonIDs { }
-namespace Welririx.Core.ConfigurationNew { }
 namespace Welririx.Core.ConfigurationNew.Base.Forms { }
 namespace Welririx.Core.ConfigurationNew.Base.General { }
 namespace Welririx.Core.ConfigurationNew.Base.Layouts { }
-namespace Welririx.Core.ConfigurationNew.Derived { }
 namespace Welririx.Core.ConfigurationNew.Derived.CustomKeyManager { }
 namespace Welririx.Core.DBAL { }
 namespace Welririx.Core.Data.DbOperativeObjects { }

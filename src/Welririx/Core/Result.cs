@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Text;
 
 namespace Welririx.Core
 {
@@ -66,7 +65,6 @@ namespace Welririx.Core
 		private long m_Code;
 		private ResultSeverity m_Severity;
 		private string m_Description;
-		private string m_Detail;
 		private object m_Source;
 		private Exception m_Exception;
 		private List<Result> m_SubResults;
@@ -88,12 +86,6 @@ namespace Welririx.Core
 		/// <summary>A result raised by <paramref name="source"/>.</summary>
 		public Result(object source, long code, ResultSeverity severity, string description) : this(source, code, severity, description, (Exception)null) { }
 
-		/// <summary>A result raised by <paramref name="source"/> with a detail text.</summary>
-		public Result(object source, long code, ResultSeverity severity, string description, string detail) : this(source, code, severity, description, (Exception)null)
-		{
-			m_Detail = detail;
-		}
-
 		/// <summary>A result raised by <paramref name="source"/> with the exception that caused it.</summary>
 		public Result(object source, long code, ResultSeverity severity, string description, Exception exception)
 		{
@@ -102,10 +94,6 @@ namespace Welririx.Core
 			m_Severity = severity;
 			m_Description = description ?? "";
 			m_Exception = exception;
-			if (severity >= ResultSeverity.UserError)
-			{
-				Welririx.Core.Logging.Logger.Log(this);
-			}
 		}
 		#endregion
 
@@ -141,9 +129,6 @@ namespace Welririx.Core
 
 		/// <summary>The description (message) of the result.</summary>
 		public string Description { get { return m_Description; } }
-
-		/// <summary>A further detail text, if given.</summary>
-		public string Detail { get { return m_Detail; } }
 
 		/// <summary>The object that raised the result, if given.</summary>
 		public object Source { get { return m_Source; } }
@@ -194,7 +179,6 @@ namespace Welririx.Core
 				m_Severity = sub.m_Severity;
 				m_Description = sub.m_Description;
 				m_Exception = sub.m_Exception;
-				m_Detail = sub.m_Detail;
 			}
 			return this;
 		}
@@ -203,13 +187,6 @@ namespace Welririx.Core
 		public Result Add(Result sub)
 		{
 			return AddSubResult(sub);
-		}
-
-		/// <summary>Throws the result's exception when the result is a failure.</summary>
-		public void Assert()
-		{
-			if (HasFailed)
-				throw Exception;
 		}
 
 		/// <summary>Throws an exception with <paramref name="message"/> (and this result's as inner one) when the result is a failure.</summary>
@@ -263,11 +240,7 @@ namespace Welririx.Core
 		/// <summary>"Severity (code): description".</summary>
 		public override string ToString()
 		{
-			StringBuilder sb = new StringBuilder();
-			sb.Append(m_Severity).Append(" (").Append(m_Code).Append("): ").Append(m_Description);
-			if (!string.IsNullOrEmpty(m_Detail))
-				sb.Append(" - ").Append(m_Detail);
-			return sb.ToString();
+			return m_Severity + " (" + m_Code + "): " + m_Description;
 		}
 		#endregion
 	}

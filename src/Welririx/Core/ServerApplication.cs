@@ -16,14 +16,8 @@ namespace Welririx.Core
 		#region Component factory
 		/// <summary>
 		/// Creates a component (or collection) by full type name, or by the full name of its
-		/// interface. Null when no such class exists.
+		/// interface, for a user. Null when no such class exists.
 		/// </summary>
-		public static IComponent NewComponent(string typeName)
-		{
-			return NewComponent(typeName, null);
-		}
-
-		/// <summary>Creates a component by full type name for a user. Null when no such class exists.</summary>
 		public static IComponent NewComponent(string typeName, IAccessUser user)
 		{
 			Type t = MapRegistry.FindType(typeName);

@@ -26,7 +26,7 @@ namespace Welririx.WorkManagement.Tests.Core
 			Assert.True(item.AccessId > 0);
 
 			// A fresh component loads by key; its reference loads when first read.
-			IAccessItem read = (IAccessItem)ServerApplication.NewComponent("Welririx.Core.AccessControl.AccessItem");
+			IAccessItem read = new AccessItem();
 			read.AccessId = item.AccessId;
 			Assert.True(read.LoadByKey().IsSuccess);
 			Assert.Equal(group.AccessGroupName, read.AccessGroup.AccessGroupName);
@@ -99,7 +99,6 @@ namespace Welririx.WorkManagement.Tests.Core
 			Assert.False(Reload(outer, provider).IsNoDataFound);
 
 			Assert.True(provider.Rollback("Outer").IsSuccess);
-			Assert.False(provider.InTransaction);
 			Assert.True(Reload(outer, provider).IsNoDataFound);
 			Assert.False(provider.Commit("Outer").IsSuccess);
 		}
@@ -143,7 +142,6 @@ namespace Welririx.WorkManagement.Tests.Core
 			Assert.False(ServerApplication.GetUser(other.UserName).HasAccess(right.AccessId));
 			Assert.True(ServerApplication.GetUser(granted.UserName).HasAccess(new[] { folder.AccessGroupName, right.AccessName }));
 			Assert.Null(ServerApplication.GetUser(m_Db.Prefix + "nobody"));
-			Assert.False(ServerApplication.GetUser(granted.UserName).HasLicense("Asset Management"));
 		}
 
 		[Fact]

@@ -68,7 +68,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Assert.Equal("WMADMIN", values.CompletedBy.EmployeeID);
 					EditBox date = new EditBox { ID = "ebCompletedDateTime", Required = true, LabelCaption = "Completed on", Text = "" };
 					Page popupPage = Serve(popup, date);
-					Assert.Contains(date.ClientID, popupPage.ValidateControls());
+					Assert.Contains(date.ClientID, popupPage.ValidateControls(false));
 
 					// Confirmed with a date and hours: both orders completed, the third still listed.
 					DateTime done = new DateTime(2026, 12, 10, 16, 0, 0);

@@ -88,7 +88,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectCreatorApplet", null));
 					GroupProjectCreatorApplet create = Launched<GroupProjectCreatorApplet>(session, "GroupProject/CreateGroupProject.aspx");
 					EditBox description = new EditBox { ID = "ebProjectDescription", Required = true, LabelCaption = "Description", Text = "" };
-					Assert.Contains(description.ClientID, Serve(create, description).ValidateControls());
+					Assert.Contains(description.ClientID, Serve(create, description).ValidateControls(false));
 
 					// An existing order added through the lookup, then saved.
 					IGroupProject gp = (IGroupProject)create.CompList.GetByID("GroupProject");

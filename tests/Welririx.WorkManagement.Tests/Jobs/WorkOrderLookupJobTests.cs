@@ -230,30 +230,5 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				Assert.False(new WorkOrder { WorkOrderNumber = other.WorkOrderNumber }.LoadByKey().IsNoDataFound);
 			}
 		}
-
-		[Fact]
-		public void DeleteQuestionOffersYesAndNoWithNoAsDefault()
-		{
-			// the lookup's delete question names No as its default button; both answers are offered
-			CmdShowMessageBox box = new CmdShowMessageBox("Delete?", CmdShowMessageBox.MessageBoxType.YesNo, null,
-				new[] { CmdShowMessageBox.MessageBoxButton.No });
-			Assert.Equal(new[] { "Yes", "No" }, box.Answers);
-			Assert.Equal(CmdShowMessageBox.MessageBoxButton.No, box.DefaultButton);
-		}
-
-		[Fact]
-		public void StatusCheckRowsAddedByCodeStayAfterRefresh()
-		{
-			// the status check tab adds its rows by code, then refreshes the grid dropping edits
-			GridState gs = new GridState("WorkOrderSCGrid1");
-			gs.Columns.Add(new GridColumn("gcCheckTitle", "Check", "gcCheckTitle"));
-			string row = gs.AddDataRow();
-			WmDatabase.Ok(gs.SetCellData(row, "gcCheckTitle", "Cones placed"));
-			string edited = gs.AddRow();
-			WmDatabase.Ok(gs.Refresh(true));
-			Assert.NotNull(gs.FindRow(row));
-			Assert.Null(gs.FindRow(edited));
-			Assert.Equal("Cones placed", gs.FindRow(row).Cells.GetByInternalColumnID("gcCheckTitle").Value);
-		}
 	}
 }

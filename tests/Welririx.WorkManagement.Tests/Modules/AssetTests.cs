@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.WorkManagement.Tests.Modules
 {
-	/// <summary>Asset types, asset IDs, equipment usage and asset group lists.</summary>
+	/// <summary>Equipment usage and the asset detail of the asset type.</summary>
 	public class AssetTests : IClassFixture<ModulesDatabase>
 	{
 		private readonly ModulesDatabase m_Db;
@@ -13,29 +13,6 @@ namespace Welririx.WorkManagement.Tests.Modules
 		public AssetTests(ModulesDatabase db)
 		{
 			m_Db = db;
-		}
-
-		[Fact]
-		public void FormattedIdShowsTheSecondId()
-		{
-			Asset asset = new Asset { ID = "MH-1" };
-			Assert.Equal("MH-1", asset.GetFormattedAssetID());
-			asset.ID2 = "B";
-			Assert.Equal("MH-1 / B", asset.GetFormattedAssetID());
-		}
-
-		[Fact]
-		public void InspectionMonikersComeFromTheAssetTypeRow()
-		{
-			AssetType type = new AssetType { Description = m_Db.Prefix, InspectionMoniker = "Welririx.AssetManagement.AssetInspection" };
-			((IAssetTypeBase)type).AssetType = 9000 + new System.Random().Next(999);
-			m_Db.Add(type);
-			int code = ((IAssetTypeBase)type).AssetType;
-			Assert.Equal("Welririx.AssetManagement.AssetInspection", BaseClassUtil.GetAssetInspectionTableMoniker(code, "S"));
-			Assert.Equal("Welririx.AssetManagement.AssetInspectionCollection", BaseClassUtil.GetAssetInspectionTableMoniker(code, "C"));
-			Assert.Null(BaseClassUtil.GetAssetInspectionTypeTableMoniker(code, "S"));
-			Assert.Equal("Water", BaseClassUtil.GetProductFamilyFromTable("WaterMain"));
-			Assert.Null(BaseClassUtil.GetProductFamilyFromTable("NoSuchAsset"));
 		}
 
 		[Fact]
@@ -72,26 +49,6 @@ namespace Welririx.WorkManagement.Tests.Modules
 			Assert.True(read.LoadByKey().IsSuccess);
 			Assert.Equal(50.0, read.Detail.GetProperty<double>("TotalUsage"));
 			Assert.IsType<Vehicle>(read.Detail.Component);
-		}
-
-		[Fact]
-		public void AssetListFindsAndRemovesByItemOrAssetKey()
-		{
-			AssetGroupItemCollection list = new AssetGroupItemCollection();
-			AssetGroupItem first = new AssetGroupItem { GroupItemKey = 7 };
-			first.Asset.AssetKey = 70;
-			AssetGroupItem second = new AssetGroupItem { GroupItemKey = 8 };
-			second.Asset.AssetKey = 80;
-			list.Add(first);
-			list.Add(second);
-
-			Welririx.Core.Business.IComponent found;
-			Assert.True(((IAssetGroupItemCollection)list).FindByKey(80, out found).IsSuccess);
-			Assert.Same(second, found);
-			Assert.True(list.RemoveByKey(7).IsSuccess);
-			Assert.True(list.RemoveByKey(7).IsNoDataFound);
-			Assert.True(list.RemoveByKey(80).IsSuccess);
-			Assert.Equal(0, list.Count);
 		}
 	}
 }

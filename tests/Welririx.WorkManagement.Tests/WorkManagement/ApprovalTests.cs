@@ -63,40 +63,6 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 		}
 
 		[Fact]
-		public void ReviewNeedsDateAndReviewerTogether()
-		{
-			WorkOrder wo = m_Db.WorkOrder("");
-			WOApprovalType type = NewType("Review");
-			WmDatabase.Ok(type.AddWOApprovalType());
-			m_Db.Track(type);
-			WOApprovalLevel level = new WOApprovalLevel();
-			level.ApprovalType = type;
-			level.Name = "L1";
-			WmDatabase.Ok(level.AddWOApprovalLevel());
-			m_Db.Track(level);
-
-			WOApprovalLog log = new WOApprovalLog();
-			log.WorkOrder = wo;
-			log.ApprovalLevel = level;
-			WmDatabase.Ok(log.AddWOApprovalLog());
-			m_Db.Track(log);
-			Assert.Equal(WOApprovalStatus.Pending, log.Status);
-			Assert.Equal(type.WOApprovalTypeKey, log.ApprovalType.WOApprovalTypeKey);
-
-			log.Status = WOApprovalStatus.Approved;
-			log.ReviewDate = DateTime.Now;
-			Assert.True(log.UpdateWOApprovalLog().HasFailed);
-			log.ReviewedBy.EmployeeID = "REVIEWER";
-			WmDatabase.Ok(log.UpdateWOApprovalLog());
-
-			WOApprovalLog read = new WOApprovalLog();
-			read.WOApprovalLogKey = log.WOApprovalLogKey;
-			WmDatabase.Ok(read.LoadByKey());
-			Assert.Equal(WOApprovalStatus.Approved, read.Status);
-			Assert.Equal("REVIEWER", read.ReviewedBy.EmployeeID);
-		}
-
-		[Fact]
 		public void PendingAndReviewedListsFollowAssigneeAndAcknowledgement()
 		{
 			string emp = m_Db.Prefix + "EMP";

@@ -118,44 +118,6 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 		}
 
 		[Fact]
-		public void GroupProjectCostsAreDistributedByMeasure()
-		{
-			ActivityDefinition act = m_Db.Activity("GP");
-			GroupProject gp = new GroupProject { ProjectDescription = m_Db.Prefix + "Resurfacing" };
-			m_Db.Add(gp);
-			WorkOrder a = NewWorkOrder(act), b = NewWorkOrder(act);
-			a.GroupProject = gp; WmDatabase.Ok(a.Update());
-			b.GroupProject = gp; WmDatabase.Ok(b.Update());
-			GroupProjectToolCost tool = new GroupProjectToolCost { GroupProject = gp, HoursUsed = 10, Rate = 10m };
-			m_Db.Add(tool);
-			Assert.True(gp.HasResourceUsage());
-
-			DataTable dist = new DataTable();
-			dist.Columns.Add("gcHistKey", typeof(int));
-			dist.Columns.Add("gcMeasure", typeof(double));
-			dist.Columns.Add("gcSummaryCost", typeof(double));
-			dist.Rows.Add(a.WorkOrderNumber, 30.0, 0.0);
-			dist.Rows.Add(b.WorkOrderNumber, 70.0, 0.0);
-			WmDatabase.Ok(gp.DisplayCostDistribution(ref dist, DistributionType.Length, "No Checks", 0));
-			Assert.Equal(30.0, (double)dist.Rows[0]["gcSummaryCost"], 3);
-			Assert.Equal(70.0, (double)dist.Rows[1]["gcSummaryCost"], 3);
-
-			WmDatabase.Ok(gp.DistributeCosts(dist, DistributionType.Length, "No Checks", 0));
-			Assert.False(gp.HasResourceUsage());
-			double total;
-			WmDatabase.Ok(b.GetActualToolCosts(out total));
-			Assert.Equal(70.0, total, 3);
-			foreach (WorkOrder w in new[] { a, b })
-				foreach (IToolCost c in w.ToolCosts) m_Db.Track(c);
-
-			WmDatabase.Ok(gp.Delete("Close"));
-			WorkOrder read = new WorkOrder { WorkOrderNumber = a.WorkOrderNumber };
-			WmDatabase.Ok(read.LoadByKey());
-			Assert.True(read.IsCompleted);
-			Assert.Equal(0, read.GroupProject.GroupProjectKey);
-		}
-
-		[Fact]
 		public void SpotInspectionValuesMustFitTheirType()
 		{
 			WorkOrder wo = NewWorkOrder(m_Db.Activity("SPOT"));

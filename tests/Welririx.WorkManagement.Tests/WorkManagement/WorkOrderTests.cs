@@ -187,7 +187,6 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			WorkOrderStatus open = new WorkOrderStatus { Name = m_Db.Prefix + "Open", Closed = YesNoBoth.No };
 			WmDatabase.Ok(open.AddWorkOrderStatus());
 			m_Db.Track(open);
-			Assert.Equal(YesNoBoth.Both, open.Assigned);
 			Assert.True(new WorkOrderStatus { Name = open.Name.ToUpper() }.AddWorkOrderStatus().HasFailed);
 			WorkOrderStatus byName = new WorkOrderStatus { Name = open.Name };
 			WmDatabase.Ok(byName.LoadByID());

@@ -229,13 +229,5 @@ namespace Welririx.Core.AccessControl
 			set { SetReference("AccessItem", value); }
 		}
 	}
-
-	/// <summary>Rights granted, filtered by user key.</summary>
-	[Serializable]
-	public class UserRightCollection : ComponentCollection<IUserRight>
-	{
-		/// <summary>Filter: the user's key.</summary>
-		public int User { get; set; }
-	}
 	#endregion
 }

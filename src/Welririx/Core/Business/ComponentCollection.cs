@@ -516,9 +516,6 @@ namespace Welririx.Core.Business
 			return Remove(item as T);
 		}
 
-		/// <summary>Removes the item at a position.</summary>
-		public void RemoveAt(int index) { m_Items.RemoveAt(index); }
-
 		/// <summary>Empties the collection (not the database).</summary>
 		public Result Clear()
 		{
@@ -528,9 +525,6 @@ namespace Welririx.Core.Business
 
 		/// <summary>True when the item is in the collection.</summary>
 		public bool Contains(T item) { return m_Items.Contains(item); }
-
-		/// <summary>Position of the item, -1 when absent.</summary>
-		public int IndexOf(T item) { return m_Items.IndexOf(item); }
 
 		/// <summary>The item at a position.</summary>
 		public IComponent GetItem(int index) { return m_Items[index] as IComponent; }

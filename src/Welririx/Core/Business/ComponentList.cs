@@ -85,9 +85,6 @@ namespace Welririx.Core.Business
 		/// <summary>The component under an id as <typeparamref name="T"/>, or null.</summary>
 		public T GetById<T>(string id) where T : class { return GetByID(id) as T; }
 
-		/// <summary>The component under an id as <typeparamref name="T"/>, or null.</summary>
-		public T GetByID<T>(string id) where T : class { return GetByID(id) as T; }
-
 		/// <summary>True when a component is held under the id.</summary>
 		public bool Contains(string id) { return id != null && m_Items.Contains(id); }
 

@@ -121,12 +121,6 @@ namespace Welririx.Core.Data
 		/// <summary>The database product.</summary>
 		public PlatformVendor PlatformVendor { get { return PlatformVendor.PostgreSQL; } }
 
-		/// <summary>True while a named transaction is open.</summary>
-		public bool InTransaction { get { return m_Transaction != null; } }
-
-		/// <summary>The names of the open transactions, outermost first.</summary>
-		public IList<string> OpenTransactions { get { return Names.AsReadOnly(); } }
-
 		private List<string> Names
 		{
 			get
@@ -386,17 +380,6 @@ namespace Welririx.Core.Data
 		/// <summary>A database value as an int (NULL: 0).</summary>
 		public int GetInt(object value) { return Converter.CastToInt(value); }
 
-		/// <summary>A database value as text (NULL: "").</summary>
-		public string GetString(object value) { return Converter.CastToString(value); }
-
-		/// <summary>A database value as a double (NULL: 0).</summary>
-		public double GetDouble(object value) { return Converter.CastToDouble(value); }
-
-		/// <summary>A database value as a date (NULL: the null default).</summary>
-		public DateTime GetDateTime(object value)
-		{
-			return value == null || value is DBNull ? Welririx.Core.Business.NullDefault.DateTimeDefault : Convert.ToDateTime(value);
-		}
 		#endregion
 	}
 }

@@ -157,8 +157,6 @@ namespace Welririx.Core.Data
 	/// <summary>One part of a select list, where clause or order: a column, a condition or a nest.</summary>
 	public interface IDOperative
 	{
-		/// <summary>How it joins the part before it in a where clause (default And).</summary>
-		Concatinator Concatinator { get; set; }
 	}
 
 	/// <summary>Base of the where-ops; turned into SQL with parameters by the engine.</summary>
@@ -371,9 +369,6 @@ namespace Welririx.Core.Data
 		/// <summary>Number of parts.</summary>
 		int Count { get; }
 
-		/// <summary>The part at a position.</summary>
-		IDOperative this[int index] { get; }
-
 		/// <summary>Removes all parts.</summary>
 		void Clear();
 	}
@@ -425,9 +420,6 @@ namespace Welririx.Core.Data
 
 		/// <summary>Number of parts.</summary>
 		public int Count { get { return m_Items.Count; } }
-
-		/// <summary>The part at a position.</summary>
-		public IDOperative this[int index] { get { return m_Items[index]; } }
 
 		/// <summary>The parts as a new list (changing it does not change this one).</summary>
 		public List<IDOperative> GetArrayList() { return new List<IDOperative>(m_Items); }

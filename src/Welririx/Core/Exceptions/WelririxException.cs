@@ -8,8 +8,5 @@ namespace Welririx.Core.Exceptions
 	{
 		/// <summary>An error with a message.</summary>
 		public WelririxException(string message) : base(message) { }
-
-		/// <summary>An error with a message and its cause.</summary>
-		public WelririxException(string message, Exception inner) : base(message, inner) { }
 	}
 }

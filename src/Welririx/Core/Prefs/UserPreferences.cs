@@ -70,13 +70,6 @@ namespace Welririx.Core.Prefs
 			Set(string.Join("/", path), value);
 		}
 
-		/// <summary>The value of a preference (get or set).</summary>
-		public object this[string name]
-		{
-			get { return Get(name); }
-			set { Set(name, value); }
-		}
-
 		/// <summary>Saves the preferences set since the last save.</summary>
 		public Result Update()
 		{

@@ -8,10 +8,5 @@ namespace Welririx.UI.Web
 	/// </summary>
 	public abstract class ChildVisualApplet : VisualApplet
 	{
-		/// <summary>True when the applet was called by another applet.</summary>
-		protected bool IsChild
-		{
-			get { return ParentDelegate != null; }
-		}
 	}
 }

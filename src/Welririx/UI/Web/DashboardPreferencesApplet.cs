@@ -17,9 +17,6 @@ namespace Welririx.UI.Web
 	public class DashboardPreferencesApplet : VisualApplet
 	{
 		#region Constants
-		/// <summary>The container the editor's form goes into.</summary>
-		public const string EditorContainer = "UserControlContainer1";
-
 		private const string TitleField = "eb_DashboardTitle";
 		private const string RefreshField = "eb_DashboardRefresh";
 		private const string ColorField = "BkColor";

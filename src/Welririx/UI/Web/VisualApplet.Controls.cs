@@ -151,12 +151,6 @@ namespace Welririx.UI.Web
 			}
 		}
 
-		/// <summary>Shows the text, with a title, in the page's message area.</summary>
-		protected Result OpenMessageBox(string message, string title)
-		{
-			return OpenMessageBox(String.IsNullOrEmpty(title) ? message : title + ": " + message);
-		}
-
 		/// <summary>Shows the error's message in the page's message area.</summary>
 		protected Result OpenErrorBox(Exception error)
 		{
@@ -173,13 +167,6 @@ namespace Welririx.UI.Web
 				OpenMessageBox(error.Description);
 			}
 			return error ?? Result.Success;
-		}
-
-		/// <summary>Shows the error text in the page's message area.</summary>
-		protected Result OpenErrorBox(string error)
-		{
-			OpenMessageBox(error);
-			return Result.Success;
 		}
 
 		/// <summary>Shows the message at the control (decorated name, or "gridId!columnId" for a grid cell).</summary>
@@ -262,11 +249,6 @@ namespace Welririx.UI.Web
 			return control != null ? control.ClientID : name;
 		}
 
-		/// <summary>Same as GetDecoratedName.</summary>
-		protected string GetControlName(string name)
-		{
-			return GetDecoratedName(name);
-		}
 		#endregion
 
 		#region Control values

@@ -97,12 +97,6 @@ namespace Welririx.UI.Web
 			return m_Name;
 		}
 
-		/// <summary>The moniker's name (a moniker is used where its name is).</summary>
-		public static implicit operator string(VisualMoniker moniker)
-		{
-			return moniker == null ? null : moniker.m_Name;
-		}
-
 		/// <summary>True when the moniker's name is the text (a null moniker equals null).</summary>
 		public static bool operator ==(VisualMoniker moniker, string name)
 		{

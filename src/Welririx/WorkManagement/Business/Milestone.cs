@@ -51,8 +51,6 @@ namespace Welririx.WorkManagement
 		[NotMapped] public IStatusCheckCollection StatusCheckMilestone { get { return GetCollection<IStatusCheckCollection>("StatusCheckMilestone", "Milestone"); } }
 		/// <summary>The tasks attached to the milestone.</summary>
 		[NotMapped] public IMilestoneTaskCollection MilestoneTasks { get { return GetCollection<IMilestoneTaskCollection>("MilestoneTasks", "Milestone"); } }
-		/// <summary>The detail types linked to the milestone.</summary>
-		[NotMapped] public IMStoneDetailLinkCollection DetailLinks { get { return GetCollection<IMStoneDetailLinkCollection>("DetailLinks", "MilestoneKey"); } }
 		#endregion
 
 		#region Methods

@@ -40,8 +40,6 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 
 		public Result PickForField(string moniker, string commonId) { return SystemPopupSearch(moniker, commonId); }
 
-		public Result PickWithChild() { return CallChildApplet(typeof(ChildTestApplet).FullName, new EventDelegate(SystemPopupClosed), "start"); }
-
 		public Result SetCell(string value) { return SetControlValueContaining("gItems!gcName", value); }
 
 		public object Cell() { return GetControlValue("gItems!gcName"); }
@@ -245,16 +243,18 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			page.Controls.Add(new EditBox { ID = "ebName", PropertyName = "Name", Text = "Pump " });
 			page.Controls.Add(new EditBox { ID = "ebFree", Text = "not a search field" });
 			DBOperativeCollection extra = new DBOperativeCollection();
-			extra.Add(new IDOperativeByCommonID("WorkManagement", "TestItem.Key", ComparisonOperator.Equals, 7));
+			IDOperative byKey = new IDOperativeByCommonID("WorkManagement", "TestItem.Key", ComparisonOperator.Equals, 7);
+			extra.Add(byKey);
 
 			Assert.True(page.RunRule("PerformSearchAddingWhereOps", extra).IsSuccess);
 			TestItemCollection items = (TestItemCollection)lookup.CompList.GetByID("Items");
-			IDOperativeByCommonID byName = (IDOperativeByCommonID)items.LoadedWith[0];
+			List<IDOperative> loaded = items.LoadedWith.GetArrayList();
+			IDOperativeByCommonID byName = (IDOperativeByCommonID)loaded[0];
 			Assert.Equal("TestItem.Name", byName.CommonID);
 			Assert.Equal(ComparisonOperator.Like, byName.Operator);
 			Assert.Equal("Pump%", byName.Value);
-			Assert.Same(extra[0], items.LoadedWith[1]);
-			Assert.Equal(2, items.LoadedWith.Count);
+			Assert.Same(byKey, loaded[1]);
+			Assert.Equal(2, loaded.Count);
 		}
 	
 		[Fact]
@@ -326,31 +326,6 @@ namespace Welririx.WorkManagement.Tests.UI.Applets
 			Assert.Equal("Crew 7", field.Text);
 		}
 	
-		[Fact]
-		public void AChildCalledBackBySystemPopupClosedFillsTheFieldThatOpenedIt()
-		{
-			TestSession session = new TestSession();
-			ParentTestApplet parent = Open<ParentTestApplet>(session);
-			TestItem item = new TestItem();
-			parent.CompList.Add(item, "Item");
-			Page page = Serve(parent);
-			EditBox field = new EditBox { ID = "ebName", DataMember = "Item", PropertyName = "Name" };
-			page.Controls.Add(field);
-			parent.VContext.SourceID = "ebName";
-
-			Assert.True(page.RunRule("PickWithChild").IsSuccess);
-			GridState gs = new GridState("gdResults");
-			gs.Columns.Add(new GridColumn("gcValue", "Value", "VALUE"));
-			System.Data.DataTable rows = new System.Data.DataTable();
-			rows.Columns.Add("VALUE");
-			rows.Rows.Add("WMADMIN");
-			gs.DataSource = rows;
-			gs.SelectedKey = "WMADMIN";
-			Assert.True(parent.SystemPopupClosed(gs).IsSuccess);
-			Assert.Equal("WMADMIN", item.Name);
-			Assert.Equal("WMADMIN", field.Text);
-		}
-
 		[Fact]
 		public void DetailPagesShowWhenInEffectAndTheirFormulaAgrees()
 		{

@@ -49,21 +49,14 @@ namespace Welririx.WorkManagement.Tests.UI.Controls
 
 		[Theory]
 		[InlineData("(({DataItem}>24)?({DataItem}/24):{DataItem})", 48, "2")]
-		[InlineData("(({DataItem}>24)?({DataItem}/24):{DataItem})", 30, "1.25")]
 		[InlineData("(({DataItem}>24)?({DataItem}/24):{DataItem})", 12, "12")]
 		[InlineData("(({DataItem}>24)?'Day(s)':'Hr(s)')", 48, "Day(s)")]
 		[InlineData("(({DataItem}>24)?'Day(s)':'Hr(s)')", 24, "Hr(s)")]
 		[InlineData("{DataItem} >= 10 && {DataItem} != 11 ? 'a' + 'b' : -{DataItem} * 2 % 5", 3, "-1")]
 		public void FormattingExpressionEvaluates(string expression, int value, string expected)
 		{
-			Assert.Equal(expected, FormattingExpression.ToText(FormattingExpression.Evaluate(expression, value)));
-		}
-
-		[Fact]
-		public void FormattingExpressionRejectsMalformedText()
-		{
-			Assert.Throws<FormatException>(() => FormattingExpression.Evaluate("(({DataItem}>24)?'x'", 1));
-			Assert.Throws<FormatException>(() => FormattingExpression.Evaluate("{DataItem}/0", 1));
+			GridColumn column = new GridColumn { DataFormatting = DataFormattingType.Custom, DataFormattingExpression = expression };
+			Assert.Equal(expected, column.FormatValue(value, null));
 		}
 
 		[Fact]

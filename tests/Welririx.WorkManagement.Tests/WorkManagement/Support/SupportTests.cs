@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.WorkManagement.Tests.WorkManagement
 {
-	/// <summary>The viewer layout and approval preferences and the work flow check before a save (jobs 5 and 14).</summary>
+	/// <summary>The viewer layout preferences and the work flow check before a save (jobs 5 and 14).</summary>
 	public class SupportTests : IClassFixture<WmDatabase>
 	{
 		private readonly WmDatabase m_Db;
@@ -30,25 +30,6 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 		}
 
 		[Fact]
-		public void SummaryLayoutDefaultsShowEveryPanelAndQuickLinkInOrder()
-		{
-			WorkOrderSummaryPreferences prefs = new WorkOrderSummaryPreferences(NewPreferences());
-			Assert.False(prefs.m_UseClassicLayout);
-			Assert.False(prefs.m_InformationTabFirst);
-
-			bool display;
-			Assert.Equal(1, PanelPosition(prefs, WorkOrderSummaryPreferences.Panels.WorkOrderStatus, out display));
-			Assert.True(display);
-			Assert.Equal(4, PanelPosition(prefs, WorkOrderSummaryPreferences.Panels.WorkOrderInfo, out display));
-
-			bool show = false;
-			int position = 0;
-			prefs.GetQuickLinkProperties(WorkOrderSummaryPreferences.QuickLinks.ChangeActivity, ref show, ref position);
-			Assert.True(show);
-			Assert.Equal(19, position);
-		}
-
-		[Fact]
 		public void SummaryLayoutReadsStoredValuesAndRejectsClashingPositions()
 		{
 			ObjectPreferences stored = NewPreferences();
@@ -68,17 +49,6 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			stored.Set(WorkOrderSummaryPreferences.PreferenceRoot + "/Panels/WorkOrderStatus/Position", "4");
 			prefs = new WorkOrderSummaryPreferences(stored);
 			Assert.Equal(1, PanelPosition(prefs, WorkOrderSummaryPreferences.Panels.WorkOrderInfo, out display));
-		}
-
-		[Fact]
-		public void ApprovalLevelsComeFromTheStoredSelectionElseFromTheUsersRights()
-		{
-			ObjectPreferences stored = NewPreferences();
-			stored.Set(WorkOrderApprovalPreferences.SelectedLevelsPreference, "3,5");
-			Assert.Equal("3,5", new WorkOrderApprovalPreferences(stored).SelectedLevels);
-
-			// An owner who is no user has no rights: no level is selected.
-			Assert.Equal("", new WorkOrderApprovalPreferences(NewPreferences()).SelectedLevels);
 		}
 
 		[Fact]

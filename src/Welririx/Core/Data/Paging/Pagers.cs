@@ -30,9 +30,6 @@ namespace Welririx.Core.Data.Paging
 		/// <summary>Rows on a page.</summary>
 		public int PageSize { get; set; }
 
-		/// <summary>Total number of rows.</summary>
-		public int TotalCount { get { return Rows.Count; } }
-
 		/// <summary>The table itself, as a plain DataTable (for NewRow, Rows.Add ...).</summary>
 		public DataTable DataTable { get { return this; } }
 
@@ -69,16 +66,6 @@ namespace Welririx.Core.Data.Paging
 		/// <summary>The table at a position.</summary>
 		public DataTablePager this[int index] { get { return AsPager(index); } }
 
-		/// <summary>The table with a name (null when none).</summary>
-		public DataTablePager this[string name]
-		{
-			get
-			{
-				int i = m_Set.Tables.IndexOf(name);
-				return i < 0 ? null : AsPager(i);
-			}
-		}
-
 		/// <summary>
 		/// The table at a position; a plain DataTable put in the set through DataSet.Tables is
 		/// replaced there by a pager holding its rows.
@@ -114,9 +101,6 @@ namespace Welririx.Core.Data.Paging
 		/// <summary>True when a table has that name.</summary>
 		public bool Contains(string name) { return m_Set.Tables.Contains(name); }
 
-		/// <summary>Position of a table, -1 when absent.</summary>
-		public int IndexOf(DataTable table) { return m_Set.Tables.IndexOf(table); }
-
 		/// <summary>Removes a table.</summary>
 		public void Remove(DataTable table) { m_Set.Tables.Remove(table); }
 
@@ -138,12 +122,6 @@ namespace Welririx.Core.Data.Paging
 
 		/// <summary>An empty set.</summary>
 		public DataSetPager() { }
-
-		/// <summary>A set holding one table (copied into a DataTablePager when it is not one).</summary>
-		public DataSetPager(DataTable table)
-		{
-			Tables.Add(table);
-		}
 
 		/// <summary>The tables, each a <see cref="DataTablePager"/>.</summary>
 		public new DataTablePagerCollection Tables

@@ -109,13 +109,6 @@ namespace Welririx.UI.Web.Controls
 			set { ClickRuleId = value; }
 		}
 
-		/// <summary>Same as ClickRuleId.</summary>
-		public string CommandName
-		{
-			get { return ClickRuleId; }
-			set { ClickRuleId = value; }
-		}
-
 		/// <summary>The standard button this is.</summary>
 		public PredefinedButtons PredefinedType
 		{

@@ -24,23 +24,5 @@ namespace Welririx.UI.Web.Controls
 			}
 			return null;
 		}
-
-		/// <summary>The control with the id anywhere below the root (depth first), null when none.</summary>
-		public static Control FindById(Control root, string id)
-		{
-			if (root == null || string.IsNullOrEmpty(id))
-				return null;
-			if (root.ID == id)
-				return root;
-			if (!root.HasControls())
-				return null;
-			foreach (Control child in root.Controls)
-			{
-				Control found = FindById(child, id);
-				if (found != null)
-					return found;
-			}
-			return null;
-		}
 	}
 }

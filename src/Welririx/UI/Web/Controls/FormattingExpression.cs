@@ -33,15 +33,6 @@ namespace Welririx.UI.Web.Controls
 
 		#region Public Methods
 
-		/// <summary>Evaluates the expression with {DataItem} set to the value.</summary>
-		public static object Evaluate(string expression, object dataItem)
-		{
-			return new FormattingExpression(expression).Evaluate(delegate(string name)
-			{
-				return string.Equals(name, "DataItem", StringComparison.OrdinalIgnoreCase) ? dataItem : null;
-			});
-		}
-
 		/// <summary>
 		/// Evaluates the expression; placeholders are resolved by the function (null when unknown).
 		/// Throws FormatException on a malformed expression.

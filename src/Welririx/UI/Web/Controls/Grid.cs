@@ -519,9 +519,6 @@ namespace Welririx.UI.Web.Controls
 			set { State.SelectedKey = value; }
 		}
 
-		/// <summary>The selected rows.</summary>
-		public GridState.GridRowCollection SelectedRows { get { return State.SelectedRows; } }
-
 		/// <summary>The grid's data, for resetting it.</summary>
 		public GridCollectionData CollectionData { get { return new GridCollectionData(State); } }
 

@@ -31,7 +31,7 @@ namespace Welririx.UI.Web.Controls
 			set { ViewState["Text"] = value; }
 		}
 
-		/// <summary>The applet rule fired (ObjectRule, CommandName and ClickRuleId name the same).</summary>
+		/// <summary>The applet rule fired (ObjectRule and ClickRuleId name the same).</summary>
 		public string Rule
 		{
 			get
@@ -40,13 +40,6 @@ namespace Welririx.UI.Web.Controls
 				return string.IsNullOrEmpty(rule) ? ObjectRule : rule;
 			}
 			set { ViewState["Rule"] = value; }
-		}
-
-		/// <summary>Same as Rule.</summary>
-		public string CommandName
-		{
-			get { return Rule; }
-			set { Rule = value; }
 		}
 
 		/// <summary>Same as Rule.</summary>

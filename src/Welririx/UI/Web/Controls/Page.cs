@@ -741,14 +741,9 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>
 		/// Checks the page's controls: each validator, each control that holds an invalid entry
 		/// (its own message stays), and each control whose Required property is true but holds no
-		/// value (its message shows at the control). Returns the failed controls' names.
+		/// value (its message shows at the control); customOnly checks only the validators.
+		/// Returns the failed controls' names.
 		/// </summary>
-		public IList<string> ValidateControls()
-		{
-			return ValidateControls(false);
-		}
-
-		/// <summary>Checks the page's controls; customOnly checks only the validator controls.</summary>
 		public IList<string> ValidateControls(bool customOnly)
 		{
 			List<string> failed = new List<string>();
