@@ -4,8 +4,8 @@ using System.Diagnostics;
 namespace Welririx.Core.Logging
 {
 	/// <summary>
-	/// Writes failures and log entries to the trace listeners (under the web server: its error
-	/// log; under the tests: the test output), one line each.
+	/// Writes log entries to the trace listeners (under the web server: its error log; under the
+	/// tests: the test output), one line each.
 	/// </summary>
 	public static class Logger
 	{

@@ -200,43 +200,6 @@ namespace Welririx.UI.Web
 			session.Remove(NavigationKey);
 			return url;
 		}
-
-		/// <summary>
-		/// The page or user control a navigation shows: the path of the url, or for the host page
-		/// the view of the applet it names. Null when the url names nothing to check.
-		/// </summary>
-		public static string ViewFileOf(HttpSessionStateBase session, string url)
-		{
-			if (String.IsNullOrEmpty(url))
-			{
-				return null;
-			}
-			int q = url.IndexOf('?');
-			string path = q < 0 ? url : url.Substring(0, q);
-			if (path.EndsWith("/Host.aspx", StringComparison.OrdinalIgnoreCase) && q >= 0)
-			{
-				string id = HttpUtility.ParseQueryString(url.Substring(q + 1))["appletid"];
-				VisualApplet applet = Get(session, id);
-				if (applet != null && !String.IsNullOrEmpty(applet.ViewUrl))
-				{
-					string view = applet.ViewUrl;
-					int vq = view.IndexOf('?');
-					return vq < 0 ? view : view.Substring(0, vq);
-				}
-			}
-			return path;
-		}
-
-		/// <summary>True when the page or user control a navigation shows exists in the web root.</summary>
-		public static bool ViewExists(HttpSessionStateBase session, string url)
-		{
-			string file = ViewFileOf(session, url);
-			if (file == null || !System.Web.Hosting.HostingEnvironment.IsHosted)
-			{
-				return true;
-			}
-			return System.Web.Hosting.HostingEnvironment.VirtualPathProvider.FileExists(file);
-		}
 		#endregion
 	}
 }

@@ -24,10 +24,6 @@ namespace Welririx.UI.Web
 			Result result = Launch(session, moniker, Request.QueryString["key"]);
 			AppletStore.EndCreated(null);
 			string url = AppletStore.TakeNavigation(session);
-			if (result.IsSuccess && !String.IsNullOrEmpty(url) && !AppletStore.ViewExists(session, url))
-			{
-				result = Result.Failure("The page " + AppletStore.ViewFileOf(session, url) + " of the screen " + moniker + " is not in this build.");
-			}
 			if (result.IsSuccess && !String.IsNullOrEmpty(url))
 			{
 				Response.Redirect(ResolveUrl(url), false);

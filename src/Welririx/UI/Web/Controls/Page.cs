@@ -494,11 +494,6 @@ namespace Welririx.UI.Web.Controls
 				return;
 			}
 			string url = AppletStore.TakeNavigation(AppletSession);
-			if (!String.IsNullOrEmpty(url) && !AppletStore.ViewExists(AppletSession, url))
-			{
-				AddMessage("The page " + AppletStore.ViewFileOf(AppletSession, url) + " is not in this build.");
-				return;
-			}
 			if (!String.IsNullOrEmpty(url))
 			{
 				if (m_Applet != null)
