@@ -31,8 +31,6 @@ namespace Welririx.AssetManagement.Plant
 		IPlantEquipment Detail { get; }
 		/// <summary>Updates the unit and, when its total usage changed since it was loaded, records a usage reading of the new total dated chargeDate.</summary>
 		Result Update(DateTime chargeDate);
-		/// <summary>Loads the unit whose unit ID is ID (NoDataFound when none).</summary>
-		Result LoadAssetByIDandType();
 	}
 	#endregion
 }

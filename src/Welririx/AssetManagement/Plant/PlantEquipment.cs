@@ -103,14 +103,6 @@ namespace Welririx.AssetManagement.Plant
 			return r;
 		}
 
-		/// <summary>Loads the unit whose unit ID is ID (NoDataFound when none; error when no ID is set).</summary>
-		public Result LoadAssetByIDandType()
-		{
-			if (string.IsNullOrEmpty(ID))
-				return new Result(this, 7020, ResultSeverity.Error, "No unit ID to load the plantequipment by");
-			return LoadByID();
-		}
-
 		/// <summary>
 		/// Updates the unit. When its total usage differs from the one loaded, a usage reading of
 		/// the new total dated <paramref name="chargeDate"/> is added for the asset (within the

@@ -601,6 +601,9 @@ namespace Welririx.Core.Business
 				if (o is T) m_Items.Add((T)o);
 			return Result.Success;
 		}
+
+		/// <summary>As <see cref="CopyFrom(object)"/>: a collection has no key of its own to copy.</summary>
+		public Result CopyFrom(object source, bool copyKey) { return CopyFrom(source); }
 		#endregion
 	}
 }

@@ -81,6 +81,9 @@ namespace Welririx.Core.Business
 		/// <summary>Copies the values of the properties that both have in common, except the key.</summary>
 		Result CopyFrom(object source);
 
+		/// <summary>As <see cref="CopyFrom(object)"/>; the key only when <paramref name="copyKey"/>.</summary>
+		Result CopyFrom(object source, bool copyKey);
+
 		/// <summary>
 		/// Empties the component: every mapped property back to its null default, references to
 		/// none, not loaded (a collection: no items). Nothing changes in the database.

@@ -158,8 +158,6 @@ namespace Welririx.Core.Calendar
 		}
 		/// <summary>Number of items.</summary>
 		public int Count { get { return m_Items.Count; } }
-		/// <summary>The item at a position.</summary>
-		public DetailCalendarItem this[int index] { get { return m_Items[index]; } }
 		/// <summary>Enumerates the items.</summary>
 		public IEnumerator GetEnumerator() { return m_Items.GetEnumerator(); }
 	}

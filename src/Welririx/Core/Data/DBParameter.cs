@@ -61,8 +61,6 @@ namespace Welririx.Core.Data
 		/// <summary>Number of parameters.</summary>
 		public int Count { get { return m_Items.Count; } }
 
-		/// <summary>The parameter at a position.</summary>
-		public DBParameter this[int index] { get { return m_Items[index]; } }
 
 		/// <summary>Removes all parameters.</summary>
 		public void Clear() { m_Items.Clear(); }

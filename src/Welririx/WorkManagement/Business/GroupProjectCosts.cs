@@ -102,24 +102,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the group project key.</summary>
 		public int GroupProject { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>A cost of a group project for material (parts), to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTPARTCOST).</summary>
@@ -323,24 +305,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the group project key.</summary>
 		public int GroupProject { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>A cost of a group project for an extra item, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTEXTRAITEMCOST).</summary>
@@ -404,24 +368,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the group project key.</summary>
 		public int GroupProject { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>A cost of a group project for fleet equipment, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTFLEETEQUIPMENTCOST).</summary>
@@ -679,24 +625,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the group project key.</summary>
 		public int GroupProject { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>A cost of a group project for a vehicle, to be distributed over its work orders (table WORKMANAGEMENT.GROUPPROJECTVEHICLECOST).</summary>

@@ -25,9 +25,5 @@ namespace Welririx.WorkManagement
 		Result CheckForExistingItem(int assetType);
 		/// <summary>The unit type of the activity asset type.</summary>
 		string UnitType { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -12,7 +12,5 @@ namespace Welririx.WorkManagement
 		int Activity { get; set; }
 		/// <summary>The asset type of the activity asset type collection.</summary>
 		int AssetType { get; set; }
-		/// <summary>The item at a position.</summary>
-		IActivityAssetType this[int index] { get; }
 	}
 }

@@ -19,9 +19,5 @@ namespace Welririx.WorkManagement
 		/// CATEGORYNAME and PARENT.
 		/// </summary>
 		Welririx.Core.Data.Paging.DataSetPager SearchByName(string keyWord);
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The parent category of the activity category collection.</summary>
 		int ParentCategory { get; set; }
-		/// <summary>The item at a position.</summary>
-		IActivityCategory this[int index] { get; }
 	}
 }

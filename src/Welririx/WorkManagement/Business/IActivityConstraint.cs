@@ -18,9 +18,5 @@ namespace Welririx.WorkManagement
 		string EditOption { get; set; }
 		/// <summary>The work flow item of the activity constraint.</summary>
 		string WorkFlowItem { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -88,9 +88,5 @@ namespace Welririx.WorkManagement
 		IEventHandler ValuationTypeFormula { get; set; }
 		/// <summary>Whether the activity definition workdays only.</summary>
 		bool WorkdaysOnly { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

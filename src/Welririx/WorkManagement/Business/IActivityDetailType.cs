@@ -18,9 +18,5 @@ namespace Welririx.WorkManagement
 		string ClassName { get; set; }
 		/// <summary>The description of the activity detail type.</summary>
 		string Description { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

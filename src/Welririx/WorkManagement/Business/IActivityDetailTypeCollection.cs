@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The activity of the activity detail type collection.</summary>
 		int Activity { get; set; }
-		/// <summary>The item at a position.</summary>
-		IActivityDetailType this[int index] { get; }
 	}
 }

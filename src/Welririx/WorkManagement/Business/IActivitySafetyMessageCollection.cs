@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Saves every item (new ones are added).</summary>
 		Result UpdateAll();
-		/// <summary>The item at a position.</summary>
-		IActivitySafetyMessage this[int index] { get; }
 	}
 }

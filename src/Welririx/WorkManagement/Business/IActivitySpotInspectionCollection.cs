@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The activity of the activity spot inspection collection.</summary>
 		int Activity { get; set; }
-		/// <summary>The item at a position.</summary>
-		IActivitySpotInspection this[int index] { get; }
 	}
 }

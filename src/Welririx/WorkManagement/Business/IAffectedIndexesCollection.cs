@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The activity of the affected indexes collection.</summary>
 		int Activity { get; set; }
-		/// <summary>The item at a position.</summary>
-		IAffectedIndexes this[int index] { get; }
 	}
 }

@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the planned task key.</summary>
 		int EstimatedTask { get; set; }
-		/// <summary>The item at a position.</summary>
-		IEstimatedLabor this[int index] { get; }
 	}
 }

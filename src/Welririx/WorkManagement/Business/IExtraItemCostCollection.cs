@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The number of rows the filter matches, without loading them.</summary>
 		int GetTotalCount();
-		/// <summary>The item at a position.</summary>
-		IExtraItemCost this[int index] { get; }
 	}
 }

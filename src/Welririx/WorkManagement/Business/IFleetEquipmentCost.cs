@@ -36,9 +36,5 @@ namespace Welririx.WorkManagement
 		decimal TotalCost { get; set; }
 		/// <summary>The work order of the fleet equipment cost.</summary>
 		IWorkOrder WorkOrder { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -12,7 +12,5 @@ namespace Welririx.WorkManagement
 		Result FindByKey(object key, ref IComponent item, ref int index);
 		/// <summary>The number of rows the filter matches, without loading them.</summary>
 		int GetTotalCount();
-		/// <summary>The item at a position.</summary>
-		IFleetEquipmentCost this[int index] { get; }
 	}
 }

@@ -16,9 +16,5 @@ namespace Welririx.WorkManagement
 		bool IsBulkUpdatable { get; set; }
 		/// <summary>The unit type of the global wodetail page.</summary>
 		string UnitType { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

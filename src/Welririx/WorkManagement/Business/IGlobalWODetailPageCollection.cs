@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGlobalWODetailPageCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGlobalWODetailPage this[int index] { get; }
 	}
 }

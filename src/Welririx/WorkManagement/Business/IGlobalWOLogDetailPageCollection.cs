@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGlobalWOLogDetailPageCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGlobalWOLogDetailPage this[int index] { get; }
 	}
 }

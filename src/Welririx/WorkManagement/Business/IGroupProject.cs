@@ -45,10 +45,6 @@ namespace Welririx.WorkManagement
 		Result SummarizeCosts(out DataSet summary, string costingMethod);
 		/// <summary>The work orders of the group project.</summary>
 		IWorkOrderCollection WorkOrders { get; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 		/// <summary>Deletes the group project with its costs; its work orders are detached ("Detach") or detached and closed ("Close").</summary>
 		Result Delete(string mode);
 	}

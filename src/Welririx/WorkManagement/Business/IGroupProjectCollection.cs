@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGroupProject this[int index] { get; }
 	}
 }

@@ -12,9 +12,5 @@ namespace Welririx.WorkManagement
 		Welririx.Contract.IServiceContract Contract { get; set; }
 		/// <summary>The cost key of the group project contractor cost base.</summary>
 		int CostKey { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectContractorCostCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGroupProjectContractorCost this[int index] { get; }
 	}
 }

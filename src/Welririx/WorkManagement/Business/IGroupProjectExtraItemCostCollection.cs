@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectExtraItemCostCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGroupProjectExtraItemCost this[int index] { get; }
 	}
 }

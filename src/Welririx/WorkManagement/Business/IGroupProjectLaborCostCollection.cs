@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectLaborCostCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGroupProjectLaborCost this[int index] { get; }
 	}
 }

@@ -18,7 +18,5 @@ namespace Welririx.WorkManagement
 		int Part { get; set; }
 		/// <summary>The stock information of the group project part cost collection.</summary>
 		int StockInformation { get; set; }
-		/// <summary>The item at a position.</summary>
-		IGroupProjectPartCost this[int index] { get; }
 	}
 }

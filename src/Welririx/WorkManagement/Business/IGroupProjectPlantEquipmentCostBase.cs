@@ -12,9 +12,5 @@ namespace Welririx.WorkManagement
 		int CostKey { get; set; }
 		/// <summary>The equipment unit of the group project plant equipment cost base.</summary>
 		Welririx.AssetManagement.Plant.IPlantEquipment EquipmentUnit { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IGroupProjectToolCostCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IGroupProjectToolCost this[int index] { get; }
 	}
 }

@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Finds the item with the key; sets its index, -1 when it is missing.</summary>
 		Result FindByKey(object key, ref IComponent item, ref int index);
-		/// <summary>The item at a position.</summary>
-		IGroupProjectVehicleCost this[int index] { get; }
 	}
 }

@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The work order of the historical spot inspection detail collection.</summary>
 		int WorkOrder { get; set; }
-		/// <summary>The item at a position.</summary>
-		IHistoricalSpotInspectionDetail this[int index] { get; }
 	}
 }

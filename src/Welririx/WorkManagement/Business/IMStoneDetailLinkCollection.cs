@@ -12,7 +12,5 @@ namespace Welririx.WorkManagement
 		int MilestoneKey { get; set; }
 		/// <summary>Saves every item (new ones are added).</summary>
 		Result UpdateAll();
-		/// <summary>The item at a position.</summary>
-		IMStoneDetailLink this[int index] { get; }
 	}
 }

@@ -20,7 +20,5 @@ namespace Welririx.WorkManagement
 		int StockInformation { get; set; }
 		/// <summary>The work order of the material cost collection.</summary>
 		int WorkOrder { get; set; }
-		/// <summary>The item at a position.</summary>
-		IMaterialCost this[int index] { get; }
 	}
 }

@@ -12,7 +12,5 @@ namespace Welririx.WorkManagement
 		int ParentActivity { get; set; }
 		/// <summary>Saves every item (new ones are added).</summary>
 		Result UpdateAll();
-		/// <summary>The item at a position.</summary>
-		IMilestone this[int index] { get; }
 	}
 }

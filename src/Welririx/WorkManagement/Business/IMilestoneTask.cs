@@ -14,9 +14,5 @@ namespace Welririx.WorkManagement
 		IMilestone Milestone { get; set; }
 		/// <summary>The task of the milestone task.</summary>
 		ITaskDefinition Task { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -12,7 +12,5 @@ namespace Welririx.WorkManagement
 		int Milestone { get; set; }
 		/// <summary>The task of the milestone task collection.</summary>
 		int Task { get; set; }
-		/// <summary>The item at a position.</summary>
-		IMilestoneTask this[int index] { get; }
 	}
 }

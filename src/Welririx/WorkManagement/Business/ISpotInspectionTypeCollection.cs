@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ISpotInspectionTypeCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ISpotInspectionType this[int index] { get; }
 	}
 }

@@ -29,8 +29,6 @@ namespace Welririx.WorkManagement
 		int StandardWorkOrderKey { get; set; }
 		/// <summary>True when an activity with the code exists and has not expired.</summary>
 		bool ValidActivity(string activityCode);
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}

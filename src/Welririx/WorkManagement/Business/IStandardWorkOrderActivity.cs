@@ -15,9 +15,5 @@ namespace Welririx.WorkManagement
 		/// <summary>The activity.</summary>
 		IActivityDefinition Activity { get; set; }
 
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the child collections.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IStandardWorkOrderActivityCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IStandardWorkOrderActivity this[int index] { get; }
 	}
 }

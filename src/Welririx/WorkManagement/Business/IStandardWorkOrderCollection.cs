@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IStandardWorkOrderCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IStandardWorkOrder this[int index] { get; }
 	}
 }

@@ -26,10 +26,6 @@ namespace Welririx.WorkManagement
 		string TableMoniker { get; set; }
 		/// <summary>Error when the property is missing or the value does not convert to the value type.</summary>
 		Result ValidatePropertyValue();
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 		/// <summary>Adds the detail, after checking its value when <paramref name="validate"/>.</summary>
 		Result Add(bool validate);
 	}

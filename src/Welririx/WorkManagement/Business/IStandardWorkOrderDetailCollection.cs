@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Whether the standard work order detail collection auto page.</summary>
 		bool AutoPage { get; set; }
-		/// <summary>The item at a position.</summary>
-		IStandardWorkOrderDetail this[int index] { get; }
 	}
 }

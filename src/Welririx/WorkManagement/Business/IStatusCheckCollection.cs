@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The milestone of the status check collection.</summary>
 		int Milestone { get; set; }
-		/// <summary>The item at a position.</summary>
-		IStatusCheck this[int index] { get; }
 	}
 }

@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskContractorCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskContractor this[int index] { get; }
 	}
 }

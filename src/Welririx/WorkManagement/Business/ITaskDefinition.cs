@@ -58,8 +58,6 @@ namespace Welririx.WorkManagement
 		ITaskToolCollection TaskTools { get; }
 		/// <summary>The task vehicles of the task definition.</summary>
 		ITaskVehicleCollection TaskVehicles { get; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}

@@ -12,7 +12,5 @@ namespace Welririx.WorkManagement
 		Result AddEstCosts(ref double cost, IWorkOrder workOrder);
 		/// <summary>The parent activity of the task definition collection.</summary>
 		int ParentActivity { get; set; }
-		/// <summary>The item at a position.</summary>
-		ITaskDefinition this[int index] { get; }
 	}
 }

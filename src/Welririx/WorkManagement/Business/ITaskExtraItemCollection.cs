@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskExtraItemCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskExtraItem this[int index] { get; }
 	}
 }

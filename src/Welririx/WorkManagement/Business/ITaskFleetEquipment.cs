@@ -16,9 +16,5 @@ namespace Welririx.WorkManagement
 		double StandardUsageTime { get; set; }
 		/// <summary>The task of the task fleet equipment.</summary>
 		ITaskDefinition Task { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

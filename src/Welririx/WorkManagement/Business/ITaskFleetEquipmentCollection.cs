@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskFleetEquipmentCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskFleetEquipment this[int index] { get; }
 	}
 }

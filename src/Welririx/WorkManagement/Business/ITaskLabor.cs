@@ -20,9 +20,5 @@ namespace Welririx.WorkManagement
 		ITaskDefinition Task { get; set; }
 		/// <summary>The task labor key of the task labor.</summary>
 		int TaskLaborKey { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

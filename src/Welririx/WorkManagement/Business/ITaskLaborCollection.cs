@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskLaborCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskLabor this[int index] { get; }
 	}
 }

@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskMaterialCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskMaterial this[int index] { get; }
 	}
 }

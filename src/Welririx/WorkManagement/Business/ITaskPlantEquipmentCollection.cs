@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskPlantEquipmentCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskPlantEquipment this[int index] { get; }
 	}
 }

@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskToolCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskTool this[int index] { get; }
 	}
 }

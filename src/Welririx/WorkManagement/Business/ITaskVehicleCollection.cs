@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface ITaskVehicleCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		ITaskVehicle this[int index] { get; }
 	}
 }

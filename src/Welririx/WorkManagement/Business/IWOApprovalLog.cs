@@ -54,9 +54,5 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		Result LoadReviewedApprovalsDataTable(string employeeID, bool unassigned, out Welririx.Core.Data.Paging.DataTablePager pager);
 		#endregion
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -7,7 +7,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the key of the work order (0: all work orders).</summary>
 		int WorkOrder { get; set; }
-		/// <summary>The item at a position.</summary>
-		IWOApprovalLog this[int index] { get; }
 	}
 }

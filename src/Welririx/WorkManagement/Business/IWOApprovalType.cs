@@ -27,9 +27,5 @@ namespace Welririx.WorkManagement
 		/// <summary>Saves the type after checking that its name is filled in.</summary>
 		Result UpdateWOApprovalType();
 		#endregion
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

@@ -231,8 +231,6 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		Result SummarizeWorkManagementCosts(out DataSet summary, string costingMethod);
 		#endregion
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 		/// <summary>Fills the values of the standard work order (key above 1) and adds the work order as ValidateAndAdd does.</summary>

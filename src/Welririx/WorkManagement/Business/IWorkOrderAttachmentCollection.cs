@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the work order number.</summary>
 		int WorkOrder { get; set; }
-		/// <summary>The item at a position.</summary>
-		IWorkOrderAttachment this[int index] { get; }
 	}
 }

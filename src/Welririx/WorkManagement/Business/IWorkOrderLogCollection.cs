@@ -10,7 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The work order of the work order log collection.</summary>
 		int WorkOrder { get; set; }
-		/// <summary>The item at a position.</summary>
-		IWorkOrderLog this[int index] { get; }
 	}
 }

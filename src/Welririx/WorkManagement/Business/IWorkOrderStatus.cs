@@ -28,9 +28,5 @@ namespace Welririx.WorkManagement
 		Result AddWorkOrderStatus();
 		/// <summary>Saves the status after checking its name.</summary>
 		Result UpdateWorkOrderStatus();
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

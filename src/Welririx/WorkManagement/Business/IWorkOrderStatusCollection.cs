@@ -9,7 +9,5 @@ namespace Welririx.WorkManagement
 	public interface IWorkOrderStatusCollection : IComponentCollection
 	{
 
-		/// <summary>The item at a position.</summary>
-		IWorkOrderStatus this[int index] { get; }
 	}
 }

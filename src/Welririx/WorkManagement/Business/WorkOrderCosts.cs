@@ -138,24 +138,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the work order number.</summary>
 		public int WorkOrder { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>An actual cost of a work order for material (parts used) (table WORKMANAGEMENT.COSTPART): the work order's actual material total is the sum of these.</summary>
@@ -385,24 +367,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the work order number.</summary>
 		public int WorkOrder { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>An actual cost of a work order for an extra item (table WORKMANAGEMENT.COSTXTRA): the work order's actual extraitem total is the sum of these.</summary>
@@ -477,24 +441,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the work order number.</summary>
 		public int WorkOrder { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>An actual cost of a work order for fleet equipment (table WORKMANAGEMENT.COSTFEQ): the work order's actual fleetequipment total is the sum of these.</summary>
@@ -779,24 +725,6 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>Filter: the work order number.</summary>
 		public int WorkOrder { get; set; }
-
-		/// <summary>Finds an item by key, with its position (-1 and NoDataFound when none).</summary>
-		public Result FindByKey(object key, ref IComponent item, ref int index)
-		{
-			for (int i = 0; i < Count; i++)
-			{
-				IComponent c = GetItem(i);
-				if (c != null && Converter.CastToString(c.PrimaryKey) == Converter.CastToString(key))
-				{
-					item = c;
-					index = i;
-					return Result.Success;
-				}
-			}
-			item = null;
-			index = -1;
-			return Result.NoDataFound;
-		}
 	}
 
 	/// <summary>An actual cost of a work order for a vehicle (table WORKMANAGEMENT.COSTVEH): the work order's actual vehicle total is the sum of these.</summary>
