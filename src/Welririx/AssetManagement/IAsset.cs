@@ -26,10 +26,6 @@ namespace Welririx.AssetManagement
 		IAsset UnitIDAsset { get; set; }
 		/// <summary>The asset at the end of a linear asset (its downstream node).</summary>
 		IAsset UnitID2Asset { get; set; }
-		/// <summary>Asset type of the start node.</summary>
-		IAssetType UnitIDType { get; set; }
-		/// <summary>Asset type of the end node.</summary>
-		IAssetType UnitID2Type { get; set; }
 		/// <summary>The asset's warranties.</summary>
 		IAssetWarrantyCollection Warranties { get; }
 		/// <summary>The asset's safety messages.</summary>

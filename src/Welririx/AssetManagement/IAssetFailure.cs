@@ -9,10 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>An asset type (and unit type) a failure applies to.</summary>
 	public interface IAssetFailure : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int AssetFailureKey { get; set; }
-		/// <summary>The failure.</summary>
-		IFailure FailureDefinition { get; set; }
 		/// <summary>The asset type.</summary>
 		IAssetType AssetType { get; set; }
 		/// <summary>The unit type (empty: every unit type).</summary>

@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>The asset types a failure applies to.</summary>
 	public interface IAssetFailureCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose FailureDefinition equals this value (unset: all).</summary>
-		int FailureDefinition { get; set; }
 	}
 	#endregion
 }

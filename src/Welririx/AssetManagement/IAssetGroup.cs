@@ -11,10 +11,6 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Key of the group.</summary>
 		int GroupKey { get; set; }
-		/// <summary>Code of the group.</summary>
-		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>The assets of the group.</summary>
 		IAssetGroupItemCollection GroupAssets { get; }
 	}

@@ -9,10 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>An asset in an asset group (or selected for a group project).</summary>
 	public interface IAssetGroupItem : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int AssetGroupItemKey { get; set; }
-		/// <summary>The group.</summary>
-		IAssetGroup AssetGroup { get; set; }
 		/// <summary>Identifier of the item within its list (the asset key when selected for a group project).</summary>
 		int GroupItemKey { get; set; }
 		/// <summary>The asset.</summary>

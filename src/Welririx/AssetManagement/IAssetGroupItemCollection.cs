@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>The assets of an asset group, or a list of assets selected for a group project.</summary>
 	public interface IAssetGroupItemCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose AssetGroup equals this value (unset: all).</summary>
-		int AssetGroup { get; set; }
 		/// <summary>Removes from the list the items whose GroupItemKey is key (else those of the asset with that key); NoDataFound when none.</summary>
 		Result RemoveByKey(int key);
 		/// <summary>The item of the asset with that key (the list holds each asset once); NoDataFound (and null) when none.</summary>

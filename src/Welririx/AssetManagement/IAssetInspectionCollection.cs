@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement
 	/// <summary>Inspections (search grid of the inspection cost viewer).</summary>
 	public interface IAssetInspectionCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Asset equals this value (unset: all).</summary>
-		int Asset { get; set; }
 		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
 		bool AutoPage { get; set; }
 		/// <summary>Loads the inspections matching the where-ops (and the filter properties when useFilterProperties), ordered by the order-ops (null: by key); see ComponentCollection.</summary>

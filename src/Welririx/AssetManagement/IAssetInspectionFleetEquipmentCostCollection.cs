@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>Fleet equipment costs of inspections.</summary>
 	public interface IAssetInspectionFleetEquipmentCostCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose InspectionKey equals this value (unset: all).</summary>
-		int InspectionKey { get; set; }
 	}
 	#endregion
 }

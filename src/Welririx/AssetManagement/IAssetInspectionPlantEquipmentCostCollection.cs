@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>Plant equipment costs of inspections.</summary>
 	public interface IAssetInspectionPlantEquipmentCostCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose InspectionKey equals this value (unset: all).</summary>
-		int InspectionKey { get; set; }
 	}
 	#endregion
 }

@@ -9,18 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>A tool cost of an inspection.</summary>
 	public interface IAssetInspectionToolCost : IComponent
 	{
-		/// <summary>Key of the cost.</summary>
-		int CostKey { get; set; }
-		/// <summary>Number of the inspection.</summary>
-		int InspectionKey { get; set; }
-		/// <summary>Key of the inspection type.</summary>
-		int InspectionType { get; set; }
-		/// <summary>The asset type.</summary>
-		IAssetType AssetType { get; set; }
-		/// <summary>Total cost.</summary>
-		decimal TotalCost { get; set; }
-		/// <summary>When it was charged.</summary>
-		DateTime ChargeDateTime { get; set; }
 	}
 	#endregion
 }

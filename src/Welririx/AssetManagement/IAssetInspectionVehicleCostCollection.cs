@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>Vehicle costs of inspections.</summary>
 	public interface IAssetInspectionVehicleCostCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose InspectionKey equals this value (unset: all).</summary>
-		int InspectionKey { get; set; }
 	}
 	#endregion
 }

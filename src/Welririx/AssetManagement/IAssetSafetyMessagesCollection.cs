@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>The safety messages of an asset.</summary>
 	public interface IAssetSafetyMessagesCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Asset equals this value (unset: all).</summary>
-		int Asset { get; set; }
 	}
 	#endregion
 }

@@ -28,12 +28,6 @@ namespace Welririx.AssetManagement
 		string InspectionTypeMoniker { get; set; }
 		/// <summary>Moniker of the inspection viewer of this type.</summary>
 		string InspectionAppletMoniker { get; set; }
-		/// <summary>Licence family the type belongs to (asked of the licence stand-in).</summary>
-		string LicenseFamily { get; set; }
-		/// <summary>True for a type the product defines; false for an agency-defined type.</summary>
-		bool IsSystem { get; set; }
-		/// <summary>True when assets of the type record usage (hours, miles).</summary>
-		bool SupportsUsage { get; set; }
 		/// <summary>Access item (its key) that guards editing assets of this type.</summary>
 		int EditAccessId { get; set; }
 		/// <summary>Code and description as the drop-downs show them.</summary>

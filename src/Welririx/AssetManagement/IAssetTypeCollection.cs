@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>The asset types.</summary>
 	public interface IAssetTypeCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose ComponentTypeCode equals this value (unset: all).</summary>
-		string ComponentTypeCode { get; set; }
 		/// <summary>The loaded asset types whose licence family was purchased (the licence stand-in refuses all, so none).</summary>
 		IEnumerable<IAssetType> PurchasedAssetTypes { get; }
 	}

@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>A unit type an (agency-defined) asset type allows.</summary>
 	public interface IAssetTypeUnitType : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int AssetTypeUnitTypeKey { get; set; }
 		/// <summary>The asset type.</summary>
 		IAssetType AssetType { get; set; }
 		/// <summary>The unit type.</summary>

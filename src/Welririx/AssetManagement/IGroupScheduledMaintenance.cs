@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Key of the schedule.</summary>
 		int GroupScheduleKey { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

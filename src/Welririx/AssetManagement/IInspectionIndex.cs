@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement
 	{
 		/// <summary>Key of the index.</summary>
 		int InspectionIndexKey { get; set; }
-		/// <summary>The asset type.</summary>
-		IAssetType AssetType { get; set; }
 		/// <summary>Name of the index.</summary>
 		string InspectionIndex { get; set; }
 	}

@@ -9,18 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>Fleet equipment an inspection type needs.</summary>
 	public interface IInspectionTypeFleetEquipment : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int InspectionTypeFleetEquipmentKey { get; set; }
-		/// <summary>The asset type.</summary>
-		int AssetType { get; set; }
-		/// <summary>The inspection type.</summary>
-		int InspectionTypeKey { get; set; }
-		/// <summary>Fleet equipment type needed.</summary>
-		string EquipmentCode { get; set; }
-		/// <summary>Units needed.</summary>
-		double QuantityRequired { get; set; }
-		/// <summary>Usage of each.</summary>
-		double StandardUsage { get; set; }
 	}
 	#endregion
 }

@@ -9,18 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>Plant equipment an inspection type needs.</summary>
 	public interface IInspectionTypePlantEquipment : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int InspectionTypePlantEquipmentKey { get; set; }
-		/// <summary>The asset type.</summary>
-		int AssetType { get; set; }
-		/// <summary>The inspection type.</summary>
-		int InspectionTypeKey { get; set; }
-		/// <summary>Plant equipment type needed.</summary>
-		string EquipmentCode { get; set; }
-		/// <summary>Units needed.</summary>
-		double QuantityRequired { get; set; }
-		/// <summary>Usage of each.</summary>
-		double StandardUsage { get; set; }
 	}
 	#endregion
 }

@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>A performance indicator code.</summary>
 	public interface IPerformanceIndicatorCode : IComponent, IComponentCode
 	{
-		/// <summary>Key of the code.</summary>
-		int PerformanceIndicatorCodeKey { get; set; }
 	}
 	#endregion
 }

@@ -9,10 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>A safety message code (code and the message text as description).</summary>
 	public interface ISafetyMessageCode : IComponent, IComponentCode
 	{
-		/// <summary>Key of the code.</summary>
-		int SafetyMessageCodeKey { get; set; }
-		/// <summary>When the message stops being used (NullDefault: never).</summary>
-		DateTime ExpireDate { get; set; }
 	}
 	#endregion
 }

@@ -9,8 +9,6 @@ namespace Welririx.AssetManagement
 	/// <summary>A unit type code of an asset type.</summary>
 	public interface IUnitTypeCode : IComponent, IComponentCode
 	{
-		/// <summary>Key of the code.</summary>
-		int UnitTypeCodeKey { get; set; }
 	}
 	#endregion
 }

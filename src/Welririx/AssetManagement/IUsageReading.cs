@@ -10,8 +10,6 @@ namespace Welririx.AssetManagement
 	/// <summary>A usage reading (hours, miles) of an asset, taken on a work order.</summary>
 	public interface IUsageReading : IComponent
 	{
-		/// <summary>Key of the reading.</summary>
-		int UsageReadingKey { get; set; }
 		/// <summary>The asset.</summary>
 		IAsset Asset { get; set; }
 		/// <summary>The work order the reading was taken on (1: none).</summary>

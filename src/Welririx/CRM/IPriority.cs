@@ -9,8 +9,6 @@ namespace Welririx.CRM
 	/// <summary>A priority of service requests.</summary>
 	public interface IPriority : IComponent, IComponentCode
 	{
-		/// <summary>Key of the priority.</summary>
-		int PriorityKey { get; set; }
 	}
 	#endregion
 }

@@ -10,12 +10,8 @@ namespace Welririx.CRM
 	/// <summary>A kind of service request and what a work order made from it takes.</summary>
 	public interface IRequestType : IComponent
 	{
-		/// <summary>Key of the type.</summary>
-		int RequestTypeKey { get; set; }
 		/// <summary>Code of the type.</summary>
 		string RequestType { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>True when a work order may be made from a request of this type.</summary>
 		bool AllowWorkOrder { get; set; }
 		/// <summary>True when the work order takes the request's address.</summary>

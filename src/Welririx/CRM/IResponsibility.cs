@@ -9,8 +9,6 @@ namespace Welririx.CRM
 	/// <summary>A responsibility (the group answerable for a request).</summary>
 	public interface IResponsibility : IComponent, IComponentCode
 	{
-		/// <summary>Key of the responsibility.</summary>
-		int ResponsibilityKey { get; set; }
 	}
 	#endregion
 }

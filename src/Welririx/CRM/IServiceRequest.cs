@@ -21,8 +21,6 @@ namespace Welririx.CRM
 		IAddress Address { get; set; }
 		/// <summary>The asset concerned.</summary>
 		IAsset Asset { get; set; }
-		/// <summary>What the request is about.</summary>
-		string Description { get; set; }
 		/// <summary>Floor.</summary>
 		string BuildingFloor { get; set; }
 		/// <summary>Room.</summary>
@@ -49,10 +47,6 @@ namespace Welririx.CRM
 		bool IsResolved { get; set; }
 		/// <summary>When the work is scheduled to start.</summary>
 		DateTime ScheduledStartDateTime { get; set; }
-		/// <summary>When the work started.</summary>
-		DateTime StartDateTime { get; set; }
-		/// <summary>When the inspection is due to start.</summary>
-		DateTime InspectionStartDueDateTime { get; set; }
 		/// <summary>When it was inspected.</summary>
 		DateTime InspectedDateTime { get; set; }
 		/// <summary>When the inspection is to be complete.</summary>

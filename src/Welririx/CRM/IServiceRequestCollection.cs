@@ -11,8 +11,6 @@ namespace Welririx.CRM
 	/// <summary>Service requests (search grid of the service request cost viewer).</summary>
 	public interface IServiceRequestCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Address equals this value (unset: all).</summary>
-		int Address { get; set; }
 		/// <summary>Kept for the callers; the whole result is always read at once.</summary>
 		bool AutoPage { get; set; }
 		/// <summary>Loads the requests matching the where-ops (and the filter properties when useFilterProperties), ordered by the order-ops (null: by key); see ComponentCollection.</summary>

@@ -13,8 +13,6 @@ namespace Welririx.Contract
 		int ContractKey { get; set; }
 		/// <summary>The contract's ID.</summary>
 		string ContractID { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

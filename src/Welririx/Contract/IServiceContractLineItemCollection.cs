@@ -9,8 +9,6 @@ namespace Welririx.Contract
 	/// <summary>The line items of the service contracts.</summary>
 	public interface IServiceContractLineItemCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Contract equals this value (unset: all).</summary>
-		int Contract { get; set; }
 	}
 	#endregion
 }

@@ -12,12 +12,8 @@ namespace Welririx.Contract
 	{
 		/// <summary>Key of the rate.</summary>
 		int RateKey { get; set; }
-		/// <summary>The contract.</summary>
-		IServiceContract Contract { get; set; }
 		/// <summary>The line item.</summary>
 		IServiceContractLineItem ContractLineItem { get; set; }
-		/// <summary>The contractor.</summary>
-		IContactIdentity ContractorContact { get; set; }
 		/// <summary>The rate.</summary>
 		decimal Rate { get; set; }
 		/// <summary>First day of the rate (NullDefault: no start).</summary>

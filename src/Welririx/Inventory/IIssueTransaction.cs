@@ -43,8 +43,6 @@ namespace Welririx.Inventory
 		IBudgetNumber SourceBudgetKey { get; set; }
 		/// <summary>Budget charged to.</summary>
 		IBudgetNumber DestinationBudgetKey { get; set; }
-		/// <summary>The serial and lot numbers issued.</summary>
-		IIssueTransactionDetailCollection Details { get; }
 		/// <summary>True to issue a serialized or lot-tracked part without naming its units.</summary>
 		bool OverrideSerial { get; set; }
 		/// <summary>The units issued of a serialized or lot-tracked part: one row per unit, columns serial number, lot number, quantity.</summary>

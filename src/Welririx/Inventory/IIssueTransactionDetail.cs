@@ -9,10 +9,6 @@ namespace Welririx.Inventory
 	/// <summary>A serial or lot number issued by an issue transaction.</summary>
 	public interface IIssueTransactionDetail : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int IssueTransactionDetailKey { get; set; }
-		/// <summary>The issue.</summary>
-		IIssueTransaction Transaction { get; set; }
 		/// <summary>Serial number (empty for a lot).</summary>
 		string SerialNumber { get; set; }
 		/// <summary>Lot number (empty for a serial number).</summary>

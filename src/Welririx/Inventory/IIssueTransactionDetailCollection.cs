@@ -9,8 +9,6 @@ namespace Welririx.Inventory
 	/// <summary>The serial and lot numbers of an issue.</summary>
 	public interface IIssueTransactionDetailCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Transaction equals this value (unset: all).</summary>
-		int Transaction { get; set; }
 	}
 	#endregion
 }

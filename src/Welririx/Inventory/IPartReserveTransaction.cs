@@ -12,18 +12,8 @@ namespace Welririx.Inventory
 	{
 		/// <summary>Number of the reservation.</summary>
 		int TransactionNumber { get; set; }
-		/// <summary>The part.</summary>
-		IPartCatalog Part { get; set; }
-		/// <summary>The stock area.</summary>
-		IStockArea StockArea { get; set; }
 		/// <summary>The stock row reserved from.</summary>
 		IStockInformation StockInformation { get; set; }
-		/// <summary>The work order reserved for.</summary>
-		IWorkOrder WorkOrder { get; set; }
-		/// <summary>Quantity reserved.</summary>
-		double Quantity { get; set; }
-		/// <summary>When.</summary>
-		DateTime TransactionDateTime { get; set; }
 	}
 	#endregion
 }

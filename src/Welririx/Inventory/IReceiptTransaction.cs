@@ -30,8 +30,6 @@ namespace Welririx.Inventory
 		DateTime TransactionDateTime { get; set; }
 		/// <summary>Where.</summary>
 		string TransactionLocation { get; set; }
-		/// <summary>True for a direct shipment (not put into stock).</summary>
-		bool IsDirectShipment { get; set; }
 		/// <summary>Budget charged from.</summary>
 		IBudgetNumber SourceBudgetKey { get; set; }
 		/// <summary>Budget charged to.</summary>

@@ -14,8 +14,6 @@ namespace Welririx.Inventory
 		int StockAreaKey { get; set; }
 		/// <summary>Code of the area.</summary>
 		string StockArea { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>1 when the area was deleted.</summary>
 		int IsDeleted { get; set; }
 		/// <summary>True when the user may issue from the area (right Inventory / Stock Area / <code> / Issue).</summary>

@@ -9,8 +9,6 @@ namespace Welririx.Inventory
 	/// <summary>The locations of a stock area.</summary>
 	public interface IStockLocationCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose StockArea equals this value (unset: all).</summary>
-		int StockArea { get; set; }
 	}
 	#endregion
 }

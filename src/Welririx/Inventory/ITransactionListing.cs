@@ -11,18 +11,10 @@ namespace Welririx.Inventory
 	{
 		/// <summary>Number of the transaction.</summary>
 		int TransactionNumber { get; set; }
-		/// <summary>Kind of transaction.</summary>
-		string TransactionType { get; set; }
 		/// <summary>The part.</summary>
 		IPartCatalog Part { get; set; }
 		/// <summary>The stock area.</summary>
 		IStockArea StockArea { get; set; }
-		/// <summary>The stock row.</summary>
-		IStockInformation StockInformation { get; set; }
-		/// <summary>Quantity.</summary>
-		double Quantity { get; set; }
-		/// <summary>When.</summary>
-		DateTime TransactionDateTime { get; set; }
 	}
 	#endregion
 }

@@ -9,8 +9,6 @@ namespace Welririx.Inventory
 	/// <summary>A unit parts are stocked or issued in.</summary>
 	public interface IUnitOfMeasure : IComponent, IComponentCode
 	{
-		/// <summary>Key of the unit.</summary>
-		int UnitOfMeasureKey { get; set; }
 	}
 	#endregion
 }

@@ -13,8 +13,6 @@ namespace Welririx.Planning
 		int PlanGroupKey { get; set; }
 		/// <summary>The group's code (unique; LoadByID loads by it).</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>The plans of the group.</summary>
 		IPlanGroupPlansCollection PlanGroups { get; }
 	}

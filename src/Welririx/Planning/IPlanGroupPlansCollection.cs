@@ -9,10 +9,6 @@ namespace Welririx.Planning
 	/// <summary>The plans of a plan group.</summary>
 	public interface IPlanGroupPlansCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose PlanGroupKey equals this value (unset: all).</summary>
-		int PlanGroupKey { get; set; }
-		/// <summary>Loads only the items whose PlanKey equals this value (unset: all).</summary>
-		int PlanKey { get; set; }
 	}
 	#endregion
 }

@@ -12,24 +12,6 @@ namespace Welririx.Property
 	{
 		/// <summary>Key of the address (1: no address).</summary>
 		int AddressKey { get; set; }
-		/// <summary>Street number.</summary>
-		string StreetNumber { get; set; }
-		/// <summary>Street name.</summary>
-		string StreetName { get; set; }
-		/// <summary>Apartment or suite.</summary>
-		string Unit { get; set; }
-		/// <summary>City.</summary>
-		string City { get; set; }
-		/// <summary>State.</summary>
-		string State { get; set; }
-		/// <summary>Postal code.</summary>
-		string Zip { get; set; }
-		/// <summary>Area the address lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the address lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Who added it.</summary>
-		string AddedBy { get; set; }
 		/// <summary>The address on one line: 'number street unit, city, state zip' (parts that are empty are left out).</summary>
 		Result AsString(ref string address);
 		/// <summary>Adds the address columns (under the CommonID prefix commonId) to the select list, and to the order list when addOrder.</summary>

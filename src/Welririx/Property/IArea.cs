@@ -9,8 +9,6 @@ namespace Welririx.Property
 	/// <summary>An area of the agency (for addresses and assets).</summary>
 	public interface IArea : IComponent, IComponentCode
 	{
-		/// <summary>Key of the area.</summary>
-		int AreaKey { get; set; }
 	}
 	#endregion
 }

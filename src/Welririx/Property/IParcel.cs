@@ -9,8 +9,6 @@ namespace Welririx.Property
 	/// <summary>A parcel of land.</summary>
 	public interface IParcel : IComponent
 	{
-		/// <summary>Key of the parcel.</summary>
-		int ParcelKey { get; set; }
 		/// <summary>The parcel's ID.</summary>
 		string ParcelID { get; set; }
 	}

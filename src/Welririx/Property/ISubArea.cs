@@ -9,8 +9,6 @@ namespace Welririx.Property
 	/// <summary>A sub-area of the agency.</summary>
 	public interface ISubArea : IComponent, IComponentCode
 	{
-		/// <summary>Key of the sub-area.</summary>
-		int SubAreaKey { get; set; }
 	}
 	#endregion
 }

@@ -13,10 +13,6 @@ namespace Welririx.Resources
 		int BudgetNumberKey { get; set; }
 		/// <summary>The budget number as users type it.</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
-		/// <summary>Last day it may be charged (NullDefault: no end).</summary>
-		DateTime ExpireDate { get; set; }
 	}
 	#endregion
 }

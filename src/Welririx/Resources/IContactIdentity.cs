@@ -13,8 +13,6 @@ namespace Welririx.Resources
 		int IdentityKey { get; set; }
 		/// <summary>The contractor's ID.</summary>
 		string ContractorId { get; set; }
-		/// <summary>Name of the contractor.</summary>
-		string Name { get; set; }
 		/// <summary>Hourly rate the contractor charges.</summary>
 		decimal ContractorRate { get; set; }
 		/// <summary>Loads the identity whose ContractorId is set (NoDataFound when none; error when no ID is set).</summary>

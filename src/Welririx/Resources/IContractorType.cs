@@ -9,12 +9,6 @@ namespace Welririx.Resources
 	/// <summary>A kind of contracted service.</summary>
 	public interface IContractorType : IComponent
 	{
-		/// <summary>Key of the contractor type.</summary>
-		int ContractorTypeKey { get; set; }
-		/// <summary>Code of the contractor type.</summary>
-		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

@@ -9,12 +9,6 @@ namespace Welririx.Resources
 	/// <summary>A crew of employees charged together.</summary>
 	public interface ICrew : IComponent
 	{
-		/// <summary>Key of the crew.</summary>
-		int CrewKey { get; set; }
-		/// <summary>Code of the crew.</summary>
-		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

@@ -15,8 +15,6 @@ namespace Welririx.Resources
 		string EmployeeID { get; set; }
 		/// <summary>Full name.</summary>
 		string Name { get; set; }
-		/// <summary>The employee's supervisor.</summary>
-		IEmployee Supervisor { get; set; }
 		/// <summary>The employee's default job class.</summary>
 		IJobClass JobClass { get; set; }
 		/// <summary>Hourly rate.</summary>

@@ -9,12 +9,6 @@ namespace Welririx.Resources
 	/// <summary>A responsibility an employee answers for (the open work orders screen lists the work orders of these responsibilities).</summary>
 	public interface IEmployeeResponsibility : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int EmployeeResponsibilityKey { get; set; }
-		/// <summary>The employee.</summary>
-		IEmployee Employee { get; set; }
-		/// <summary>The responsibility code.</summary>
-		string Responsibility { get; set; }
 	}
 	#endregion
 }

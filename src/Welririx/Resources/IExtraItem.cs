@@ -9,8 +9,6 @@ namespace Welririx.Resources
 	/// <summary>An extra item charged by quantity.</summary>
 	public interface IExtraItem : IComponent
 	{
-		/// <summary>Key of the item.</summary>
-		int ExtraItemKey { get; set; }
 		/// <summary>Code of the item.</summary>
 		string Code { get; set; }
 		/// <summary>Description.</summary>

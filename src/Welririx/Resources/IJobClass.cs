@@ -9,12 +9,8 @@ namespace Welririx.Resources
 	/// <summary>A job class: the kind of labor an hour is charged as.</summary>
 	public interface IJobClass : IComponent
 	{
-		/// <summary>Key of the job class.</summary>
-		int JobClassKey { get; set; }
 		/// <summary>Code of the job class.</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>Hourly rate.</summary>
 		decimal HourlyRate { get; set; }
 		/// <summary>Benefit rate added per hour (times the pay type's benefit multiplier).</summary>

@@ -9,12 +9,8 @@ namespace Welririx.Resources
 	/// <summary>A pay type (regular, overtime, ...) and its factor on the hourly rate.</summary>
 	public interface IPayType : IComponent
 	{
-		/// <summary>Key of the pay type.</summary>
-		int PayTypeKey { get; set; }
 		/// <summary>Code of the pay type.</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>Amount added to the hourly rate.</summary>
 		double HourlyAdjustment { get; set; }
 		/// <summary>Amount added to the rate after the multiplier.</summary>

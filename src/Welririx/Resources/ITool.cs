@@ -9,12 +9,8 @@ namespace Welririx.Resources
 	/// <summary>A tool charged by use.</summary>
 	public interface ITool : IComponent
 	{
-		/// <summary>Key of the tool.</summary>
-		int ToolKey { get; set; }
 		/// <summary>Code of the tool.</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>Rate per unit of use.</summary>
 		decimal Rate { get; set; }
 	}

@@ -9,8 +9,6 @@ namespace Welririx.Resources
 	/// <summary>A unit work or usage is counted in (hours, miles, each, ...).</summary>
 	public interface IUnitOfWork : IComponent, IComponentCode
 	{
-		/// <summary>Key of the unit.</summary>
-		int UnitOfWorkKey { get; set; }
 	}
 	#endregion
 }

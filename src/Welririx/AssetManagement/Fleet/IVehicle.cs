@@ -11,12 +11,6 @@ namespace Welririx.AssetManagement.Fleet
 	/// <summary>A vehicle of the fleet: an asset whose usage (hours or miles) is recorded and charged at the rate of its unit type.</summary>
 	public interface IVehicle : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Description of the unit.</summary>
-		string UnitDesc { get; set; }
 		/// <summary>The unit type (vehicle type) whose rate the unit is charged at; reads as its code where a string is expected.</summary>
 		VehicleType UnitType { get; set; }
 		/// <summary>Usage recorded so far (hours or miles).</summary>

@@ -10,12 +10,8 @@ namespace Welririx.AssetManagement.Fleet
 	/// <summary>A vehicle type: the rate a unit of it is charged at.</summary>
 	public interface IVehicleType : IComponent
 	{
-		/// <summary>Key of the type.</summary>
-		int VehicleTypeKey { get; set; }
 		/// <summary>Code of the type.</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>Rate per unit of usage.</summary>
 		decimal Rate { get; set; }
 		/// <summary>Unit the usage is counted in.</summary>

@@ -11,12 +11,6 @@ namespace Welririx.AssetManagement.Plant
 	/// <summary>A unit of plant equipment: an asset whose usage (hours or miles) is recorded and charged at the rate of its unit type.</summary>
 	public interface IPlantEquipment : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Description of the unit.</summary>
-		string UnitDesc { get; set; }
 		/// <summary>The unit type (plant equipment type) whose rate the unit is charged at; reads as its code where a string is expected.</summary>
 		PlantEquipmentType UnitType { get; set; }
 		/// <summary>Usage recorded so far (hours or miles).</summary>

@@ -9,12 +9,6 @@ namespace Welririx.AssetManagement.Railway
 	/// <summary>A kind of railway element.</summary>
 	public interface IElementDefinition : IComponent
 	{
-		/// <summary>Key of the kind.</summary>
-		int ElementKey { get; set; }
-		/// <summary>Code.</summary>
-		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

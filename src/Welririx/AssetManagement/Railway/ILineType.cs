@@ -9,12 +9,6 @@ namespace Welririx.AssetManagement.Railway
 	/// <summary>A kind of railway line.</summary>
 	public interface ILineType : IComponent
 	{
-		/// <summary>Key of the kind.</summary>
-		int LineTypeKey { get; set; }
-		/// <summary>Code.</summary>
-		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

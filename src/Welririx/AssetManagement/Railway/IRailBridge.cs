@@ -11,12 +11,6 @@ namespace Welririx.AssetManagement.Railway
 	/// <summary>An asset of type rail bridge: its row in the Railway tables.</summary>
 	public interface IRailBridge : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Unit type of the asset.</summary>
-		IUnitTypeCode UnitType { get; set; }
 		/// <summary>Length.</summary>
 		double Length { get; set; }
 		/// <summary>Unit of the length.</summary>

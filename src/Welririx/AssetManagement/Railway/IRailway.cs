@@ -11,12 +11,6 @@ namespace Welririx.AssetManagement.Railway
 	/// <summary>A railway line.</summary>
 	public interface IRailway : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Unit type of the asset.</summary>
-		IUnitTypeCode UnitType { get; set; }
 	}
 	#endregion
 }

@@ -11,12 +11,6 @@ namespace Welririx.AssetManagement.Reservoir
 	/// <summary>An asset of type reservoir miscellaneous: its row in the Reservoir tables.</summary>
 	public interface IReservoirMiscellaneous : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Unit type of the asset.</summary>
-		IUnitTypeCode UnitType { get; set; }
 		/// <summary>Length.</summary>
 		double Length { get; set; }
 		/// <summary>Unit of the length.</summary>

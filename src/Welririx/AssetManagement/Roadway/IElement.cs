@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement.Roadway
 	{
 		/// <summary>Key of the element.</summary>
 		int ElementKey { get; set; }
-		/// <summary>The roadway.</summary>
-		IRoadway Roadway { get; set; }
 		/// <summary>The kind of element.</summary>
 		IElementType ElementDefinition { get; set; }
 		/// <summary>Start, in feet from the start of the roadway.</summary>

@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement.Roadway
 	{
 		/// <summary>Key of the lane.</summary>
 		int RoadwayLaneKey { get; set; }
-		/// <summary>The roadway.</summary>
-		IRoadway Roadway { get; set; }
 		/// <summary>The kind of lane.</summary>
 		ILaneType LaneDefinition { get; set; }
 		/// <summary>Start, in feet from the start of the roadway.</summary>

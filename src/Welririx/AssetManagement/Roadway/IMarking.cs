@@ -11,8 +11,6 @@ namespace Welririx.AssetManagement.Roadway
 	{
 		/// <summary>Key of the marking.</summary>
 		int RoadwayMarkingKey { get; set; }
-		/// <summary>The roadway.</summary>
-		IRoadway Roadway { get; set; }
 		/// <summary>The kind of marking.</summary>
 		IMarkingType MarkingDefinition { get; set; }
 		/// <summary>Start, in feet from the start of the roadway.</summary>

@@ -13,8 +13,6 @@ namespace Welririx.AssetManagement.Roadway
 		int MarkingKey { get; set; }
 		/// <summary>Code.</summary>
 		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 	}
 	#endregion
 }

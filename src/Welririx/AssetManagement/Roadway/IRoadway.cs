@@ -11,18 +11,10 @@ namespace Welririx.AssetManagement.Roadway
 	/// <summary>A roadway: a linear asset measured in feet from its start.</summary>
 	public interface IRoadway : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Unit type of the asset.</summary>
-		IUnitTypeCode UnitType { get; set; }
 		/// <summary>Distance of its start along the route, in feet.</summary>
 		double StartDistanceFeet { get; set; }
 		/// <summary>Its length, in feet.</summary>
 		double RoadwayLengthInFeet { get; set; }
-		/// <summary>What happened to the roadway (splits, merges, length changes).</summary>
-		IRoadwayHistoryCollection History { get; }
 	}
 	#endregion
 }

@@ -10,12 +10,8 @@ namespace Welririx.AssetManagement.Roadway
 	/// <summary>One change to a roadway made by a work order (split, merge, length adjusted, reversed).</summary>
 	public interface IRoadwayHistory : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int RoadwayHistoryKey { get; set; }
 		/// <summary>The roadway.</summary>
 		IRoadway Roadway { get; set; }
-		/// <summary>The work order that made the change.</summary>
-		IWorkOrder WorkOrder { get; set; }
 		/// <summary>Split, Merge, Adjust, Reverse, ...</summary>
 		string OperationType { get; set; }
 		/// <summary>When.</summary>

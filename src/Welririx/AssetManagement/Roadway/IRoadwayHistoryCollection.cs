@@ -11,10 +11,6 @@ namespace Welririx.AssetManagement.Roadway
 	/// <summary>The changes to roadways.</summary>
 	public interface IRoadwayHistoryCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Roadway equals this value (unset: all).</summary>
-		int Roadway { get; set; }
-		/// <summary>Loads only the items whose WorkOrder equals this value (unset: all).</summary>
-		int WorkOrder { get; set; }
 		/// <summary>Loads the rows matching the where-ops and the seek-ops, ordered by the order-ops' columns.</summary>
 		Result Load(DBOperativeCollection where, DBOperativeCollection seek, DBOperativeCollection order);
 	}

@@ -11,12 +11,6 @@ namespace Welririx.AssetManagement.UsageArea
 	/// <summary>An asset of type complex: its row in the UsageArea tables.</summary>
 	public interface IComplex : IComponent, IBaseAsset
 	{
-		/// <summary>Area the asset lies in.</summary>
-		IArea Area { get; set; }
-		/// <summary>Sub-area the asset lies in.</summary>
-		ISubArea SubArea { get; set; }
-		/// <summary>Unit type of the asset.</summary>
-		IUnitTypeCode UnitType { get; set; }
 		/// <summary>Area.</summary>
 		double AreaSize { get; set; }
 		/// <summary>Unit of the area.</summary>

@@ -53,19 +53,11 @@ namespace Welririx.Core.AccessControl
 		string UserName { get; set; }
 		/// <summary>The employee ID of the user.</summary>
 		string EmployeeID { get; set; }
-		/// <summary>The user's full name.</summary>
-		string FullName { get; set; }
 	}
 
 	/// <summary>A right (access item) granted to a user.</summary>
 	public interface IUserRight : IComponent
 	{
-		/// <summary>The key.</summary>
-		int UserRightKey { get; set; }
-		/// <summary>The user.</summary>
-		IUserAccount User { get; set; }
-		/// <summary>The right.</summary>
-		IAccessItem AccessItem { get; set; }
 	}
 	#endregion
 

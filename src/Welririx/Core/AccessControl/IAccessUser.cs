@@ -12,9 +12,6 @@ namespace Welririx.Core.AccessControl
 		/// <summary>The user's sign-in name.</summary>
 		string UserName { get; }
 
-		/// <summary>The user's key in CORE_ACCESSCONTROL.ACCESSUSER.</summary>
-		int UserKey { get; }
-
 		/// <summary>The employee the user is (loaded by the account's employee ID when first read).</summary>
 		Welririx.Resources.IEmployee Employee { get; }
 

@@ -8,10 +8,6 @@ namespace Welririx.Core.Attachments
 	/// <summary>A catalog where attachments are kept, optionally in an external document management (EDMS) provider.</summary>
 	public interface IAttachmentsCatalog : IComponent
 	{
-		/// <summary>The key.</summary>
-		int AttachmentsCatalogKey { get; set; }
-		/// <summary>The catalog's name.</summary>
-		string Name { get; set; }
 		/// <summary>The EDMS provider that keeps its documents ("" when kept by the application).</summary>
 		string EDMSProviderName { get; set; }
 	}

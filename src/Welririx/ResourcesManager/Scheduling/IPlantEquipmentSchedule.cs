@@ -15,10 +15,6 @@ namespace Welririx.ResourcesManager.Scheduling
 		int ScheduleKey { get; set; }
 		/// <summary>The equipment booked.</summary>
 		IPlantEquipment PlantEquipment { get; set; }
-		/// <summary>The work order (unset for a group project).</summary>
-		IWorkOrder WorkOrder { get; set; }
-		/// <summary>The group project (unset for a work order).</summary>
-		IGroupProject GroupProject { get; set; }
 		/// <summary>The planned task the booking is for (0: none).</summary>
 		int TaskKey { get; set; }
 		/// <summary>What the equipment is used for.</summary>

@@ -9,10 +9,6 @@ namespace Welririx.ResourcesManager.Scheduling
 	/// <summary>One resource of a usage group.</summary>
 	public interface IUsageGroupItem : IComponent
 	{
-		/// <summary>Key of the row.</summary>
-		int UsageGroupItemKey { get; set; }
-		/// <summary>The group.</summary>
-		IUsageGroupType UsageGroupKey { get; set; }
 		/// <summary>E employee, V vehicle, F fleet equipment, P plant equipment.</summary>
 		string ResourceKind { get; set; }
 		/// <summary>The employee ID or the equipment ID.</summary>

@@ -9,8 +9,6 @@ namespace Welririx.ResourcesManager.Scheduling
 	/// <summary>The resources of a usage group.</summary>
 	public interface IUsageGroupItemCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose UsageGroupKey equals this value (unset: all).</summary>
-		int UsageGroupKey { get; set; }
 	}
 	#endregion
 }

@@ -12,16 +12,10 @@ namespace Welririx.ResourcesManager.Scheduling
 	{
 		/// <summary>Key of the group.</summary>
 		int UsageGroupKey { get; set; }
-		/// <summary>Code of the group.</summary>
-		string Code { get; set; }
-		/// <summary>Description.</summary>
-		string Description { get; set; }
 		/// <summary>First day the group may be used (null: no start).</summary>
 		DateTime? EffectiveDate { get; set; }
 		/// <summary>Last day the group may be used (null: no end).</summary>
 		DateTime? ExpireDate { get; set; }
-		/// <summary>The resources of the group.</summary>
-		IUsageGroupItemCollection Items { get; }
 		/// <summary>Fills costingData with one row per resource of the group, in the schedule columns of the costs screens (creating the table when it has none).</summary>
 		Result GetCostingData(ref DataSet costingData);
 	}

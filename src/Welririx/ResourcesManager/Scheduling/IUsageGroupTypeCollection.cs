@@ -9,8 +9,6 @@ namespace Welririx.ResourcesManager.Scheduling
 	/// <summary>The usage groups.</summary>
 	public interface IUsageGroupTypeCollection : IComponentCollection
 	{
-		/// <summary>Loads only the items whose Code equals this value (unset: all).</summary>
-		string Code { get; set; }
 	}
 	#endregion
 }

@@ -8,7 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The estimated contractor lines of a planned task.</summary>
 	public interface IEstimatedContractorCollection : IComponentCollection
 	{
-		/// <summary>Filter: the planned task key.</summary>
-		int EstimatedTask { get; set; }
 	}
 }

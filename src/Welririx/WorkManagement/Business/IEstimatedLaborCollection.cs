@@ -8,7 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The estimated labor lines of a planned task.</summary>
 	public interface IEstimatedLaborCollection : IComponentCollection
 	{
-		/// <summary>Filter: the planned task key.</summary>
-		int EstimatedTask { get; set; }
 	}
 }

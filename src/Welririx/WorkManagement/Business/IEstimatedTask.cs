@@ -59,9 +59,5 @@ namespace Welririx.WorkManagement
 		int TaskOrder { get; set; }
 		/// <summary>The work order of the estimated task.</summary>
 		IWorkOrder WorkOrder { get; set; }
-		/// <summary>The task definition the planned task was copied from.</summary>
-		ITaskDefinition Task { get; set; }
-		/// <summary>The planned quantity its resources were estimated for.</summary>
-		double PlannedQuantity { get; set; }
 	}
 }

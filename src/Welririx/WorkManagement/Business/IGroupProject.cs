@@ -39,8 +39,6 @@ namespace Welririx.WorkManagement
 		Result Inquire();
 		/// <summary>The description of the group project.</summary>
 		string ProjectDescription { get; set; }
-		/// <summary>The comments of the group project.</summary>
-		string Comments { get; set; }
 		/// <summary>Every group project cost line in one table (columns as the work order summary).</summary>
 		Result SummarizeCosts(out DataSet summary, string costingMethod);
 		/// <summary>The work orders of the group project.</summary>

@@ -5,8 +5,6 @@ namespace Welririx.WorkManagement
 	/// <summary>The approval levels; <see cref="ApprovalType"/> limits Load to one type's levels.</summary>
 	public interface IWOApprovalLevelCollection : IComponentCollection
 	{
-		/// <summary>Filter: the key of the approval type (0: all types).</summary>
-		int ApprovalType { get; set; }
 		/// <summary>The item at a position.</summary>
 		IWOApprovalLevel this[int index] { get; }
 	}

@@ -5,7 +5,5 @@ namespace Welririx.WorkManagement
 	/// <summary>Approval log entries, loaded by where-ops (e.g. WOApprovalLog.ApprovalLevel = key).</summary>
 	public interface IWOApprovalLogCollection : IComponentCollection
 	{
-		/// <summary>Filter: the key of the work order (0: all work orders).</summary>
-		int WorkOrder { get; set; }
 	}
 }

@@ -15,8 +15,6 @@ namespace Welririx.WorkManagement
 		int WOApprovalTypeKey { get; set; }
 		/// <summary>The name, unique among the approval types; LoadByID loads by it.</summary>
 		string Name { get; set; }
-		/// <summary>The date from which the type is no longer offered (empty: never).</summary>
-		DateTime ExpireDate { get; set; }
 		/// <summary>The levels of this type, loaded on first read (and reloaded by LoadByKey).</summary>
 		IWOApprovalLevelCollection WOApprovalLevels { get; }
 		#endregion

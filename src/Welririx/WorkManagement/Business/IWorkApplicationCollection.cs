@@ -8,7 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The use applications of a work order.</summary>
 	public interface IWorkApplicationCollection : IComponentCollection
 	{
-		/// <summary>Filter: the work order number.</summary>
-		int WorkOrder { get; set; }
 	}
 }

@@ -155,10 +155,6 @@ namespace Welririx.WorkManagement
 
 		/// <summary>True when the work order has an assigned employee (kept in step on save).</summary>
 		bool IsAssigned { get; set; }
-		/// <summary>True when the work order has a scheduled date (kept in step on save).</summary>
-		bool IsScheduled { get; set; }
-		/// <summary>True when work has started: a start date is set (kept in step on save).</summary>
-		bool IsWorkStarted { get; set; }
 		#endregion
 
 		#region Methods

@@ -8,7 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The attachments of a work order.</summary>
 	public interface IWorkOrderAttachmentCollection : IComponentCollection
 	{
-		/// <summary>Filter: the work order number.</summary>
-		int WorkOrder { get; set; }
 	}
 }

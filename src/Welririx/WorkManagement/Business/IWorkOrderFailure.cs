@@ -10,11 +10,5 @@ namespace Welririx.WorkManagement
 	{
 		/// <summary>The key.</summary>
 		int HistoryFailureKey { get; set; }
-		/// <summary>The work order.</summary>
-		IWorkOrder WorkOrder { get; set; }
-		/// <summary>The failure code.</summary>
-		string Failure { get; set; }
-		/// <summary>The description.</summary>
-		string Description { get; set; }
 	}
 }

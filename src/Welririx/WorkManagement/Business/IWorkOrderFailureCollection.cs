@@ -8,7 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The failures of a work order.</summary>
 	public interface IWorkOrderFailureCollection : IComponentCollection
 	{
-		/// <summary>Filter: the work order number.</summary>
-		int WorkOrder { get; set; }
 	}
 }

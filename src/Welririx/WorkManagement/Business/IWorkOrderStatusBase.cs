@@ -8,7 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The part of a work order status that lookups name: its name.</summary>
 	public interface IWorkOrderStatusBase : IComponent
 	{
-		/// <summary>The name of the status.</summary>
-		string Name { get; set; }
 	}
 }

@@ -534,13 +534,7 @@ namespace Welririx.UI.Web.Controls
 		/// <summary>Sets up the grid's columns and data for the user.</summary>
 		Result InitializeToDoListGrid(Grid grid, Welririx.Core.AccessControl.IAccessUser user, StringDictionary parameters);
 
-		/// <summary>Reloads the grid's data.</summary>
-		Result UpdateToDoListGrid(string gridId, GridState gridState, Welririx.Core.AccessControl.IAccessUser user, StringDictionary parameters);
-
 		/// <summary>Adds the action commands of the list.</summary>
 		Result PopulateToDoListActionCommands(MenuCommandCollection commands);
-
-		/// <summary>Checks the list's settings.</summary>
-		Result OnValidate();
 	}
 }
