@@ -8,9 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>The estimated contractor lines of a planned task.</summary>
 	public interface IEstimatedContractorCollection : IComponentCollection
 	{
-		/// <summary>Filter: the planned task key.</summary>
-		int EstimatedTask { get; set; }
-		/// <summary>The item at a position.</summary>
-		IEstimatedContractor this[int index] { get; }
 	}
 }

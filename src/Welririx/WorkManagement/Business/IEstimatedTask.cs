@@ -59,13 +59,5 @@ namespace Welririx.WorkManagement
 		int TaskOrder { get; set; }
 		/// <summary>The work order of the estimated task.</summary>
 		IWorkOrder WorkOrder { get; set; }
-		/// <summary>The task definition the planned task was copied from.</summary>
-		ITaskDefinition Task { get; set; }
-		/// <summary>The planned quantity its resources were estimated for.</summary>
-		double PlannedQuantity { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

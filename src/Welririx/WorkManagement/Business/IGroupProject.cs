@@ -39,16 +39,10 @@ namespace Welririx.WorkManagement
 		Result Inquire();
 		/// <summary>The description of the group project.</summary>
 		string ProjectDescription { get; set; }
-		/// <summary>The comments of the group project.</summary>
-		string Comments { get; set; }
 		/// <summary>Every group project cost line in one table (columns as the work order summary).</summary>
 		Result SummarizeCosts(out DataSet summary, string costingMethod);
 		/// <summary>The work orders of the group project.</summary>
 		IWorkOrderCollection WorkOrders { get; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 		/// <summary>Deletes the group project with its costs; its work orders are detached ("Detach") or detached and closed ("Close").</summary>
 		Result Delete(string mode);
 	}

@@ -15,8 +15,6 @@ namespace Welririx.WorkManagement
 		int WOApprovalTypeKey { get; set; }
 		/// <summary>The name, unique among the approval types; LoadByID loads by it.</summary>
 		string Name { get; set; }
-		/// <summary>The date from which the type is no longer offered (empty: never).</summary>
-		DateTime ExpireDate { get; set; }
 		/// <summary>The levels of this type, loaded on first read (and reloaded by LoadByKey).</summary>
 		IWOApprovalLevelCollection WOApprovalLevels { get; }
 		#endregion
@@ -27,9 +25,5 @@ namespace Welririx.WorkManagement
 		/// <summary>Saves the type after checking that its name is filled in.</summary>
 		Result UpdateWOApprovalType();
 		#endregion
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }

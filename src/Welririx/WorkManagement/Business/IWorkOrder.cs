@@ -155,10 +155,6 @@ namespace Welririx.WorkManagement
 
 		/// <summary>True when the work order has an assigned employee (kept in step on save).</summary>
 		bool IsAssigned { get; set; }
-		/// <summary>True when the work order has a scheduled date (kept in step on save).</summary>
-		bool IsScheduled { get; set; }
-		/// <summary>True when work has started: a start date is set (kept in step on save).</summary>
-		bool IsWorkStarted { get; set; }
 		#endregion
 
 		#region Methods
@@ -231,8 +227,6 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		Result SummarizeWorkManagementCosts(out DataSet summary, string costingMethod);
 		#endregion
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
 		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
 		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 		/// <summary>Fills the values of the standard work order (key above 1) and adds the work order as ValidateAndAdd does.</summary>

@@ -8,17 +8,5 @@ namespace Welririx.WorkManagement
 	/// <summary>A document attached to a work order (table WORKMANAGEMENT.ATTCHMTHIST).</summary>
 	public interface IWorkOrderAttachment : IComponent
 	{
-		/// <summary>The key.</summary>
-		int AttachmentKey { get; set; }
-		/// <summary>The work order.</summary>
-		IWorkOrder WorkOrder { get; set; }
-		/// <summary>The file or link.</summary>
-		string FileName { get; set; }
-		/// <summary>The description.</summary>
-		string Description { get; set; }
-		/// <summary>Copies the values of another component; its key too when <paramref name="copyKey"/>.</summary>
-		Result CopyFrom(object source, bool copyKey);
-		/// <summary>As CopyFrom(source, copyKey); with <paramref name="copyCollections"/> also the items of the child collections, as new items.</summary>
-		Result CopyFrom(object source, bool copyKey, bool copyCollections);
 	}
 }
