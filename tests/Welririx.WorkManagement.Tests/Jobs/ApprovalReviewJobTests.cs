@@ -68,7 +68,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			WmDatabase.Ok(wo.ValidateAndAdd());
 			db.Track(wo);
 			wo.WOApprovalLogs.Load();
-			IWOApprovalLog log = (IWOApprovalLog)wo.WOApprovalLogs.GetItem(0);
+			IWOApprovalLog log = wo.WOApprovalLogs.Cast<IWOApprovalLog>().First();
 			db.Track(log);
 			return log;
 		}

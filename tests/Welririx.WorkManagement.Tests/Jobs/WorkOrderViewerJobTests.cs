@@ -282,7 +282,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					stored = new WorkOrderFailureCollection { WorkOrder = wo.WorkOrderNumber };
 					WmDatabase.Ok(stored.Load());
 					foreach (IWorkOrderFailure f in stored) { db.Track(f); }
-					Assert.Equal(new[] { known.Failure }, stored.Cast<IWorkOrderFailure>().Select(f => f.Failure).ToArray());
+					Assert.Equal(new[] { known.Failure }, stored.Cast<WorkOrderFailure>().Select(f => f.Failure).ToArray());
 					WorkOrder reread = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
 					WmDatabase.Ok(reread.LoadByKey());
 					Assert.True(reread.IsAssetFailure);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Welririx.Core;
 using Welririx.Core.Business;
 using Xunit;
@@ -73,7 +74,7 @@ namespace Welririx.WorkManagement.Tests.WorkManagement
 			m_Db.Track(wo);
 			wo.WOApprovalLogs.Load();
 			Assert.Single(wo.WOApprovalLogs);
-			IWOApprovalLog log = (IWOApprovalLog)wo.WOApprovalLogs.GetItem(0);
+			IWOApprovalLog log = wo.WOApprovalLogs.Cast<IWOApprovalLog>().First();
 			m_Db.Track(log);
 			Assert.Equal(WOApprovalStatus.Pending, log.Status);
 			Assert.Equal("L2", log.ApprovalLevel.Name);

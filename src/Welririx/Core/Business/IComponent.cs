@@ -146,9 +146,6 @@ namespace Welririx.Core.Business
 		/// <summary>Finds an item by its key.</summary>
 		Result FindByKey(object key, out IComponent item);
 
-		/// <summary>The item at a position.</summary>
-		IComponent GetItem(int index);
-
 		/// <summary>The interface type of the items.</summary>
 		Type ItemType { get; }
 	}
