@@ -269,6 +269,7 @@ namespace Welririx.WorkManagement
 											//get control name and post
 											SetControlValue("ddbFeatureType",ActAssetType.AttributeType.ToString());
 											SetControlValue("ebAssetFeature",sCode);
+											SetControlValue("ebUnitType",ActAssetType.UnitType);
 										}
 										else
 										{
@@ -442,7 +443,7 @@ namespace Welririx.WorkManagement
 					{
 						thisElement.Code = sCode;
 						// A feature code that is not found leaves AssetFeature at its placeholder
-						// value. The result of that failed load decides the duplicate check below.
+						// value. A failed load stops the save with a validation message below.
 						functionResult = thisElement.Load();
 						
 						if(functionResult.IsSuccess)
@@ -469,6 +470,12 @@ namespace Welririx.WorkManagement
 						{
 							iContextData.AssetFeature = thisMark.MarkingKey;
 						}
+					}
+
+					if(iContextData.AttributeType >= 2 && iContextData.AttributeType <= 4 && (!functionResult.IsSuccess || functionResult.IsNoDataFound))
+					{
+						SetValidationMessage("ebAssetFeature", "InvalidAssetFeature");
+						return functionResult;
 					}
 				}//end if ass type = roadway
 
