@@ -256,9 +256,9 @@ namespace Welririx.WorkManagement
 				oldActDefn.ActivityDefinitionKey = 0;
 
 				// The category key is taken from a "Category.<key>" node only when the parsed text
-				// is longer than one character. Otherwise the new activity keeps its default
+				// is not empty. Otherwise the new activity keeps its default
 				// category.
-				if (source.Length > 1)
+				if (source.Length > 0)
 					oldActDefn.Category.CategoryKey = int.Parse(source);
 
 				oldActDefn.WorkdaysOnly = true;
@@ -401,8 +401,8 @@ namespace Welririx.WorkManagement
 				oldAct.CategoryKey = 0;
 
 				// A parent key is set only from a "Category.<key>" node and only when the parsed
-				// text is longer than one character.
-				if (source.Length > 1)
+				// text is not empty.
+				if (source.Length > 0)
 					oldAct.ParentCategory.CategoryKey = int.Parse(source);
 
 				this.CompList.Add(oldAct, bo_ActCat);
@@ -1551,13 +1551,13 @@ namespace Welririx.WorkManagement
 		{
 			Result result = Result.NoDataFound;
 
-			// Inquire succeeds only when a record with this code exists, so success means the code
-			// is taken.
+			// Inquire returns NoDataFound, which also counts as success, when no record has this
+			// code, so only a success other than NoDataFound means the code is taken.
 			IActivityDefinition activityObj = (IActivityDefinition) this.NewComponent("Welririx.WorkManagement.ActivityType");
 			activityObj.ActivityCode = ActivityCode;
 			result = activityObj.Inquire();
 
-			return result.IsSuccess;
+			return result.IsSuccess && !result.IsNoDataFound;
 		}
 
 
@@ -1630,8 +1630,8 @@ namespace Welririx.WorkManagement
 
 		/// <summary>
 		/// Links each detail type selected in the popup to the current milestone. It saves the link
-		/// and adds it to the grid's bound collection. A single link component is reused for every
-		/// row, so the same instance is added to the collection each time.
+		/// and adds it to the grid's bound collection. A new link component is created for every
+		/// row.
 		/// </summary>
 		public Result OnMSDetailLinkSelect(params object[] detail)
 		{
@@ -1649,11 +1649,11 @@ namespace Welririx.WorkManagement
 
 				if (gridDetail != null && gridDetail.SelectedRows.Count > 0)
 				{
-					IMStoneDetailLink newmStoneDetailLink = 
-						(IMStoneDetailLink) this.NewComponent("Welririx.WorkManagement.MStoneDetailLink");
-
 					foreach (GridState.GridRow row in gridDetail.SelectedRows)
 					{
+						IMStoneDetailLink newmStoneDetailLink = 
+							(IMStoneDetailLink) this.NewComponent("Welririx.WorkManagement.MStoneDetailLink");
+
 						newmStoneDetailLink.DetailKey.ActivityDetailTypeKey = int.Parse(row.Cells["ActivityDetailType.ActivityDetailTypeKey"].Value.ToString());
 						newmStoneDetailLink.MilestoneKey.MilestoneKey = virtualMilestone.MilestoneKey;
 						result = newmStoneDetailLink.AddDetailLink();
@@ -2033,8 +2033,11 @@ namespace Welririx.WorkManagement
 					if (result.IsSuccess && msTask.Count > 0)
 					{
 						foreach (IMilestoneTask virtualMile in msTask)
-							result = this.DeleteMilestoneActTask(task, virtualMile.Milestone.MilestoneKey);
+							result += this.DeleteMilestoneActTask(task, virtualMile.Milestone.MilestoneKey);
 					}
+
+					if (!result.IsSuccess)
+						task.RollBackTransaction("DeleteTask");
 				}
 
 				if (result.IsSuccess)
@@ -2287,12 +2290,12 @@ namespace Welririx.WorkManagement
 		}
 
 		/// <summary>
-		/// Handler keys of 1 or less are not applied. controlName is an empty string, not null, so
-		/// the display name is passed to SetControlValue with an empty control name.
+		/// Handler keys of 1 or less are not applied. The display name is written to the formula
+		/// field.
 		/// </summary>
 		public Result MilestoneFormulaPopupClosed(params object[] val)
 		{
-			string controlName = "";
+			string controlName = base.GetDecoratedName("ebFormula");
 			IMilestone commonCompo = (IMilestone) this.CompList.GetByID(bo_Milestone);
 
 			if (val != null && val.Length > 0 && val[0] is GridState)
@@ -2372,7 +2375,7 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		public Result SCConditionFormulaPopupClosed(params object[] val)
 		{
-			string controlName = "";
+			string controlName = base.GetDecoratedName("ebFormula");
 			IStatusCheck commonCompo = (IStatusCheck) this.CompList.GetByID(bo_StatusCheck);
 
 			if (val != null && val.Length > 0 && val[0] is GridState)
