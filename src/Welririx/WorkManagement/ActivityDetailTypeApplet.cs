@@ -220,6 +220,10 @@ namespace Welririx.WorkManagement
 								comp.RollBackTransaction("AddType");
 							}
 						}
+						else
+						{
+							comp.RollBackTransaction("AddType");
+						}
 					}
 				}
 				else
@@ -307,7 +311,7 @@ namespace Welririx.WorkManagement
 		
 		public Result DetailConditionFormulaPopupClosed(params object[] val)
 		{
-			string formDispName = "";
+			string formDispName = GetDecoratedName("ebConditionFormula");
 			
 			IActivityDetailType comp = (IActivityDetailType)CompList.GetByID(bo_MSDetailType);
 
