@@ -188,11 +188,12 @@ namespace Welririx.WorkManagement
 
                 if (newActSpotInspection != null && loResult.IsSuccess)
                 {
-                    // After a successful add, isNew is not cleared, so a second save from the same
-                    // open window calls Add again.
+                    // After a successful add, isNew is cleared, so a later save from the same
+                    // open window updates the record.
                     if (isNewRecord)
                     {
                         loResult = newActSpotInspection.Add();
+                        if (loResult.IsSuccess) { SaveStateValue(isNew, false); }
                         if (loResult.IsSuccess && !closeAfterSave)
                         {
                             loResult += Page.AddCommand(new CmdSetPageState(true));
