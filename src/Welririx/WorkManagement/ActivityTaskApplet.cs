@@ -508,9 +508,8 @@ namespace Welririx.WorkManagement
 				taskDef.ProbabilityOfUse =  Convert.ToDouble(strProbUse) / 100;
 			}
 
-			// This unboxes the activity key saved in InitView. If no key was saved, the cast to
-			// int throws.
-			int key = (int)this.GetStateValue("ActivityKey");
+			// This reads the activity key saved in InitView. If no key was saved, the key is 0.
+			int key = Converter.CastToInt(this.GetStateValue("ActivityKey"));
 
 			// Check for the case where we are already saved and we are editing
 			if (taskDef.TaskDefinitionKey > 1 && key == taskDef.ParentActivity.ActivityDefinitionKey)
@@ -681,7 +680,7 @@ namespace Welririx.WorkManagement
 		protected bool DoesUnitIDExist(string UnitID)
 		{
 			ITaskDefinitionCollection taskDefCol = (ITaskDefinitionCollection) NewComponent("Welririx.WorkManagement.TaskDefinitionCollection");
-			int key = (int)this.GetStateValue("ActivityKey");
+			int key = Converter.CastToInt(this.GetStateValue("ActivityKey"));
 
 			if(taskDefCol != null)
 			{
@@ -923,7 +922,14 @@ namespace Welririx.WorkManagement
 				// kept.
 				if(sX.Length > 1)
 				{
-					dt = DateTime.Parse(sX);
+					if(!DateTime.TryParse(sX, out dt))
+					{
+						result = Result.NoDataFound;
+						string invalidID = "SafetyMessage_InvalidExpireDate";
+						result += this.LoadLocalString(ref invalidID, invalidID);
+						result += this.SetValidationMessage(grid.ID + "!" + expireColumn, invalidID);
+						return result;
+					}
 				}
 
 				// Only dates before today are rejected. An empty date, held as the default value,
