@@ -354,8 +354,8 @@ namespace Welririx.WorkManagement
 				{
 					formular.HandlerKey		= (int)oFormulaKey;
 					result					+= formular.LoadByKey();
-					// The name is compared only when the load succeeds but finds no data.
-					if (result.IsSuccess && result.IsNoDataFound)
+					// The name is compared only when the load succeeds and finds data.
+					if (result.IsSuccess && !result.IsNoDataFound)
 					{
 						if (sFormula!=formular.HandlerDisplayName)
 						{
