@@ -364,11 +364,12 @@ namespace Welririx.WorkManagement
 						result = delLevel.LoadByKey();
 						if (result.IsSuccess && !result.IsNoDataFound)
 						{
-							// The ops collection is created once outside the loop, so each deleted
-							// key adds two more filters to the conditions already there.
+							// The ops collection is renewed for each deleted key, so only that
+							// key's two filters are applied.
+							ops = new DBOperativeCollection();
 							ops.Add(new IDOperativeByCommonID("WorkManagement", "WOApprovalLog.ApprovalLevel", ComparisonOperator.Equal,delLevel.WOApprovalLevelKey));
 							ops.Add(new IDOperativeByCommonID("WorkManagement", "WOApprovalLog.ApprovalType", ComparisonOperator.Equal,delLevel.ApprovalType.WOApprovalTypeKey));
-							aResult+= levelHasGotIt.Load(ops);
+							aResult = levelHasGotIt.Load(ops);
 							if( ! aResult.IsNoDataFound && aResult.IsSuccess)
 							{
 								OpenMessageBox("Approval Log exists for this Level");
