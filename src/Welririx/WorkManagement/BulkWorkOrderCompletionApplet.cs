@@ -53,7 +53,7 @@ namespace Welririx.WorkManagement
                     Welririx.UI.Web.Controls.EditBox ebCompletedDateTime = (Welririx.UI.Web.Controls.EditBox) this.FindControl("ebCompletedDateTime");
 
                     Welririx.WorkManagement.IWorkOrder oWO = (Welririx.WorkManagement.IWorkOrder)this.CompList.GetByID(bo_WorkOrder);
-                    oWO.CompletedBy.EmployeeID = this.CurrentUser.UserName;
+                    oWO.CompletedBy.EmployeeID = this.CurrentUser.Employee.EmployeeID;
                     oWO.CompletedDateTime = Welririx.Core.ServerApplication.GetDateNow();
                 }
 			} 
