@@ -100,6 +100,8 @@ namespace Welririx.WorkManagement
 					// A key with no row gives IsNoDataFound rather than a failure, so missing
 					// tasks are skipped without ending the loop.
 					res = myEstTask.LoadByKey();
+					if (!res.IsSuccess)
+						break;
 
 					//if load is success, then update
 					if (res.IsSuccess && !res.IsNoDataFound && myEstTask.CompletedDate == NullDefault.DateTimeDefault)
