@@ -60,7 +60,7 @@ namespace Welririx.WorkManagement
 		public Result InitView(string owner, string evtName)
 		{
 			// Passes -1 as the selected key because no formula is preselected. The access values
-			// are not saved on this path, so InitialLoad must not be reached through it.
+			// are not saved on this path, so the grid keeps its own access settings.
 			return InitView(false, owner, evtName, -1, "");
 		}
 
@@ -164,13 +164,13 @@ namespace Welririx.WorkManagement
 
 			string sOwner = (string)GetStateValue("owner");
 			string sEvent = (string)GetStateValue("event");
-			// The unboxing casts need "selIdent" and the three access keys to hold ints. They
-			// throw if an InitView overload that did not save them opened the popup.
+			// The unboxing cast needs "selIdent" to hold an int. The access keys are applied only
+			// when the InitView overload that opened the popup saved them.
 			Int32 nKey    = (int)GetStateValue("selIdent");
 
-			int nAddAccess = (int)GetStateValue("AddAccess");
-			int nUpdAccess = (int)GetStateValue("UpdAccess");
-			int nDelAccess = (int)GetStateValue("DelAccess");
+			object oAddAccess = GetStateValue("AddAccess");
+			object oUpdAccess = GetStateValue("UpdAccess");
+			object oDelAccess = GetStateValue("DelAccess");
 
 			ConditionFormulaPopup popup = Page as ConditionFormulaPopup;
 			System.Data.DataTable table = new System.Data.DataTable();
@@ -207,9 +207,9 @@ namespace Welririx.WorkManagement
 				popup.SelectionGrid.AddData(table);
 				popup.SelectionGrid.KeyColumn = "intName";
 
-				popup.SelectionGrid.AddAccessID = nAddAccess;
-				popup.SelectionGrid.EditAccessID = nUpdAccess;
-				popup.SelectionGrid.DeleteAccessID = nDelAccess;
+				if (oAddAccess is int) popup.SelectionGrid.AddAccessID = (int)oAddAccess;
+				if (oUpdAccess is int) popup.SelectionGrid.EditAccessID = (int)oUpdAccess;
+				if (oDelAccess is int) popup.SelectionGrid.DeleteAccessID = (int)oDelAccess;
 			}
 
 			return result;
