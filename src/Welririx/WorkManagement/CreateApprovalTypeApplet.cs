@@ -145,9 +145,9 @@ namespace Welririx.WorkManagement
 						if( theWorkOrdersCol != null)
 						{
 							theWorkOrdersCol.AccessGroupParent = accessGroup.AccessGroupKey;
-							// This replaces the accumulated result, so an earlier copy failure is
-							// lost if this load succeeds.
-							result = theWorkOrdersCol.Load();
+							// This is added to the accumulated result, so an earlier copy failure is
+							// kept even if this load succeeds.
+							result += theWorkOrdersCol.Load();
 							int iApprovalPermKey = 0;
 							if(result.IsSuccess && !result.IsNoDataFound)
 							{
