@@ -42,7 +42,7 @@ namespace Welririx.WorkManagement {
       private void Page_Load(object sender, System.EventArgs e) {
          // Page_Load runs after OnInit, so this title replaces the one set in InitializeComponent
          // and is the one shown.
-         this.HeaderTitle = "Work Order Information";
+         this.HeaderTitle = "Log Entry";
       }
 
       /// <summary>
