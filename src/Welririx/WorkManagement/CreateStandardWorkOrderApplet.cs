@@ -180,7 +180,7 @@ namespace Welririx.WorkManagement
 						result += standardWorkOrder.Activities.Add( swoActivity );
 					}
 
-					// Detail keys are renumbered from 1 in source order, matching the Count + 1
+					// Detail keys are renumbered from 1 in source order, matching the 1-based
 					// scheme used when rows are added.
 					int index = 1;
                     if (this._propertyType == null)
@@ -445,9 +445,9 @@ namespace Welririx.WorkManagement
             }
             else
             {
-                // The duplicate check uses the bind before ".SearchItem" is stripped, but the key
-                // stored below is the stripped one.
-                if (_propertyType.ContainsKey(bind))
+                // The duplicate check uses the bind with ".SearchItem" stripped, the same key that
+                // is stored below.
+                if (_propertyType.ContainsKey(bind.Replace(".SearchItem", "")))
                 {
                     result = new Result("Standard Work Order", -1, ResultSeverity.Error, "This property has already been selected.");
                 }
@@ -545,10 +545,9 @@ namespace Welririx.WorkManagement
                         swoDetail.TableMoniker = GetPartOfID(id, 2);
                         swoDetail.PropertyName = GetNodeBind(id);
                         swoDetail.SQLType = GetPartOfID(id, 6);
-                        // The key continues the 1-based numbering, e.g. 3 existing rows give key
-                        // 4. Keys are not compacted after a delete, so a later add can reuse a key
-                        // still in the grid.
-                        swoDetail.StandardWorkOrderDetailKey = swoDetails.Count + 1;
+                        // The key continues the 1-based numbering from the highest key still in
+                        // the grid, so a later add never reuses a key still in the grid.
+                        swoDetail.StandardWorkOrderDetailKey = NextDetailKey(swoDetails);
 
                         result = swoDetails.Add(swoDetail);
                         swoDetails.AutoPage = false;
@@ -702,6 +701,17 @@ namespace Welririx.WorkManagement
                 result = base.BindAddedGridRows(gs, out bContinue);
             }
             return result;
+        }
+
+        private int NextDetailKey(IStandardWorkOrderDetailCollection details)
+        {
+            int maxKey = 0;
+            foreach (IStandardWorkOrderDetail detail in details)
+            {
+                int key = Convert.ToInt32(detail.StandardWorkOrderDetailKey);
+                if (key > maxKey) { maxKey = key; }
+            }
+            return maxKey + 1;
         }
 
         /// <summary>
