@@ -509,6 +509,11 @@ namespace Welririx.WorkManagement
                                             bCommitSuccess = false;
                                         }
                                     }
+                                    else
+                                    {
+                                        result += p_task.RollBackTransaction("AddEstimatedTask");
+                                        bCommitSuccess = false;
+                                    }
                                 }
                                 else
                                 {
