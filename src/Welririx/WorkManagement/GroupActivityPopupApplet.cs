@@ -253,8 +253,8 @@ namespace Welririx.WorkManagement
 			//make sure day of month is 1
 			result += ResourcePlannerUtils.SetDayOfMonthToOne(ref dtMonth);
 			
-			//calculate the end date of the month
-			DateTime dtEndDate = dtMonth.AddMonths(1).AddDays(-1);
+			//calculate the start of the next month, used as the exclusive end bound
+			DateTime dtEndDate = dtMonth.AddMonths(1);
 			
 			actualUnits = 0;
 			actualCost = 0;
@@ -299,10 +299,10 @@ namespace Welririx.WorkManagement
 				strSQL += " AND " + strTable + ".HistKey = WO.HistKey ";
 				//DATE RANGE FILTER
 				strSQL += " AND " + strTable + ".CHRGDTTM >= @startDate";
-				strSQL += " AND " + strTable + ".CHRGDTTM <= @endDate";
+				strSQL += " AND " + strTable + ".CHRGDTTM < @endDate";
 				//LIMIT TO PLAN DATE RANGE
 				strSQL += " AND PD.FromDate <= " + strTable + ".CHRGDTTM";
-				strSQL += " AND PD.ToDate >= " + strTable + ".CHRGDTTM";
+				strSQL += " AND PD.ToDate >= CAST(" + strTable + ".CHRGDTTM AS DATE)";
 				// UNION ALL keeps every row even when two sums are equal, so the result always has
 				// one row per query: seven cost rows, then the units row.
 				strSQL += " UNION ALL ";
@@ -318,10 +318,10 @@ namespace Welririx.WorkManagement
 			strSQL += " AND WO.ACTKEY = " + m_ActivityKey;
 			//DATE RANGE FILTER
 			strSQL += " AND WO.COMPDTTM >= @startDate";
-			strSQL += " AND WO.COMPDTTM <= @endDate";
+			strSQL += " AND WO.COMPDTTM < @endDate";
 			//LIMIT TO PLAN DATE RANGE
 			strSQL += " AND PD.FromDate <= WO.COMPDTTM ";
-			strSQL += " AND PD.ToDate >= WO.COMPDTTM ";
+			strSQL += " AND PD.ToDate >= CAST(WO.COMPDTTM AS DATE) ";
 
 			//run the sql
 			result += DataServices.ExecSQL(CurrentUser.GetProvider(), strSQL, paramCol, out dataTables);
