@@ -287,8 +287,8 @@ namespace Welririx.WorkManagement
 			GetActualDataByMonth_rslt += ResourcePlannerUtils.SetDayOfMonthToOne(ref dtMonth); // it should be the 1st already
 			GetActualDataByMonth_rslt += ResourcePlannerUtils.SetDayOfMonthToOne(ref nextMonth);
 
-			// Both date filters use <= @endDate. If the stored times include a time of day,
-			// charges made later on the last day fall outside this bound.
+			// Both date filters use < @endDate, with @endDate set to the day after this one, so
+			// charges made at any time on the last day fall inside this bound.
 			nextMonth = nextMonth.AddDays(-1);
 			// Fallback asset type, used only when the plan inspection type component is absent.
 			int assettype = 1;
@@ -335,7 +335,7 @@ namespace Welririx.WorkManagement
 
 			DBParameterCollection parms = new DBParameterCollection();
 			parms.Add(new DBParameter("@startDate", dtMonth));
-			parms.Add(new DBParameter("@endDate", nextMonth));
+			parms.Add(new DBParameter("@endDate", nextMonth.AddDays(1)));
 			ArrayList tableNames = new ArrayList();
 			tableNames.Add("INSPCOSTLABR");
 			tableNames.Add("INSPCOSTPEQ");
@@ -359,9 +359,9 @@ namespace Welririx.WorkManagement
 				query += " AND IC.CompType = " + assettype;
 				// The charge must fall inside both its plan's date window and the requested month.
 				query += " AND PD.FromDate <= IC.CHRGDTTM ";
-				query += " AND PD.ToDate >= IC.CHRGDTTM ";
+				query += " AND PD.ToDate >= CAST(IC.CHRGDTTM AS DATE) ";
 				query += " AND IC.CHRGDTTM >= @startDate";
-				query += " AND IC.CHRGDTTM <= @endDate";
+				query += " AND IC.CHRGDTTM < @endDate";
 
 				//If there is only one table the union statement is not needed.
 				if (cnt < tableNames.Count - 1)
@@ -391,7 +391,7 @@ namespace Welririx.WorkManagement
 			{
 				parms.Clear();
 				parms.Add(new DBParameter("@startDate", dtMonth));
-				parms.Add(new DBParameter("@endDate", nextMonth));
+				parms.Add(new DBParameter("@endDate", nextMonth.AddDays(1)));
 
 				// Counts completed inspections by completion date. The cost sums above use charge
 				// date instead.
@@ -401,7 +401,7 @@ namespace Welririx.WorkManagement
 				query += " WHERE PGP.PlanGroupKey = " + m_PlanGroupKey;
 				query += " AND TBL.PlanKey = PGP.PlanKey ";
 				query += " AND TBL.COMPDTTM >= @startDate";
-				query += " AND TBL.COMPDTTM <= @endDate";
+				query += " AND TBL.COMPDTTM < @endDate";
 
 				GetActualDataByMonth_rslt = DataServices.ExecSQL(this.CurrentUser.GetProvider(), query, parms, out ds);
 
