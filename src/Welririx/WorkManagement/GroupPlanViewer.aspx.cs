@@ -1650,9 +1650,9 @@ namespace Welririx.WorkManagement
                                 dPlannedCost = new decimal(0);
 
                                 result += ResourcePlannerUtils.CalculateCostPerUnit(oPAT.Activity, out dPUC);
-                                // For uncommitted plans, every month shows the cost of the whole
-                                // activity type's planned units, not the month's own units.
-                                dPlannedCost = dPUC * decimal.Parse(oPAT.PlannedUnits.ToString());
+                                // For uncommitted plans, each month shows the cost of that
+                                // month's own planned units.
+                                dPlannedCost = dPUC * decimal.Parse(oPAAct.PlannedUnits.ToString());
 
                                 alRow.Add(dPlannedCost);
                             }
@@ -1845,9 +1845,9 @@ namespace Welririx.WorkManagement
 
                                 result += ResourcePlannerUtils.CalculateCostPerUnit(oPIT.AssetType.AssetType, oPIT.InspectionTypeKey,
                                                                                     out dPUC,CurrentUser.GetProvider());
-                                // For uncommitted plans, every month shows the whole type's
-                                // planned units times the unit cost.
-                                dPlannedCost = decimal.Parse(oPIT.PlannedUnits.ToString()) * dPUC;
+                                // For uncommitted plans, each month shows that month's
+                                // planned quantity times the unit cost.
+                                dPlannedCost = decimal.Parse(oPAInsp.PlannedQuantity.ToString()) * dPUC;
 
                                 alRow.Add(dPlannedCost);
                             }
