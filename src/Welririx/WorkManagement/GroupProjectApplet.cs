@@ -529,9 +529,9 @@ namespace Welririx.WorkManagement
 									 
 									foreach (GridState.GridCell cell in row.Cells) 
 									{
-										// This assumes every cell in these rows has a bind; a cell
-										// without one throws here.
-										string FieldName = cell.Column.Bind.ToString();
+										// A cell without a bind gives an empty field name, which
+										// matches none of the fields below.
+										string FieldName = cell.Column.Bind != null ? cell.Column.Bind.ToString() : "";
 										if (assetType == 81 || assetType == 21 || assetType == 31 || assetType == 28 || assetType == 41) 
 										{
 											if (FieldName.IndexOf(".UnitIDAsset.ID") > 0) 
@@ -826,10 +826,9 @@ namespace Welririx.WorkManagement
                                     res += SetViewPage(PageUrl);
                                 }
                             }
-                            // This can run straight after navigating to the existing orders page.
-                            // A later SetViewPage then sends the user to the summary, so the final
-                            // page depends on the order of these calls.
-                            if (rs.IsSuccess)
+                            // Goes to the summary only when the existing orders page was not
+                            // chosen above.
+                            if (rs.IsSuccess && !CurrentPage.Equals(Info.Page_CreateGroupExistingWO))
                             {
                                 CurrentPage = Info.Page_CreateGroupProjectSummary;
                                 res += SetViewPage(PageUrl);
@@ -1044,8 +1043,8 @@ namespace Welririx.WorkManagement
 
 		/// <summary>
 		/// Fills Bind_TaskDefinitions with the tasks of each new order's activity. An activity is
-		/// skipped when it is the same as the previous order's, so unsorted duplicates are loaded
-		/// again. Returns true when any task has a probability of use below 100%.
+		/// skipped when its tasks were already loaded for an earlier order. Returns true when any
+		/// task has a probability of use below 100%.
 		/// </summary>
 		public bool CheckActTask()
 		{
@@ -1063,18 +1062,20 @@ namespace Welririx.WorkManagement
 
 				string s = string.Empty;
 				string t = string.Empty;
+				List<string> loadedActivities = new List<string>();
             
 				foreach (IWorkOrder currWO in listOfWorkOrders)
 				{
 					ITaskDefinitionCollection curTDC;
 					s = currWO.Activity.ActivityCode.ToString();
-					if (t != s)
+					if (t != s && !loadedActivities.Contains(s))
 					{
 						// Work order numbers of 1 or less mark orders not yet saved; existing
 						// orders bring no task choices.
 						if (currWO.WorkOrderNumber <= 1)
 						{
 							t = s;
+							loadedActivities.Add(s);
 							curTDC = (ITaskDefinitionCollection)NewComponent("Welririx.WorkManagement.TaskDefinitionCollection");
 							curTDC.ParentActivity = currWO.Activity.ActivityDefinitionKey;
 
@@ -1175,7 +1176,7 @@ namespace Welririx.WorkManagement
 			Result res = Result.Success;
 			if (CurrentPage.Equals(Info.Page_CreateGroupExistingWO))
 			{
-				UserChoiceForExistingWOs = this.GetControlValue("Choices1").ToString();
+				UserChoiceForExistingWOs = Convert.ToString(this.GetControlValue("Choices1"));
 				if (UserChoiceForInvalidAssets.Length > 0) {	
 					CurrentPage = Info.Page_CreateGroupInvalidAssets;
 				} else {	
@@ -1185,7 +1186,7 @@ namespace Welririx.WorkManagement
 			}
 			else if (CurrentPage.Equals(Info.Page_CreateGroupInvalidAssets))
 			{
-				UserChoiceForInvalidAssets = this.GetControlValue("Choices1").ToString();
+				UserChoiceForInvalidAssets = Convert.ToString(this.GetControlValue("Choices1"));
 				CurrentPage = Info.Page_CreateGroupActivityAssets;
 				res = SetViewPage(PageUrl);
 			}
@@ -1350,9 +1351,10 @@ namespace Welririx.WorkManagement
 			if (listOfSelAssets != null)
 			{
 				Result tmpGPres = listOfSelAssets.Inquire();
-				// This runs only when Inquire finds no data. If the key already exists in the
-				// store, nothing is saved and success is returned.
-				if (tmpGPres.IsSuccess && tmpGPres.IsNoDataFound)	//new group project
+				object existingGP = GetStateValue("UsingExistingGP");
+				// This runs when Inquire finds no data, or when the wizard was opened on an
+				// existing group project, which is then updated.
+				if (tmpGPres.IsSuccess && (tmpGPres.IsNoDataFound || (existingGP != null && (bool)existingGP)))	//new or opened group project
 				{
 					//Begin Transaction
 					res += listOfSelAssets.BeginTransaction("SaveGroupProject");
@@ -1634,7 +1636,7 @@ namespace Welririx.WorkManagement
 						Result tmpRes = wo.LoadByKey();
 						if (tmpRes.IsSuccess)
 						{
-							wo.GroupProject.GroupProjectKey = groupWOs.Count + 1;
+							wo.GroupProject.GroupProjectKey = NextRowNumber(groupWOs);
 							res += groupWOs.Add(wo);
 						}
 						else
@@ -1646,6 +1648,15 @@ namespace Welririx.WorkManagement
 			}
 			res += gridActivitiesAndAssets.Refresh();
 			return res;
+		}
+
+		/// <summary>
+		/// The next row number of the orders grid: one above the highest held, so the number of a
+		/// removed row is never given twice.
+		/// </summary>
+		private int NextRowNumber(IWorkOrderCollection workOrders)
+		{
+			return workOrders.Cast<IWorkOrder>().Select(x => x.GroupProject.GroupProjectKey).DefaultIfEmpty(0).Max() + 1;
 		}
 
 		private bool IsDuplicate(IWorkOrderCollection pWOCollection, int pWoNumber)
@@ -1746,10 +1757,9 @@ namespace Welririx.WorkManagement
 									res += newWo.CopyFrom(activityAndMilestone);
 									if (res.IsSuccess) 
 									{
-										// The row number is the count after NewChild, which is
-										// 1-based, and it is later used to find the row for
-										// deletes.
-										newWo.GroupProject.GroupProjectKey = workOrders.Count;
+										// The row number is one above the highest held, and it
+										// is later used to find the row for deletes.
+										newWo.GroupProject.GroupProjectKey = NextRowNumber(workOrders);
 										if (activityAndMilestone.Activity.AverageProductionPerWorkOrder > 0)
 										{
 											newWo.PlannedQuantity = activityAndMilestone.Activity.AverageProductionPerWorkOrder;
@@ -1806,7 +1816,7 @@ namespace Welririx.WorkManagement
 											res += newWo.CopyFrom(activityAndMilestone);
 											if (res.IsSuccess) 
 											{
-												newWo.GroupProject.GroupProjectKey = workOrders.Count;
+												newWo.GroupProject.GroupProjectKey = NextRowNumber(workOrders);
 												newWo.Asset.AssetKey = curAGI.Asset.AssetKey;
 												newWo.AssetType = curAGI.Asset.AssetType;
 												newWo.LinearFromFeet = curAGI.FeetFromEntity;
@@ -1936,7 +1946,7 @@ namespace Welririx.WorkManagement
 										res += newWo.CopyFrom(activityAndMilestone);
 										if (res.IsSuccess) 
 										{
-											newWo.GroupProject.GroupProjectKey = workOrders.Count;
+											newWo.GroupProject.GroupProjectKey = NextRowNumber(workOrders);
 											newWo.Asset.AssetKey = curAGI.Asset.AssetKey;
 											newWo.AssetType = curAGI.Asset.AssetType;
 											newWo.LinearFromFeet = curAGI.FeetFromEntity;
@@ -2035,7 +2045,7 @@ namespace Welririx.WorkManagement
 							res += newWo.CopyFrom(activityAndMilestone);
 							if (res.IsSuccess) 
 							{
-								newWo.GroupProject.GroupProjectKey = workOrders.Count;
+								newWo.GroupProject.GroupProjectKey = NextRowNumber(workOrders);
 								newWo.Asset.AssetKey = curAGI.Asset.AssetKey;
 								newWo.AssetType = curAGI.Asset.AssetType;
 								newWo.LinearFromFeet = curAGI.FeetFromEntity;
@@ -2099,9 +2109,9 @@ namespace Welririx.WorkManagement
 					{
 						if (!match)
 						{
-							// This compares references, so equal asset types in separate instances
-							// do not match.
-							if (j.AssetType == curAselected) 
+							// Asset types are compared by key, so separate instances of the same
+							// type match.
+							if (j.AssetType.AssetType == curAselected.AssetType) 
 							{
 								match = true;
 							}							
@@ -2200,7 +2210,7 @@ namespace Welririx.WorkManagement
 						a.AssetType.Description = wo.AssetType.Description;
 						a.Asset.UnitDesc = wo.Asset.UnitDesc;
 						a.Activity.ActivityCode = wo.Activity.ActivityCode;
-						a.GroupProject.GroupProjectKey = groupWOs.Count;
+						a.GroupProject.GroupProjectKey = NextRowNumber(groupWOs);
 						
 						if (!res.IsSuccess)
 						{
