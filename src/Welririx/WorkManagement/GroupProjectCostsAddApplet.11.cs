@@ -135,9 +135,9 @@ namespace Welririx.WorkManagement
                     //verify that the new part number exists in stock information
                     MaterialsCost.StockInformation.Part.IsDeleted = 0;
                     MaterialsCost.StockInformation.Part.PartNumber = PartNumber;
-                    // This is an assignment, not +=. Any earlier outcome, including the stock area
-                    // and stock location loads, is replaced by the outcome of the part lookup.
-                    result = MaterialsCost.StockInformation.Part.LoadByID();
+                    // The outcome of the part lookup is added to any earlier outcome, including the
+                    // stock area and stock location loads.
+                    result += MaterialsCost.StockInformation.Part.LoadByID();
                     MaterialsCost.StockInformation.IsDeleted = 0;
                     result += MaterialsCost.StockInformation.LoadByID();
                 }
@@ -358,9 +358,12 @@ namespace Welririx.WorkManagement
             pc.SourceBudgetKey = (theParent.SourceBudgetKey.BudgetNumberKey > 1)
                                  ? theParent.SourceBudgetKey : null;
 
-            // Unlike the manual add, the lookup results above do not stop this path. A failed
-            // lookup is carried into result, so BeginTransaction is not followed by an add.
-            result += pc.BeginTransaction("AddMatCost");
+            // As in the manual add, the lookup results above stop this path. A failed
+            // lookup is carried into result, so no transaction is begun.
+            if (result.IsSuccess)
+            {
+                result += pc.BeginTransaction("AddMatCost");
+            }
 
             if (result.IsSuccess)
             {
