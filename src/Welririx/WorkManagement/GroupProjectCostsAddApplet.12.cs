@@ -275,14 +275,18 @@ namespace Welririx.WorkManagement
                     if (result.IsSuccess && !result.IsNoDataFound)
                     {
                         string resultString;
-                        // decimal.Parse throws on an empty or non-numeric rate cell, because no
-                        // validation runs before it.
-                        decimal rate = decimal.Parse(gs.UpdatedRows[0].Cells["gcRate"].Value.ToString());
-
+                        // An empty or non-numeric rate cell is not saved, and a message is shown
+                        // on the rate cell.
+                        decimal rate;
+                        if (!decimal.TryParse(Convert.ToString(gs.UpdatedRows[0].Cells["gcRate"].Value), out rate))
+                        {
+                            resultString = this.LoadLocalString("Required");
+                            result += this.SetValidationMessage(gs.ID + "!gcRate", resultString);
+                        }
                         // A rate change on a line tied to a contract (key above 1) is accepted
                         // only for a variable-rate contract line item. Otherwise the row is not
                         // saved and a message is shown on the rate cell.
-                        if (rate != o_GroupProjectContractorCost.Rate && o_GroupProjectContractorCost.Contract.ContractKey > 1)
+                        else if (rate != o_GroupProjectContractorCost.Rate && o_GroupProjectContractorCost.Contract.ContractKey > 1)
                         {
                             if (o_GroupProjectContractorCost.ContractRate.ContractLineItem.IsVariableRate)
                             {
