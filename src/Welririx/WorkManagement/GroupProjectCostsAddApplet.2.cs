@@ -368,7 +368,7 @@ namespace Welririx.WorkManagement
                         {
                             IGroupProjectPlantEquipmentCost gpPlantEquipmentCost = (IGroupProjectPlantEquipmentCost)CompList.GetByID("GroupProjectPlantEquipmentCost");
                             gpPlantEquipmentCost.EquipmentUnit.AssetKey = Converter.CastToInt(state.SelectedKey);
-                            gpPlantEquipmentCost.LoadByKey();
+                            gpPlantEquipmentCost.EquipmentUnit.LoadByKey();
 
                             gridstateCrew.SetCellValue("_EDITOR_RECORD_", gridstateCrew.Columns["gcCompKey"],
                             Converter.CastToInt(state.SelectedKey));
@@ -465,7 +465,7 @@ namespace Welririx.WorkManagement
                         {
                             IGroupProjectFleetEquipmentCost gpFleetEquipmentCost = (IGroupProjectFleetEquipmentCost)CompList.GetByID("GroupProjectFleetEquipmentCost");
                             gpFleetEquipmentCost.EquipmentUnit.AssetKey = Converter.CastToInt(state.SelectedKey);
-                            gpFleetEquipmentCost.LoadByKey();
+                            gpFleetEquipmentCost.EquipmentUnit.LoadByKey();
 
                             gridstateCrew.SetCellValue("_EDITOR_RECORD_", gridstateCrew.Columns["gcCompKey"],
                             Converter.CastToInt(state.SelectedKey));
