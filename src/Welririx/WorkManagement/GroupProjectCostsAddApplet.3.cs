@@ -766,7 +766,7 @@ namespace Welririx.WorkManagement {
 					
 					// The hours argument comes from the "persist" component, which the fleet
 					// lookup fills with the unit's total usage.
-					result = AddNewFleetEquipmentUsage(eCost.EquipmentUnit.ID, eCost.EquipmentUnit.UnitType, eCost.Operator.EmployeeID, eCost.QuantityUsed, gCost.HoursWorked, eCost.Comments);
+					result = AddNewFleetEquipmentUsage(eCost.EquipmentUnit.ID, eCost.EquipmentType.Code, eCost.Operator.EmployeeID, eCost.QuantityUsed, gCost.HoursWorked, eCost.Comments);
 
 					if (result.IsSuccess)
 					{
