@@ -501,7 +501,7 @@ namespace Welririx.WorkManagement
                                     {
                                         result += AddNewContractedServicesUsage(
                                             grpProjContract.ContractKey,
-                                            grpProjContractorContactIdentity.ContractorId,
+                                            grpProjContractorCost.ContractorContact.ContractorId,
                                             contractLineItemKey,
                                                 contractRateKeyToUse,
                                             grpProjContractorCost.ContractLineItem.IsVariableRate,
