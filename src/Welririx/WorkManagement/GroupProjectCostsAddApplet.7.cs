@@ -147,9 +147,11 @@ else {
                         // Unlike the location popup handler, this also writes area, part and
                         // description into the pending issue transaction.
                         oTI.StockArea.StockArea = sStockArea;
+                        oRc += SetControlValue(GetDecoratedName("ebStockArea"), sStockArea);
 
                         sPartNo = oGrid.SelectedRows[0].Cells["StockInformation.Part.PartNumber"].Value.ToString();
                         oTI.Part.PartNumber = sPartNo;
+                        oRc += SetControlValue(GetDecoratedName("ebPartNumber"), sPartNo);
                         
                         sPartDesc = oGrid.SelectedRows[0].Cells["StockInformation.Part.Description"].Value.ToString();
                         oRc += SetControlValue(GetDecoratedName("ebPartDescription"), sPartDesc);
