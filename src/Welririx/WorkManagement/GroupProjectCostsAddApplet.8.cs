@@ -203,7 +203,7 @@ namespace Welririx.WorkManagement
 								}
 								else
 								{
-									gridUsage.ClearData();
+									grid.State.ClearData();
 								}
 							}
 						}
@@ -548,7 +548,7 @@ namespace Welririx.WorkManagement
 					}
 					else
 					{
-						gridSchedules.ClearData();
+						grid.State.ClearData();
 					}
 				}
 			}
