@@ -92,10 +92,9 @@ namespace Welririx.WorkManagement
 					}
 				}
 			}
-			if (tempResult.IsSuccess)
+			if (tempResult.IsSuccess && ddb.Items.Count > 0)
 			{
-				// The first item's details page is shown; this expects at least one item to have
-				// been added.
+				// The first item's details page is shown when at least one item has been added.
 				tempResult = SwapDetailsPage(ddb.Items[0].Value);
 			}
 			return tempResult;
@@ -192,9 +191,9 @@ namespace Welririx.WorkManagement
 				if (tempResult.IsSuccess)
 				{
 					tempResult += gp.CommitTransaction(GroupProjectCostsAddApplet.CostTransactionName);
-					// The result of the reload replaces the commit result, so a failed commit is
-					// not reported here.
-					tempResult = gp.GroupProjectExtraItemCosts.Load();
+					// The result of the reload is added to the commit result, so a failed commit is
+					// reported here.
+					tempResult += gp.GroupProjectExtraItemCosts.Load();
 				}
 				else
 				{
@@ -352,9 +351,14 @@ namespace Welririx.WorkManagement
 			// Called here first so the dates passed on have already been defaulted; the overload
 			// runs the check again on the same values.
 			tempResult = CheckChargeFields(true);
+			string dateChargeTo = (string)GetStateValue("DateChargeTo");
 			if (tempResult.IsSuccess)
 			{
 				tempResult = AddNewFleetEquipmentUsage(fleetUnitID, equipmentType, operatorID, usage, totalUsage, comments, lc.ChargeDateTime, lc.ChargeDateTimeEnd, lc2.ChargeDateTime, lc2.ChargeDateTimeEnd);
+			}
+			if (dateChargeTo == "No")
+			{
+				lc.ChargeDateTimeEnd = DateTime.MinValue;
 			}
 			return tempResult;
 		}
@@ -388,7 +392,7 @@ namespace Welririx.WorkManagement
 				if (tempResult.IsSuccess)
 				{
 					tempResult += gp.CommitTransaction(GroupProjectCostsAddApplet.CostTransactionName);
-					tempResult = gp.GroupProjectFleetEquipmentCosts.Load();
+					tempResult += gp.GroupProjectFleetEquipmentCosts.Load();
 				}
 				else
 				{
@@ -524,9 +528,14 @@ namespace Welririx.WorkManagement
 
 
 			tempResult = CheckChargeFields(true);
+			string dateChargeTo = (string)GetStateValue("DateChargeTo");
 			if (tempResult.IsSuccess)
 			{
 				tempResult = AddNewPlantEquipmentUsage(plantUnitID, equipmentType, operatorID, usage, totalUsage, comments, lc.ChargeDateTime, lc.ChargeDateTimeEnd, lc2.ChargeDateTime, lc2.ChargeDateTimeEnd);
+			}
+			if (dateChargeTo == "No")
+			{
+				lc.ChargeDateTimeEnd = DateTime.MinValue;
 			}
 
 			return tempResult;
@@ -559,7 +568,7 @@ namespace Welririx.WorkManagement
 				if (tempResult.IsSuccess)
 				{
 					tempResult += gp.CommitTransaction(GroupProjectCostsAddApplet.CostTransactionName);
-					tempResult = gp.GroupProjectPlantEquipmentCosts.Load();
+					tempResult += gp.GroupProjectPlantEquipmentCosts.Load();
 				}
 				else
 				{
