@@ -475,7 +475,7 @@ namespace Welririx.WorkManagement
             if (!bResourceUsageUsed)
             {
                 Grid grid = (Grid)this.FindControl("gridResourceUsage");
-                if (grid != null)
+                if (grid != null && grpProject != null)
                 {
                     DataSet dSummary;
                     string sCostingMethod = this.GetStateValue("CostingMethod").ToString();
