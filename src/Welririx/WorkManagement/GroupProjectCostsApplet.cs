@@ -204,7 +204,7 @@ namespace Welririx.WorkManagement
             Grid myGrid = (Grid)FindControl(@"gdCostsGrid");            
             DataSet myDS;
             // "No Checks" is the fallback when no ResourceUsage config or group project section
-            // exists. In that case nothing is saved to state.
+            // exists. In that case the fallback is saved to state.
             string costingMethod = "No Checks";
             bool hasAccessToAtLeastOneTabItem = false;
                         
@@ -251,6 +251,7 @@ namespace Welririx.WorkManagement
                     oGD.CanAdd = hasAccessToAtLeastOneTabItem;
                 }
             }
+            SaveStateValue("CostingMethod", costingMethod);
 
             IGroupProject myGroupProject = (IGroupProject)CompList.GetByID(@"GroupProject");
             
