@@ -165,9 +165,8 @@ namespace Welririx.WorkManagement
 
                     // Add the working Work Order.
                     IWorkOrder oWorkOrder = (IWorkOrder)NewComponent("Welririx.WorkManagement.WorkOrder");
-                    // The working work order acts as a template for new orders and as scratch
-                    // space for CalculateEstimatedCosts. Auto-loading is off so that a key is
-                    // never fetched just by setting it.
+                    // The working work order acts as a template for new orders. Auto-loading is
+                    // off so that a key is never fetched just by setting it.
                     oWorkOrder.AutoLoad = false;
                     CompList.Add(oWorkOrder, Info.Bind_WorkOrder);
 
@@ -715,8 +714,8 @@ namespace Welririx.WorkManagement
         }
 
         /// <summary>
-        /// Loads the work order by number into the shared working component, which overwrites
-        /// whatever it held. It adds up estimated costs from the activity's task definitions and
+        /// Loads the work order by number into a new work order component, so the shared
+        /// template is left as it was. It adds up estimated costs from the activity's task definitions and
         /// saves EstimatedCost in a provider transaction. Nothing is written when the total is 0 or
         /// less, or when the activity has no tasks.
         /// </summary>
@@ -725,7 +724,7 @@ namespace Welririx.WorkManagement
             Result rslt = Result.Success;
             double dblCost = 0.0;
 
-            IWorkOrder oworkOrder = (IWorkOrder)CompList.GetByID(Info.Bind_WorkOrder);
+            IWorkOrder oworkOrder = (IWorkOrder)NewComponent("Welririx.WorkManagement.WorkOrder");
             
             oworkOrder.WorkOrderNumber = woNumber;
 
