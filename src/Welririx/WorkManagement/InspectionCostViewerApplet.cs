@@ -961,8 +961,9 @@ namespace Welririx.WorkManagement
                     for (int iCounter = 0; iCounter < subTotalTypeValues.Count; iCounter++)
                     {
                         ArrayList subTotals;
-                        l_result += this.GetSubGridDataTableAndTotals(out subTotals, this.m_subTotalType, (string)subTotalTypeValues[iCounter], oAIC);
-                        if (l_result.IsSuccess && !l_result.IsNoDataFound)
+                        Result l_groupResult = this.GetSubGridDataTableAndTotals(out subTotals, this.m_subTotalType, (string)subTotalTypeValues[iCounter], oAIC);
+                        l_result += l_groupResult.IsSuccess ? Result.Success : l_groupResult;
+                        if (l_result.IsSuccess && l_groupResult.IsSuccess && !l_groupResult.IsNoDataFound)
                         {
                             decimal subTotalCalc = (decimal)0;
                             l_result += this.CalculateSubTotal(subTotals, out subTotalCalc);
