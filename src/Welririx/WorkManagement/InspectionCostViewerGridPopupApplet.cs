@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using Welririx.UI.Web;
 using Welririx.UI.Web.Controls;
 using Welririx.Core;
@@ -259,13 +260,13 @@ namespace Welririx.WorkManagement
             else if (sType == "Monthly")
             {
                 DateTime dtVal = DateTime.Parse(sValue);
-                // Moves the range start to the month value when the start is unset or falls in an
-                // earlier month. Only the month is compared, never the year.
-                if (m_dtChargeFrom.Month < dtVal.Month || m_dtChargeFrom == NullDefault.DateTimeDefault)
+                // Moves the range start to the month value when the start is unset or falls before
+                // that month. The full date is compared, including the year.
+                if (m_dtChargeFrom < dtVal || m_dtChargeFrom == NullDefault.DateTimeDefault)
                 {
                     m_dtChargeFrom = dtVal;
                 }
-                if (m_dtChargeTo.Month > dtVal.Month || m_dtChargeTo == NullDefault.DateTimeDefault)
+                if (m_dtChargeTo > dtVal.AddMonths(1).AddDays(-1) || m_dtChargeTo == NullDefault.DateTimeDefault)
                 {
                     // Gives the last day of the month when dtVal is the first of the month. For
                     // example, 2021-02-01 becomes 2021-03-01, then 2021-02-28.
@@ -417,7 +418,7 @@ namespace Welririx.WorkManagement
             {
                 // The percentage is placed straight into the SQL text. A value of 0 gives zero
                 // costs, but the rows still appear.
-                sql += "SELECT (TOTCOST * " + dPctInspSelected + "), '" + i + "'";
+                sql += "SELECT (TOTCOST * " + dPctInspSelected.ToString(CultureInfo.InvariantCulture) + "), '" + i + "'";
                 sql += " FROM ASSETMANAGEMENT." + cost[i];
                 sql += " WHERE INSPKEY = " + iInspectionNum;
                 sql += " AND COMPTYPE = " + iAssetTypeKey;
