@@ -265,7 +265,6 @@ namespace Welririx.WorkManagement
                 if ( oPane != null )
                 {
                     oPane.ReferenceValue = sType;
-                }
 
                 foreach ( TabPage tab in oPane.Pages )
                 {
@@ -291,6 +290,7 @@ namespace Welririx.WorkManagement
                                 break;
                             }
                     }
+                }
                 }
 
                 HTMLComments oHTML1Comments = ( HTMLComments )FindControl( "HTMLComments1" );
@@ -521,7 +521,7 @@ namespace Welririx.WorkManagement
 
         public Result DetailConditionFormulaPopupClosed( params object[] val )
         {
-            string conditionFormulaControlName = "";
+            string conditionFormulaControlName = GetDecoratedName( "ebConditionFormula" );
 
             IActivityDetailType osType = ( IActivityDetailType )CompList.GetByID( bo_MSDetailType );
 
@@ -596,6 +596,10 @@ namespace Welririx.WorkManagement
                             {
                                 oType.RollBackTransaction( "AddType" );
                             }
+                        }
+                        else
+                        {
+                            oType.RollBackTransaction( "AddType" );
                         }
                     }
                 }
