@@ -118,9 +118,10 @@ namespace Welririx.WorkManagement
                 ArrayList oVal = (ArrayList)this.GetStateValue("LinkColl");
 
                 //perform the search with additional where clause
-                wheres = new DBOperativeCollection();
+                if (wheres == null)
+                    wheres = new DBOperativeCollection();
 
-                // Any incoming wheres are discarded. Results are always limited to this activity,
+                // Any incoming wheres are kept. Results are always limited to this activity,
                 // and keys already linked are excluded only when the list is non-empty, since an
                 // empty NotIn list is never built.
                 if (oVal != null && oVal.Count > 0)
