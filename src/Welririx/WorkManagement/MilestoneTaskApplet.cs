@@ -270,6 +270,11 @@ namespace Welririx.WorkManagement
                 theResult += base.SetViewPage(this.PagePath + "/PostCreateTask.aspx?Msg=" + displayString);
               }
             }
+            else
+            {
+              theTaskDefn.GetProvider().Rollback("UpdateTask");
+              OpenMessageBox("Task ( " + theTaskDefn.TaskCode + " ) update failed.");
+            }
           }
           else
             // else rollback the add
@@ -338,6 +343,11 @@ namespace Welririx.WorkManagement
                   displayString = "was successfully created.";
                   // The message goes into the query string as raw text.
                   theResult += base.SetViewPage(this.PagePath + "/PostCreateTask.aspx?Msg=" + displayString);
+                }
+                else
+                {
+                  theTaskDefn.GetProvider().Rollback("AddTask");
+                  OpenMessageBox("Task ( " + theTaskDefn.TaskCode + " ) creation failed.");
                 }
               }
               else
