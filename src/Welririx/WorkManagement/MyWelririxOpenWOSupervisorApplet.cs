@@ -201,9 +201,9 @@ namespace Welririx.WorkManagement
 			{
 				this.SaveStateValue("CRMTODOListGridID", sGridID);
 				IServiceRequest _serviceRequest = this.NewComponent("Welririx.CRM.ServiceRequest", CurrentUser) as IServiceRequest;
-				// The selected key is cast directly to int, so the key column must hold an integer
-				// value or the cast throws.
-				_serviceRequest.ServiceRequestNumber = (int)grd.SelectedKey;
+				// The selected key is converted to int, so the key column must hold an integer
+				// value.
+				_serviceRequest.ServiceRequestNumber = Converter.CastToInt(grd.SelectedKey);
 				// Registered under the shared component ID so UpdateServiceRequest can retrieve it
 				// after the popup closes.
 				this.AddComponent(_serviceRequest, m_WorkOrderCompID);
@@ -267,7 +267,7 @@ namespace Welririx.WorkManagement
 				int iSRNumberToLink = 1; //unlink
 
 				IServiceRequest _serviceRequest = this.NewComponent("Welririx.CRM.ServiceRequest", CurrentUser) as IServiceRequest;
-				_serviceRequest.ServiceRequestNumber = (int)grd.SelectedKey;
+				_serviceRequest.ServiceRequestNumber = Converter.CastToInt(grd.SelectedKey);
 				this.AddComponent(_serviceRequest, m_WorkOrderCompID);
 
 				// Runs the update directly instead of through a popup, so it relies on the grid ID
@@ -290,7 +290,7 @@ namespace Welririx.WorkManagement
 			{
 				this.SaveStateValue("CRMTODOListGridID", sGridID);
 				IServiceRequest _serviceRequest = this.NewComponent("Welririx.CRM.ServiceRequest", CurrentUser) as IServiceRequest;
-				_serviceRequest.ServiceRequestNumber = (int)grd.SelectedKey;
+				_serviceRequest.ServiceRequestNumber = Converter.CastToInt(grd.SelectedKey);
 				this.AddComponent(_serviceRequest, m_WorkOrderCompID);
 
 				res = OpenModalWindow(PagePath + "/SchedulePopup.aspx", 350, 306, "Schedule Inspection");
