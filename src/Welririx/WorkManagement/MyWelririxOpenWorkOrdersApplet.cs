@@ -154,7 +154,10 @@ namespace Welririx.WorkManagement
             GridState grid = GetControlValueContaining(sGridID) as GridState;
             if (grid != null && grid.SelectedRows != null && grid.SelectedRows.Count > 0)
             {
-                IServiceRequest work = (IServiceRequest)CompList.GetByID(m_WorkOrderCompID);
+                IServiceRequest work = NewComponent("Welririx.CRM.ServiceRequest", CurrentUser) as IServiceRequest;
+                work.ServiceRequestNumber = (int)grid.SelectedKey;
+                work.LoadByKey();
+                this.AddComponent(work, m_WorkOrderCompID);
                 if (work != null)
                 {
                     int linkSR = work.LinkedServiceRequest.ServiceRequestNumber;
@@ -436,7 +439,7 @@ namespace Welririx.WorkManagement
                 string subselect =
                     "(select " + field + " from Resources.EMPRESP where EMPID = '" + AssignedID.Replace("'", "''") + "')";
                 whereList.Add(new IDOperativeByCommonID(module, compID + ".Responsibility.Code"
-                , ComparisonOperator.Like, new IDOpFreeForm(subselect)));
+                , ComparisonOperator.In, new IDOpFreeForm(subselect)));
             }
            
             // Cancelled work orders are left out in every preference mode.
