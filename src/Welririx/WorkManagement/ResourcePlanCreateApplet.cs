@@ -151,7 +151,18 @@ namespace Welririx.WorkManagement
 				if (sFrmDt != null && sFrmDt.Length > 0)
 				{
 					// DateTime.Parse throws on text that is not a date.
-					oPlan.FromDate = DateTime.Parse ( sFrmDt );
+					try
+					{
+						oPlan.FromDate = DateTime.Parse ( sFrmDt );
+					}
+					catch (FormatException)
+					{
+						retVal = false;
+						string sBadDateMsg = "EmptyDate";
+						LoadLocalString( ref sBadDateMsg, sBadDateMsg );
+
+						SetValidationMessage ("srFromDate", sBadDateMsg);
+					}
 				}
 				else
 				{
@@ -165,7 +176,18 @@ namespace Welririx.WorkManagement
 				string sToDate = ((System.Web.UI.WebControls.TextBox)srPlan.Items[1]).Text;
 				if (sToDate != null && sToDate.Length > 0)
 				{
-					oPlan.ToDate = DateTime.Parse ( sToDate );
+					try
+					{
+						oPlan.ToDate = DateTime.Parse ( sToDate );
+					}
+					catch (FormatException)
+					{
+						retVal = false;
+						string sBadDateMsg = "EmptyDate";
+						LoadLocalString( ref sBadDateMsg, sBadDateMsg );
+
+						SetValidationMessage ("srToDate", sBadDateMsg);
+					}
 				}
 				else
 				{
