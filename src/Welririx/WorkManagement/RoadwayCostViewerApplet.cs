@@ -1627,7 +1627,7 @@ namespace Welririx.WorkManagement
 				{
 					dUserStart = dRWStart;
 				}
-				if(dUserEnd > dRWEnd)
+				if(dUserEnd == 0 || dUserEnd > dRWEnd)
 				{
 					dUserEnd = dRWEnd;
 				}
@@ -1670,7 +1670,7 @@ namespace Welririx.WorkManagement
 				{
 					dUserStart = dRWStart;
 				}
-				if(dUserEnd > dRWEnd)
+				if(dUserEnd == 0 || dUserEnd > dRWEnd)
 				{
 					dUserEnd = dRWEnd;
 				}
