@@ -233,9 +233,9 @@ namespace Welririx.WorkManagement
       else if (sType == "Monthly")
       {
         System.DateTime monthStart = System.DateTime.Parse(sValue);
-        if (this.m_dtChargeFrom.Month < monthStart.Month || this.m_dtChargeFrom == Welririx.Core.Business.NullDefault.DateTimeDefault)
+        if (this.m_dtChargeFrom < monthStart || this.m_dtChargeFrom == Welririx.Core.Business.NullDefault.DateTimeDefault)
           this.m_dtChargeFrom = monthStart;
-        if (this.m_dtChargeTo.Month > monthStart.Month || this.m_dtChargeTo == Welririx.Core.Business.NullDefault.DateTimeDefault)
+        if (this.m_dtChargeTo > monthStart.AddMonths(1).AddDays(-1.0) || this.m_dtChargeTo == Welririx.Core.Business.NullDefault.DateTimeDefault)
           this.m_dtChargeTo = monthStart.AddMonths(1).AddDays(-1.0);
       }
       columnName = "WorkOrder.Asset.AssetType";
@@ -618,18 +618,18 @@ namespace Welririx.WorkManagement
     private double GetPercentDistanceSelected(IWorkOrder oWO)
     {
       double percent = 1.0;
-      // Proration applies only when both search bounds are nonzero; otherwise the whole cost
-      // counts (1.0).
-      if (this.m_srchToFeet != 0.0 && this.m_srchFromFeet != 0.0)
+      // Proration applies unless both search bounds are zero; in that case the whole cost
+      // counts (1.0). A To bound of zero alone means no upper bound.
+      if (this.m_srchToFeet != 0.0 || this.m_srchFromFeet != 0.0)
       {
-        if (this.m_srchToFeet < oWO.LinearFromFeet || this.m_srchFromFeet > oWO.LinearToFeet)
+        if ((this.m_srchToFeet != 0.0 && this.m_srchToFeet < oWO.LinearFromFeet) || this.m_srchFromFeet > oWO.LinearToFeet)
         {
           // A work order wholly outside the searched range contributes no cost.
           percent = 0.0;
         }
         else
         {
-          if (this.m_srchToFeet <= 0.0)
+          if (this.m_srchToFeet < 0.0)
             return percent;
           double woLength = oWO.LinearToFeet - oWO.LinearFromFeet;
           // A work order of about zero length would divide by nearly zero, so its full cost is
@@ -642,7 +642,7 @@ namespace Welririx.WorkManagement
           else
             selectedStart = oWO.LinearFromFeet;
           double selectedEnd;
-          if (this.m_srchToFeet < oWO.LinearToFeet)
+          if (this.m_srchToFeet != 0.0 && this.m_srchToFeet < oWO.LinearToFeet)
             selectedEnd = this.m_srchToFeet;
           else
             selectedEnd = oWO.LinearToFeet;
