@@ -308,11 +308,11 @@ namespace Welririx.WorkManagement
             {
                 // sValue must parse as a date, or DateTime.Parse throws.
                 DateTime dtTempDate = DateTime.Parse(sValue);
-                if (m_dtChargeFrom.Month < dtTempDate.Month || m_dtChargeFrom == NullDefault.DateTimeDefault)
+                if (m_dtChargeFrom < dtTempDate || m_dtChargeFrom == NullDefault.DateTimeDefault)
                 {
                     m_dtChargeFrom = dtTempDate;
                 }
-                if (m_dtChargeTo.Month > dtTempDate.Month || m_dtChargeTo == NullDefault.DateTimeDefault)
+                if (m_dtChargeTo > dtTempDate.AddMonths(1).AddDays(-1) || m_dtChargeTo == NullDefault.DateTimeDefault)
                 {
                     // Adding a month and taking away a day gives the last day of the month; for
                     // example, 1 Mar becomes 31 Mar.
