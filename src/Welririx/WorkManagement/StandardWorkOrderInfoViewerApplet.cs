@@ -333,7 +333,7 @@ namespace Welririx.WorkManagement
                 //we should prohibit adding blank records into swo properties list
                 result = new Welririx.Core.Result("Standard Work Order", -1, ResultSeverity.FatalError, "This property chosen cannot be used. Select a different property");
             }
-            else if (DuplicateProperty(bind, moniker))
+            else if (DuplicateProperty(bind.Replace(".SearchItem", ""), moniker))
             {
                 result = new Welririx.Core.Result("Standard Work Order", -1, ResultSeverity.FatalError,"This property has already been selected.");                
             }
