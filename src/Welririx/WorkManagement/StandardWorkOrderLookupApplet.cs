@@ -248,10 +248,10 @@ namespace Welririx.WorkManagement
                         int stdWKOrderKey = Converter.CastToInt(row.Cells[0].Value);
                         IStandardWorkOrder standardWorkOrder = (IStandardWorkOrder)NewComponent("Welririx.WorkManagement.StandardWorkOrder");
                         standardWorkOrder.StandardWorkOrderKey = stdWKOrderKey;
-                        result += standardWorkOrder.LoadByKey();
+                        Result loadResult = standardWorkOrder.LoadByKey();
                         // A row whose template can no longer be loaded, for example one already
                         // removed, is skipped without being recorded.
-                        if (result.IsSuccess && !result.IsNoDataFound)
+                        if (loadResult.IsSuccess && !loadResult.IsNoDataFound)
                         {
                             result += standardWorkOrder.Delete();
                             if (result.HasFailed)
