@@ -151,13 +151,13 @@ namespace Welririx.WorkManagement
 				// Every linked order gets the completed date and employee of the current order.
 				result += CloseSingleWorkOrder(workOrder.WorkOrderNumber, currentWorkOrder.CompletedDateTime, 
 					currentWorkOrder.CompletedBy.EmployeeID);
-				// The first failure stops the loop; the message box result replaces the failed
+				// The first failure stops the loop; the message box result is added to the failed
 				// one, so rollback below depends on that result still failing.
 				if (!result.IsSuccess)
 				{
 					//Displays a message to the user if a work order could not be updated
 					String message = LoadLocalString("WOUpdateError", workOrder.WorkOrderNumber.ToString(), result.Description);
-					result = OpenMessageBox(message);
+					result += OpenMessageBox(message);
 					break;
 				}
 			}
@@ -228,7 +228,7 @@ namespace Welririx.WorkManagement
 					{
 						//Displays a message to the user if a work order could not be updated
 						String message = LoadLocalString("WOUpdateError", Converter.CastToInt(row.Cells["gcWorkOrderNumber"].Value).ToString(), result.Description);
-						result = OpenMessageBox(message);
+						result += OpenMessageBox(message);
 						break;
 					}
 				}
