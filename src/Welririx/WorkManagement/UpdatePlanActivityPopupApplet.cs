@@ -261,7 +261,7 @@ namespace Welririx.WorkManagement
 			}
 			else
 			{
-				m_dt_Activities.Clear();
+				m_dt_Activities.Reset();
 			}
 
 			decimal dPlannedCost = 0;
@@ -469,7 +469,7 @@ namespace Welririx.WorkManagement
 						drPlanAct[5] = dActPlanCost;
 					} //m_dt_Activities
 					m_LastTotalAvailable = dTotalPlannedUnits;
-					m_PlannedCost = decimal.Parse(strTotalPlannedUnits) * m_CostPerUnit;
+					m_PlannedCost = decimal.Parse(dTotalPlannedUnits.ToString()) * m_CostPerUnit;
 					//Refresh Controls
 					res += RefreshActivityInfo();
 				} //m_dt_Activities count
@@ -695,7 +695,7 @@ namespace Welririx.WorkManagement
 					foreach (DataRow drResource in dtFirstPassResources.Rows)
 					{
 						  res += GetResourceCategory(drResource.ItemArray[2].ToString(), 
-							out eRsrcCat, out strCat, strCat);
+							out eRsrcCat, out strCat, drResource.ItemArray[1].ToString());
 					
 						if (PRT.Category == eRsrcCat
 							&& drResource.ItemArray[1].Equals(PRT.ResourceType))
