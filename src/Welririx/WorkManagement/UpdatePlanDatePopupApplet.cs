@@ -138,9 +138,12 @@ namespace Welririx.WorkManagement
 				dateRange.Items[1].Text.Length > 1
 				)
 			{
-				// DateTime.Parse throws on text that is not a date; nothing here catches that.
-				toDate = DateTime.Parse(dateRange.Items[1].Text);
-				fromDate = DateTime.Parse(dateRange.Items[0].Text);
+				// Text that is not a date leaves both dates at the default value.
+				if (!DateTime.TryParse(dateRange.Items[1].Text, out toDate) ||
+					!DateTime.TryParse(dateRange.Items[0].Text, out fromDate))
+				{
+					toDate = fromDate = NullDefault.DateTimeDefault;
+				}
 			}
 
 			// validate
