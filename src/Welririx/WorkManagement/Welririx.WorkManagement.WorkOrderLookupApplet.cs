@@ -242,7 +242,7 @@ namespace Welririx.WorkManagement
             oWOColl = (IWorkOrderCollection)CompList.GetByID(bo_WorkOrderCol);
             if (oWOColl == null)
             {
-                oWOColl.Load();
+                oWOColl = (IWorkOrderCollection)this.NewComponent("Welririx.WorkManagement.WorkOrderCollection");
             }
             
             // order by ScheduleDateTime
@@ -319,8 +319,8 @@ namespace Welririx.WorkManagement
                     {
                         oWOPSchedType = WorkOrderProjectSchedule.Unassigned;
                     }
-                    // If Completed, and is past Due
-                    if (workorder.CompletedDateTime != DateTime.MinValue 
+                    // If not Completed, and is past Due
+                    if (workorder.CompletedDateTime == DateTime.MinValue 
                         && workorder.DueDateTime != DateTime.MinValue 
                         && workorder.DueDateTime < DateTime.Today)
                     {
@@ -359,8 +359,8 @@ namespace Welririx.WorkManagement
                 #region Add Support for Begin and End Times
                     // The time strings are taken before any same-day push; their hour and minute
                     // parts rebuild BeginTime and EndTime below.
-                    string strBeginTime = dmin.ToShortTimeString();
-                    string strEndTime = dmax.ToShortTimeString();
+                    string strBeginTime = dmin.ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                    string strEndTime = dmax.ToString("HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                     // If both fall on the same day, push out the end time by 24 hours.
                     if( dmin.Date == dmax.Date )
                     {
@@ -1429,7 +1429,7 @@ namespace Welririx.WorkManagement
                             // A footage of 0 adds no filter.
                             if (fromFeetValue != 0)
                                 oDBOpCollection.Add(new IDOperativeByCommonID("WorkManagement",
-                                    "WorkOrder.LinearFromFeet", ComparisonOperator.Less, fromFeetValue));
+                                    "WorkOrder.LinearFromFeet", ComparisonOperator.GreaterOrEqual, fromFeetValue));
                             ClearStateValue(fromfeetyypename);
                         }
 
