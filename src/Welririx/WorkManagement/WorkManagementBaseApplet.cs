@@ -375,9 +375,8 @@ namespace Welririx.WorkManagement
                             if (oResult.IsSuccess && !oResult.IsNoDataFound )
                             {
                                 // The detail-type collection's Activity filter is given the
-                                // milestone key in this branch and the activity key in the
-                                // ActivityDetails branch.
-                                sTypeColl.Activity = sActivity.MilestoneKey;
+                                // parent activity key, as in the ActivityDetails branch.
+                                sTypeColl.Activity = sActivity.ParentActivity.ActivityDefinitionKey;
                                 oResult = sTypeColl.Load();
                                 if (oResult.IsSuccess)
                                 {
@@ -715,7 +714,7 @@ namespace Welririx.WorkManagement
             //Load the child collection
             Result oResult = Result.NoDataFound;
             
-            IActivityDefinitionCollection ActTypeCol = (IActivityDefinitionCollection)CompList.GetByID("AvtivityType");
+            IActivityDefinitionCollection ActTypeCol = (IActivityDefinitionCollection)CompList.GetByID("ActivityType");
 
             if (ActTypeCol != null)
             {
@@ -1638,7 +1637,7 @@ namespace Welririx.WorkManagement
                                             // only an activity asset type with the same component
                                             // code counts. Otherwise the user's Create access
                                             // (step 1) or Modify access (other pages) decides.
-                                            if (wk.AssetType.ComponentTypeCode.Length > 0)
+                                            if (wk != null && wk.AssetType.ComponentTypeCode.Length > 0)
                                             {
 
                                                 if (wk.AssetType.ComponentTypeCode == ActAssetType.AssetType.ComponentTypeCode)
@@ -1767,9 +1766,8 @@ namespace Welririx.WorkManagement
                 string sParntNodeID;
                 Page.AddCommand(new CmdResetNode(IDC_ACTIVITY_TREE, sNodeId));
 
-                // The id suffix is used as given here, so it must be the plain activity code; no
-                // expired marker is stripped.
-                Activity.ActivityCode = sNodeId.Substring(sNodeId.IndexOf(".") + 1);
+                // ParseActCode strips any expired marker from the id suffix.
+                Activity.ActivityCode = ParseActCode(sNodeId);
 
 
                 Activity.LoadByID();
@@ -2072,7 +2070,13 @@ namespace Welririx.WorkManagement
                 oMilestone.Load();
 
                 ITaskDefinitionCollection oTaskCol = (ITaskDefinitionCollection)NewComponent ( "Welririx.WorkManagement.TaskDefinitionCollection");
-                oTaskCol.Load();
+                IMilestoneTaskCollection MStoneTaskCol = (IMilestoneTaskCollection)NewComponent(typeof(MilestoneTaskCollection).FullName);
+                MStoneTaskCol.Milestone = oMilestone.MilestoneKey;
+                MStoneTaskCol.Load();
+                foreach (IMilestoneTask MStoneTask in MStoneTaskCol)
+                {
+                    oTaskCol.Add(MStoneTask.Task);
+                }
 
                 foreach (ITaskDefinition oTask in oTaskCol)
                 {
@@ -2546,6 +2550,10 @@ namespace Welririx.WorkManagement
                             oParentments.Push(currCatKey);
                             if (!oMatchList.Contains(currCatKey))
                                 oMatchList.Add(currCatKey);
+                        }
+                        else
+                        {
+                            break;
                         }
                     }
                 }
