@@ -473,7 +473,7 @@ namespace Welririx.WorkManagement
 			{
 				// The loop index is put in as a text column so each row can be traced to its cost
 				// kind after the UNION ALL.
-				strSQL = strSQL + "SELECT (TOTCOST * " + dPercentProRate + "), '" + i + "'";
+				strSQL = strSQL + "SELECT (TOTCOST * " + dPercentProRate.ToString(System.Globalization.CultureInfo.InvariantCulture) + "), '" + i + "'";
 				strSQL += " FROM WORKMANAGEMENT." + lstTables[i];
 				strSQL += " WHERE HISTKEY = " + iWorkOrder;
 				if ( m_dtChargeFrom != NullDefault.DateTimeDefault )
