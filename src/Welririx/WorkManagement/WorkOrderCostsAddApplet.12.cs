@@ -87,10 +87,9 @@ namespace Welririx.WorkManagement
             toolCost2.DestinationBudgetKey = labourCost.DestinationBudgetKey.BudgetNumberKey > 1 ? labourCost.DestinationBudgetKey : null;
             toolCost2.SourceBudgetKey = labourCost.SourceBudgetKey.BudgetNumberKey > 1 ? labourCost.SourceBudgetKey : null;
 
-            // This is an assignment, not +=, so any failure collected earlier (the copy or the
-            // usage calculation) is overwritten by the transaction-start result. Those earlier
-            // failures do not stop the add.
-            result = toolCost2.BeginTransaction("AddTool");
+            // The transaction-start result is added to any failure collected earlier (the copy or
+            // the usage calculation), so those earlier failures stop the add.
+            result += toolCost2.BeginTransaction("AddTool");
 
             // Add if OK and no transaction failure
             if (result.IsSuccess)
@@ -150,11 +149,18 @@ namespace Welririx.WorkManagement
                     {
                         if (result.IsSuccess && !result.IsNoDataFound)
                         {
-                            // decimal.Parse throws if the rate cell is empty or not a number. It
-                            // also uses the current culture's number format.
-                            decimal rate = decimal.Parse(gs.UpdatedRows[0].Cells["gcRate"].Value.ToString());
+                            // An empty or non-numeric rate cell gets a validation message. The
+                            // rate uses the current culture's number format.
+                            string rateText = Convert.ToString(gs.UpdatedRows[0].Cells["gcRate"].Value);
+                            decimal rate;
 
-                            if (rate != cost.Rate)
+                            if (!decimal.TryParse(rateText, out rate))
+                            {
+                                string validationMsg = "Required";
+                                validationMsg = LoadLocalString(validationMsg);
+                                result += this.SetValidationMessage(gs.ID + "!gcRate", validationMsg);
+                            }
+                            else if (rate != cost.Rate)
                             {
                                 if (cost.ContractRate.ContractLineItem.IsVariableRate)
                                 {
