@@ -133,11 +133,12 @@ namespace Welririx.WorkManagement
                                             // the rate has no expiry, so that check is skipped.
                                             // The four checks below reject a rate that expires
                                             // before the charge starts or ends, or that starts
-                                            // after either of them. Only the date part of the rate
-                                            // is compared, against the full charge date and time.
+                                            // after either of them. The expiry date is compared
+                                            // with the date part of the charge, and the effective
+                                            // date with the full charge date and time.
                                             if (contractRate.ExpireDate != NullDefault.DateTimeDefault)
                                             {
-                                                if (contractRate.ExpireDate.Date < laborCost.ChargeDateTime) { continue; }
+                                                if (contractRate.ExpireDate.Date < laborCost.ChargeDateTime.Date) { continue; }
                                             }
 
                                             if (contractRate.EffectiveDate != NullDefault.DateTimeDefault)
@@ -147,7 +148,7 @@ namespace Welririx.WorkManagement
 
                                             if (contractRate.ExpireDate != NullDefault.DateTimeDefault)
                                             {
-                                                if (contractRate.ExpireDate.Date < laborCost.ChargeDateTimeEnd) { continue; }
+                                                if (contractRate.ExpireDate.Date < laborCost.ChargeDateTimeEnd.Date) { continue; }
                                             }
 
                                             if (contractRate.EffectiveDate != NullDefault.DateTimeDefault)
@@ -226,13 +227,13 @@ namespace Welririx.WorkManagement
                                         {
                                             IWorkOrder workOrder = (IWorkOrder)CompList.GetByID("WorkOrder");
 
-                                            result += AddNewContractedServicesUsage(serviceContract.ContractKey, contactIdentity.ContractorId, contractLineItemKey, rateKey, contractorCost.ContractLineItem.IsVariableRate, contractorCost.Usage, contractorCost.Comments, taskDefinitionKey, workOrder.WorkOrderNumber);
+                                            result += AddNewContractedServicesUsage(serviceContract.ContractKey, contractorCost.ContractorContact.ContractorId, contractLineItemKey, rateKey, contractorCost.ContractLineItem.IsVariableRate, contractorCost.Usage, contractorCost.Comments, taskDefinitionKey, workOrder.WorkOrderNumber);
                                         }
                                         else
                                         {
                                             IContractorCost newContractorCost = (IContractorCost)NewComponent("Welririx.WorkManagement.ContractorCost");
                                             newContractorCost.Contract.ContractKey = serviceContract.ContractKey;
-                                            newContractorCost.ContractorContact.IdentityKey = contactIdentity.IdentityKey;
+                                            newContractorCost.ContractorContact.IdentityKey = contractorCost.ContractorContact.IdentityKey;
                                             newContractorCost.ContractLineItem.ContractLineItemKey = contractLineItemKey;
                                             newContractorCost.ContractRate.RateKey = rateKey;
                                             newContractorCost.Task.TaskDefinitionKey = taskDefinitionKey;
@@ -368,7 +369,7 @@ namespace Welririx.WorkManagement
 
                                 if (contractRate.ExpireDate != NullDefault.DateTimeDefault)
                                 {
-                                    if (contractRate.ExpireDate.Date < contractorCost.ChargeDateTime) { continue; }
+                                    if (contractRate.ExpireDate.Date < contractorCost.ChargeDateTime.Date) { continue; }
                                 }
 
                                 if (contractRate.EffectiveDate != NullDefault.DateTimeDefault)
@@ -378,7 +379,7 @@ namespace Welririx.WorkManagement
 
                                 if (contractRate.ExpireDate != NullDefault.DateTimeDefault)
                                 {
-                                    if (contractRate.ExpireDate.Date < contractorCost.ChargeDateTimeEnd) { continue; }
+                                    if (contractRate.ExpireDate.Date < contractorCost.ChargeDateTimeEnd.Date) { continue; }
                                 }
 
                                 if (contractRate.EffectiveDate != NullDefault.DateTimeDefault)
