@@ -534,7 +534,7 @@ namespace Welririx.WorkManagement
 								}
 								else
 								{
-									gridState.ClearData();
+									queryGrid.State.ClearData();
 								}
 							}
 						}
@@ -650,9 +650,8 @@ namespace Welririx.WorkManagement
 					}
 				}
 
-				// This runs even if rReturn failed, as long as every check passed. A failed result
-				// before the work order step leaves bPassChecks as it was.
-				if(bPassChecks)
+				// This runs only if rReturn succeeded and every check passed.
+				if(rReturn.IsSuccess && bPassChecks)
 				{
 					IWorkOrder theWorkOrder = (IWorkOrder)CompList.GetByID("WorkOrder");
 
