@@ -150,9 +150,8 @@ namespace Welririx.WorkManagement
 
             Grid gdCostsGrid = (Grid)FindControl("gdCostsGrid");
             DataSet dataSet;
-            // "No Checks" stays in use when the grid, config or section is missing; in those cases
-            // it is not saved to state, so later reads of CostingMethod depend on the section
-            // being present.
+            // "No Checks" stays in use when the grid, config or section is missing; it is saved
+            // to state in every case, so later reads of CostingMethod always find a value.
             string costingMethod = "No Checks";
             bool createEnabled = false;
             Grid grid = this.FindControl<Grid>("gdCostsGrid");
@@ -203,6 +202,7 @@ namespace Welririx.WorkManagement
                     grid.CanAdd = createEnabled;
                 }
             }
+            this.SaveStateValue("CostingMethod", costingMethod);
 
             // Every step below dereferences wo without a null check, so a work order must always
             // be present in CompList when this runs.
