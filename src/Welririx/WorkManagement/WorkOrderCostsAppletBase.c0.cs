@@ -242,7 +242,7 @@ namespace Welririx.WorkManagement
             newLabor.HourlyAdjustment = newLabor.PayType.HourlyAdjustment;
             newLabor.RateAdditive = newLabor.PayType.RateAdditive;
             newLabor.RateMultiplier = newLabor.PayType.RateMultiplier;
-            newLabor.BenefitMultiplier = newLabor.PayType.RateMultiplier;
+            newLabor.BenefitMultiplier = newLabor.PayType.BenefitMultiplier;
             // A budget key number of 1 or less is stored as null rather than as a budget
             // reference.
             newLabor.DestinationBudgetKey = persistent.DestinationBudgetKey.BudgetNumberKey > 1 ? persistent.DestinationBudgetKey : null;
