@@ -381,10 +381,13 @@ namespace Welririx.WorkManagement
 								res += myNewApprovalLog.AddWOApprovalLog();
 							}
 
-							// The original reviewed log is acknowledged even if adding the new log
-							// failed; that failure shows only in res.
-							myApprovalLog.Acknowledged = true;
-							res += myApprovalLog.UpdateWOApprovalLog();
+							// The original reviewed log is acknowledged only if adding the new log
+							// succeeded; otherwise it stays in the reviewed list.
+							if (res.IsSuccess)
+							{
+								myApprovalLog.Acknowledged = true;
+								res += myApprovalLog.UpdateWOApprovalLog();
+							}
 						}
 					}
 				}
