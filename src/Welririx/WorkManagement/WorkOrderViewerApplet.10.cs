@@ -618,13 +618,13 @@ namespace Welririx.WorkManagement
 					string sLinkCount = "";
 					DBOperativeCollection dbOperativeC = new DBOperativeCollection();
 					IWorkOrderCollection linkedWorkOrders = (IWorkOrderCollection)NewComponent("Welririx.WorkManagement.WorkOrderCollection");
-					// This loads work orders that share this order's number but have a different
-					// link value, and the line shows their total count.
+					// This loads the other work orders that share this order's link value, and the
+					// line shows their total count.
 					dbOperativeC.Add(new IDOperativeByCommonID("WorkManagement",
-						"WorkOrder.WorkOrderLink", ComparisonOperator.NotEqual,
+						"WorkOrder.WorkOrderLink", ComparisonOperator.Equal,
 						workOrder.WorkOrderLink.WorkOrderNumber));
 					dbOperativeC.Add(new IDOperativeByCommonID("WorkManagement",
-						"WorkOrder.WorkOrderNumber", ComparisonOperator.Equal,
+						"WorkOrder.WorkOrderNumber", ComparisonOperator.NotEqual,
 						workOrder.WorkOrderNumber));
 					result += linkedWorkOrders.Load(dbOperativeC);
 					if (linkedWorkOrders.Count > 0)
