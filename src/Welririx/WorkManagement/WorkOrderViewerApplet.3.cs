@@ -305,7 +305,7 @@ namespace Welririx.WorkManagement
 						// A type code posted back in a control whose key ends in "typecodeEB"
 						// takes precedence over the saved work order, so the unit types follow the
 						// type the user has just picked. If several such keys are present, the
-						// last one read wins. A non-numeric value makes int.Parse throw.
+						// last one read wins. A non-numeric value is ignored.
 						IDictionaryEnumerator pce = VContext.ControlValues.GetEnumerator();
 						if (pce != null)
 						{
@@ -313,7 +313,11 @@ namespace Welririx.WorkManagement
 							{
 								if (pce.Key.ToString().EndsWith("typecodeEB") && pce.Value.ToString().Length > 0)
 								{
-									pendingAssetType = int.Parse (pce.Value.ToString());
+									int parsedAssetType;
+									if (int.TryParse(pce.Value.ToString(), out parsedAssetType))
+									{
+										pendingAssetType = parsedAssetType;
+									}
 								}
 							}
 						}
