@@ -379,23 +379,33 @@ namespace Welririx.WorkManagement
       if (bDefaultProdUnitToClassic)
       {
         //default back to the default classic layout except for the fact that we don't show the milestone code, which we've already handled.
-        ac.Style.Clear();
-        ac.Style.Add("Z-INDEX", "103");
-        ac.Style.Add("LEFT", "10px");
-        ac.Style.Add("POSITION", "absolute");
-        ac.Style.Add("Top", "68px");
+        if (ac != null)
+        {
+          ac.Style.Clear();
+          ac.Style.Add("Z-INDEX", "103");
+          ac.Style.Add("LEFT", "10px");
+          ac.Style.Add("POSITION", "absolute");
+          ac.Style.Add("Top", "68px");
+        }
 
-        ebPlannedProdUnitQty.Style.Add("Z-INDEX", "113");
-        ebPlannedProdUnitQty.Style.Add("LEFT", "10px");
-        ebPlannedProdUnitQty.Style.Add("POSITION", "absolute");
-        ebPlannedProdUnitQty.Style.Add("Top", "45px");
+        if (ebPlannedProdUnitQty != null)
+        {
+          ebPlannedProdUnitQty.Style.Add("Z-INDEX", "113");
+          ebPlannedProdUnitQty.Style.Add("LEFT", "10px");
+          ebPlannedProdUnitQty.Style.Add("POSITION", "absolute");
+          ebPlannedProdUnitQty.Style.Add("Top", "45px");
+        }
 
-        ebProductionUnit.Style.Add("Z-INDEX", "109");
-        ebProductionUnit.Style.Add("LEFT", "208px");
-        ebProductionUnit.Style.Add("POSITION", "absolute");
-        ebProductionUnit.Style.Add("Top", "45px");
+        if (ebProductionUnit != null)
+        {
+          ebProductionUnit.Style.Add("Z-INDEX", "109");
+          ebProductionUnit.Style.Add("LEFT", "208px");
+          ebProductionUnit.Style.Add("POSITION", "absolute");
+          ebProductionUnit.Style.Add("Top", "45px");
+        }
 
-        gbWOInfo.Height = Unit.Parse((gbWOInfo.Height.Value - 20).ToString());     //Slide all elements on form up 20px
+        if (gbWOInfo != null)
+          gbWOInfo.Height = Unit.Parse((gbWOInfo.Height.Value - 20).ToString());     //Slide all elements on form up 20px
       }
 
       return res;
@@ -524,7 +534,7 @@ namespace Welririx.WorkManagement
       if(MyConfig!= null)
       {
         //Loop through this configuration to find the default for creation by woHeaderConstraint
-        while (sDefaultString == "")
+        while (sDefaultString == "" && i < MyConfig.Items.Count)
         {
           WorkFlowItem wfCurrent = (WorkFlowItem)MyConfig.Items[i];
           if(wfCurrent.ID == WFItem)
