@@ -106,19 +106,22 @@ namespace Welririx.WorkManagement
 
 									if (result.IsSuccess)
 									{
-										// The commit result is overwritten by the message lookup
-										// that follows, so a failed commit is not reported to the
+										// The message lookup that follows runs only when the
+										// commit succeeds, so a failed commit is reported to the
 										// caller.
 										result = ((IComponent)inewWO).CommitTransaction("AddWO");
 									
-										string val = "Value Out Of Range";
-										// The message is shown only if the localized text is
-										// non-empty; the English default in val is the fallback
-										// passed by reference.
-										result = base.LoadLocalString( ref val, "ValueOutOfRange", new string[] { historical.PerformanceKey.Code.Code, inewWO.WorkOrderNumber.ToString() } );
-										if ( val != null && val.Length > 0 )
+										if (result.IsSuccess)
 										{
-											base.OpenMessageBox( val );
+											string val = "Value Out Of Range";
+											// The message is shown only if the localized text is
+											// non-empty; the English default in val is the fallback
+											// passed by reference.
+											result = base.LoadLocalString( ref val, "ValueOutOfRange", new string[] { historical.PerformanceKey.Code.Code, inewWO.WorkOrderNumber.ToString() } );
+											if ( val != null && val.Length > 0 )
+											{
+												base.OpenMessageBox( val );
+											}
 										}
 									}
 									else
