@@ -86,6 +86,7 @@ namespace Welririx.WorkManagement
             IEmployeeScheduleCollection empschedule = (IEmployeeScheduleCollection)CompList.GetByID(m_EmpSchedule);
             IWorkOrder woorder = (IWorkOrder)CompList.GetByID(bo_WorkOrder);
 
+            if (empschedule != null)
             foreach (IEmployeeSchedule empsched in empschedule)
             {
 
