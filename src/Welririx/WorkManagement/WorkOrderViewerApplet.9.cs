@@ -100,14 +100,11 @@ namespace Welririx.WorkManagement
 
                             if (result.IsSuccess)
                             {
-                                if (result.IsSuccess)
-                                {
-                                    result += estTask.CommitTransaction("AddEstimatedTask");
-                                }
-                                else
-                                {
-                                    result += estTask.RollBackTransaction("AddEstimatedTask");
-                                }
+                                result += estTask.CommitTransaction("AddEstimatedTask");
+                            }
+                            else
+                            {
+                                result += estTask.RollBackTransaction("AddEstimatedTask");
                             }
                         }
                         else
