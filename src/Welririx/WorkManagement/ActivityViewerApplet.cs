@@ -2512,7 +2512,7 @@ namespace Welririx.WorkManagement
 
 		public Result MilestoneFormulaPopupClosed(params object[] val)
 		{
-			string csControl = "";
+			string csControl = GetDecoratedName("ebFormula");
 			IMilestone oMstone = (IMilestone)this.CompList.GetByID(bo_Milestone);
 
 			if (val != null && val.Length > 0)
