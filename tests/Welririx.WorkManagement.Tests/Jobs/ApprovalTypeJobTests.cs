@@ -134,5 +134,42 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		/// <summary>
+		/// Two levels deleted in one grid submit, the second with an approval log: the first goes,
+		/// the second stays with its log.
+		/// </summary>
+		[Fact]
+		public void DeletingTwoLevelsKeepsTheOneWithApprovalLog()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WOApprovalType type = db.ApprovalType("Two levels", 1000m, 2000m);
+					IWOApprovalLevel[] levels = type.WOApprovalLevels.Cast<IWOApprovalLevel>().OrderBy(l => l.Name).ToArray();
+					WorkOrder wo = db.WorkOrder("");
+					db.Add(new WOApprovalLog { WorkOrder = wo, ApprovalType = type, ApprovalLevel = levels[1], SubmittedDateTime = DateTime.Now });
+
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ApprovalTypeViewerApplet", type.WOApprovalTypeKey.ToString()));
+					ApprovalTypeViewerApplet viewer = Launched<ApprovalTypeViewerApplet>(session, "ApprovalType/ApprovalTypeViewer.aspx");
+					GridState gs = Levels();
+					gs.BindSource(((IWOApprovalType)viewer.CompList.GetByID("WOApprovalType")).WOApprovalLevels);
+					WmDatabase.Ok(gs.DeleteRow(levels[1].WOApprovalLevelKey));
+					WmDatabase.Ok(gs.DeleteRow(levels[0].WOApprovalLevelKey));
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "gLevels", Value = gs }).RunRule("OnDeleteApprovalLevel"));
+
+					Assert.True(new WOApprovalLevel { WOApprovalLevelKey = levels[0].WOApprovalLevelKey }.LoadByKey().IsNoDataFound);
+					Result kept = new WOApprovalLevel { WOApprovalLevelKey = levels[1].WOApprovalLevelKey }.LoadByKey();
+					Assert.True(kept.IsSuccess && !kept.IsNoDataFound, "the level with an approval log was deleted");
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
