@@ -429,5 +429,43 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				Assert.Equal(type.SpotInspectionTypeKey, ((SpotInspectionType)saved.DetailCode).SpotInspectionTypeKey);
 			}
 		}
+
+		/// <summary>
+		/// A spot inspection added from the viewer and saved twice from the same open window is
+		/// stored once.
+		/// </summary>
+		[Fact]
+		public void SpotInspectionSavedTwiceFromTheSameWindowIsStoredOnce()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					ActivityDefinition activity = db.Activity("SPOT");
+					SpotInspectionType type = db.Add(new SpotInspectionType { Code = db.Prefix + "DEPTH", Description = "Pipe depth" });
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityViewerApplet", activity.ActivityCode));
+					ActivityViewerApplet viewer = Launched<ActivityViewerApplet>(session, "ActivityViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new TestField { ID = "gActivitySpotGrid", Value = new GridState("gActivitySpotGrid") }).RunRule("AddSpotInspectiontoActivity"));
+					ActivitySpotInspectionEditApplet edit = Launched<ActivitySpotInspectionEditApplet>(session, "ActivitySpotInspectionEdit.aspx");
+					IActivitySpotInspection spot = (IActivitySpotInspection)edit.CompList.GetByID("ActSpotInspection");
+					spot.DetailCode.Code = type.Code;
+					WmDatabase.Ok(Serve(edit).RunRule("AddSpotInspectiontoActivity"));
+					db.Track(spot);
+					WmDatabase.Ok(Serve(edit).RunRule("AddSpotInspectiontoActivity"));
+
+					ActivitySpotInspectionCollection stored = new ActivitySpotInspectionCollection();
+					int key = activity.ActivityDefinitionKey;
+					WmDatabase.Ok(stored.Load<IActivitySpotInspection>(x => x.Activity.ActivityDefinitionKey == key));
+					foreach (IActivitySpotInspection extra in stored.Cast<IActivitySpotInspection>().Where(x => x.ActivitySpotInspectionKey != spot.ActivitySpotInspectionKey)) { db.Track(extra); }
+					Assert.Equal(1, stored.Count);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
