@@ -921,7 +921,7 @@ namespace Welririx.WorkManagement
 				actualUnits = 0;
 
 				params2.Add(new DBParameter("@startDate", dtStartDate));
-				params2.Add(new DBParameter("@endDate", dtEndDate));
+				params2.Add(new DBParameter("@endDate", dtEndDate.Date.AddDays(1)));
 
 				//loops through the cost table and aggregates thems all together
 				for (int i=0;i<al.Count;i++)
@@ -936,7 +936,7 @@ namespace Welririx.WorkManagement
 					sqlStatement += " AND WO.ACTKEY = " + iActivityKey;
 					sqlStatement += " AND " + tempCost + ".HISTKEY = WO.HISTKEY ";
 					sqlStatement += " AND " + tempCost + ".CHRGDTTM >= @startDate";
-					sqlStatement += " AND " + tempCost + ".CHRGDTTM <= @endDate";
+					sqlStatement += " AND " + tempCost + ".CHRGDTTM < @endDate";
 
 					// The union is always followed by the units select after the loop, so the last
 					// cost branch never leaves a dangling UNION ALL.
@@ -948,7 +948,7 @@ namespace Welririx.WorkManagement
 				sqlStatement += " WHERE WO.PLANKEY = " + iPlanKey;
 				sqlStatement += " AND WO.ACTKEY = " + iActivityKey;
 				sqlStatement += " AND WO.COMPDTTM >= @startDate";
-				sqlStatement += " AND WO.COMPDTTM <= @endDate";
+				sqlStatement += " AND WO.COMPDTTM < @endDate";
 
 				oResult += DataServices.ExecSQL(provider, sqlStatement, params2, out oDs);
 
@@ -1013,7 +1013,7 @@ namespace Welririx.WorkManagement
 
 			DBParameterCollection params2 = new DBParameterCollection();
 			params2.Add(new DBParameter("@startDate", dtStart));
-			params2.Add(new DBParameter("@endDate", dtEnd));
+			params2.Add(new DBParameter("@endDate", dtEnd.Date.AddDays(1)));
 
 			ArrayList al = new ArrayList();
 
@@ -1034,9 +1034,9 @@ namespace Welririx.WorkManagement
 				strSQL += " AND IC.InspType = " + iInspectionType;
 				strSQL += " AND IC.CompType = " + iAssetType;
 				strSQL += " AND PD.FromDate <= IC.CHRGDTTM ";
-				strSQL += " AND PD.ToDate >= IC.CHRGDTTM ";
+				strSQL += " AND PD.ToDate >= CAST(IC.CHRGDTTM AS DATE) ";
 				strSQL += " AND IC.CHRGDTTM >= @startDate";
-				strSQL += " AND IC.CHRGDTTM <= @endDate";
+				strSQL += " AND IC.CHRGDTTM < @endDate";
 
 				// UNION ALL goes only between branches, since nothing follows the last one.
 				if(i < al.Count-1)
@@ -1061,13 +1061,13 @@ namespace Welririx.WorkManagement
 			{
 				params2.Clear();
 				params2.Add(new DBParameter("@startDate", dtStart));
-				params2.Add(new DBParameter("@endDate", dtEnd));
+				params2.Add(new DBParameter("@endDate", dtEnd.Date.AddDays(1)));
 				strSQL = " SELECT COUNT( TBL.InspKey )";
 				strSQL += " FROM " + strTablesProductFamily + " TBL ";
 				strSQL += " WHERE TBL.PlanKey = " + iPlanKey;
 				strSQL += " AND TBL.INSPTYPEKEY = " + iInspectionType;
 				strSQL += " AND TBL.COMPDTTM >= @startDate";
-				strSQL += " AND TBL.COMPDTTM <= @endDate";
+				strSQL += " AND TBL.COMPDTTM < @endDate";
                 
 				// This assigns rather than adds, so a success from the cost query is replaced by
 				// the outcome of the count query.
