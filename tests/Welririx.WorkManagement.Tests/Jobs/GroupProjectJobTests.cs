@@ -328,5 +328,55 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			foreach (object c in items) { db.Track((Welririx.Core.Business.IComponent)c); }
 			return items;
 		}
+
+		[Fact]
+		public void AnOrderRemovedFromTheWizardListAfterAnotherWasRemovedAndOneAddedIsTheOneThatGoes()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("GP");
+				WorkOrder[] orders = Enumerable.Range(0, 4)
+					.Select(i => db.Add(new WorkOrder { Activity = act, Location = db.Prefix + i })).ToArray();
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectCreatorApplet", null));
+					GroupProjectCreatorApplet create = Launched<GroupProjectCreatorApplet>(session, "GroupProject/CreateGroupProject.aspx");
+					IWorkOrderCollection listed = (IWorkOrderCollection)create.CompList.GetByID("GroupWorkOrders");
+					GridState wizardGrid = new GridState("gridActivitiesAndAssets");
+					wizardGrid.Columns.Add(new GridColumn("gcRowKey", "", "GroupProject#.GroupProjectKey"));
+					wizardGrid.KeyColumn = "gcRowKey";
+					Func<Page> wizard = () => Serve(create, new TestField { ID = "gridActivitiesAndAssets", Value = wizardGrid });
+					Action<WorkOrder> addExisting = wo =>
+					{
+						WmDatabase.Ok(wizard().RunRule("AddExistingWORule"));
+						PickInLookup(db, Launched<GroupProjectWorkOrderLookupApplet>(session, "Host.aspx"), wo.WorkOrderNumber);
+						Assert.Contains("GroupProject/CreateGroupProject.aspx", AppletStore.TakeNavigation(session));
+					};
+					// The delete link of an order's row, then the grid's delete rule.
+					Action<WorkOrder> remove = wo =>
+					{
+						wizardGrid.BindSource(listed);
+						IWorkOrder row = listed.Cast<IWorkOrder>().Single(w => w.WorkOrderNumber == wo.WorkOrderNumber);
+						WmDatabase.Ok(wizardGrid.DeleteRow(row.GroupProject.GroupProjectKey));
+						WmDatabase.Ok(wizard().RunRule("RemoveActivityAssetRule"));
+					};
+
+					addExisting(orders[0]);
+					addExisting(orders[1]);
+					addExisting(orders[2]);
+					remove(orders[1]);
+					addExisting(orders[3]);
+					remove(orders[2]);
+					Assert.Equal(new[] { orders[0].WorkOrderNumber, orders[3].WorkOrderNumber },
+						listed.Cast<IWorkOrder>().Select(w => w.WorkOrderNumber).ToArray());
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
