@@ -139,7 +139,7 @@ namespace Welririx.WorkManagement
 				    // lookup does not block the add.
 				    result = AddNewPlantEquipmentUsage(
 					    grpProjPlantCost.EquipmentUnit.ID,
-					    grpProjPlantCost.EquipmentUnit.UnitType,
+					    grpProjPlantCost.EquipmentType.Code,
 					    grpProjPlantCost.Operator.EmployeeID,
 					    grpProjPlantCost.QuantityUsed,
 					    grpProjLaborCost.HoursWorked,
