@@ -139,10 +139,15 @@ namespace Welririx.WorkManagement
             IGroupProjectLaborCost timeCost = (IGroupProjectLaborCost)this.CompList.GetByID("persist2");
             
             result = CheckChargeFields(true);
+            string dateChargeTo = (string)GetStateValue("DateChargeTo");
 
             if (result.IsSuccess)
             {
                 result = AddNewLaborUsage(employeeID, jobClassification, hoursWorked, comments, laborCost.ChargeDateTime, laborCost.ChargeDateTimeEnd, timeCost.ChargeDateTime, timeCost.ChargeDateTimeEnd);               
+            }
+            if (dateChargeTo == "No")
+            {
+                laborCost.ChargeDateTimeEnd = DateTime.MinValue;
             }
 
             return result;
@@ -467,9 +472,7 @@ namespace Welririx.WorkManagement
                 if (result.IsSuccess)
                 {
                     result += groupProject.CommitTransaction(CostTransactionName);
-                    // Plain assignment here means the commit's result is replaced by the reload's
-                    // result.
-                    result = groupProject.GroupProjectContractorCosts.Load();
+                    result += groupProject.GroupProjectContractorCosts.Load();
                 }
                 else
                 {
