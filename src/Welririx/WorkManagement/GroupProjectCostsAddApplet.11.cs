@@ -637,12 +637,17 @@ namespace Welririx.WorkManagement
             IGroupProjectLaborCost thePersist2 = (IGroupProjectLaborCost)CompList.GetByID("persist2");
             // The charge fields are checked here and checked again inside the overload.
             result = CheckChargeFields(true);
+            string dateChargeTo = (string)GetStateValue("DateChargeTo");
             if (result.IsSuccess)
             {
                 // Add the Group Project Costs
                 result = AddNewVehicleUsage(vehicleID, vehicleType, operatorID, usage, totalUsage, comments,
                                     thePersist.ChargeDateTime, thePersist.ChargeDateTimeEnd,
                                     thePersist2.ChargeDateTime, thePersist2.ChargeDateTimeEnd);
+            }
+            if (dateChargeTo == "No")
+            {
+                thePersist.ChargeDateTimeEnd = DateTime.MinValue;
             }
 
             return result;
@@ -688,9 +693,7 @@ namespace Welririx.WorkManagement
                 if (result.IsSuccess)
                 {
                     result += theParent.CommitTransaction(CostTransactionName);
-                    // This assignment replaces the commit result with the result of reloading the
-                    // vehicle costs.
-                    result = theParent.GroupProjectVehicleCosts.Load();
+                    result += theParent.GroupProjectVehicleCosts.Load();
                 }
                 else
                 {
