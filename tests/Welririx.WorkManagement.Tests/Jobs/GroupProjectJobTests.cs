@@ -320,6 +320,60 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		[Fact]
+		public void FleetUsageOfAUnitTypedAfterTheLookupIsChargedAtThatUnitsTypeAndClearsTheDefaultedEndDate()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				GroupProject gp = db.Add(new GroupProject { ProjectDescription = db.Prefix + "Fleet" });
+				Welririx.AssetManagement.Fleet.FleetEquipmentType loader = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipmentType { Code = db.Prefix + "LD", Rate = 40m });
+				Welririx.AssetManagement.Fleet.FleetEquipmentType grader = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipmentType { Code = db.Prefix + "GR", Rate = 90m });
+				Welririx.AssetManagement.Fleet.FleetEquipment picked = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipment { ID = db.Prefix + "U1", UnitType = loader });
+				Welririx.AssetManagement.Fleet.FleetEquipment typed = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipment { ID = db.Prefix + "U2", UnitType = grader });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectViewerApplet", gp.GroupProjectKey.ToString()));
+					GroupProjectViewerApplet viewer = Launched<GroupProjectViewerApplet>(session, "GroupProject/GroupProjectViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new UserControlContainer { ID = "uccCostsGrid" }).RunRule("Swap_Usage", "tpgUsage"));
+					GroupProjectCostsApplet costsTab = AppletStore.All(session).OfType<GroupProjectCostsApplet>().Last();
+					WmDatabase.Ok(Serve(costsTab).RunRule("EventAddCost"));
+					GroupProjectCostsAddApplet add = Launched<GroupProjectCostsAddApplet>(session, "GroupProject/GroupProjectCostsAdd.aspx");
+					add.EndRequest();
+
+					// The first unit picked in the lookup, then the second unit's ID typed over it; no end date.
+					GridState lookup = new GridState("gdResults");
+					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
+					lookup.KeyColumn = "gcAssetKey";
+					DataTable units = new DataTable();
+					units.Columns.Add("AssetKey", typeof(int));
+					units.Rows.Add(picked.AssetKey);
+					WmDatabase.Ok(lookup.AddData(units));
+					lookup.SelectedKey = picked.AssetKey;
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseFleetEQ", lookup));
+					IGroupProjectFleetEquipmentCost fleet = (IGroupProjectFleetEquipmentCost)add.CompList.GetByID("GroupProjectFleetEquipmentCost");
+					Assert.Equal(loader.Code, fleet.EquipmentType.Code);
+					IGroupProjectLaborCost charge = (IGroupProjectLaborCost)add.CompList.GetByID("persist");
+					charge.ChargeDateTime = new DateTime(2026, 12, 14);
+					fleet.QuantityUsed = 3;
+					DropDownBox costType = new DropDownBox { ID = "DropDownBoxCostType" };
+					costType.AddItem("Fleet Equipment", "FleetEquipment");
+					costType.SelectedValue = "FleetEquipment";
+					WmDatabase.Ok(Serve(add, costType, new EditBox { ID = "AssetControl_FEQ_SearchEdit_ebID", Text = typed.ID }).RunRule("RuleAddResource"));
+
+					IGroupProjectFleetEquipmentCost saved = Tracked<GroupProjectFleetEquipmentCostCollection, IGroupProjectFleetEquipmentCost>(db, new GroupProjectFleetEquipmentCostCollection { GroupProject = gp.GroupProjectKey }).Single();
+					Assert.Equal(typed.AssetKey, saved.EquipmentUnit.AssetKey);
+					Assert.Equal(grader.Code, saved.EquipmentType.Code);
+					Assert.Equal(DateTime.MinValue, charge.ChargeDateTimeEnd);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
 		/// <summary>The costs the collection loads, remembered for deletion.</summary>
 		private static TItem[] Tracked<TColl, TItem>(WmDatabase db, TColl costs) where TColl : Welririx.Core.Business.IComponentCollection
 		{
