@@ -813,8 +813,9 @@ namespace Welririx.WorkManagement
 
 					for (n = 0; n < uniqueGridValues.Count; n++)
 					{
-						result += GetSubGridDataTableAndTotals(out alSubGridData, m_subTotalType, ((string)uniqueGridValues[n]), oSRC); 
-						if (result.IsSuccess && !(result.IsNoDataFound))
+						Result groupResult = GetSubGridDataTableAndTotals(out alSubGridData, m_subTotalType, ((string)uniqueGridValues[n]), oSRC);
+						result += groupResult.IsSuccess ? Result.Success : groupResult;
+						if (result.IsSuccess && !(groupResult.IsNoDataFound))
 						{
 							SubTotal = 0;
 							result += CalculateSubTotal(alSubGridData, out SubTotal);
