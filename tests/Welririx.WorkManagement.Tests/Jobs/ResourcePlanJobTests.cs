@@ -178,5 +178,30 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void ADateThatIsNoDateIsRefused()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ResourcePlanCreateApplet", null));
+					ResourcePlanCreateApplet create = Launched<ResourcePlanCreateApplet>(session, "ResourcePlanner/ResourcePlanCreate.aspx");
+					IPlan plan = (IPlan)create.CompList.GetByID("ResourcePlan");
+					plan.Code = db.Prefix + "P";
+					plan.Description = "Winter patching";
+					WmDatabase.Ok(Serve(create, Range("srPlanDate", "2027-01-01", "31.03.2027x")).RunRule("SavePlan"));
+					Assert.Equal(0, plan.PlanKey);
+					Assert.DoesNotContain("ResourcePlanCreateFinish.aspx", AppletStore.TakeNavigation(session) ?? "");
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
