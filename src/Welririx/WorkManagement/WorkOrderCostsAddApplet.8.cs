@@ -339,7 +339,7 @@ namespace Welririx.WorkManagement
                     }
                     else
                     {
-                        gridSchedules.ClearData();
+                        gridSchedules_A.State.ClearData();
                     }
                 }
             }
