@@ -157,5 +157,55 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void JobClassLaborKeepsThePayTypesBenefitMultiplier()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("JCLASS");
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act });
+				Welririx.Resources.JobClass laborer = db.Add(new Welririx.Resources.JobClass { Code = db.Prefix + "JC", HourlyRate = 20m, BenefitRate = 3m });
+				Welririx.Resources.PayType overtime = db.Add(new Welririx.Resources.PayType { Code = db.Prefix + "OT", RateMultiplier = 1.5, BenefitMultiplier = 1 });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddResourceUsages"));
+					WorkOrderCostsAddApplet add = Launched<WorkOrderCostsAddApplet>(session, "CostsAdd.aspx");
+					add.EndRequest();
+
+					// 8 h of the job class at overtime: (20 x 8 x 1.5) + (3 x 1 x 8) = 264.
+					ILaborCost entry = (ILaborCost)add.CompList.GetByID("LaborCost");
+					ILaborCost charge = (ILaborCost)add.CompList.GetByID("persist");
+					ILaborCost times = (ILaborCost)add.CompList.GetByID("persist2");
+					charge.ChargeDateTime = new DateTime(2026, 12, 14);
+					times.ChargeDateTime = new DateTime(2026, 12, 14, 8, 0, 0);
+					times.ChargeDateTimeEnd = new DateTime(2026, 12, 14, 16, 0, 0);
+					charge.Rate = 20m;
+					charge.JobClassification.Code = laborer.Code;
+					charge.PayType.Code = overtime.Code;
+					entry.HoursWorked = 8;
+					DropDownBox costType = new DropDownBox { ID = "DropDownBoxCostType" };
+					costType.AddItem("Labor Job Class", "LaborJobClass");
+					costType.SelectedValue = "LaborJobClass";
+					Result added = Serve(add, costType, new EditBox { ID = "ebActivity", Text = act.ActivityCode }).RunRule("RuleAddResource");
+					LaborCostCollection costs = new LaborCostCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(costs.Load());
+					foreach (ILaborCost c in costs) { db.Track(c); }
+					WmDatabase.Ok(added);
+					ILaborCost cost = costs.Cast<ILaborCost>().Single();
+					Assert.Equal(264m, cost.TotalCost);
+					Assert.Equal(1.5, cost.RateMultiplier, 3);
+					Assert.Equal(1.0, cost.BenefitMultiplier, 3);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
