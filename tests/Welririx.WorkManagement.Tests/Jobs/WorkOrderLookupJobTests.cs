@@ -230,5 +230,32 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				Assert.False(new WorkOrder { WorkOrderNumber = other.WorkOrderNumber }.LoadByKey().IsNoDataFound);
 			}
 		}
+
+		[Fact]
+		public void ScheduleMarksTheOpenPastDueOrderOverdueAndNotTheCompletedOne()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("DUE");
+				DateTime past = DateTime.Today.AddDays(-10);
+				WorkOrder open = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Open", ScheduledDateTime = past, DueDateTime = past.AddDays(1) });
+				WorkOrder done = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Done", ScheduledDateTime = past, DueDateTime = past.AddDays(1), CompletedDateTime = past.AddDays(2) });
+				TestSession session = new TestSession();
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderLookupApplet", null));
+				WorkOrderLookupApplet lookup = Launched<WorkOrderLookupApplet>(session, "Host.aspx");
+				GridState gs = Selected(Search(lookup, db.Prefix), open, done);
+
+				WmDatabase.Ok(Serve(lookup, new TestField { ID = "gdSearch", Value = gs }).RunRule("LookupWOProjectViewer"));
+				Assert.Contains("WorkOrderProjectViewer.aspx", AppletStore.TakeNavigation(session));
+				WorkOrderScheduleViewer viewer = new WorkOrderScheduleViewer { ID = "SchedViewer" };
+				Serve(lookup, viewer);
+				WmDatabase.Ok(lookup.RunInitialLoad());
+				System.IO.StringWriter html = new System.IO.StringWriter();
+				viewer.RenderControl(new System.Web.UI.HtmlTextWriter(html));
+				string[] rows = html.ToString().Split(new[] { "<tr>" }, StringSplitOptions.None);
+				Assert.Contains("wx-block-overdue", rows.Single(r => r.Contains(act.ActivityCode + " # " + open.WorkOrderNumber + "<")));
+				Assert.DoesNotContain("wx-block-overdue", rows.Single(r => r.Contains(act.ActivityCode + " # " + done.WorkOrderNumber + "<")));
+			}
+		}
 	}
 }
