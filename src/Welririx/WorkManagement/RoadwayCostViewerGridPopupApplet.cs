@@ -414,7 +414,7 @@ namespace Welririx.WorkManagement
       {
         if (dUserStart < dRWStart)
           dUserStart = dRWStart;
-        if (dUserEnd > dRWEnd)
+        if (dUserEnd == 0.0 || dUserEnd > dRWEnd)
           dUserEnd = dRWEnd;
         if (dUserStart < dUserEnd)
           dLength = dUserEnd - dUserStart;
@@ -451,7 +451,7 @@ namespace Welririx.WorkManagement
       {
         if (dUserStart < dRWStart)
           dUserStart = dRWStart;
-        if (dUserEnd > dRWEnd)
+        if (dUserEnd == 0.0 || dUserEnd > dRWEnd)
           dUserEnd = dRWEnd;
         if (dUserStart < dUserEnd)
         {
