@@ -550,7 +550,7 @@ namespace Welririx.WorkManagement
         // Each branch returns the prorated cost and its branch index as a string; AddDataTableRow
         // uses that index (0 to 7) to pick the cost column, so the order of the table names above
         // must match gcContCost through gcFEQCost.
-        sql = sql + "SELECT (TOTCOST * " + (object) percentDistanceSelected + "), '" + (object) index + "'";
+        sql = sql + "SELECT (TOTCOST * " + percentDistanceSelected.ToString(System.Globalization.CultureInfo.InvariantCulture) + "), '" + (object) index + "'";
         sql = sql + " FROM WORKMANAGEMENT." + arrayList[index];
         sql = sql + " WHERE HISTKEY = " + (object) iWorkOrderNumber;
         if (this.m_dtChargeFrom != Welririx.Core.Business.NullDefault.DateTimeDefault)
@@ -574,7 +574,7 @@ namespace Welririx.WorkManagement
         if (this.m_bAttachedAssets && !this.m_alAssetKeys.Contains((object) oWO.Asset.AssetKey))
         {
           sql += " UNION ALL ";
-          sql = sql + "SELECT (CST.TOTCOST * " + (object) percentDistanceSelected + "), '" + (object) index + "'";
+          sql = sql + "SELECT (CST.TOTCOST * " + percentDistanceSelected.ToString(System.Globalization.CultureInfo.InvariantCulture) + "), '" + (object) index + "'";
           sql += " FROM WORKMANAGEMENT.HISTORY WO, ASSETMANAGEMENT_ROADWAY.RWCOMP RWCOMP, ";
           sql = sql + " WORKMANAGEMENT." + arrayList[index] + " CST ";
           sql = sql + " WHERE RWCOMP.COMPKEY = " + (object) oWO.Asset.AssetKey;
