@@ -203,5 +203,37 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void TextThatIsNotADateShowsTheMessageInsteadOfSaving()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				Plan plan = db.Add(new Plan { Code = db.Prefix + "N", Description = "Not a date", FromDate = new DateTime(2027, 2, 1), ToDate = new DateTime(2027, 4, 30) });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ResourcePlanViewerApplet", plan.PlanKey.ToString()));
+					ResourcePlanViewerApplet viewer = Launched<ResourcePlanViewerApplet>(session, "ResourcePlanner/ResourcePlanViewer.aspx");
+					viewer.EndRequest();
+					Page first = Serve(viewer);
+					WmDatabase.Ok(viewer.RunInitialLoad());
+					first.EndServing();
+					WmDatabase.Ok(Serve(viewer).RunRule("PopupUpdatePlannedDates"));
+					UpdatePlanDatePopupApplet popup = Launched<UpdatePlanDatePopupApplet>(session, "ResourcePlanner/UpdatePlanDates.aspx");
+					popup.EndRequest();
+					WmDatabase.Ok(Serve(popup, Range("srPlanDates", "2027-02-01", "next May")).RunRule("SaveDates"));
+					Assert.False(popup.IsClosed);
+					Plan read = new Plan { PlanKey = plan.PlanKey };
+					WmDatabase.Ok(read.LoadByKey());
+					Assert.Equal(new DateTime(2027, 4, 30), read.ToDate);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
