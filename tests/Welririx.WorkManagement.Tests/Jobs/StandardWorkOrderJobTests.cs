@@ -165,5 +165,31 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				Assert.Equal("Room 7", wo.BuildingRoom);
 			}
 		}
+
+		[Fact]
+		public void DeleteOfSeveralGoesOnPastOneAlreadyRemoved()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				StandardWorkOrder removed = db.Add(new StandardWorkOrder { Name = db.Prefix + "Gone" });
+				StandardWorkOrder kept = db.Add(new StandardWorkOrder { Name = db.Prefix + "Next" });
+				TestSession session = new TestSession();
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.StandardWorkOrderLookupApplet", null));
+				StandardWorkOrderLookupApplet lookup = Launched<StandardWorkOrderLookupApplet>(session, "Host.aspx");
+				Grid grid = new Grid { ID = "gdSearch", DataMember = "StandardWorkOrderCollection", MultiSelect = true };
+				grid.Columns.Add(new GridColumn("gcKey", "", "StandardWorkOrderKey"));
+				grid.Columns.Add(new GridColumn("gcName", "Name", "Name"));
+				grid.KeyColumn = "gcKey";
+				Page lookupPage = Serve(lookup, grid);
+				grid.State.BindSource(new StandardWorkOrderCollection { removed, kept });
+				WmDatabase.Ok(grid.State.SelectRowByKey(removed.StandardWorkOrderKey, true));
+				WmDatabase.Ok(grid.State.SelectRowByKey(kept.StandardWorkOrderKey, true));
+
+				// The first selected row was deleted elsewhere after the search; the second is still deleted.
+				WmDatabase.Ok(new StandardWorkOrder { StandardWorkOrderKey = removed.StandardWorkOrderKey }.Delete());
+				lookupPage.RunRule("DeleteStandardWorkOrders", "Yes");
+				Assert.True(new StandardWorkOrder { StandardWorkOrderKey = kept.StandardWorkOrderKey }.LoadByKey().IsNoDataFound);
+			}
+		}
 	}
 }
