@@ -1295,7 +1295,7 @@ namespace Welririx.WorkManagement
 				// table order here fixes which cost slot a row fills: 0 contractor, 1 labour, 2
 				// material, 3 tool, 4 vehicle, 5 extra, 6 plant, 7 fleet. This must match the
 				// order of the cost columns added in AddCommonGridColumns.
-				query += "SELECT (TOTCOST * " + percentDistanceSelected + "), CHRGDTTM, '"+ i + "'";
+				query += "SELECT (TOTCOST * " + percentDistanceSelected.ToString(System.Globalization.CultureInfo.InvariantCulture) + "), CHRGDTTM, '"+ i + "'";
 				query += " FROM CRM." + tableNames[i];
 				query += " WHERE SERVNO = " + serviceReqID;
 				if(i != tableNames.Count-1) // if this wasn't the last, put in since were in order "UNION ALL"
