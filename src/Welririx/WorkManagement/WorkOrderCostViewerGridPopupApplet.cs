@@ -309,13 +309,13 @@ namespace Welririx.WorkManagement
 			{
 				DateTime dtSelected = DateTime.Parse(sValue);
 
-				// Month numbers alone are compared, so a bound in another year can still be
-				// replaced; e.g. picking 2 Mar with no bounds gives 2 Mar to 1 Apr.
-				if ( m_dtChargeFrom.Month < dtSelected.Month || m_dtChargeFrom == NullDefault.DateTimeDefault )
+				// The whole dates are compared, so the range is cut to the selected month; e.g.
+				// picking 2 Mar with no bounds gives 2 Mar to 1 Apr.
+				if ( m_dtChargeFrom < dtSelected || m_dtChargeFrom == NullDefault.DateTimeDefault )
 				{
 					m_dtChargeFrom = dtSelected;
 				}
-				if ( m_dtChargeTo.Month > dtSelected.Month || m_dtChargeTo == NullDefault.DateTimeDefault )
+				if ( m_dtChargeTo > dtSelected.AddMonths(1).AddDays(-1) || m_dtChargeTo == NullDefault.DateTimeDefault )
 				{
 					// Adding one month and taking away one day gives the day before the same date
 					// next month.
