@@ -1,6 +1,6 @@
 -- Rows the screens need before any input, loaded by the core's schema step
 -- (Welririx.Core.Data.Mapping.DatabaseSchema) into a database that has no user yet.
--- Component helpers append their code tables (statuses, priorities, ...) below their own heading.
+-- Each component's code tables (statuses, priorities, ...) are below its own heading.
 
 -- Core: the start user (web.config appSettings SignedInUser) and the access tree with his rights.
 INSERT INTO core_accesscontrol.accessuser (userkey, username, employeeid, fullname) VALUES (1, 'wmadmin', 'WMADMIN', 'Work Management Administrator');
@@ -145,7 +145,7 @@ INSERT INTO core.eventhandler (handlerkey, handlerdisplayname, owner, classname,
 INSERT INTO workmanagement.activitycategory (catkey, categoryname, parent) VALUES (1, 'Activities', NULL);
 -- and a first category under it for the activities users file (keys of the tree's categories have two digits, see below).
 INSERT INTO workmanagement.activitycategory (catkey, categoryname, parent) VALUES (10, 'General', 1);
--- Other modules (helper other-components): the rights the asset type and stock area checks ask for
+-- Other modules: the rights the asset type and stock area checks ask for
 -- when no item exists for the one type or area (Welririx.AssetManagement.AssetType.HasWorkOrderAccess
 -- and HasAccess, Welririx.Inventory.StockArea.HasStockAreaAccess).
 INSERT INTO core_accesscontrol.accessgroup (accessgroupkey, accessgroupname, parentkey, sourcegroupkey, display) VALUES (60, 'Asset Type', 10, 0, 'Y');
@@ -163,7 +163,7 @@ INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey)
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70011, 'View', 62);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70012, 'Edit', 62);
 INSERT INTO core_accesscontrol.accessitem (accessid, accessname, accessgroupkey) VALUES (70021, 'Issue', 64);
--- Other modules (helper other-components): the start user's employee record, the resource code
+-- Other modules: the start user's employee record, the resource code
 -- tables the cost and resource plan screens look codes up in, and one stocked part (store MAIN,
 -- location A1) so that materials can be issued.
 INSERT INTO resources.unitofwork (unitofworkkey, code, description) VALUES (2, 'HR', 'Hours');
@@ -188,7 +188,7 @@ INSERT INTO inventory.stockarea (stockareakey, stockarea, description, isdeleted
 INSERT INTO inventory.stocklocation (stocklocationkey, stockareakey, locationname, isdeleted) VALUES (2, 2, 'A1', 0);
 INSERT INTO inventory.partcatalog (partkey, partnumber, description, isdeleted, isserialized, istrackedbylotnumber, billcost, stockuom) VALUES (2, 'PIPE-6', 'Pipe, 6 in', 0, 'N', 'N', 14.00, 'EA');
 INSERT INTO inventory.stockinformation (stockinformationkey, partkey, stockareakey, stocklocationkey, isdeleted, quantityonhand, averagecost, issueuom) VALUES (2, 2, 2, 2, 0, 100, 12.50, 'EA');
--- Job 6, work order costs (helper costs): one service contract with a line item that ACME is paid
+-- Work order costs: one service contract with a line item that ACME is paid
 -- for, and one usage group (a laborer and a pickup), for the contracted services and usage groups
 -- of the resource usage screen.
 INSERT INTO contract.servicecontract (contractkey, contractid, description) VALUES (2, 'C-100', 'Street repairs');
@@ -200,12 +200,12 @@ INSERT INTO resourcesmanager_scheduling.usagegroupitem (usagegroupitemkey, usage
 
 INSERT INTO core_accesscontrol.userright (userrightkey, userkey, accessid) SELECT ROW_NUMBER() OVER (ORDER BY accessid), 1, accessid FROM core_accesscontrol.accessitem;
 
--- Job 1, activity definitions (helper job-activity): the tree's rules take a category key from a
+-- Activity definitions: the tree's rules take a category key from a
 -- "Category.<key>" node only when the key has two digits or more (ActivityDefinitionApplet
 -- CreateActivityRule, OnAddCategory), so category keys start at 10 (the seeded one) and new ones follow.
 SELECT setval('workmanagement.activitycategory_key_seq', 10);
 
--- Jobs 14 and 17, work order approvals and the dashboard (helper job-dashboard): the start user, who
+-- Work order approvals and the dashboard: the start user, who
 -- holds every access item above, also holds those the setup screens add later (the level items of a new
 -- approval type, WOApprovalLevel.CheckApprovalLevelPermission), so that he can review approvals; the
 -- grant goes when the item goes.

@@ -12,7 +12,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Jobs 1 and 2 (activity definitions, the activity viewer) through their applets as the start
+	/// Activity definitions and the activity viewer through their applets as the start
 	/// page, the launcher and the pages join them: add and rename a category in the tree, create an
 	/// activity in it (a taken code is refused), open it in the viewer by code, edit and expire it,
 	/// add a task and a milestone, duplicate it, then delete the activities and the category; a

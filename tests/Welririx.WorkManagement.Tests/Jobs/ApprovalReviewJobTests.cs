@@ -12,7 +12,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 14 (work order approvals) from the start page: a work order whose activity needs
+	/// Work order approvals from the start page: a work order whose activity needs
 	/// approval is pending for its assignee and for review by the holder of the level's right; he
 	/// approves it through the review window, it moves to the reviewed list, and Done clears it;
 	/// the approval log window (UpdateApprovalLogApplet) asks for a reviewer with the review date.

@@ -11,7 +11,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 13 (approval types) through its applets as the start page, the launcher and the pages
+	/// Approval types through its applets as the start page, the launcher and the pages
 	/// join them: create (required name, then two levels in the viewer), find with the lookup,
 	/// open the viewer from the result, change the type and a level and read them back.
 	/// </summary>

@@ -9,7 +9,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 7 (bulk work order completion) through its applets as the start page, the launcher and
+	/// Bulk work order completion through its applets as the start page, the launcher and
 	/// the pages join them: find the open work orders of an activity, select two, leave the
 	/// completion date empty (refused), then complete them with a date and hours; the third stays
 	/// open and alone in the refreshed list.

@@ -10,7 +10,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 12 (cost viewers) as the start page opens the work order cost viewer: a search by
+	/// Cost viewers as the start page opens the work order cost viewer: a search by
 	/// activity code, subtotalled on the activity, lists one row per activity with the sum of the
 	/// work orders' costs by cost type and the grand total in the grid's title. The service request
 	/// cost viewer lists each request found with its costs (CRM.ICST* tables).

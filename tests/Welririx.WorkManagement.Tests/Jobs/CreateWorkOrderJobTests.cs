@@ -10,7 +10,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 3 (create a work order) through the wizard's pages as the start page and the launcher
+	/// Create a work order through the wizard's pages as the start page and the launcher
 	/// join them: an unknown activity code is refused with its message; the activity's code leads
 	/// to the task check-list (one task is optional), the details page saves the work order with
 	/// its first milestone, the ticked task planned and its estimated cost, the summary page

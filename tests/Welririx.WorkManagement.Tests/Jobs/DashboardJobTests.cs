@@ -15,7 +15,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 17 (dashboard items) as the start page shows them for a signed-in supervisor: his open
+	/// Dashboard items as the start page shows them for a signed-in supervisor: his open
 	/// work orders (all, then only his employees' by his preference), his employees' open ones, his
 	/// closed ones, his to-do list, the work order calendar (schedules) and the assigned calendar,
 	/// whose item he moves to another day.

@@ -10,7 +10,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 5, planned tasks tab: the grid's Add opens the task definitions of the work order's
+	/// The work order viewer's planned tasks tab: the grid's Add opens the task definitions of the work order's
 	/// activity, the selected one becomes a planned task, and Complete all tasks stores the
 	/// completion entered in its window.
 	/// </summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 16 (global settings) through its applets as the page's buttons join them: add a work
+	/// Global settings through its applets as the page's buttons join them: add a work
 	/// order detail page (bulk update only, for an activity) from the settings window, edit it from
 	/// the grid's selection, and see both grids reloaded.
 	/// </summary>

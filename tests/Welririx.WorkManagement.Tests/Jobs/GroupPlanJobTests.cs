@@ -11,7 +11,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 11 (group plans) through its applets as the start page and the pages join them: create
+	/// Group plans through its applets as the start page and the pages join them: create
 	/// a group plan (its code required), open it from the created page, add a resource plan by its
 	/// code (an unknown code adds nothing), and find the group with the lookup.
 	/// </summary>

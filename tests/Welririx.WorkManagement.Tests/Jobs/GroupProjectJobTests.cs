@@ -12,7 +12,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 9 (group projects) through its applets as the start page, the launcher and the pages
+	/// Group projects through its applets as the start page, the launcher and the pages
 	/// join them: the wizard (required description, an existing work order added through the
 	/// work order lookup, save), the lookup finding the project, its viewer attaching a second
 	/// work order and detaching the first; the wizard from an activity (one work order for each

@@ -11,7 +11,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 10 (resource plans) through its applets as the start page and the pages join them:
+	/// Resource plans through its applets as the start page and the pages join them:
 	/// create a plan (its dates required), open it from the created page, add an activity row,
 	/// commit it through the commit popup, find it with the lookup and delete it there.
 	/// </summary>

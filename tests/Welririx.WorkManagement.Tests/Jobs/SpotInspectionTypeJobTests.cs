@@ -10,7 +10,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 15 (spot inspection types) through its applets as the start page and the pages join
+	/// Spot inspection types through its applets as the start page and the pages join
 	/// them: add a decimal type (too many decimals refused, then saved), edit it from the grid,
 	/// find it with the filter popup, delete it from the grid.
 	/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 8 (standard work orders) through its applets as the start page and the pages join
+	/// Standard work orders through its applets as the start page and the pages join
 	/// them: create one with an activity row and a detail row (its name required), open it from the
 	/// created page, change it in the viewer, find it with the lookup and delete it there.
 	/// </summary>

@@ -11,7 +11,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 6 (work order costs) as the viewer opens the resource usage screen: a labor cost
+	/// Work order costs as the viewer opens the resource usage screen: a labor cost
 	/// (employee, hours, rate) is added to the work order, the labor total and the work order's
 	/// cost summary take it, and an unknown employee adds nothing; an extra item is charged at the
 	/// rate of the code typed.

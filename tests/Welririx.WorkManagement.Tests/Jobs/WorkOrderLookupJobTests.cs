@@ -9,7 +9,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 4 (find work orders) through the lookup as the start page and the launcher open it:
+	/// Find work orders through the lookup as the start page and the launcher open it:
 	/// the location, the "closed" status drop-down and the initiated date range filter the work
 	/// orders; the selected rows are deleted after the confirmation (Cancel keeps them).
 	/// </summary>

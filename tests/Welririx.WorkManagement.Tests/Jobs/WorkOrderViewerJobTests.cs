@@ -15,7 +15,7 @@ using Xunit;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Job 5 (view and edit a work order) as the lookup's result link opens the viewer: the
+	/// View and edit a work order as the lookup's result link opens the viewer: the
 	/// comments are saved, a log entry is added through its window and deleted from the log
 	/// grid, and Close leaves the viewer.
 	/// </summary>

@@ -11,7 +11,7 @@ using Page = Welririx.UI.Web.Controls.Page;
 namespace Welririx.WorkManagement.Tests.Jobs
 {
 	/// <summary>
-	/// Jobs 5, 6 and 14 as the viewer builds its tabs: opened from the lookup, the viewer's page
+	/// The work order viewer's tabs as it builds them: opened from the lookup, the viewer's page
 	/// loads WorkOrderViewerPage.ascx into uccViewer and its InitialLoad("uccViewer") adds the tabs
 	/// (the start user's classic layout: costs, approvals, cost summary...); the cost summary shows
 	/// the work order's labor and material costs; saving asks for the activity's approval, whose

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Welririx.WorkManagement.Tests.WorkManagement
 {
-	/// <summary>Activity definitions, categories and milestones (job 1).</summary>
+	/// <summary>Activity definitions, categories and milestones.</summary>
 	public class ActivityTests : IClassFixture<WmDatabase>
 	{
 		private readonly WmDatabase m_Db;

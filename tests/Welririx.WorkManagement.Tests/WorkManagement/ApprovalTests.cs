@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Welririx.WorkManagement.Tests.WorkManagement
 {
-	/// <summary>Approval types, levels and the approval log (jobs 13 and 14).</summary>
+	/// <summary>Approval types, levels and the approval log.</summary>
 	public class ApprovalTests : IClassFixture<WmDatabase>
 	{
 		private readonly WmDatabase m_Db;

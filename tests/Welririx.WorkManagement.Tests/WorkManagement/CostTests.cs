@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Welririx.WorkManagement.Tests.WorkManagement
 {
-	/// <summary>Work order and group project costs (jobs 6 and 9).</summary>
+	/// <summary>Work order and group project costs.</summary>
 	public class CostTests : IClassFixture<WmDatabase>
 	{
 		private readonly WmDatabase m_Db;

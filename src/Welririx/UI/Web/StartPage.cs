@@ -101,7 +101,7 @@ namespace Welririx.UI.Web
 	}
 
 	/// <summary>
-	/// Default.aspx, the start page: a link for each screen a user opens directly (shared/JOBS.md)
+	/// Default.aspx, the start page: a link for each screen a user opens directly
 	/// whose applet is in the build (opened by moniker through Launch.aspx), and the dashboard: a box
 	/// for each dashboard item in the build, titled as the user set it, with the item's to-do list
 	/// (IToDoList: its grid and action commands) or calendar (ICalendarPopulator: this month in a CalendarView)

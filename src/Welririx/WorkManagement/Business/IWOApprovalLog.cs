@@ -5,8 +5,8 @@ using Welririx.Core.Business;
 namespace Welririx.WorkManagement
 {
 	/// <summary>
-	/// One approval request of a work order at one level of an approval type, with its review
-	/// (jobs 5 and 14). Table WORKMANAGEMENT.WOAPPROVALLOG.
+	/// One approval request of a work order at one level of an approval type, with its review.
+	/// Table WORKMANAGEMENT.WOAPPROVALLOG.
 	/// </summary>
 	public interface IWOApprovalLog : IComponent
 	{

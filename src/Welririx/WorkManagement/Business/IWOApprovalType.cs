@@ -5,7 +5,7 @@ using Welririx.Core.Business;
 namespace Welririx.WorkManagement
 {
 	/// <summary>
-	/// A work order approval type (job 13): a named set of approval levels that activity
+	/// A work order approval type: a named set of approval levels that activity
 	/// definitions and milestones name. Table WORKMANAGEMENT.WOAPPROVALTYPE.
 	/// </summary>
 	public interface IWOApprovalType : IComponent

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Welririx.WorkManagement.Tests.WorkManagement
 {
-	/// <summary>The viewer layout preferences and the work flow check before a save (jobs 5 and 14).</summary>
+	/// <summary>The viewer layout preferences and the work flow check before a save.</summary>
 	public class SupportTests : IClassFixture<WmDatabase>
 	{
 		private readonly WmDatabase m_Db;
