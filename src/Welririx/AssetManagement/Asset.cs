@@ -108,7 +108,7 @@ namespace Welririx.AssetManagement
 					string moniker = AssetType.ComponentMoniker;
 					if (!string.IsNullOrEmpty(moniker) && AssetKey > 0)
 					{
-						comp = ServerApplication.NewComponent(moniker, UserInfo) as IComponent;
+						comp = ServerApplication.NewComponent(moniker, UserInfo);
 						if (comp != null)
 						{
 							Result r = comp.SetProperty("AssetKey", AssetKey);

@@ -173,7 +173,7 @@ namespace Welririx.Inventory
 			int cols = TrackedParts.GetLength(1);
 			for (int i = 0; i < TrackedParts.GetLength(0); i++)
 			{
-				IIssueTransactionDetail d = (IIssueTransactionDetail)((IssueTransactionDetailCollection)details).NewChild();
+				IIssueTransactionDetail d = ((IssueTransactionDetailCollection)details).NewChild();
 				d.SerialNumber = Convert.ToString(TrackedParts[i, 0]) ?? string.Empty;
 				d.LotNumber = cols > 1 ? Convert.ToString(TrackedParts[i, 1]) ?? string.Empty : string.Empty;
 				double q = cols > 2 ? Converter.CastToDouble(TrackedParts[i, 2]) : 0;

@@ -31,8 +31,8 @@ namespace Welririx.Core.Data
 		public static object ToDb(object value)
 		{
 			if (value == null || value is DBNull) return DBNull.Value;
-			if (value is string) return ((string)value).Length == 0 ? (object)DBNull.Value : value;
-			if (value is DateTime) return (DateTime)value == NullDefault.DateTimeDefault ? (object)DBNull.Value : value;
+			if (value is string) return ((string)value).Length == 0 ? DBNull.Value : value;
+			if (value is DateTime) return (DateTime)value == NullDefault.DateTimeDefault ? DBNull.Value : value;
 			if (value is bool) return (bool)value ? "Y" : "N";
 			if (value is System.Enum) return Convert.ToInt32(value, CultureInfo.InvariantCulture);
 			if (value is char) return value.ToString();

@@ -264,7 +264,7 @@ namespace Welririx.UI.Web
 			List<IComponent> items = new List<IComponent>();
 			foreach (string id in list.IDs)
 			{
-				IComponent item = list.GetByID(id) as IComponent;
+				IComponent item = list.GetByID(id);
 				if (item != null)
 				{
 					items.Add(item);

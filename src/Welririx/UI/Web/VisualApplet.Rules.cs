@@ -80,7 +80,7 @@ namespace Welririx.UI.Web
 				return Result.Failure("The page holds invalid values");
 			}
 			Result result = UpdateGridStates();
-			IComponent primary = m_PrimaryComponentID == null ? null : CompList.GetByID(m_PrimaryComponentID) as IComponent;
+			IComponent primary = m_PrimaryComponentID == null ? null : CompList.GetByID(m_PrimaryComponentID);
 			if (result.IsSuccess && primary != null)
 			{
 				result += primary.Update();

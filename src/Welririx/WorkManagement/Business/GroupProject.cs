@@ -184,7 +184,7 @@ namespace Welririx.WorkManagement
 					{
 						int wo = Converter.CastToInt(distribution.Rows[i]["gcHistKey"]);
 						if (wo <= 0) continue;
-						IComponent cost = (IComponent)ServerApplication.NewComponent(m[1], UserInfo);
+						IComponent cost = ServerApplication.NewComponent(m[1], UserInfo);
 						r += cost.CopyFrom(line);
 						r += cost.SetProperty("WorkOrder.WorkOrderNumber", wo);
 						foreach (string q in new[] { "TotalCost", "HoursWorked", "QuantityUsed", "Usage" })

@@ -216,7 +216,7 @@ namespace Welririx.WorkManagement
 				foreach (string p in paths)
 				{
 					object v = log.GetProperty(p);
-					row["WOApprovalLog." + p] = v == null ? (object)DBNull.Value : (p == "Status" ? v.ToString() : v);
+					row["WOApprovalLog." + p] = v == null ? DBNull.Value : (p == "Status" ? v.ToString() : v);
 				}
 				pager.Rows.Add(row);
 			}

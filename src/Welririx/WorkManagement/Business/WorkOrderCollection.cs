@@ -63,7 +63,7 @@ namespace Welririx.WorkManagement
 		/// <summary>The work orders of the current page (all of them without paging).</summary>
 		public IList List
 		{
-			get { return AutoPage && m_Page.Count > 0 ? (IList)m_Page : ToList(); }
+			get { return AutoPage && m_Page.Count > 0 ? m_Page : ToList(); }
 		}
 
 		/// <summary>Loads the work orders; with AutoPage raises AfterPage for each page.</summary>
