@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="CreateWorkOrder1a.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CreateWorkOrderExtra" %>
+<%@ Page language="c#" Codebehind="CreateWorkOrderExtra.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CreateWorkOrderExtra" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>Create Work Order</title></head>

@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="CreateWorkOrder3.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CreateWorkOrderExtra2" %>
+<%@ Page language="c#" Codebehind="CreateWorkOrderExtra2.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CreateWorkOrderExtra2" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>Create Work Order</title></head>

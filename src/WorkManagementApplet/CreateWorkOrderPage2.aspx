@@ -1,4 +1,4 @@
-<%@ Page language="c#" Codebehind="CreateWorkOrder2.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CreateWorkOrderPage2" %>
+<%@ Page language="c#" Codebehind="CreateWorkOrderPage2.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.CreateWorkOrderPage2" %>
 <!DOCTYPE html>
 <html>
 <head runat="server"><title>Create Work Order</title></head>

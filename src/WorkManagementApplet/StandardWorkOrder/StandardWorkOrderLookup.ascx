@@ -1,4 +1,4 @@
-<%@ Control language="c#" Codebehind="StandardWorkOrderInfoViewer.2.aspx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.StandardWorkOrderLookup" %>
+<%@ Control language="c#" Codebehind="StandardWorkOrderLookup.ascx.cs" AutoEventWireup="false" Inherits="Welririx.WorkManagement.StandardWorkOrderLookup" %>
 <div class="content">
 <h1>Standard Work Orders</h1>
 <welririx:navigationbar id="NavigationBar1" runat="server">

@@ -4,8 +4,7 @@ namespace Welririx.WorkManagement {
    
    
    /// <summary>
-   /// A creation step listing assets; the class name does not follow the file name, so the markup
-   /// refers to it by this name.
+   /// A creation step listing assets; the markup refers to it by this name.
    /// </summary>
    public class CreateWorkOrderExtra2 : Welririx.UI.Web.Controls.Page {
       

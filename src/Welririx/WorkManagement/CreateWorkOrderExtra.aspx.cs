@@ -4,8 +4,7 @@ namespace Welririx.WorkManagement {
    
    
    /// <summary>
-   /// A creation step with a search grid; the class name differs from the file name, and the
-   /// markup's Inherits attribute must name this class.
+   /// A creation step with a search grid; the markup's Inherits attribute must name this class.
    /// </summary>
    public class CreateWorkOrderExtra : Welririx.UI.Web.Controls.Page {
       
