@@ -130,10 +130,10 @@ namespace Welririx.WorkManagement
 			}
 			else
 			{
-				// When the page is marked bulk updatable, the display formula box is passed the
-				// value true to EnableControl. When it is not bulk updatable, false is passed.
-				bool isDisabled = !detailPage.GetProperty<bool>("IsBulkUpdatable");
-				EnableControl(DisplayFormulaId, isDisabled);
+				// The display formula box is enabled only when the page is not bulk updatable: the
+				// formula of a page for bulk update only is never evaluated.
+				bool isEnabled = !detailPage.GetProperty<bool>("IsBulkUpdatable");
+				EnableControl(DisplayFormulaId, isEnabled);
 			}
 
 			// Only log-type components have a LogType property; for others the log type box is

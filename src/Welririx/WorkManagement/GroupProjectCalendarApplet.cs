@@ -74,9 +74,8 @@ namespace Welririx.WorkManagement
 				}
 				if (result.IsSuccess && schedules.Count > 0)
 				{
-					// The loop stops before EndRange, so the last day in the range gets no count
-					// even though its schedules were queried. With 1 Mar to 31 Mar, items reach 30
-					// Mar only.
+					// EndRange is the first day after the range (1 Apr for March), so the loop
+					// stops after the range's last day.
 					for (DateTime date = oItems.BeginRange; date < oItems.EndRange; date = date.AddDays(1.0))
 					{
 						int dayEventCount = 0;

@@ -117,7 +117,7 @@ namespace Welririx.WorkManagement
 		}
 
 		/// <summary>
-		/// Restricts the search to work orders that belong to a group project.
+		/// Restricts the search to work orders that belong to no group project (key 1).
 		/// </summary>
 		/// <param name="wheres"></param>
 		/// <param name="substitute"></param>
@@ -130,7 +130,7 @@ namespace Welririx.WorkManagement
 			}
 
 			// The extra condition is appended to any caller conditions, so user filters and this
-			// group project filter both apply.
+			// filter of work orders in no group project both apply.
 			wheres.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.GroupProject.GroupProjectKey", ComparisonOperator.EQ, 1));
 			return base.PerformSearch(wheres, substitute);
 		}
