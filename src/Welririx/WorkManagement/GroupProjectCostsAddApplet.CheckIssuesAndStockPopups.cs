@@ -227,8 +227,8 @@ namespace Welririx.WorkManagement
 		/// </summary>
 		public Result GetPartsQuantity(out double numPartsIssued, out double numPartsCosted, bool IsDirectShip)
 		{
-			bool qwe = false;
-			return GetPartsQuantity(out numPartsIssued, out numPartsCosted, out qwe, IsDirectShip);
+			bool groupProjectKeyIsSame = false;
+			return GetPartsQuantity(out numPartsIssued, out numPartsCosted, out groupProjectKeyIsSame, IsDirectShip);
 		}
 
 		/// <summary>
