@@ -87,7 +87,7 @@ namespace Welririx.WorkManagement
                 // edit mode.
                 if (WorkOrder.WorkOrderNumber > 1)
                 {
-                    IWorkOrder CurrentWorkOrder = (IWorkOrder)NewComponent<IWorkOrder>();
+                    IWorkOrder CurrentWorkOrder = NewComponent<IWorkOrder>();
                     CurrentWorkOrder.WorkOrderNumber = WorkOrder.WorkOrderNumber;
                     CR += CurrentWorkOrder.LoadByKey();
                     // A missing record counts as success but leaves CanReload false. A failed load
