@@ -162,14 +162,14 @@ namespace Welririx.WorkManagement
       if (DefaultString == "CreateLogNotPresent")
       {
         // Marking the tab loaded when it is absent keeps later passes from trying to build it.
-        m_TabLoaded[6] = true;
+        m_TabLoaded[(int)Tabs.Log] = true;
         return res;
       }
 
       // If Using Classic Layout, ALWAYS LOAD THIS TAB
       if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("Log"))
       {
-        m_TabLoaded[6] = true;
+        m_TabLoaded[(int)Tabs.Log] = true;
 
         TabPage TabLog = new TabPage(m_LogTabId);
         TabLog.TabId = m_LogTabId;
@@ -189,7 +189,7 @@ namespace Welririx.WorkManagement
       // processing.
       if (DefaultString == "CreateLogDisplayOnly")
       {
-        m_TabLoaded[6] = true;      // prevents additional processing of the WF item on the OnPostShowByKey event.
+        m_TabLoaded[(int)Tabs.Log] = true;      // prevents additional processing of the WF item on the OnPostShowByKey event.
       }
       return res;
     }
@@ -206,14 +206,14 @@ namespace Welririx.WorkManagement
       if (DefaultString == "CreateSchedulingNotPresent")
       {
         // Slot 10 of m_TabLoaded belongs to the Schedules tab.
-        m_TabLoaded[10] = true;
+        m_TabLoaded[(int)Tabs.Schedule] = true;
         return res;
       }
 
       // Always load if Classic Layout.
       if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("Schedules"))
       {
-        m_TabLoaded[10] = true;
+        m_TabLoaded[(int)Tabs.Schedule] = true;
 
         TabPage TabSchedule = new TabPage(m_SchedulesTabId);
         TabSchedule.TabId = m_SchedulesTabId;
@@ -246,14 +246,14 @@ namespace Welririx.WorkManagement
       if (DefaultString == "CreateStatusNotPresent")
       {
         // Slot 11 of m_TabLoaded belongs to the Status Check tab.
-        m_TabLoaded[11] = true;
+        m_TabLoaded[(int)Tabs.StatusChecks] = true;
         return res;
       }
 
       // If Using Classic Layout, ALWAYS show StatusChecks tab
       if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("StatusChecks"))
       {
-        m_TabLoaded[11] = true;
+        m_TabLoaded[(int)Tabs.StatusChecks] = true;
 
         TabPage TabStatus = new TabPage(m_StatusChecksTabId);
         string TabText = "StatusChecks";
@@ -270,7 +270,7 @@ namespace Welririx.WorkManagement
 
       if (DefaultString == "CreateStatusDisplayOnly")
       {
-        m_TabLoaded[11] = true;      // prevents additional processing of the WF item on the OnPostShowByKey event.
+        m_TabLoaded[(int)Tabs.StatusChecks] = true;      // prevents additional processing of the WF item on the OnPostShowByKey event.
       }
 
       return res;
@@ -426,7 +426,7 @@ namespace Welririx.WorkManagement
       // Don't build Usage tab if WFItem is not present (e.g. GM_1012)
       if (DefaultString == "CreateUsageNotPresent")
       {
-        m_TabLoaded[8] = true;
+        m_TabLoaded[(int)Tabs.ResourceUsage] = true;
         return res;
       }
 
@@ -437,7 +437,7 @@ namespace Welririx.WorkManagement
         {
           // A user without access gets no tab, and the slot stays unset unless the default is
           // DisplayOnly.
-          m_TabLoaded[8] = true;
+          m_TabLoaded[(int)Tabs.ResourceUsage] = true;
 
           TabPage TabCosts = new TabPage(m_ResourceUsageTabId);
 
@@ -459,7 +459,7 @@ namespace Welririx.WorkManagement
       }
 
       if (DefaultString == "CreateUsageDisplayOnly")
-        m_TabLoaded[8] = true;
+        m_TabLoaded[(int)Tabs.ResourceUsage] = true;
 
       return res;
     }
@@ -760,7 +760,7 @@ namespace Welririx.WorkManagement
 
           tp.Pages.Add(tpPerfInds);
 
-          m_TabLoaded[12] = true;
+          m_TabLoaded[(int)Tabs.PerformanceInformation] = true;
         }
       }
       

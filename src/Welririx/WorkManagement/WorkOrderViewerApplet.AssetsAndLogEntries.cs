@@ -907,7 +907,7 @@ namespace Welririx.WorkManagement
 			Result Result = Result.Success;
 
 			// The Location tab is considered only when at least one of the address or location
-			// options is Available, Required or DisplayOnly. Marking m_TabLoaded[5] without adding
+			// options is Available, Required or DisplayOnly. Marking m_TabLoaded[(int)Tabs.AddressAndLocation] without adding
 			// a page stops the tab from being built later.
 			if ((AddrString == "CreateAddressAvailable") || (LocString == "CreateLocationAvailable") ||
 				(AddrString == "CreateAddressRequired") || (LocString == "CreateLocationRequired") ||
@@ -919,7 +919,7 @@ namespace Welririx.WorkManagement
 					|| (HasInformation("Location") && LocString != "CreateLocationNotPresent")
 					|| (HasInformation("Address") && AddrString != "CreateAddressNotPresent"))
 				{
-					m_TabLoaded[5] = true;
+					m_TabLoaded[(int)Tabs.AddressAndLocation] = true;
 					TabPage tpAddress = new TabPage(m_AddressAndLocationTabId);
 					tpAddress.TabId = m_AddressAndLocationTabId;
 
@@ -937,13 +937,13 @@ namespace Welririx.WorkManagement
 					|| (AddrString == "CreateAddressDisplayOnly" && LocString == "CreateLocationNotPresent")
 					|| (AddrString == "CreateAddressNotPresent" && LocString == "CreateLocationDisplayOnly"))
 				{
-					m_TabLoaded[5] = true;
+					m_TabLoaded[(int)Tabs.AddressAndLocation] = true;
 				}
 			}
 			else
 			{
 				// Stop the tab from being loaded at all later.
-				m_TabLoaded[5] = true;
+				m_TabLoaded[(int)Tabs.AddressAndLocation] = true;
 				return Result;
 			}
 

@@ -362,8 +362,7 @@ namespace Welririx.WorkManagement
 					tb.Title = Text;
 					tb.AppletId = VContext.InstanceId;
 					tpWorkOrderInfo.Pages.Add(tb);
-					// Slot 19 marks the summary tab; slot 15 marks the information tab.
-					m_TabLoaded[19] = true;
+					m_TabLoaded[(int)Tabs.Summary] = true;
 				}
 
 				TabPage tbInformation = new TabPage();
@@ -377,7 +376,7 @@ namespace Welririx.WorkManagement
 				tbInformation.Title = Text;
 				tbInformation.AppletId = VContext.InstanceId;
 				tpWorkOrderInfo.Pages.Add(tbInformation);
-				m_TabLoaded[15] = true;
+				m_TabLoaded[(int)Tabs.Information] = true;
 
 				// Same summary tab as above, added after the information tab when the information
 				// tab is set to come first.
@@ -396,7 +395,7 @@ namespace Welririx.WorkManagement
 					tb.Title = Text;
 					tb.AppletId = VContext.InstanceId;
 					tpWorkOrderInfo.Pages.Add(tb);
-					m_TabLoaded[19] = true;
+					m_TabLoaded[(int)Tabs.Summary] = true;
 				}
 
 				bool hasEDMS = false;
@@ -422,7 +421,7 @@ namespace Welririx.WorkManagement
 					tbAttachments.Title = Text;
 					tbAttachments.AppletId = VContext.InstanceId;
 					tpWorkOrderInfo.Pages.Add(tbAttachments);
-					m_TabLoaded[1] = true;
+					m_TabLoaded[(int)Tabs.GroupInformation] = true;
 				}
 
 				// In the modern layout, the applications and approvals tabs appear only when rows
@@ -440,7 +439,7 @@ namespace Welririx.WorkManagement
 					tbUsePermits.Title = Text;
 					tbUsePermits.AppletId = VContext.InstanceId;
 					tpWorkOrderInfo.Pages.Add(tbUsePermits);
-					m_TabLoaded[0] = true;
+					m_TabLoaded[(int)Tabs.GroupPermits] = true;
 				}
 
 				if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("Approvals") == true)
@@ -456,7 +455,7 @@ namespace Welririx.WorkManagement
 					tbApprovals.Title = Text;
 					tbApprovals.AppletId = VContext.InstanceId;
 					tpWorkOrderInfo.Pages.Add(tbApprovals);
-					m_TabLoaded[9] = true;
+					m_TabLoaded[(int)Tabs.GroupApprovals] = true;
 				}
 			}
 			return result;
@@ -558,7 +557,7 @@ namespace Welririx.WorkManagement
 		{
 			Result result = Result.Success;
 			// Runs only once per page instance; later calls do nothing after slot 0 is set.
-			if ((bool) m_TabLoaded[0] == false)
+			if ((bool) m_TabLoaded[(int)Tabs.GroupPermits] == false)
 			{
 					string pane;
 					string text="";
@@ -572,7 +571,7 @@ namespace Welririx.WorkManagement
 					// pane's page collection.
 					Page.AddCommand(new CmdAddTab(pane, text, icon, 0, app, mon, method));
 
-				m_TabLoaded[0] = true;
+				m_TabLoaded[(int)Tabs.GroupPermits] = true;
 			}
 			return result;
 		}
@@ -684,7 +683,7 @@ namespace Welririx.WorkManagement
 		public Result AddAttachmentsTab()
 		{
 			Result result = Result.Success;
-			if ((bool)m_TabLoaded[1] == false)
+			if ((bool)m_TabLoaded[(int)Tabs.GroupInformation] == false)
 			{
 					string pane;
 					string text="";
@@ -696,7 +695,7 @@ namespace Welririx.WorkManagement
 					String method="Swap_Attachments";
 					Page.AddCommand(new CmdAddTab(pane, text, icon, 0, app, mon, method));
 
-				m_TabLoaded[1] = true;
+				m_TabLoaded[(int)Tabs.GroupInformation] = true;
 			}
 			return result;
 		}
@@ -724,7 +723,7 @@ namespace Welririx.WorkManagement
 		public Result AddCommentsTab()
 		{
 			Result result = Result.Success;
-			if ((bool)m_TabLoaded[2] == false)
+			if ((bool)m_TabLoaded[(int)Tabs.Comments] == false)
 			{
 					string pane;
 					string text="";
@@ -736,7 +735,7 @@ namespace Welririx.WorkManagement
 					String method="Swap_Comments";
 					Page.AddCommand(new CmdAddTab(pane, text, icon, 0, app, mon, method));
 
-				m_TabLoaded[2] = true;
+				m_TabLoaded[(int)Tabs.Comments] = true;
 			}
 			return result;
 		}
@@ -810,7 +809,7 @@ namespace Welririx.WorkManagement
 		public Result AddLocationTab()
 		{
 			Result result = Result.Success;
-			if ((bool)m_TabLoaded[5] == false)
+			if ((bool)m_TabLoaded[(int)Tabs.AddressAndLocation] == false)
 			{
 					string pane;
 					string text="";
@@ -822,7 +821,7 @@ namespace Welririx.WorkManagement
 					String method="Swap_Location";
 					Page.AddCommand(new CmdAddTab(pane, text, icon, 0, app, mon, method));
 
-				m_TabLoaded[5] = true;
+				m_TabLoaded[(int)Tabs.AddressAndLocation] = true;
 			}
 			return result;
 		}
@@ -897,7 +896,7 @@ namespace Welririx.WorkManagement
 		public Result AddLogTab()
 		{
 			Result result = Result.Success;
-			if ((bool)m_TabLoaded[6] == false)
+			if ((bool)m_TabLoaded[(int)Tabs.Log] == false)
 			{
 					string pane;
 					string text="";
@@ -909,7 +908,7 @@ namespace Welririx.WorkManagement
 					String method="Swap_Log";
 					Page.AddCommand(new CmdAddTab(pane, text, icon, 0, app, mon, method));
 
-				m_TabLoaded[6] = true;
+				m_TabLoaded[(int)Tabs.Log] = true;
 			}
 			return result;
 		}

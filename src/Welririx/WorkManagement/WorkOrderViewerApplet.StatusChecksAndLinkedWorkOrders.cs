@@ -652,7 +652,7 @@ namespace Welririx.WorkManagement
 
 			// Slot 14 of m_TabLoaded marks the group-usage tab, so the tab is added at most once
 			// and only when "LinkedWOUsage" information applies.
-			if( (bool)m_TabLoaded[14] == false && HasInformation( "LinkedWOUsage" ))
+			if( (bool)m_TabLoaded[(int)Tabs.GroupCosts] == false && HasInformation( "LinkedWOUsage" ))
 			{
 				string tabId;
 				string caption  = "";
@@ -685,7 +685,7 @@ namespace Welririx.WorkManagement
 					Page.AddCommand(new CmdAddTab(tabId, caption, icon, 0, appletId, moniker, method ));
 				}
 
-				m_TabLoaded[14] = true;
+				m_TabLoaded[(int)Tabs.GroupCosts] = true;
 			}
 
             return result;

@@ -529,7 +529,7 @@ namespace Welririx.WorkManagement
 				string sSchedulingOption;
 				result += GetWorkFlowDefaultString("Scheduling", out sSchedulingOption);
 				
-				if (sSchedulingOption == "CreateSchedulingAvailable" && !((bool)m_TabLoaded[10]))
+				if (sSchedulingOption == "CreateSchedulingAvailable" && !((bool)m_TabLoaded[(int)Tabs.Schedule]))
 					AddHashRecordForQuickLinkPanel(WorkOrderSummaryPreferences.QuickLinks.EmployeeSchedule, ref ht, "AddSchedules");
 				
 			}
@@ -580,13 +580,13 @@ namespace Welririx.WorkManagement
 
 
 			//spot inspections
-			if (!((bool)m_TabLoaded[21]) && wo.Activity.AllowSpotInspections)
+			if (!((bool)m_TabLoaded[(int)Tabs.SpotInspections]) && wo.Activity.AllowSpotInspections)
 			{
 					AddHashRecordForQuickLinkPanel(WorkOrderSummaryPreferences.QuickLinks.SpotInspections, ref ht, "AddSpotInspections");
 			}
 
 			//usage readings
-			if (!((bool)m_TabLoaded[22]) && DisplayUsageReadingsQuickLink())
+			if (!((bool)m_TabLoaded[(int)Tabs.UsageReadings]) && DisplayUsageReadingsQuickLink())
 			{
 					AddHashRecordForQuickLinkPanel(WorkOrderSummaryPreferences.QuickLinks.UsageReading, ref ht, "AddUsageReading");
 			}

@@ -973,7 +973,7 @@ namespace Welririx.WorkManagement
                     else
                     {
                         // If there is no asset set, we don't need to allow failure info.
-                        this.m_TabLoaded[3] = true;
+                        this.m_TabLoaded[(int)Tabs.Failures] = true;
                     }
                     this.CheckWorkFlowItem(tabPane, bo_Activities, milestoneKey, activityKey, config);
                     this.CheckWorkFlowItem(tabPane, "Scheduling", milestoneKey, activityKey, config);

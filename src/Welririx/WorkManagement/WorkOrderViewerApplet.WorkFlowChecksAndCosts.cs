@@ -180,13 +180,13 @@ namespace Welririx.WorkManagement
 			Result result = Result.Success;
 			if (DefaultString == "CreateFailureInfoNotPresent")
 			{
-				m_TabLoaded[3] = true;
+				m_TabLoaded[(int)Tabs.Failures] = true;
 				return result;
 			}
 			// A tab is added in the classic layout, or when there is data to show for it.
 			if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("Failures"))
 			{
-				m_TabLoaded[3] = true;
+				m_TabLoaded[(int)Tabs.Failures] = true;
 				TabPage tabPage = new TabPage(m_FailuresTabId);
 				tabPage.TabId = m_FailuresTabId;
 				string text = "Failures";
@@ -199,7 +199,7 @@ namespace Welririx.WorkManagement
 			}
 			if (DefaultString == "CreateFailureInfoDisplayOnly")
 			{
-				m_TabLoaded[3] = true;
+				m_TabLoaded[(int)Tabs.Failures] = true;
 			}
 			return result;
 		}
@@ -212,12 +212,12 @@ namespace Welririx.WorkManagement
 			Result result = Result.Success;
 			if (DefaultString == "CreateLinkedActivitiesNotPresent")
 			{
-				m_TabLoaded[4] = true;
+				m_TabLoaded[(int)Tabs.LinkedWorkOrders] = true;
 				return result;
 			}
 			if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("LinkedWorkOrders"))
 			{
-				m_TabLoaded[4] = true;
+				m_TabLoaded[(int)Tabs.LinkedWorkOrders] = true;
 				TabPage tabPage = new TabPage(m_LinkedWorkOrdersTabId);
 				tabPage.TabId = m_LinkedWorkOrdersTabId;
 				string text = "LinkedWorkOrders";
@@ -230,7 +230,7 @@ namespace Welririx.WorkManagement
 			}
 			if (DefaultString == "CreateLinkedActivitiesDisplayOnly")
 			{
-				m_TabLoaded[4] = true;
+				m_TabLoaded[(int)Tabs.LinkedWorkOrders] = true;
 			}
 			return result;
 		}
@@ -244,7 +244,7 @@ namespace Welririx.WorkManagement
 			Result result = Result.Success;
 			if (DefaultString == "CreateCommentsNotPresent")
 			{
-				m_TabLoaded[2] = true;
+				m_TabLoaded[(int)Tabs.Comments] = true;
 				return result;
 			}
 			if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("Comments"))
@@ -258,11 +258,11 @@ namespace Welririx.WorkManagement
 				tabPage.Method = "Swap_Comments";
 				tabPage.OnSelectRule = "OnSelectCommentsTab";
 				tp.Pages.Add(tabPage);
-				m_TabLoaded[2] = true;
+				m_TabLoaded[(int)Tabs.Comments] = true;
 			}
 			if (DefaultString == "CreateCommentsDisplayOnly")
 			{
-				m_TabLoaded[2] = true;
+				m_TabLoaded[(int)Tabs.Comments] = true;
 			}
 			return result;
 		}
@@ -275,12 +275,12 @@ namespace Welririx.WorkManagement
 			Result result = Result.Success;
 			if (DefaultString == "CreateTasksNotPresent")
 			{
-				m_TabLoaded[7] = true;
+				m_TabLoaded[(int)Tabs.PlannedTasks] = true;
 				return result;
 			}
 			if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("PlannedTasks"))
 			{
-				m_TabLoaded[7] = true;
+				m_TabLoaded[(int)Tabs.PlannedTasks] = true;
 				TabPage tabPage = new TabPage(m_PlannedTasksTabId);
 				tabPage.TabId = m_PlannedTasksTabId;
 				string text = "PlannedTasks";
@@ -293,7 +293,7 @@ namespace Welririx.WorkManagement
 			}
 			if (DefaultString == "CreateTasksDisplayOnly")
 			{
-				m_TabLoaded[7] = true;
+				m_TabLoaded[(int)Tabs.PlannedTasks] = true;
 			}
 			return result;
 		}
@@ -341,14 +341,14 @@ namespace Welririx.WorkManagement
 			Result result = Result.Success;
 			if (DefaultString == "CreateEstimatedCostsNotPresent")
 			{
-				m_TabLoaded[13] = true;
+				m_TabLoaded[(int)Tabs.EstimatedCosts] = true;
 				return result;
 			}
 			if (m_SummaryPreferences.m_UseClassicLayout || HasInformation("EstimatedCosts"))
 			{
 				if (base.HasRight(35692))
 				{
-					m_TabLoaded[13] = true;
+					m_TabLoaded[(int)Tabs.EstimatedCosts] = true;
 					TabPage tabPage = new TabPage(m_EstimatedCostsTabId);
 					tabPage.TabId = m_EstimatedCostsTabId;
 					string text = "CostSummary";
@@ -364,7 +364,7 @@ namespace Welririx.WorkManagement
 			}
 			if (DefaultString == "CreateEstimatedCostsDisplayOnly")
 			{
-				m_TabLoaded[13] = true;
+				m_TabLoaded[(int)Tabs.EstimatedCosts] = true;
 			}
 			return result;
 		}
