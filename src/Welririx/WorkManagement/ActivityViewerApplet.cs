@@ -1167,6 +1167,8 @@ namespace Welririx.WorkManagement
                     else
                         result = oTask.RollBackTransaction("DeleteTask");
                 }
+                else
+                    result += oTask.RollBackTransaction("DeleteTask");
             }      
 
             if (result.IsSuccess)//refresh grid
