@@ -2472,7 +2472,7 @@ namespace Welririx.WorkManagement
 		public Welririx.Core.Result AssetValuationTypeFormulaPopupClosed(params object[] val)
 		{
 			Result result = Result.Success;
-			string csControl = "";
+			string csControl = GetDecoratedName("ebFormula");
 			IActivityDefinition oActivityDefinition = (IActivityDefinition) CompList.GetByID(bo_Activity);
 			if (val != null && val.Length > 0)
 			{
@@ -2489,8 +2489,6 @@ namespace Welririx.WorkManagement
 							oActivityDefinition.ValuationTypeFormula.HandlerKey = iSelectedKey;
 						}
 
-						// csControl is an empty string at this point, so the test passes and the
-						// control value is set with an empty name.
 						if (csControl != null)
 						{
 							result = SetControlValue(csControl, 

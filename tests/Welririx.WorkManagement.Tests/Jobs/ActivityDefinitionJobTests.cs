@@ -467,5 +467,39 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void ValuationFormulaChosenInThePopupShowsInTheFormulaField()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					ActivityDefinition activity = db.Activity("VAL");
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.ActivityViewerApplet", activity.ActivityCode));
+					ActivityViewerApplet viewer = Launched<ActivityViewerApplet>(session, "ActivityViewer.aspx");
+					System.Data.DataTable rows = new System.Data.DataTable();
+					rows.Columns.Add("dispName");
+					rows.Columns.Add("intName");
+					rows.Rows.Add("Age in years", "7");
+					GridState gs = new GridState("CalcGrid");
+					gs.Columns.Add(new GridColumn("dispName", "Name", "dispName"));
+					gs.Columns.Add(new GridColumn("intName", "Key", "intName"));
+					gs.KeyColumn = "intName";
+					gs.DataSource = rows;
+					gs.SelectedKey = "7";
+					TestField formula = new TestField { ID = "ebFormula" };
+					Serve(viewer, formula);
+					WmDatabase.Ok(viewer.AssetValuationTypeFormulaPopupClosed(gs));
+					Assert.Equal("Age in years", formula.Value);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
