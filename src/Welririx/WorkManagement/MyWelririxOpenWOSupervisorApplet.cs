@@ -225,9 +225,12 @@ namespace Welririx.WorkManagement
 			GridState grd = GetControlValueContaining(sGridID) as GridState;
 			if (grd != null && grd.SelectedRows != null && grd.SelectedRows.Count > 0)
 			{
-				// Uses the service request registered by an earlier popup; if none was registered,
-				// no window opens and Success is returned.
-				IServiceRequest _serviceRequest = (IServiceRequest)CompList.GetByID(m_WorkOrderCompID);
+				// The service request of the selected row is loaded by key and registered under the
+				// shared component ID, so UpdateServiceRequest finds it after the popup closes.
+				IServiceRequest _serviceRequest = this.NewComponent("Welririx.CRM.ServiceRequest", CurrentUser) as IServiceRequest;
+				_serviceRequest.ServiceRequestNumber = Converter.CastToInt(grd.SelectedKey);
+				_serviceRequest.LoadByKey();
+				this.AddComponent(_serviceRequest, m_WorkOrderCompID);
 				if (_serviceRequest != null)
 				{
 					int iLinkedSRNumber = _serviceRequest.LinkedServiceRequest.ServiceRequestNumber;

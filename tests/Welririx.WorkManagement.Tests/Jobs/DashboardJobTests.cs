@@ -202,5 +202,42 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void SupervisorLinkWindowOpensWithTheSelectedRowsLink()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				AccessUser user = AccessUser.Load("wmadmin");
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(user);
+				try
+				{
+					Employee worker = new Employee { EmployeeID = db.Prefix + "CREW", Name = "Crew" };
+					worker.Supervisor.EmployeeID = "WMADMIN";
+					db.Add(worker);
+					WorkOrder wo = NewWorkOrder(db, db.Activity("SLINK"), worker.EmployeeID, DateTime.Today.AddDays(2));
+					Welririx.CRM.ServiceRequest other = db.Add(new Welririx.CRM.ServiceRequest { Description = db.Prefix + "Original" });
+					Welririx.CRM.ServiceRequest sr = new Welririx.CRM.ServiceRequest { ServiceRequestNumber = wo.WorkOrderNumber, LinkedServiceRequest = other };
+					WmDatabase.Ok(sr.Update());
+					db.Track(sr);
+
+					TestSession session = new TestSession();
+					StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
+					string item = Ns + "MyWelririxOpenWOSupervisorApplet";
+					IToDoList list = (IToDoList)start.GetDashboardItem(item);
+					Grid grid = new Grid { ID = StartPage.GridIdOf(item) };
+					WmDatabase.Ok(list.InitializeToDoListGrid(grid, user, new StringDictionary()));
+					WmDatabase.Ok(grid.State.SelectRowByKey(wo.WorkOrderNumber, true));
+					Page page = Serve(start, new TestField { ID = grid.ID, Value = grid.State });
+					start.VContext.SourceID = StartPage.AnchorOf(item) + "_cmd0";
+					WmDatabase.Ok(page.RunRule("OpenLinkWindow"));
+					Assert.Matches("LinkSRPopup\\.aspx\\?.*\\blink=" + other.ServiceRequestNumber + "(&|$)", AppletStore.TakeNavigation(session));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
