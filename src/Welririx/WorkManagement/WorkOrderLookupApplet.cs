@@ -2314,9 +2314,9 @@ namespace Welririx.WorkManagement
             Result res = Result.Success;
             System.Collections.Hashtable selections = this.GetStateValue(SV_SELECTIONS) as System.Collections.Hashtable;
             int? nReqKey = this.GetStateValue(SV_CRM_SERVICE_REQUEST_NUM) as int?;
-            // Only the service-request flow is handled here; incident selections that need
-            // confirmation are not acted on, because no request number is in state.
-            if (selections != null && nReqKey.HasValue)
+            // The incident flow has no request number in state; its incident is linked instead.
+            int? nIncKey = this.GetStateValue(SV_INC_INCIDENT_NO) as int?;
+            if (selections != null && (nReqKey.HasValue || nIncKey.HasValue))
             {
                 // args is empty on the first call from OnSelect and holds the pressed button on
                 // later calls.
@@ -2343,10 +2343,18 @@ namespace Welririx.WorkManagement
                                 }
                                 else
                                 {
-                                    // Consent re-links the order to the current request, following
-                                    // the same not-found and transaction rules as OnSelect.
-                                    wo.ServiceRequest.ServiceRequestNumber = nReqKey.Value;
-                                    res = wo.ServiceRequest.LoadByKey();
+                                    // Consent re-links the order to the current request or incident,
+                                    // following the same not-found and transaction rules as OnSelect.
+                                    if (nReqKey.HasValue)
+                                    {
+                                        wo.ServiceRequest.ServiceRequestNumber = nReqKey.Value;
+                                        res = wo.ServiceRequest.LoadByKey();
+                                    }
+                                    else
+                                    {
+                                        wo.Incident.IncidentKey = nIncKey.Value;
+                                        res = wo.Incident.LoadByKey();
+                                    }
                                     if (res.IsSuccess)
                                     {
                                         if (res.IsNoDataFound)
@@ -2378,7 +2386,7 @@ namespace Welririx.WorkManagement
                     if (selections[key] is int)
                     {
                         this.SaveStateValue(SV_CONFIRM_SELECTION_WOKEY, key);
-                        string sConfirmMsg = this.LoadLocalString("ReAssocWOtoSRConfirmation", key.ToString(), selections[key].ToString(), nReqKey.Value.ToString());
+                        string sConfirmMsg = this.LoadLocalString("ReAssocWOtoSRConfirmation", key.ToString(), selections[key].ToString(), (nReqKey ?? nIncKey).Value.ToString());
                         res = this.OpenMessageBox(sConfirmMsg,
                             Welririx.UI.Web.Controls.CmdShowMessageBox.MessageBoxType.YesNo,
                             new WebEvents.EventDelegate(this.ConfirmSelections),

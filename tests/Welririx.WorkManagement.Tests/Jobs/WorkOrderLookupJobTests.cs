@@ -232,6 +232,33 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void IncidentPopupAsksBeforeMovingAnOrderFromAnotherIncident()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				Welririx.CRM.Incident first = db.Add(new Welririx.CRM.Incident { Comments = db.Prefix });
+				Welririx.CRM.Incident second = db.Add(new Welririx.CRM.Incident { Comments = db.Prefix });
+				WorkOrder wo = new WorkOrder { Location = db.Prefix + "Linked" };
+				wo.Incident.IncidentKey = first.IncidentKey;
+				db.Add(wo);
+				TestSession session = new TestSession();
+				WorkOrderLookupApplet lookup = (WorkOrderLookupApplet)AppletStore.Create(session, typeof(WorkOrderLookupApplet).FullName);
+				WmDatabase.Ok(lookup.RunSetDefaultValues());
+				WmDatabase.Ok(lookup.InitView(second.IncidentKey, "CRM", true));
+				GridState gs = Selected(Search(lookup, db.Prefix), wo);
+
+				// Select: the order linked to the first incident is asked about; Yes moves it.
+				WmDatabase.Ok(Serve(lookup, new TestField { ID = "gdSearch", Value = gs }).RunRule("OnSelect"));
+				Assert.NotNull(lookup.PendingQuestion);
+				WmDatabase.Ok(lookup.AnswerQuestion("Yes"));
+				WorkOrder read = new WorkOrder { WorkOrderNumber = wo.WorkOrderNumber };
+				WmDatabase.Ok(read.LoadByKey());
+				Assert.Equal(second.IncidentKey, read.Incident.IncidentKey);
+				Assert.True(lookup.IsClosed);
+			}
+		}
+
+		[Fact]
 		public void ScheduleMarksTheOpenPastDueOrderOverdueAndNotTheCompletedOne()
 		{
 			using (WmDatabase db = new WmDatabase())
