@@ -46,7 +46,7 @@ namespace Welririx.WorkManagement
                 DBOperativeCollection dbOps = new DBOperativeCollection();
                 // The range is widened to whole days: it starts at midnight of the first day and
                 // ends at 23:59:59 of the last day.
-                dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.Greater_Than, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day,0,0,0)));
+                dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThanEqualTo, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day,0,0,0)));
                 dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.Less_Than, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day,23,59,59)));
                 dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator._in, empIdAL));
                 if (!showCompleted)
@@ -119,7 +119,7 @@ namespace Welririx.WorkManagement
                     woColl.Clear();
 
 					DBOperativeCollection dbOps = new DBOperativeCollection();
-                    dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.Greater_Than, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day,0,0,0)));
+                    dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.GreaterThanEqualTo, new DateTime(oItems.BeginRange.Year, oItems.BeginRange.Month, oItems.BeginRange.Day,0,0,0)));
                     dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.ScheduledDateTime", ComparisonOperator.Less_Than, new DateTime(oItems.EndRange.Year, oItems.EndRange.Month, oItems.EndRange.Day,23,59,59)));
                     dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.WorkOrderNumber", ComparisonOperator.NotEqual_To, 1));
                     dbOps.Add(new IDOperativeByCommonID("WorkManagement", "WorkOrder.AssignedTo.EmployeeID", ComparisonOperator._in, empIdAL));

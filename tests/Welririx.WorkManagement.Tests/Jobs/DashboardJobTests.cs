@@ -160,6 +160,22 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		[Fact]
+		public void AssignedCalendarCountsAnOrderScheduledAtMidnightOfTheFirstDay()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				string crew = db.Prefix + "CREW";
+				db.Add(new Employee { EmployeeID = crew, Name = "Crew" });
+				DateTime month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
+				NewWorkOrder(db, db.Activity("MIDN"), crew, month);
+				WOAssignedCalendarApplet assigned = (WOAssignedCalendarApplet)AppletStore.Create(new TestSession(), typeof(WOAssignedCalendarApplet).FullName);
+				SummaryCalendarItemCollection days = new SummaryCalendarItemCollection(month, month.AddMonths(1));
+				WmDatabase.Ok(assigned.GetSummaryCalendarItems(days, new[] { crew }, false, false));
+				Assert.Equal(new[] { month }, days.Cast<SummaryCalendarItem>().Select(d => d.Date));
+			}
+		}
+
 		private static WorkOrder NewWorkOrder(WmDatabase db, IActivityDefinition act, string employee, DateTime scheduled)
 		{
 			WorkOrder wo = new WorkOrder { Activity = act, Comments = db.Prefix, ScheduledDateTime = scheduled };
