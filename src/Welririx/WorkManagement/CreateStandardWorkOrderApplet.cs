@@ -577,12 +577,12 @@ namespace Welririx.WorkManagement
 
             GridState gs = (GridState)this.GetControlValueContaining(_gridDetailsId);
 
-            if (gs != null)
+            if (gs != null && gs.DeletedKeys.Count > 0)
             {
                 // Only the first deleted key is read, and it is used as a property name key in the
-                // map.
+                // map. A typed row deleted before any save leaves no deleted key.
                 string key = gs.DeletedKeys[0].ToString();
-                if (this._propertyType.ContainsKey(key))
+                if (this._propertyType != null && this._propertyType.ContainsKey(key))
                 {
                     this._propertyType.Remove(key);
                 }

@@ -167,6 +167,35 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void DetailRowDeletesWhetherOnlyTypedOrAlreadyBound()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				TestSession session = new TestSession();
+				WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.CreateStandardWorkOrderApplet", null));
+				CreateStandardWorkOrderApplet create = Launched<CreateStandardWorkOrderApplet>(session, "StandardWorkOrder/CreateStandardWorkOrder.aspx");
+				IStandardWorkOrder swo = (IStandardWorkOrder)create.CompList.GetByID("StandardWorkOrder");
+				Grid details = EditGrid("gDetails", "StandardWorkOrderDetails", "gcPropertyName", "PropertyName", "gcPropertyValue", "PropertyValue");
+				details.State.BindSource(swo.StandardWorkOrderDetails);
+				Page page = Serve(create, details);
+
+				// A typed row deleted before any save.
+				string row = details.State.AddRow();
+				details.State.SetCellData(row, "gcPropertyName", "Priority.Code");
+				WmDatabase.Ok(details.State.DeleteRow(row));
+				WmDatabase.Ok(page.RunRule("OnAfterRowDeleted"));
+
+				// A typed row bound by a save refused for its missing name, then deleted.
+				row = details.State.AddRow();
+				details.State.SetCellData(row, "gcPropertyName", "Priority.Code");
+				details.State.SetCellData(row, "gcPropertyValue", "HIGH");
+				Assert.True(page.RunRule("OnSaveClick").HasFailed);
+				WmDatabase.Ok(details.State.DeleteRow("Priority.Code"));
+				WmDatabase.Ok(page.RunRule("OnAfterRowDeleted"));
+			}
+		}
+
+		[Fact]
 		public void DeleteOfSeveralGoesOnPastOneAlreadyRemoved()
 		{
 			using (WmDatabase db = new WmDatabase())
