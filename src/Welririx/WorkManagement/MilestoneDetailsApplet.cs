@@ -364,7 +364,7 @@ namespace Welririx.WorkManagement
 
             IActivityDetail oActDetail = ( IActivityDetail )CompList.GetByID( "MilestoneDetail" );
 
-            if ( oActDetail.ActivityDetailKey > 999 ) //Desc - Check if no values are entered
+            if ( oActDetail.ActivityDetailKey > 0 ) //Desc - Check if no values are entered
             {
                 if ( oActDetail.ActivityDetailKey > 1 ) // Task Key of 1 means it is still a "new" Task
                 {
