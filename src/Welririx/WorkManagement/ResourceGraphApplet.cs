@@ -84,12 +84,8 @@ namespace Welririx.WorkManagement
         {
             Result result = Result.Success;
 			result += this.OpenWindow(this.PageUrl, 640, 761);
-			// Data already held is kept; new alData is taken only when none is held. The flag and
-			// title are always replaced.
-			if (m_alData == null)
-			{
-				m_alData = alData;
-			}
+			// The data, the flag and the title are always replaced.
+			m_alData = alData;
 			m_bSingleResourceType = bFirstRecordIsSummary;         
             m_sTitle = sTitle;
             return result;
