@@ -474,7 +474,7 @@ namespace Welririx.WorkManagement
             if (this.GetStateValue(InValidCode) == null)
             {
                 ISpotInspectionType spotType = NewComponent<ISpotInspectionType>();
-                spotType.Code = GetControlValue(GetDecoratedName(ebCode)).ToString().Trim();
+                spotType.Code = Converter.CastToString(GetControlValue(GetDecoratedName(ebCode))).Trim();
                 res = spotType.Load();
 
                 // A failed load ends the save before any flag is stored. A not-found result is not

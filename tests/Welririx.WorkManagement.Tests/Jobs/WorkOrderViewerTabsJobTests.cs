@@ -174,5 +174,52 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		/// <summary>Opens the spot inspections tab's Add (or the row of key) and gives its edit window.</summary>
+		private static HistoricalSpotInspectionEditApplet OpenSpotEdit(TestSession session, WorkOrder wo, int key)
+		{
+			WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+			WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+			viewer.EndRequest();
+			WmDatabase.Ok(key == 0 ? Serve(viewer).RunRule("AddSpotInspectiontoWorkOrder") : Serve(viewer).RunRule("UpdateHistorySpotInspection", key));
+			HistoricalSpotInspectionEditApplet edit = Launched<HistoricalSpotInspectionEditApplet>(session, "HistoricalSpotInspectionEdit.aspx");
+			edit.EndRequest();
+			return edit;
+		}
+
+		private static Page SpotSave(HistoricalSpotInspectionEditApplet edit, object code)
+		{
+			Page page = new Page();
+			page.AttachApplet(edit);
+			page.BeginServing();
+			page.Controls.Add(new TestField { ID = "ebCode", Value = code });
+			return page;
+		}
+
+		[Fact]
+		public void SpotInspectionWithABlankCodeIsRefused()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("INSPECT");
+				act.AllowSpotInspections = true;
+				WmDatabase.Ok(act.Update());
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					HistoricalSpotInspectionEditApplet edit = OpenSpotEdit(session, wo, 0);
+					((IHistoricalSpotInspectionDetail)edit.CompList.GetByID("HistSpotInspection")).Value = "12";
+					WmDatabase.Ok(SpotSave(edit, null).RunRule("OnSaveClose"));
+					Assert.False(edit.IsClosed);
+					Assert.Contains("Invalid spot code", edit.TakeCommands().OfType<CmdSetPageLevelMsg>().Select(c => c.Message));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
