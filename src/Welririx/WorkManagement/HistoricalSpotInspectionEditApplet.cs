@@ -840,9 +840,10 @@ namespace Welririx.WorkManagement
 
         /// <summary>
         /// This takes the first signed number in the text and drops any other characters. If it has
-        /// more characters than length, only the integer room is kept: length minus the decimals
-        /// and the point. Example: "12345.67" with length 6 and decimals 2 becomes "123". Text with
-        /// no number gives an empty match, which fails TryParse and becomes "0".
+        /// more characters than length, it is rounded to decimals places; its integer part is never
+        /// cut. Example: "12.345" with length 5 and decimals 2 becomes "12.35"; "12345.67" with length
+        /// 6 stays "12345.67", which the save check refuses as too long. Text with no number gives
+        /// an empty match, which fails TryParse and becomes "0".
         /// </summary>
         private string ParseDecimal(string value, int length, int decimals) {
             decimal testDecimal = 0.0M;
@@ -850,11 +851,9 @@ namespace Welririx.WorkManagement
             Match mRes = Regex.Match(value, @"-?\d+(?:\.\d+)?");
             String result = mRes.Value;
 
-            if (result.Length > length)
+            if (result.Length > length && Decimal.TryParse(result, out testDecimal))
             {
-                // length must be at least decimals + 1, or Substring receives a negative length
-                // and throws.
-                result = result.Substring(0, length - (decimals + 1));
+                result = testDecimal.ToString("F" + decimals);
             }
 
             if (!Decimal.TryParse(result, out testDecimal))

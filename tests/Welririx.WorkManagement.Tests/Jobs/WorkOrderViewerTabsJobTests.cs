@@ -47,6 +47,18 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		/// <summary>The spot inspection edit's page: its container takes the value box of the default view.</summary>
+		private class SpotPage : Page
+		{
+			protected override Control LoadView(string url)
+			{
+				UserControl view = new UserControl();
+				view.Controls.Add(new EditBox { ID = "ebValue" });
+				view.Controls.Add(new EditBox { ID = "ebUOM" });
+				return view;
+			}
+		}
+
 		private static T Launched<T>(TestSession session, string expectedView) where T : VisualApplet
 		{
 			Assert.Contains(expectedView, AppletStore.TakeNavigation(session));
@@ -214,6 +226,41 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(SpotSave(edit, null).RunRule("OnSaveClose"));
 					Assert.False(edit.IsClosed);
 					Assert.Contains("Invalid spot code", edit.TakeCommands().OfType<CmdSetPageLevelMsg>().Select(c => c.Message));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
+		public void DecimalSpotInspectionOpensRoundedToItsDecimals()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("INSPECT");
+				act.AllowSpotInspections = true;
+				WmDatabase.Ok(act.Update());
+				SpotInspectionType depth = db.Add(new SpotInspectionType { Code = db.Prefix + "DEPTH", Description = "Depth", FormatType = SpotInspectionFormatType.Decimal, Length = 6, Decimals = 3 });
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
+				HistoricalSpotInspectionDetail old = db.Add(new HistoricalSpotInspectionDetail { WorkOrder = wo, Code = depth, Value = "12.341" });
+				// the type is set to two decimals after the value was stored
+				depth.Length = 5;
+				depth.Decimals = 2;
+				WmDatabase.Ok(depth.Update());
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// The stored value opens rounded to the type's decimals, not cut to its whole digits.
+					HistoricalSpotInspectionEditApplet edit = OpenSpotEdit(session, wo, old.SpotInspectionKey);
+					SpotPage page = new SpotPage();
+					page.AttachApplet(edit);
+					page.BeginServing();
+					page.Controls.Add(new UserControlContainer { ID = "informationContainer" });
+					WmDatabase.Ok(edit.RunInitialLoad());
+					Assert.Equal("12.34", ((IHistoricalSpotInspectionDetail)edit.CompList.GetByID("HistSpotInspection")).Value);
 				}
 				finally
 				{
