@@ -436,9 +436,9 @@ namespace Welririx.WorkManagement
                     }
 
                     // The number of digits after the first point must equal Decimals exactly. With
-                    // Decimals 2, "12.5" fails and "12.50" passes. With no point, IndexOf gives
-                    // -1, so the whole value's length is compared.
-                    if (isSuccess && histSpot.Value.Substring(histSpot.Value.IndexOf(".")+1).Length != histSpot.Code.Decimals)
+                    // Decimals 2, "12.5" fails and "12.50" passes. A value with no point has no
+                    // decimals, so "12" fails too.
+                    if (isSuccess && (histSpot.Value.Contains(".") ? histSpot.Value.Substring(histSpot.Value.IndexOf(".")+1).Length : 0) != histSpot.Code.Decimals)
                     {
                         isSuccess = false;
                         SetValidationMessage(GetDecoratedName(ebValue), LoadLocalString(errInvalidValue));

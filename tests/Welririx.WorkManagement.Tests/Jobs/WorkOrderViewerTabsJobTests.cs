@@ -268,5 +268,41 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				}
 			}
 		}
+
+		[Fact]
+		public void DecimalSpotInspectionNeedsItsDecimals()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				ActivityDefinition act = db.Activity("INSPECT");
+				act.AllowSpotInspections = true;
+				WmDatabase.Ok(act.Update());
+				SpotInspectionType depth = db.Add(new SpotInspectionType { Code = db.Prefix + "DEPTH", Description = "Depth", FormatType = SpotInspectionFormatType.Decimal, Length = 5, Decimals = 2 });
+				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					// A new value without its decimals is refused; with them it is stored.
+					foreach (string value in new[] { "12", "12.50" })
+					{
+						HistoricalSpotInspectionEditApplet edit = OpenSpotEdit(session, wo, 0);
+						IHistoricalSpotInspectionDetail entry = (IHistoricalSpotInspectionDetail)edit.CompList.GetByID("HistSpotInspection");
+						entry.Code.Code = depth.Code;
+						entry.Value = value;
+						WmDatabase.Ok(SpotSave(edit, depth.Code).RunRule("OnSaveClose"));
+						Assert.Equal(value == "12.50", edit.IsClosed);
+					}
+					HistoricalSpotInspectionDetailCollection stored = new HistoricalSpotInspectionDetailCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.Load());
+					foreach (IHistoricalSpotInspectionDetail d in stored) { db.Track(d); }
+					Assert.Equal("12.50", stored.Cast<IHistoricalSpotInspectionDetail>().Single().Value);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
 	}
 }
