@@ -17,8 +17,8 @@ namespace Welririx.WorkManagement
 
         /// <summary>
         /// Control IDs here must match the names used by SpotInspectionTypeSetupEditApplet, such as
-        /// ebLength, ebUOM, ebDecimals, ebMoniker and ebCode. The drop-down field is ddlFomatType,
-        /// while the applet looks it up by the substring ddlFormatType.
+        /// ebLength, ebUOM, ebDecimals, ebMoniker, ebCode and the drop-down ddlFormatType, which the
+        /// applet looks up by that substring.
         /// </summary>
         protected Welririx.UI.Web.Controls.NavigationBar	nbDetail;
         protected Welririx.UI.Web.Controls.EditBox		ebCode;
@@ -27,7 +27,7 @@ namespace Welririx.WorkManagement
         protected Welririx.UI.Web.Controls.EditBox		ebEffective;
         protected Welririx.UI.Web.Controls.EditBox		ebExpires;
         protected Welririx.UI.Web.Controls.EditBox		ebLength;
-        protected Welririx.UI.Web.Controls.DropDownBox	ddlFomatType;
+        protected Welririx.UI.Web.Controls.DropDownBox	ddlFormatType;
         protected Welririx.UI.Web.Controls.GroupBox		GroupBox1;
         protected Welririx.UI.Web.Controls.HTMLComments	hcComments;
         protected Welririx.UI.Web.Controls.EditBox		ebMoniker;
