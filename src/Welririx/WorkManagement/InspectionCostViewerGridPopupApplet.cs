@@ -467,20 +467,20 @@ namespace Welririx.WorkManagement
             if (sortCol != null)
                 sCol = Converter.CastToString(sortCol);
 
-            // Expects "number-number". The first part is used as the inspection number and the
-            // second as the asset type key.
+            // Expects the "type-number" sort key: the first part is the asset type key and the
+            // second the inspection number.
             string[] oSplitCol = sCol.Split('-');
             if (oSplitCol.Length == 2)
             {
-                int iInspectionNumber = Converter.CastToInt(oSplitCol[0]);
-                int iAssetTypeKey = Converter.CastToInt(oSplitCol[1]);
+                int iAssetTypeKey = Converter.CastToInt(oSplitCol[0]);
+                int iInspectionNumber = Converter.CastToInt(oSplitCol[1]);
                 // Asset type keys 1 and below are never opened in a child applet.
                 if (iAssetTypeKey > 1) //ignore assetgroup type
                 {
-                    string sMoniker = BaseClassUtil.GetAssetInspectionAppletMoniker(iInspectionNumber, "S");
+                    string sMoniker = BaseClassUtil.GetAssetInspectionAppletMoniker(iAssetTypeKey, "S");
                     if (sMoniker != null)
                     {
-                        oResult += CallChildApplet(sMoniker, null, iAssetTypeKey, true);
+                        oResult += CallChildApplet(sMoniker, null, iInspectionNumber, true);
                     }
                 }
                 

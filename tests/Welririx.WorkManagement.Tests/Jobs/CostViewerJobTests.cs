@@ -72,6 +72,30 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		/// <summary>The inspection viewer of a test asset type: keeps the inspection number it opened.</summary>
+		public class InspectionViewerTestApplet : ChildVisualApplet
+		{
+			public int Shown;
+
+			public Result InitView(int inspectionNumber, bool readOnly) { Shown = inspectionNumber; return Result.Success; }
+		}
+
+		[Fact]
+		public void InspectionPopupRowOpensItsInspectionInTheTypesViewer()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				Welririx.AssetManagement.AssetType type = db.Add(new Welririx.AssetManagement.AssetType { Description = db.Prefix + "Hydrants", InspectionAppletMoniker = typeof(InspectionViewerTestApplet).FullName });
+				TestSession session = new TestSession();
+				VisualApplet popup = AppletStore.Create(session, "Welririx.WorkManagement.InspectionCostViewerGridPopupApplet");
+
+				// The row's sort key: the asset type, a dash, then the inspection number.
+				string sortKey = type.AssetType.ToString().PadLeft(3, ' ') + "-" + "1".PadLeft(10, ' ');
+				WmDatabase.Ok(popup.Execute("InspectionPopup", sortKey));
+				Assert.Equal(1, AppletStore.All(session).OfType<InspectionViewerTestApplet>().Single().Shown);
+			}
+		}
+
 		[Fact]
 		public void ServiceRequestSearchListsEachRequestWithItsCosts()
 		{
