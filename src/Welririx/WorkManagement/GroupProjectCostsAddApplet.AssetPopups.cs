@@ -546,7 +546,7 @@ namespace Welririx.WorkManagement
                         gpLaborCost.HoursWorked = ((IVehicle)gpVehicleCost.Vehicle.Detail).TotalUsage;
                         gpVehicleCost.VehicleType.Code = gpVehicleCost.Vehicle.
                             UnitType;
-                        result = gpVehicleCost.VehicleType.LoadByKey();
+                        result = gpVehicleCost.VehicleType.LoadByID();
                     }
                 }
             }

@@ -166,7 +166,7 @@ namespace Welririx.WorkManagement
 					oVehicleCost.VehicleType.Code = oVehicleCost.Vehicle.UnitType;
 					// Only this load decides the result. A missing type gives its NoDataFound
 					// result.
-					Ret = oVehicleCost.VehicleType.LoadByKey();
+					Ret = oVehicleCost.VehicleType.LoadByID();
 				}
 			}
 			return Ret;

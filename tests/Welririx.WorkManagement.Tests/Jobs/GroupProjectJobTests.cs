@@ -374,6 +374,50 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		[Fact]
+		public void AVehiclePickedInTheLookupAfterATypeWasTypedTakesItsOwnType()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				GroupProject gp = db.Add(new GroupProject { ProjectDescription = db.Prefix + "Fleet" });
+				Welririx.AssetManagement.Fleet.VehicleType van = db.Add(new Welririx.AssetManagement.Fleet.VehicleType { Code = db.Prefix + "VAN", Rate = 20m });
+				Welririx.AssetManagement.Fleet.VehicleType dump = db.Add(new Welririx.AssetManagement.Fleet.VehicleType { Code = db.Prefix + "DUMP", Rate = 70m });
+				Welririx.AssetManagement.Fleet.Vehicle truck = db.Add(new Welririx.AssetManagement.Fleet.Vehicle { ID = db.Prefix + "V1", UnitType = dump });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectViewerApplet", gp.GroupProjectKey.ToString()));
+					GroupProjectViewerApplet viewer = Launched<GroupProjectViewerApplet>(session, "GroupProject/GroupProjectViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new UserControlContainer { ID = "uccCostsGrid" }).RunRule("Swap_Usage", "tpgUsage"));
+					GroupProjectCostsApplet costsTab = AppletStore.All(session).OfType<GroupProjectCostsApplet>().Last();
+					WmDatabase.Ok(Serve(costsTab).RunRule("EventAddCost"));
+					GroupProjectCostsAddApplet add = Launched<GroupProjectCostsAddApplet>(session, "GroupProject/GroupProjectCostsAdd.aspx");
+					add.EndRequest();
+
+					// The van type typed and shown, then a dump truck picked in the lookup: the cost takes the truck's type.
+					IGroupProjectVehicleCost cost = (IGroupProjectVehicleCost)add.CompList.GetByID("GroupProjectVehicleCost");
+					cost.VehicleType.Code = van.Code;
+					Assert.Equal(20m, cost.VehicleType.Rate);
+					GridState lookup = new GridState("gdResults");
+					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
+					lookup.KeyColumn = "gcAssetKey";
+					DataTable units = new DataTable();
+					units.Columns.Add("AssetKey", typeof(int));
+					units.Rows.Add(truck.AssetKey);
+					WmDatabase.Ok(lookup.AddData(units));
+					lookup.SelectedKey = truck.AssetKey;
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+					Assert.Equal(dump.Code, cost.VehicleType.Code);
+					Assert.Equal(70m, cost.VehicleType.Rate);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
 		/// <summary>The costs the collection loads, remembered for deletion.</summary>
 		private static TItem[] Tracked<TColl, TItem>(WmDatabase db, TColl costs) where TColl : Welririx.Core.Business.IComponentCollection
 		{

@@ -159,6 +159,48 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void AVehiclePickedInTheLookupAfterATypeWasTypedTakesItsOwnType()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				WorkOrder wo = db.Add(new WorkOrder { Activity = db.Activity("HAUL") });
+				Welririx.AssetManagement.Fleet.VehicleType van = db.Add(new Welririx.AssetManagement.Fleet.VehicleType { Code = db.Prefix + "VAN", Rate = 20m });
+				Welririx.AssetManagement.Fleet.VehicleType dump = db.Add(new Welririx.AssetManagement.Fleet.VehicleType { Code = db.Prefix + "DUMP", Rate = 70m });
+				Welririx.AssetManagement.Fleet.Vehicle truck = db.Add(new Welririx.AssetManagement.Fleet.Vehicle { ID = db.Prefix + "V1", UnitType = dump });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddResourceUsages"));
+					WorkOrderCostsAddApplet add = Launched<WorkOrderCostsAddApplet>(session, "CostsAdd.aspx");
+					add.EndRequest();
+
+					// The van type typed and shown, then a dump truck picked in the lookup: the cost takes the truck's type.
+					IVehicleCost cost = (IVehicleCost)add.CompList.GetByID("VehicleCost");
+					cost.VehicleType.Code = van.Code;
+					Assert.Equal(20m, cost.VehicleType.Rate);
+					GridState lookup = new GridState("gdResults");
+					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
+					lookup.KeyColumn = "gcAssetKey";
+					DataTable units = new DataTable();
+					units.Columns.Add("AssetKey", typeof(int));
+					units.Rows.Add(truck.AssetKey);
+					WmDatabase.Ok(lookup.AddData(units));
+					lookup.SelectedKey = truck.AssetKey;
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+					Assert.Equal(dump.Code, cost.VehicleType.Code);
+					Assert.Equal(70m, cost.VehicleType.Rate);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
 		public void JobClassLaborKeepsThePayTypesBenefitMultiplier()
 		{
 			using (WmDatabase db = new WmDatabase())
