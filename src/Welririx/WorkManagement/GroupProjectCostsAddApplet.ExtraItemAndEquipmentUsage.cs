@@ -489,7 +489,7 @@ namespace Welririx.WorkManagement
 			myFeq.DestinationBudgetKey = (lc.DestinationBudgetKey.BudgetNumberKey > 1 ? lc.DestinationBudgetKey : (BudgetNumber)null);
 			myFeq.SourceBudgetKey = (lc.SourceBudgetKey.BudgetNumberKey > 1 ? lc.SourceBudgetKey : (BudgetNumber)null);
 
-			tempResult = myFeq.BeginTransaction("AddFEQCosts");
+			tempResult += myFeq.BeginTransaction("AddFEQCosts");
 			if (tempResult.IsSuccess)
 			{
 				tempResult = myFeq.Add();
