@@ -573,10 +573,21 @@ namespace Welririx.WorkManagement
                 double dHoursWorked = Converter.CastToDouble(gridProjProfUsage.UpdatedRows[0].Cells["gcUsage"].Value);
                 decimal dctrRate = Converter.ConvertToDecimal(gridProjProfUsage.UpdatedRows[0].Cells["gcRate"].Value);
 
-                // The charge dates are parsed straight from the grid cells. An empty or badly
-                // formed cell throws instead of returning a failed result.
-                grpProjContractorCost.ChargeDateTime = DateTime.Parse(gridProjProfUsage.UpdatedRows[0].Cells["gcChargeFrom"].Value.ToString());
-                grpProjContractorCost.ChargeDateTimeEnd = DateTime.Parse(gridProjProfUsage.UpdatedRows[0].Cells["gcChargeTo"].Value.ToString());
+                // The charge dates are parsed from the grid cells. An empty or badly formed cell
+                // gets a message at the cell and a failed result, so nothing is saved.
+                DateTime dtChargeFrom, dtChargeTo;
+                if (!DateTime.TryParse(Convert.ToString(gridProjProfUsage.UpdatedRows[0].Cells["gcChargeFrom"].Value), out dtChargeFrom))
+                {
+                    result += SetValidationMessage(gridProjProfUsage.ID + "!" + "gcChargeFrom", LoadLocalString("Required"));
+                    result += Result.Failure(LoadLocalString("Required"));
+                }
+                if (!DateTime.TryParse(Convert.ToString(gridProjProfUsage.UpdatedRows[0].Cells["gcChargeTo"].Value), out dtChargeTo))
+                {
+                    result += SetValidationMessage(gridProjProfUsage.ID + "!" + "gcChargeTo", LoadLocalString("Required"));
+                    result += Result.Failure(LoadLocalString("Required"));
+                }
+                grpProjContractorCost.ChargeDateTime = dtChargeFrom;
+                grpProjContractorCost.ChargeDateTimeEnd = dtChargeTo;
 
                 if (result.IsSuccess)
                 {

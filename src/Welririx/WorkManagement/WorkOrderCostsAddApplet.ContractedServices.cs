@@ -319,11 +319,27 @@ namespace Welririx.WorkManagement
 
                 decimal rate = Converter.ConvertToDecimal(gridState.UpdatedRows[0].Cells["gcRate"].Value);
 
-                // DateTime.Parse throws if a charge date cell holds text that is not a date. The
-                // charge-to cell must hold a value for the parse to run.
-                contractorCost.ChargeDateTime = DateTime.Parse(gridState.UpdatedRows[0].Cells["gcChargeFrom"].Value.ToString());
+                // A charge date cell that is empty or holds text that is not a date gets a message
+                // at the cell and a failed result, so nothing is saved.
+                DateTime chargeFrom, chargeTo;
 
-                contractorCost.ChargeDateTimeEnd = DateTime.Parse(gridState.UpdatedRows[0].Cells["gcChargeTo"].Value.ToString());
+                if (!DateTime.TryParse(Convert.ToString(gridState.UpdatedRows[0].Cells["gcChargeFrom"].Value), out chargeFrom))
+                {
+                    result += SetValidationMessage(decoratedName + "!gcChargeFrom", LoadLocalString("Required"));
+
+                    result += Result.Failure(LoadLocalString("Required"));
+                }
+
+                if (!DateTime.TryParse(Convert.ToString(gridState.UpdatedRows[0].Cells["gcChargeTo"].Value), out chargeTo))
+                {
+                    result += SetValidationMessage(decoratedName + "!gcChargeTo", LoadLocalString("Required"));
+
+                    result += Result.Failure(LoadLocalString("Required"));
+                }
+
+                contractorCost.ChargeDateTime = chargeFrom;
+
+                contractorCost.ChargeDateTimeEnd = chargeTo;
 
                 bool isValidData = true;
 

@@ -418,6 +418,45 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			}
 		}
 
+		[Fact]
+		public void AProfessionalUsageRowWhoseChargeToIsEmptiedIsRefusedAtThatCell()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				GroupProject gp = db.Add(new GroupProject { ProjectDescription = db.Prefix + "Survey" });
+				GroupProjectContractorCost saved = db.Add(new GroupProjectContractorCost { GroupProject = gp, HoursWorked = 2, ChargeDateTime = new DateTime(2026, 12, 14), ChargeDateTimeEnd = new DateTime(2026, 12, 14) });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectViewerApplet", gp.GroupProjectKey.ToString()));
+					GroupProjectViewerApplet viewer = Launched<GroupProjectViewerApplet>(session, "GroupProject/GroupProjectViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new UserControlContainer { ID = "uccCostsGrid" }).RunRule("Swap_Usage", "tpgUsage"));
+					GroupProjectCostsApplet costsTab = AppletStore.All(session).OfType<GroupProjectCostsApplet>().Last();
+					WmDatabase.Ok(Serve(costsTab).RunRule("EventAddCost"));
+					GroupProjectCostsAddApplet add = Launched<GroupProjectCostsAddApplet>(session, "GroupProject/GroupProjectCostsAdd.aspx");
+					add.EndRequest();
+
+					// The row's charge-to cell emptied on the page.
+					GridState grid = new GridState("gridProfessionalUsage");
+					foreach (string[] c in new[] { new[] { "gcCostKey", "CostKey" }, new[] { "gcUsage", "HoursWorked" }, new[] { "gcChargeFrom", "ChargeDateTime" }, new[] { "gcChargeTo", "ChargeDateTimeEnd" }, new[] { "gcRate", "Rate" } })
+					{
+						grid.Columns.Add(new GridColumn(c[0], c[0], c[1]));
+					}
+					grid.KeyColumn = "gcCostKey";
+					grid.BindSource(gp.GroupProjectContractorCosts);
+					WmDatabase.Ok(grid.SetPostedCellValue(saved.CostKey, grid.Columns["gcChargeTo"], ""));
+					Result updated = Serve(add, new TestField { ID = "gridProfessionalUsage", Value = grid }).RunRule("OnUpdateServiceContract");
+					Assert.False(updated.IsSuccess);
+					Assert.Contains(add.TakeCommands().OfType<CmdSetValidationMsg>(), m => m.ControlName == "gridProfessionalUsage!gcChargeTo");
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
 		/// <summary>The costs the collection loads, remembered for deletion.</summary>
 		private static TItem[] Tracked<TColl, TItem>(WmDatabase db, TColl costs) where TColl : Welririx.Core.Business.IComponentCollection
 		{

@@ -201,6 +201,43 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void AProfessionalUsageRowWhoseChargeToIsEmptiedIsRefusedAtThatCell()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				WorkOrder wo = db.Add(new WorkOrder { Activity = db.Activity("SURVEY") });
+				ContractorCost saved = db.Add(new ContractorCost { WorkOrder = wo, Usage = 2, ChargeDateTime = new DateTime(2026, 12, 14), ChargeDateTimeEnd = new DateTime(2026, 12, 14) });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddResourceUsages"));
+					WorkOrderCostsAddApplet add = Launched<WorkOrderCostsAddApplet>(session, "CostsAdd.aspx");
+					add.EndRequest();
+
+					// The row's charge-to cell emptied on the page.
+					GridState grid = new GridState("gridProfessionalUsage");
+					foreach (string[] c in new[] { new[] { "gcCostKey", "CostKey" }, new[] { "gcUsage", "Usage" }, new[] { "gcChargeFrom", "ChargeDateTime" }, new[] { "gcChargeTo", "ChargeDateTimeEnd" }, new[] { "gcRate", "Rate" } })
+					{
+						grid.Columns.Add(new GridColumn(c[0], c[0], c[1]));
+					}
+					grid.KeyColumn = "gcCostKey";
+					grid.BindSource(wo.ContractorCosts);
+					WmDatabase.Ok(grid.SetPostedCellValue(saved.CostKey, grid.Columns["gcChargeTo"], ""));
+					Result updated = Serve(add, new TestField { ID = "gridProfessionalUsage", Value = grid }).RunRule("OnUpdateServiceContract");
+					Assert.False(updated.IsSuccess);
+					Assert.Contains(add.TakeCommands().OfType<CmdSetValidationMsg>(), m => m.ControlName.EndsWith("gridProfessionalUsage!gcChargeTo"));
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
 		public void JobClassLaborKeepsThePayTypesBenefitMultiplier()
 		{
 			using (WmDatabase db = new WmDatabase())
