@@ -94,9 +94,8 @@ namespace Welririx.WorkManagement
             // applied to labour, professional and contracted records.
             peqCost.DestinationBudgetKey = (appletLabourCost.DestinationBudgetKey.BudgetNumberKey > 1) ? appletLabourCost.DestinationBudgetKey : null;
             peqCost.SourceBudgetKey = (appletLabourCost.SourceBudgetKey.BudgetNumberKey > 1) ? appletLabourCost.SourceBudgetKey : null;
-            // This assignment replaces the accumulated result. A failed copy or usage calculation
-            // earlier in the method is therefore not what decides whether Add runs.
-            result = peqCost.BeginTransaction("AddPEQCosts");
+            // A failed copy earlier in the method stops the Add, as a failed transaction does.
+            result += peqCost.BeginTransaction("AddPEQCosts");
             if (result.IsSuccess)
             {
                 result = peqCost.Add();
