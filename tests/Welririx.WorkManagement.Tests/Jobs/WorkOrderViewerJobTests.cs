@@ -198,7 +198,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", a.WorkOrderNumber.ToString()));
 					viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
 					IWorkOrder shown = (IWorkOrder)viewer.CompList.GetByID("WorkOrder");
-					shown.CompletedDateTime = new DateTime(2026, 12, 14, 10, 0, 0);
+					shown.CompletedDateTime = DateTime.Today.AddHours(10);
 					shown.CompletedBy.EmployeeID = "WMADMIN";
 					WmDatabase.Ok(Serve(viewer).RunRule("UpdateRule"));
 					UpdateLinkedWOPopupApplet popup = Launched<UpdateLinkedWOPopupApplet>(session, "UpdateLinkedWO.aspx");
@@ -209,7 +209,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					Assert.True(popup.IsClosed);
 					WorkOrder stored = new WorkOrder { WorkOrderNumber = b.WorkOrderNumber };
 					WmDatabase.Ok(stored.LoadByKey());
-					Assert.Equal(new DateTime(2026, 12, 14, 10, 0, 0), stored.CompletedDateTime);
+					Assert.Equal(DateTime.Today.AddHours(10), stored.CompletedDateTime);
 					Assert.Equal("WMADMIN", stored.CompletedBy.EmployeeID);
 				}
 				finally
