@@ -419,6 +419,53 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void ASecondVehiclePickedInTheLookupTakesItsOwnTypeAndUsage()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				GroupProject gp = db.Add(new GroupProject { ProjectDescription = db.Prefix + "Fleet" });
+				Welririx.AssetManagement.Fleet.VehicleType van = db.Add(new Welririx.AssetManagement.Fleet.VehicleType { Code = db.Prefix + "VAN", Rate = 20m });
+				Welririx.AssetManagement.Fleet.VehicleType dump = db.Add(new Welririx.AssetManagement.Fleet.VehicleType { Code = db.Prefix + "DUMP", Rate = 70m });
+				Welririx.AssetManagement.Fleet.Vehicle first = db.Add(new Welririx.AssetManagement.Fleet.Vehicle { ID = db.Prefix + "V1", UnitType = van, TotalUsage = 100 });
+				Welririx.AssetManagement.Fleet.Vehicle second = db.Add(new Welririx.AssetManagement.Fleet.Vehicle { ID = db.Prefix + "V2", UnitType = dump, TotalUsage = 250 });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.GroupProjectViewerApplet", gp.GroupProjectKey.ToString()));
+					GroupProjectViewerApplet viewer = Launched<GroupProjectViewerApplet>(session, "GroupProject/GroupProjectViewer.aspx");
+					WmDatabase.Ok(Serve(viewer, new UserControlContainer { ID = "uccCostsGrid" }).RunRule("Swap_Usage", "tpgUsage"));
+					GroupProjectCostsApplet costsTab = AppletStore.All(session).OfType<GroupProjectCostsApplet>().Last();
+					WmDatabase.Ok(Serve(costsTab).RunRule("EventAddCost"));
+					GroupProjectCostsAddApplet add = Launched<GroupProjectCostsAddApplet>(session, "GroupProject/GroupProjectCostsAdd.aspx");
+					add.EndRequest();
+
+					// The van picked in the lookup, then the dump truck: the cost takes the truck's type and usage.
+					IGroupProjectVehicleCost cost = (IGroupProjectVehicleCost)add.CompList.GetByID("GroupProjectVehicleCost");
+					foreach (Welririx.AssetManagement.Fleet.Vehicle unit in new[] { first, second })
+					{
+						GridState lookup = new GridState("gdResults");
+						lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
+						lookup.KeyColumn = "gcAssetKey";
+						DataTable units = new DataTable();
+						units.Columns.Add("AssetKey", typeof(int));
+						units.Rows.Add(unit.AssetKey);
+						WmDatabase.Ok(lookup.AddData(units));
+						lookup.SelectedKey = unit.AssetKey;
+						WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+					}
+					Assert.Equal(dump.Code, cost.VehicleType.Code);
+					Assert.Equal(70m, cost.VehicleType.Rate);
+					Assert.Equal(250d, ((IGroupProjectLaborCost)add.CompList.GetByID("persist")).HoursWorked);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
 		public void AProfessionalUsageRowWhoseChargeToIsEmptiedIsRefusedAtThatCell()
 		{
 			using (WmDatabase db = new WmDatabase())

@@ -70,13 +70,13 @@ namespace Welririx.AssetManagement.Fleet
 		#endregion
 
 		#region Detail
-		/// <summary>The unit itself, loaded by key when it was not yet (and the key is set).</summary>
+		/// <summary>The unit itself, loaded by key when it was not yet loaded for that key (and the key is set).</summary>
 		[NotMapped]
 		public IVehicle Detail
 		{
 			get
 			{
-				if (!IsLoaded && AssetKey > 0)
+				if ((!IsLoaded || AssetKey != m_LoadedKey) && AssetKey > 0)
 					LoadByKey();
 				return this;
 			}
@@ -86,12 +86,15 @@ namespace Welririx.AssetManagement.Fleet
 		#region Usage
 		/// <summary>The total usage as last loaded (NaN: not loaded).</summary>
 		private double m_LoadedUsage = double.NaN;
+		/// <summary>The key of the unit as last loaded (0: not loaded here).</summary>
+		private int m_LoadedKey;
 
 		/// <summary>Loads by key and remembers the total usage read (to tell later whether it changed).</summary>
 		public override Result LoadByKey()
 		{
 			Result r = base.LoadByKey();
 			m_LoadedUsage = TotalUsage;
+			m_LoadedKey = AssetKey;
 			return r;
 		}
 
@@ -100,6 +103,7 @@ namespace Welririx.AssetManagement.Fleet
 		{
 			Result r = base.LoadByID();
 			m_LoadedUsage = TotalUsage;
+			m_LoadedKey = AssetKey;
 			return r;
 		}
 
