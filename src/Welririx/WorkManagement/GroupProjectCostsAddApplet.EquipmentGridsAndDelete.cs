@@ -71,7 +71,7 @@ namespace Welririx.WorkManagement {
 						
 						// The equipment type is reloaded by its code so the type details match the
 						// picked unit.
-						result = newpcost.EquipmentType.LoadByKey();		
+						result = newpcost.EquipmentType.LoadByID();		
 					}
 				}
 			}
@@ -272,7 +272,7 @@ namespace Welririx.WorkManagement {
 						
 					newfcost.EquipmentType.Code= newfcost.EquipmentUnit.UnitType;
 						
-					result = newfcost.EquipmentType.LoadByKey();	
+					result = newfcost.EquipmentType.LoadByID();	
 						
 						
 				}

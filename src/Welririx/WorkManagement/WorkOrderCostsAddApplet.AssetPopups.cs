@@ -321,7 +321,7 @@ namespace Welririx.WorkManagement
 					}
 					LaborCost.HoursWorked = (double) ((Welririx.AssetManagement.Plant.IPlantEquipment) plantEquipmentCost.EquipmentUnit.Detail).TotalUsage;
 					plantEquipmentCost.EquipmentType.Code = plantEquipmentCost.EquipmentUnit.UnitType;
-					Ret = plantEquipmentCost.EquipmentType.LoadByKey();
+					Ret = plantEquipmentCost.EquipmentType.LoadByID();
 				}
 			}
 			return Ret ;
@@ -468,7 +468,7 @@ namespace Welririx.WorkManagement
 					}
 					LaborCost.HoursWorked = (double) ((Welririx.AssetManagement.Fleet.IFleetEquipment) FleetEquipmentCost.EquipmentUnit.Detail).TotalUsage;
 					FleetEquipmentCost.EquipmentType.Code = FleetEquipmentCost.EquipmentUnit.UnitType;
-					Ret = FleetEquipmentCost.EquipmentType.LoadByKey();
+					Ret = FleetEquipmentCost.EquipmentType.LoadByID();
 				}
 			}
 			return Ret ;

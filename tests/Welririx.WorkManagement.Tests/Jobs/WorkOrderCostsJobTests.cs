@@ -201,6 +201,59 @@ namespace Welririx.WorkManagement.Tests.Jobs
 		}
 
 		[Fact]
+		public void APlantOrFleetUnitPickedInTheLookupTakesItsOwnType()
+		{
+			using (WmDatabase db = new WmDatabase())
+			{
+				WorkOrder wo = db.Add(new WorkOrder { Activity = db.Activity("HAUL") });
+				Welririx.AssetManagement.Plant.PlantEquipmentType saw = db.Add(new Welririx.AssetManagement.Plant.PlantEquipmentType { Code = db.Prefix + "SAW", Rate = 5m });
+				Welririx.AssetManagement.Plant.PlantEquipmentType mixer = db.Add(new Welririx.AssetManagement.Plant.PlantEquipmentType { Code = db.Prefix + "MIX", Rate = 15m });
+				Welririx.AssetManagement.Plant.PlantEquipment plant = db.Add(new Welririx.AssetManagement.Plant.PlantEquipment { ID = db.Prefix + "P1", UnitType = mixer });
+				Welririx.AssetManagement.Fleet.FleetEquipmentType sweeper = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipmentType { Code = db.Prefix + "SWEEP", Rate = 35m });
+				Welririx.AssetManagement.Fleet.FleetEquipmentType loader = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipmentType { Code = db.Prefix + "LOAD", Rate = 55m });
+				Welririx.AssetManagement.Fleet.FleetEquipment fleet = db.Add(new Welririx.AssetManagement.Fleet.FleetEquipment { ID = db.Prefix + "F1", UnitType = loader });
+				TestSession session = new TestSession();
+				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
+				try
+				{
+					WmDatabase.Ok(LaunchPage.Launch(session, "Welririx.WorkManagement.WorkOrderViewerApplet", wo.WorkOrderNumber.ToString()));
+					WorkOrderViewerApplet viewer = Launched<WorkOrderViewerApplet>(session, "WorkOrderViewer.aspx");
+					WmDatabase.Ok(Serve(viewer).RunRule("AddResourceUsages"));
+					WorkOrderCostsAddApplet add = Launched<WorkOrderCostsAddApplet>(session, "CostsAdd.aspx");
+					add.EndRequest();
+
+					// Another type typed and shown on each cost, then a unit picked in the lookup: each cost takes its unit's type.
+					IPlantEquipmentCost plantCost = (IPlantEquipmentCost)add.CompList.GetByID("PlantEquipmentCost");
+					plantCost.EquipmentType.Code = saw.Code;
+					Assert.Equal(5m, plantCost.EquipmentType.Rate);
+					IFleetEquipmentCost fleetCost = (IFleetEquipmentCost)add.CompList.GetByID("FleetEquipmentCost");
+					fleetCost.EquipmentType.Code = sweeper.Code;
+					Assert.Equal(35m, fleetCost.EquipmentType.Rate);
+					GridState lookup = new GridState("gdResults");
+					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
+					lookup.KeyColumn = "gcAssetKey";
+					DataTable units = new DataTable();
+					units.Columns.Add("AssetKey", typeof(int));
+					units.Rows.Add(plant.AssetKey);
+					units.Rows.Add(fleet.AssetKey);
+					WmDatabase.Ok(lookup.AddData(units));
+					lookup.SelectedKey = plant.AssetKey;
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupClosePlantEQ", lookup));
+					Assert.Equal(mixer.Code, plantCost.EquipmentType.Code);
+					Assert.Equal(15m, plantCost.EquipmentType.Rate);
+					lookup.SelectedKey = fleet.AssetKey;
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseFleetEQ", lookup));
+					Assert.Equal(loader.Code, fleetCost.EquipmentType.Code);
+					Assert.Equal(55m, fleetCost.EquipmentType.Rate);
+				}
+				finally
+				{
+					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
+				}
+			}
+		}
+
+		[Fact]
 		public void ASecondVehiclePickedInTheLookupTakesItsOwnTypeAndUsage()
 		{
 			using (WmDatabase db = new WmDatabase())
