@@ -216,6 +216,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				ActivityDefinition act = db.Activity("INSPECT");
 				act.AllowSpotInspections = true;
 				WmDatabase.Ok(act.Update());
+				db.Add(new SpotInspectionType { Code = db.Prefix + "DEPTH", Description = "Depth", FormatType = SpotInspectionFormatType.Decimal, Length = 6, Decimals = 2 });
 				WorkOrder wo = db.Add(new WorkOrder { Activity = act, Location = db.Prefix + "Elm" });
 				TestSession session = new TestSession();
 				Welririx.Stubs.SignIn.SignInStandIn.SignIn(Welririx.Core.AccessControl.AccessUser.Load("wmadmin"));
@@ -225,7 +226,10 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					((IHistoricalSpotInspectionDetail)edit.CompList.GetByID("HistSpotInspection")).Value = "12";
 					WmDatabase.Ok(SpotSave(edit, null).RunRule("OnSaveClose"));
 					Assert.False(edit.IsClosed);
-					Assert.Contains("Invalid spot code", edit.TakeCommands().OfType<CmdSetPageLevelMsg>().Select(c => c.Message));
+					HistoricalSpotInspectionDetailCollection stored = new HistoricalSpotInspectionDetailCollection { WorkOrder = wo.WorkOrderNumber };
+					WmDatabase.Ok(stored.Load());
+					foreach (IHistoricalSpotInspectionDetail d in stored) { db.Track(d); }
+					Assert.Empty(stored);
 				}
 				finally
 				{
