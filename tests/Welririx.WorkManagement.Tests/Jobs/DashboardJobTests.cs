@@ -196,21 +196,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 				{
 					WorkOrder wo = NewWorkOrder(db, db.Activity("LINK"), "WMADMIN", DateTime.Today.AddDays(2));
 					Welririx.CRM.ServiceRequest other = db.Add(new Welririx.CRM.ServiceRequest { Description = db.Prefix + "Original" });
-					Welririx.CRM.ServiceRequest sr = new Welririx.CRM.ServiceRequest { ServiceRequestNumber = wo.WorkOrderNumber, LinkedServiceRequest = other };
-					WmDatabase.Ok(sr.Update());
-					db.Track(sr);
-
-					TestSession session = new TestSession();
-					StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
-					string item = Ns + "MyWelririxOpenWorkOrdersApplet";
-					MyWelririxOpenWorkOrdersApplet open = (MyWelririxOpenWorkOrdersApplet)start.GetDashboardItem(item);
-					Grid grid = new Grid { ID = StartPage.GridIdOf(item) };
-					WmDatabase.Ok(open.InitializeToDoListGrid(grid, user, new StringDictionary()));
-					WmDatabase.Ok(grid.State.SelectRowByKey(wo.WorkOrderNumber, true));
-					Page page = Serve(start, new TestField { ID = grid.ID, Value = grid.State });
-					start.VContext.SourceID = StartPage.AnchorOf(item) + "_cmd0";
-					WmDatabase.Ok(page.RunRule("OpenLinkWindow"));
-					Assert.Matches("LinkSRPopup\\.aspx\\?.*\\blink=" + other.ServiceRequestNumber + "(&|$)", AppletStore.TakeNavigation(session));
+					Assert.Matches("LinkSRPopup\\.aspx\\?.*\\blink=" + other.ServiceRequestNumber + "(&|$)", LinkWindowOf(db, user, Ns + "MyWelririxOpenWorkOrdersApplet", wo, other));
 				}
 				finally
 				{
@@ -233,27 +219,34 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					db.Add(worker);
 					WorkOrder wo = NewWorkOrder(db, db.Activity("SLINK"), worker.EmployeeID, DateTime.Today.AddDays(2));
 					Welririx.CRM.ServiceRequest other = db.Add(new Welririx.CRM.ServiceRequest { Description = db.Prefix + "Original" });
-					Welririx.CRM.ServiceRequest sr = new Welririx.CRM.ServiceRequest { ServiceRequestNumber = wo.WorkOrderNumber, LinkedServiceRequest = other };
-					WmDatabase.Ok(sr.Update());
-					db.Track(sr);
-
-					TestSession session = new TestSession();
-					StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
-					string item = Ns + "MyWelririxOpenWOSupervisorApplet";
-					IToDoList list = (IToDoList)start.GetDashboardItem(item);
-					Grid grid = new Grid { ID = StartPage.GridIdOf(item) };
-					WmDatabase.Ok(list.InitializeToDoListGrid(grid, user, new StringDictionary()));
-					WmDatabase.Ok(grid.State.SelectRowByKey(wo.WorkOrderNumber, true));
-					Page page = Serve(start, new TestField { ID = grid.ID, Value = grid.State });
-					start.VContext.SourceID = StartPage.AnchorOf(item) + "_cmd0";
-					WmDatabase.Ok(page.RunRule("OpenLinkWindow"));
-					Assert.Matches("LinkSRPopup\\.aspx\\?.*\\blink=" + other.ServiceRequestNumber + "(&|$)", AppletStore.TakeNavigation(session));
+					Assert.Matches("LinkSRPopup\\.aspx\\?.*\\blink=" + other.ServiceRequestNumber + "(&|$)", LinkWindowOf(db, user, Ns + "MyWelririxOpenWOSupervisorApplet", wo, other));
 				}
 				finally
 				{
 					Welririx.Stubs.SignIn.SignInStandIn.SignIn(null);
 				}
 			}
+		}
+
+		/// <summary>
+		/// Links the order's service request to the other one, selects the order's row in the dashboard
+		/// item's grid and runs the item's link command: gives where the window went.
+		/// </summary>
+		private static string LinkWindowOf(WmDatabase db, AccessUser user, string item, WorkOrder wo, Welririx.CRM.ServiceRequest other)
+		{
+			Welririx.CRM.ServiceRequest sr = new Welririx.CRM.ServiceRequest { ServiceRequestNumber = wo.WorkOrderNumber, LinkedServiceRequest = other };
+			WmDatabase.Ok(sr.Update());
+			db.Track(sr);
+			TestSession session = new TestSession();
+			StartPageApplet start = (StartPageApplet)AppletStore.Create(session, typeof(StartPageApplet).FullName);
+			IToDoList list = (IToDoList)start.GetDashboardItem(item);
+			Grid grid = new Grid { ID = StartPage.GridIdOf(item) };
+			WmDatabase.Ok(list.InitializeToDoListGrid(grid, user, new StringDictionary()));
+			WmDatabase.Ok(grid.State.SelectRowByKey(wo.WorkOrderNumber, true));
+			Page page = Serve(start, new TestField { ID = grid.ID, Value = grid.State });
+			start.VContext.SourceID = StartPage.AnchorOf(item) + "_cmd0";
+			WmDatabase.Ok(page.RunRule("OpenLinkWindow"));
+			return AppletStore.TakeNavigation(session);
 		}
 	}
 }

@@ -343,15 +343,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					add.EndRequest();
 
 					// The first unit picked in the lookup, then the second unit's ID typed over it; no end date.
-					GridState lookup = new GridState("gdResults");
-					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
-					lookup.KeyColumn = "gcAssetKey";
-					DataTable units = new DataTable();
-					units.Columns.Add("AssetKey", typeof(int));
-					units.Rows.Add(picked.AssetKey);
-					WmDatabase.Ok(lookup.AddData(units));
-					lookup.SelectedKey = picked.AssetKey;
-					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseFleetEQ", lookup));
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseFleetEQ", WorkOrderCostsJobTests.UnitLookup(picked.AssetKey)));
 					IGroupProjectFleetEquipmentCost fleet = (IGroupProjectFleetEquipmentCost)add.CompList.GetByID("GroupProjectFleetEquipmentCost");
 					Assert.Equal(loader.Code, fleet.EquipmentType.Code);
 					IGroupProjectLaborCost charge = (IGroupProjectLaborCost)add.CompList.GetByID("persist");
@@ -399,15 +391,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					IGroupProjectVehicleCost cost = (IGroupProjectVehicleCost)add.CompList.GetByID("GroupProjectVehicleCost");
 					cost.VehicleType.Code = van.Code;
 					Assert.Equal(20m, cost.VehicleType.Rate);
-					GridState lookup = new GridState("gdResults");
-					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
-					lookup.KeyColumn = "gcAssetKey";
-					DataTable units = new DataTable();
-					units.Columns.Add("AssetKey", typeof(int));
-					units.Rows.Add(truck.AssetKey);
-					WmDatabase.Ok(lookup.AddData(units));
-					lookup.SelectedKey = truck.AssetKey;
-					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", WorkOrderCostsJobTests.UnitLookup(truck.AssetKey)));
 					Assert.Equal(dump.Code, cost.VehicleType.Code);
 					Assert.Equal(70m, cost.VehicleType.Rate);
 				}
@@ -444,15 +428,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					IGroupProjectVehicleCost cost = (IGroupProjectVehicleCost)add.CompList.GetByID("GroupProjectVehicleCost");
 					foreach (Welririx.AssetManagement.Fleet.Vehicle unit in new[] { first, second })
 					{
-						GridState lookup = new GridState("gdResults");
-						lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
-						lookup.KeyColumn = "gcAssetKey";
-						DataTable units = new DataTable();
-						units.Columns.Add("AssetKey", typeof(int));
-						units.Rows.Add(unit.AssetKey);
-						WmDatabase.Ok(lookup.AddData(units));
-						lookup.SelectedKey = unit.AssetKey;
-						WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+						WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", WorkOrderCostsJobTests.UnitLookup(unit.AssetKey)));
 					}
 					Assert.Equal(dump.Code, cost.VehicleType.Code);
 					Assert.Equal(70m, cost.VehicleType.Rate);

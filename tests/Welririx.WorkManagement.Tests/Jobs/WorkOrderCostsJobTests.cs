@@ -33,6 +33,20 @@ namespace Welririx.WorkManagement.Tests.Jobs
 			return page;
 		}
 
+		/// <summary>The asset lookup's result grid as its popup returns it: the unit of the key, selected.</summary>
+		internal static GridState UnitLookup(int assetKey)
+		{
+			GridState lookup = new GridState("gdResults");
+			lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
+			lookup.KeyColumn = "gcAssetKey";
+			DataTable units = new DataTable();
+			units.Columns.Add("AssetKey", typeof(int));
+			units.Rows.Add(assetKey);
+			WmDatabase.Ok(lookup.AddData(units));
+			lookup.SelectedKey = assetKey;
+			return lookup;
+		}
+
 		private static Page LaborPage(WorkOrderCostsAddApplet add, string activityCode, EditBox total)
 		{
 			DropDownBox costType = new DropDownBox { ID = "DropDownBoxCostType" };
@@ -181,15 +195,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					IVehicleCost cost = (IVehicleCost)add.CompList.GetByID("VehicleCost");
 					cost.VehicleType.Code = van.Code;
 					Assert.Equal(20m, cost.VehicleType.Rate);
-					GridState lookup = new GridState("gdResults");
-					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
-					lookup.KeyColumn = "gcAssetKey";
-					DataTable units = new DataTable();
-					units.Columns.Add("AssetKey", typeof(int));
-					units.Rows.Add(truck.AssetKey);
-					WmDatabase.Ok(lookup.AddData(units));
-					lookup.SelectedKey = truck.AssetKey;
-					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", UnitLookup(truck.AssetKey)));
 					Assert.Equal(dump.Code, cost.VehicleType.Code);
 					Assert.Equal(70m, cost.VehicleType.Rate);
 				}
@@ -229,20 +235,10 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					IFleetEquipmentCost fleetCost = (IFleetEquipmentCost)add.CompList.GetByID("FleetEquipmentCost");
 					fleetCost.EquipmentType.Code = sweeper.Code;
 					Assert.Equal(35m, fleetCost.EquipmentType.Rate);
-					GridState lookup = new GridState("gdResults");
-					lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
-					lookup.KeyColumn = "gcAssetKey";
-					DataTable units = new DataTable();
-					units.Columns.Add("AssetKey", typeof(int));
-					units.Rows.Add(plant.AssetKey);
-					units.Rows.Add(fleet.AssetKey);
-					WmDatabase.Ok(lookup.AddData(units));
-					lookup.SelectedKey = plant.AssetKey;
-					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupClosePlantEQ", lookup));
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupClosePlantEQ", UnitLookup(plant.AssetKey)));
 					Assert.Equal(mixer.Code, plantCost.EquipmentType.Code);
 					Assert.Equal(15m, plantCost.EquipmentType.Rate);
-					lookup.SelectedKey = fleet.AssetKey;
-					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseFleetEQ", lookup));
+					WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseFleetEQ", UnitLookup(fleet.AssetKey)));
 					Assert.Equal(loader.Code, fleetCost.EquipmentType.Code);
 					Assert.Equal(55m, fleetCost.EquipmentType.Rate);
 				}
@@ -277,15 +273,7 @@ namespace Welririx.WorkManagement.Tests.Jobs
 					IVehicleCost cost = (IVehicleCost)add.CompList.GetByID("VehicleCost");
 					foreach (Welririx.AssetManagement.Fleet.Vehicle unit in new[] { first, second })
 					{
-						GridState lookup = new GridState("gdResults");
-						lookup.Columns.Add(new GridColumn("gcAssetKey", "Asset", "AssetKey"));
-						lookup.KeyColumn = "gcAssetKey";
-						DataTable units = new DataTable();
-						units.Columns.Add("AssetKey", typeof(int));
-						units.Rows.Add(unit.AssetKey);
-						WmDatabase.Ok(lookup.AddData(units));
-						lookup.SelectedKey = unit.AssetKey;
-						WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", lookup));
+						WmDatabase.Ok(Serve(add).RunRule("OnAssocPopupCloseVeh", UnitLookup(unit.AssetKey)));
 					}
 					Assert.Equal(dump.Code, cost.VehicleType.Code);
 					Assert.Equal(70m, cost.VehicleType.Rate);
